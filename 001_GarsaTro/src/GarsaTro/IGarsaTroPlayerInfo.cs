@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace GarsaTro
+{
+    /// <summary>
+    /// Concrete and empty, so it can be instantiated directly.
+    /// </summary>
+    public class IGarsaTroPlayerInfo
+    {
+
+    }
+}

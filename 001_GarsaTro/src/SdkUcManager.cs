@@ -1,0 +1,6 @@
+/// <summary>
+/// Uc sdk manager.
+/// </summary>
+public class SdkUcManager : UnityEngine.MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uc callback message.
+/// </summary>
+public class UCCallbackMessage : MonoBehaviour
+{
+}

@@ -1,4 +1,3 @@
-using com.game.data;
 using UnityEngine;
 using VelbeRio;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Ws.CustomTypes;
 /// <summary>
 /// Pans and zooms a camera inside the collider bounds of a ground object, with drag momentum; SLG
 /// mode clamps by raycasting screen edges onto the edge layer, BATTLE_SCENE mode clamps the camera

@@ -1,8 +1,4 @@
-using com.game.module.test;
 using UnityEngine;
-using com.game.data;
-using snsFramework;
-using evrobex.TDC;
 
 public class DebugUI : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using VelbeRio.Table;
-using P31;
-using P31.Config;
 using LitJson;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VelbeRio.Table;
-using VelbeRio.Utils;
 
 public static partial class GlobalFunction
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
-using DataTables;
+using static DataTables;
 using System;
 
 public class GuildLogic {

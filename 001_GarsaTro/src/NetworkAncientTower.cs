@@ -1,9 +1,8 @@
-using DataTables;
+using static DataTables;
 using UnityEngine;
 
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using MyType;
 
 public class NetworkAncientTower
 {

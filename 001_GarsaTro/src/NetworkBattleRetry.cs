@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using MyType;
 
 public class NetworkBattleRetry : MonoBehaviour
 {

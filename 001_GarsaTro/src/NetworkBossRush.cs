@@ -7,10 +7,8 @@ using Sfs2X.Util;
 
 using UnityEngine;
 
-using Data_Pb;
-using Google.ProtocolBuffers;
 using VelbeRio.Table;
-using DataTables;
+using static DataTables;
 
 internal class NetworkBossRush
 {

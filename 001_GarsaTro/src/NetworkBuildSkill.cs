@@ -7,8 +7,6 @@ using Sfs2X.Util;
 
 using UnityEngine;
 
-using Data_Pb;
-using Google.ProtocolBuffers;
 
 public class NetworkBuildSkill
 {

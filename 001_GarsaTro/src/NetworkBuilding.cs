@@ -7,9 +7,7 @@ using Sfs2X.Util;
 
 using UnityEngine;
 
-using Data_Pb;
-using Google.ProtocolBuffers;
-using DataTables;
+using static DataTables;
 
 public class NetworkBuilding
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using Sfs2X.Entities.Data;
 using Sfs2X.Util;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
 
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
-using FastBuf;
-using Protocol;
 using VelbeRio.Table;
 
 /// <summary>

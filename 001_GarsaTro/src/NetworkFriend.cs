@@ -2,8 +2,6 @@ using UnityEngine;
 
 using System;
 using Sfs2X.Entities.Data;
-using FastBuf;
-using Protocol;
 
 
 /// <summary>

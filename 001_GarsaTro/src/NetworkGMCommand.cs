@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using Sfs2X.Entities.Data;
-using FastBuf;
-using Protocol;
 
 
 public class NetworkGMCommandDebug

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
-using MyType;
 
 /// <summary>
 /// Notes: misc + tutorial

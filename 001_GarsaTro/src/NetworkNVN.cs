@@ -4,7 +4,6 @@ using VelbeRio.Table;
 using Sfs2X.Entities;
 using System.Collections.Generic;
 using Sfs2X.Core;
-using WarringUnion;
 
 public class NetworkNVN : MonoBehaviour
 {

@@ -4,7 +4,6 @@
 
 using System;
 using System.Collections.Generic;
-using DataTable;
 using Sfs2X.Entities.Data; 
 
 [Serializable]

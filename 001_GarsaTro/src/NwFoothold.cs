@@ -1,5 +1,4 @@
 using System;
-using DataTable;
 using UnityEngine;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Sfs2X.Entities.Data;
 using VelbeRio.Table;
 using System;
-using WalnutLanguage;
 
 [System.Serializable]
 public class NwSlgArmy

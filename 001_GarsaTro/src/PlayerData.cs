@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using VelbeRio.Table;
-using VelbeRio.Table.Server;
 
 public class PlayerCity
 {

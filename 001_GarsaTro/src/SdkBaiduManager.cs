@@ -1,5 +1,5 @@
 using UnityEngine;
-using DataTables;
+using static DataTables;
 
 public class SdkBaiduManager : MonoBehaviour
 {

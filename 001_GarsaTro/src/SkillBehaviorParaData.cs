@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using com.game;
-using com.game.Public.Message;
-using com.game.sound;
-using snsFramework;
 
 public class SkillBehaviorParaData
 {

@@ -1,4 +1,3 @@
-using snsFramework;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Properties;
 using VelbeRio.Table;
-using GameCommon;
 
 /// <summary>
 /// Holds every active build or location function on the map and fires them on cooldown ticks or on

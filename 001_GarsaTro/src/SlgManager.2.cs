@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using VelbeRio.Table;
-using ClientNetworkPackage;
-using IFacebookList;
 
 public partial class SlgManager : MonoBehaviour {
 

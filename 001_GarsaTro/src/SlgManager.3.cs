@@ -4,7 +4,6 @@ using VelbeRio.Table;
 using System;
 using System.Xml.Serialization;
 using Sfs2X.Entities.Data;
-using ClientSystem;
 
 public partial class SlgManager : MonoBehaviour
 {

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FormulaBase;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using VelbeRio.Table;
 using Sfs2X;
 using Sfs2X.Requests;
 using Sfs2X.Requests.MMO;
-using CammandSet = System.Collections.Generic.Dictionary<int, FormulaBase.NwPlayerCommand>;
 public partial class SlgManager : MonoBehaviour
 {
 	/// <summary>

@@ -1,16 +1,8 @@
 using VelbeRio.Table;
 using System.Collections.Generic;
-using DataTables;
+using static DataTables;
 using UnityEngine;
-using UI;
-using LordsSLG;
-using MyXls.SL2;
-using BattleLoading;
-using Global;
-using Builds;
-using Message;
-using GlobleData;
-using Friend;
+using static Global;
 
 public partial class SlgManager : MonoBehaviour
 {

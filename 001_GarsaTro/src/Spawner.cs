@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using VelbeRio.Table;
-using DataTables;
+using static DataTables;
 
 public class Spawner : MonoBehaviour
 {

@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
-using DataUtil;
 
 public class UIAncientTower : UIControl {
 

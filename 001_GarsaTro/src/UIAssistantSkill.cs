@@ -1,5 +1,5 @@
 using System;
-using DataTables;
+using static DataTables;
 using UnityEngine;
 using VelbeRio.Table;
 

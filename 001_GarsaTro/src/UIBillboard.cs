@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
 
 public class UIBillboard : UIControl

@@ -1,4 +1,4 @@
-using DataTables;
+using static DataTables;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using System;

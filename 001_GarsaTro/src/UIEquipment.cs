@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using System;
 
-using Global = ProtocolBuffer.Global;
 
 using UnityEngine;
 using System.Linq;

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using UnityEngine;
-using WalnutUiCommand;
 using VelbeRio.Table;
-using Walnut;
 
 /// <summary>
 /// Progress screen for an exploration battle. It shows the resources and equipment gained so far

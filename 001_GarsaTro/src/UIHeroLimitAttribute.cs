@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using VelbeRio.Table;
-using DataTables;
+using static DataTables;
 
 public class UIHeroLimitAttribute : UIControl
 {

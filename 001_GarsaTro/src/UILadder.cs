@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using VelbeRio.Table;
-using DataTables;
+using static DataTables;
 
 /// <summary>
 /// Ladder screen. The static Active handle lets outside code reach the current instance. Most

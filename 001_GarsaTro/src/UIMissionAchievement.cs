@@ -1,5 +1,4 @@
 using UnityEngine;
-using UT;
 
 public class UIMissionAchievement : UIControl
 {

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
-using Newbie;
 
 public class UINVNInfoManager : UIControl
 {

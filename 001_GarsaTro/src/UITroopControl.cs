@@ -1,7 +1,6 @@
 using Sfs2X.Entities.Data;
 using System.Collections.Generic;
 using UnityEngine;
-using Walnut;
 using VelbeRio.Table;
 using System.Linq;
 using System;

@@ -1,4 +1,3 @@
-using MyXls.SL2;
 using System;
 using System.Collections;
 using System.Collections.Generic;

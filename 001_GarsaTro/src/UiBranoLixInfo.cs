@@ -1,4 +1,3 @@
-using Modules.Manager;
 using UnityEngine;
 using VelbeRio.Table;
 

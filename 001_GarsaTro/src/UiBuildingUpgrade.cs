@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
 
 public class UiBuildingUpgrade : UIControl

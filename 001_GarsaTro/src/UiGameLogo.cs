@@ -4,16 +4,8 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine;
 using LitJson;
-using FastBuf;
-using Snda.OpenAPI;
 using VelbeRio.Updater;
-using VelbeRio.Updater.LoginModule;
-using Login;
 using System.Text;
-using MyXls;
-using MyXls.ExcelFileFormat;
-using NorleLin.Web;
-using VelbeRio.Updater.Common;
 
 public class UiGameLogo : MonoBehaviour {
     public enum LoginState {

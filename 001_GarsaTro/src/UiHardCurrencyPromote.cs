@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
 using VelbeRio.Table;
-using XUI;
 
 
 public class UiHardCurrencyPromote : UIControl {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataTable;
 
 /// <summary>
 /// Static manager for tip bubbles; Update must be called every frame to advance each bubble through

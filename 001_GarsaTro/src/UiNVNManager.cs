@@ -4,13 +4,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using VelbeRio.ClientAPI;
 
 using VelbeRio.Table;
 using System.IO;
 using System.Text;
 
-using Game.LobbySlg;
 
 /// <summary>
 /// Main screen controller for the faction-war map. It drives the per-frame countdowns, the

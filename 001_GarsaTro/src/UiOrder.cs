@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using VelbeRio.Table;
-using DataTables;
+using static DataTables;
 
 /// <summary>
 /// Order screen with two tabs: the player's order slots (with progress, early-finish price and slot

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using VelbeRio.Table;
 using System;
-using DataProtocol;
 
 /// <summary>
 /// Exploration screen for PVE maps: resource totals with near-cap warnings, reward pop-ups,

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using DataTables;
+using static DataTables;
 using UnityEngine;
-using Walnut;
 using Sfs2X.Entities.Data;
-using ControllerTamanoir;
 
 public class UiShop : UIControl
 {

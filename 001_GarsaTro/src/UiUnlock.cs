@@ -1,7 +1,6 @@
-using Modules.Manager;
 using UnityEngine;
 using System.IO;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
 
 public class UiUnlock : UIControl

@@ -1,8 +1,7 @@
-using Modules.Manager;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using DataTables;
+using static DataTables;
 using VelbeRio.Table;
 
 /// <summary>

@@ -4,7 +4,7 @@ using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 
 using VelbeRio;
-using DataTables;
+using static DataTables;
 
 namespace GarsaTro {
 	/// <summary>

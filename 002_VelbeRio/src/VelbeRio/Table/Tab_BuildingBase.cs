@@ -273,7 +273,7 @@ public class Tab_BuildingBase
 	/// </summary>
 	public static bool LoadTable(Dictionary<int, object> _tab)
 	{
-		if (!TableManager.ReaderPList(GetInstanceFile(), new TableManager.Remove(SerializableTable), _tab))
+		if (!TableManager.ReaderPList(GetInstanceFile(), new SerializableTable(SerializableTable), _tab))
 		{
 			throw TableException.ErrorReader("Load File{0} Fail!!!",GetInstanceFile());
 		}

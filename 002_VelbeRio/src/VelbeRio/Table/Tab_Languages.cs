@@ -113,7 +113,7 @@ namespace VelbeRio.Table
 		{
 			if( !TableManager.ReaderPList( 
 					 GetInstanceFile(),
-			         new TableManager.SerializableTable( SerializableTable ),
+			         new SerializableTable( SerializableTable ),
 			         _tab ) )
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", GetInstanceFile());

@@ -70,7 +70,7 @@ namespace VelbeRio.Table
 
 		public static bool LoadTable(Dictionary<int, System.Object> _tab)
 		{
-			if (!TableManager.ReaderPList(Tab_RefinePrice.GetInstanceFile(), new TableManager.SerializableTable(Tab_RefinePrice.SerializableTable), _tab))
+			if (!TableManager.ReaderPList(Tab_RefinePrice.GetInstanceFile(), new SerializableTable(Tab_RefinePrice.SerializableTable), _tab))
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", new object[]
 				{

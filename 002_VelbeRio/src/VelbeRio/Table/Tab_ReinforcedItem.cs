@@ -182,7 +182,7 @@ namespace VelbeRio.Table
 
 		public static bool LoadTable(Dictionary<int, System.Object> _tab)
 		{
-			if (!TableManager.ReaderPList(Tab_ReinforcedItem.GetInstanceFile(), new TableManager.SerializableTable(Tab_ReinforcedItem.SerializableTable), _tab))
+			if (!TableManager.ReaderPList(Tab_ReinforcedItem.GetInstanceFile(), new SerializableTable(Tab_ReinforcedItem.SerializableTable), _tab))
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", new object[]
 				{

@@ -102,7 +102,7 @@ namespace VelbeRio.Table
 
 		public static bool LoadTable(Dictionary<int, System.Object> _tab)
 		{
-			if (!TableManager.ReaderPList(Tab_Remind.GetInstanceFile(), new TableManager.SerializableTable(Tab_Remind.SerializableTable), _tab))
+			if (!TableManager.ReaderPList(Tab_Remind.GetInstanceFile(), new SerializableTable(Tab_Remind.SerializableTable), _tab))
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", new object[]
 				{

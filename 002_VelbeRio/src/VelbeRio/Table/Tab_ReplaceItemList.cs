@@ -133,7 +133,7 @@ namespace VelbeRio.Table
 
 		public static bool LoadTable(Dictionary<int, System.Object> _tab)
 		{
-			if (!TableManager.ReaderPList(Tab_ReplaceItemList.GetInstanceFile(), new TableManager.SerializableTable(Tab_ReplaceItemList.SerializableTable), _tab))
+			if (!TableManager.ReaderPList(Tab_ReplaceItemList.GetInstanceFile(), new SerializableTable(Tab_ReplaceItemList.SerializableTable), _tab))
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", new object[]
 				{

@@ -162,7 +162,7 @@ namespace VelbeRio.Table
 
 		public static bool LoadTable(Dictionary<int, System.Object> _tab)
 		{
-			if (!TableManager.ReaderPList(Tab_Reputation.GetInstanceFile(), new TableManager.SerializableTable(Tab_Reputation.SerializableTable), _tab))
+			if (!TableManager.ReaderPList(Tab_Reputation.GetInstanceFile(), new SerializableTable(Tab_Reputation.SerializableTable), _tab))
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", new object[]
 				{

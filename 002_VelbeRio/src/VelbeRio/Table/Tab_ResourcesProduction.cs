@@ -76,7 +76,7 @@ namespace VelbeRio.Table
 
         public static bool LoadTable(Dictionary<int, System.Object> _tab)
 		{
-			if (!TableManager.ReaderPList(Tab_ResourcesProduction.GetInstanceFile(), new TableManager.SerializableTable(Tab_ResourcesProduction.SerializableTable), _tab))
+			if (!TableManager.ReaderPList(Tab_ResourcesProduction.GetInstanceFile(), new SerializableTable(Tab_ResourcesProduction.SerializableTable), _tab))
 			{
 				throw TableException.ErrorReader("Load File{0} Fail!!!", new object[]
 				{

@@ -1,5 +1,4 @@
 using System;
-using VelbeRio.Runtime;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,7 +70,7 @@ namespace VelbeRio.Table
         /// </summary>
         public static bool LoadTable(Dictionary<int, object> _tab)
         {
-            if (!TableManager.ReaderPList(GetInstanceFile(), new ProcessOneData(SerializableTable), _tab))
+            if (!TableManager.ReaderPList(GetInstanceFile(), new SerializableTable(SerializableTable), _tab))
             {
                 throw TableException.ErrorReader("Load File{0} Fail!!!", GetInstanceFile());
             }

@@ -238,7 +238,7 @@ namespace VelbeRio.Table
 		/// </summary>
 		public static bool LoadTable( Dictionary<int, object> _tab )
 		{
-			if( !TableManager.ReaderPList( global::VelbeRio.Table.Tab_BossRush.GetInstanceFile(), new TableManager.SerializableTable( global::VelbeRio.Table.Tab_BossRush.SerializableTable ), _tab ) )
+			if( !TableManager.ReaderPList( global::VelbeRio.Table.Tab_BossRush.GetInstanceFile(), new SerializableTable( global::VelbeRio.Table.Tab_BossRush.SerializableTable ), _tab ) )
 			{
 				throw TableException.ErrorReader( "Load File{0} Fail!!!", new object[] { global::VelbeRio.Table.Tab_BossRush.GetInstanceFile() } );
 			}

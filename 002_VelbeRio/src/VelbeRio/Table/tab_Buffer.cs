@@ -256,7 +256,7 @@ namespace VelbeRio.Table
 		/// </summary>
 		public static bool LoadTable( Dictionary<int, object> _tab )
 		{
-			if( !TableManager.ReaderPList( global::VelbeRio.Table.Tab_Buffer.GetInstanceFile(), new TableManager.SerializableTable( global::VelbeRio.Table.Tab_Buffer.SerializableTable ), _tab ) )
+			if( !TableManager.ReaderPList( global::VelbeRio.Table.Tab_Buffer.GetInstanceFile(), new SerializableTable( global::VelbeRio.Table.Tab_Buffer.SerializableTable ), _tab ) )
 			{
 				throw TableException.ErrorReader( "Load File{0} Fail!!!", new object[] { global::VelbeRio.Table.Tab_Buffer.GetInstanceFile() } );
 			}

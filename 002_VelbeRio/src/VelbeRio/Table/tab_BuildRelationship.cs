@@ -103,7 +103,7 @@ namespace VelbeRio.Table
 		/// </summary>
 		public static bool LoadTable( Dictionary<int, object> _tab )
 		{
-			if( !TableManager.ReaderPList( global::VelbeRio.Table.Tab_BuildRelationship.GetInstanceFile(), new TableManager.SerializableTable( global::VelbeRio.Table.Tab_BuildRelationship.SerializableTable ), _tab ) )
+			if( !TableManager.ReaderPList( global::VelbeRio.Table.Tab_BuildRelationship.GetInstanceFile(), new SerializableTable( global::VelbeRio.Table.Tab_BuildRelationship.SerializableTable ), _tab ) )
 			{
 				throw TableException.ErrorReader( "Load File{0} Fail!!!", new object[] { global::VelbeRio.Table.Tab_BuildRelationship.GetInstanceFile() } );
 			}

@@ -144,8 +144,8 @@ public class AiBattleMove4: AiBehaviour
 
                 Vector3 MyPos  = manager.m_actor.Position;
                 Vector3 Target = manager.GetCurTargetPostion();
-                Vector3 TargetDir = Target - MyPos;
-                Vector3 moveDir1 = new Vector3(-TargetDir.z, TargetDir.y, TargetDir.x);
+                Vector3 TargetDir1 = Target - MyPos;
+                Vector3 moveDir1 = new Vector3(-TargetDir1.z, TargetDir1.y, TargetDir1.x);
 
                 actionSuccessed = manager.m_actor.m_movementManager.MoveAlongDirection(moveDir1,
                     Space.World, manager.ActionLastTime);

@@ -258,7 +258,7 @@ public class AiSelectTarget : AiBehaviour
 					{
 						// Keeps actors whose class matches either param; set both the same to
 						// match a single class.
-						if(item.CLASS != (Actor.Character_Class)m_condition1Params1[i] && item.CLASS != (Actor.Character_Class)m_condition1Params2[i])
+						if(item.CLASS != (Actor.Class)m_condition1Params1[i] && item.CLASS != (Actor.Class)m_condition1Params2[i])
 						{
 							deleteList.Add(item);
 						}
@@ -270,7 +270,7 @@ public class AiSelectTarget : AiBehaviour
 				{
 					foreach (Actor item in actorList)
 					{
-						if(item.CORPS != (Actor.Character_Corps)m_condition1Params1[i] && item.CORPS != (Actor.Character_Corps)m_condition1Params2[i])
+						if(item.CORPS != (Actor.Corps)m_condition1Params1[i] && item.CORPS != (Actor.Corps)m_condition1Params2[i])
 						{
 							deleteList.Add(item);
 						}

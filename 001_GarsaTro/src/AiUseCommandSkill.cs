@@ -233,14 +233,14 @@ public class AiUseCommandSkill : AiBehaviour
 		}
 
 		// 移动结束
-		if (manager.MoveStarted && !manager.MoveEnded && manager.m_actor.m_movementManager.GetMovement() == MovementManager.Movement.Stop)
+		if (manager.MoveStarted && !manager.MoveEnded && manager.m_actor.m_movementManager.GetMovement() == MovementManager.Movement.None)
 		{
 			manager.MoveStarted = false;
 			manager.MoveEnded = true;
 		}
 
 		// 旋转结束
-		if (manager.RotateStarted && !manager.RotateEnded && manager.m_actor.m_movementManager.GetMovement() == MovementManager.Movement.Stop)
+		if (manager.RotateStarted && !manager.RotateEnded && manager.m_actor.m_movementManager.GetMovement() == MovementManager.Movement.None)
 		{
 			manager.RotateStarted = false;
 			manager.RotateEnded = true;

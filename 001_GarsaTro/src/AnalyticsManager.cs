@@ -1400,7 +1400,7 @@ public class AnalyticsManager : MonoBehaviour
     /// <summary>
     /// 兵种升级
     /// </summary>
-    public static void LogEvent_ArmyTroop_LevelUp(NwArmyTroop oldTroop, NwArmyTroop newTroop, bool isFirstTime)
+    public static void LogEvent_ArmyTroop_LevelUp(NwArmyTroop oldTroop = null, NwArmyTroop newTroop = null, bool isFirstTime = true)
     {
         // The level change is logged only for the same troop id with both troops enabled. The
         // first-time event below runs whether or not this check passes.

@@ -390,7 +390,7 @@ public class BattleProcess : UIControl
 
     private void RaidBossKillShow()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIId.RaidBossBattle, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.RaidBossBattle, false, true);
         RaidBossKillInfo info = new RaidBossKillInfo();
         TroopData troopData = TroopInfo.GetMyselfTroopData();
 
@@ -520,7 +520,7 @@ public class BattleProcess : UIControl
     private void Start()
     {
         List<GameObject> uiObjList = new List<GameObject>();
-        GlobalFunction.GetUIManager().GetUIObjList((int)UIId.Battle, ref uiObjList);
+        GlobalFunction.GetUIManager().GetUIObjList((int)UIInfo.Battle, ref uiObjList);
         foreach (GameObject ui in uiObjList)
         {
             GameObject camera = ui.transform.FindChild("Camera").gameObject;
@@ -682,7 +682,7 @@ public class BattleProcess : UIControl
                         else
                         {
                             m_resultTimer = 0;
-                            GlobalFunction.GetUIManager().SetUIActive((int)UIId.BattleResult, true);
+                            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BattleResult, true);
                             // Raid mode opens the result screen without switching the background
                             // music.
                             if (!SlgManager.IsInRaidMode())

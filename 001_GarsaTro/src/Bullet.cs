@@ -804,16 +804,16 @@ public class Bullet : MonoBehaviour
                                                                                       m_data,
                                                                                       this.gameObject,
                                                                                       bulletPos,
-                                                                                      (int)paraData.GetParam(0),
-                                                                                      (int)paraData.GetParam(1),
-                                                                                      (int)paraData.GetParam(2),
-                                                                                      (int)paraData.GetParam(3),
-                                                                                      (int)paraData.GetParam(4),
-                                                                                      (int)paraData.GetParam(5),
-                                                                                      (int)paraData.GetParam(6),
-                                                                                      (int)paraData.GetParam(7),
-                                                                                      (int)paraData.GetParam(8),
-                                                                                      (int)paraData.GetParam(9));
+                                                                                      paraData.GetParam(0),
+                                                                                      paraData.GetParam(1),
+                                                                                      paraData.GetParam(2),
+                                                                                      paraData.GetParam(3),
+                                                                                      paraData.GetParam(4),
+                                                                                      paraData.GetParam(5),
+                                                                                      paraData.GetParam(6),
+                                                                                      paraData.GetParam(7),
+                                                                                      paraData.GetParam(8),
+                                                                                      paraData.GetParam(9));
                                 // The count is decremented before SetBulletReboundParam so the
                                 // child inherits the reduced value.
                                 m_ReboundCount -= 1;

@@ -1025,7 +1025,7 @@ public class ClientArmyData : MonoBehaviour
             {
                 if (m_arrowHead != null)
                 {
-                    if (playerData.GetArmyType() == NwSlgArmy.ARMY_TYPE.ARMY_TYPE_PLAV)   //我的部队行动
+                    if (playerData.GetArmyType() == (int)Global.ArmyType.MySelf)   //我的部队行动
                     {
                         float dis = Vector3.Distance(m_arrowHead.transform.position, playerData.m_clientPlayer.transform.position);
                         if (dis <= 0.1f && SlgGame.Active != null)
@@ -1074,7 +1074,7 @@ public class ClientArmyData : MonoBehaviour
                     }
                 }
             }
-            if (playerData.GetArmyType() == NwSlgArmy.ARMY_TYPE.ARMY_TYPE_PLAV)             //我的部队行动
+            if (playerData.GetArmyType() == (int)Global.ArmyType.MySelf)             //我的部队行动
             {
                 if (SlgGame.Active == null)
                 {
@@ -1398,7 +1398,7 @@ public class ClientArmyData : MonoBehaviour
                 Play(Global.ActionSlgMove, WrapMode.Loop, false, false, false);
             }
         }
-        if (playerData.GetArmyType() == NwSlgArmy.ARMY_TYPE.ARMY_TYPE_PLAV)   //部队行动
+        if (playerData.GetArmyType() == (int)Global.ArmyType.MySelf)   //部队行动
         {
             HideArrowWhenPlayerOverNew();
         }
@@ -1586,7 +1586,7 @@ public class ClientArmyData : MonoBehaviour
     float lossMoveBackMaxTime = 0.5f;
     Vector3 lossMoveStartPos;
 
-    public void OpShow(bool win, float time)//状态机接收消息
+    public void OpShow(bool win, float time = 0f)//状态机接收消息
     {
         // OpShow only acts in raid mode. In other modes the show is driven elsewhere.
         if (SlgManager.IsInRaidMode())
@@ -2532,7 +2532,7 @@ public class ClientArmyData : MonoBehaviour
         {
             UiSlgBaseManager.Active.SwitchRaidCombat(false);
         }
-        GlobalFunction.GetUIManager().SetUIActive(UIManager.ENUM_UI_TYPE.COMBAT, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.COMBAT, true);
 
         EndSkipAction();
     }
@@ -2945,22 +2945,22 @@ public class ClientArmyData : MonoBehaviour
             //播放NPC对应的动画
             switch (type)
             {
-                case (int)Global.NpcPrefabSaveID.PREFAB_DWARF:
+                case (int)Global.TROOP_TYPE.DWARF:
                     nodeName = "20_Dwarf";   //射手
                     break;
-                case (int)Global.NpcPrefabSaveID.PREFAB_MAGE:
+                case (int)Global.TROOP_TYPE.MAGE:
                     nodeName = "21_Mage";    //法师    
                     break;
-                case (int)Global.NpcPrefabSaveID.PREFAB_SHADOW:
+                case (int)Global.TROOP_TYPE.SHADOW:
                     nodeName = "22_Shadow";  //刺客
                     break;
-                case (int)Global.NpcPrefabSaveID.PREFAB_GUNLANCE:
+                case (int)Global.TROOP_TYPE.GUNLANCE:
                     nodeName = "23_Gunlance";//龙骑
                     break;
-                case (int)Global.NpcPrefabSaveID.PREFAB_KNIGHT:
+                case (int)Global.TROOP_TYPE.KNIGHT:
                     nodeName = "24_Knight";  //骑士
                     break;
-                case (int)Global.NpcPrefabSaveID.PREFAB_CATAPULT:
+                case (int)Global.TROOP_TYPE.CATAPULT:
                     nodeName = "25_Catapult";//攻城
                     break;
             }

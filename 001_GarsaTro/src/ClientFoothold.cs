@@ -338,7 +338,7 @@ public class ClientFoothold : MonoBehaviour
     /// Reapplies lock, mine and new-trigger state only when the current building id changed since
     /// the last call, unless forced. Update calls it every frame unforced.
     /// </summary>
-    public void UpdateBuildingChange(bool isForce)
+    public void UpdateBuildingChange(bool isForce = true)
     {
         if (!isForce && (lastBuildingId == data.m_currentBuildId))
             return;
@@ -450,7 +450,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_ANCIENT_TOWER));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.AncientTower));
             }
         }
 
@@ -459,7 +459,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_TURRET));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Turret));
             }
         }
         
@@ -468,7 +468,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_FOUNTAIN));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.CureFountain));
             }
         }   
         //4.鼠铃之锷Boss试炼
@@ -476,7 +476,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_BOSSRUSH));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.BossRush));
             }
         }        
         //5.开启主动传送门
@@ -484,7 +484,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_PORTAL_MAIN) || PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_PORTAL_GUILD));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Raid) || PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.NvN));
             }
         }
         //6.开矿
@@ -492,7 +492,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_GOLDMINE, data.m_id.ToString()));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.GoldMine, data.m_id.ToString()));
             }
         }
         //7.竞技场
@@ -500,7 +500,7 @@ public class ClientFoothold : MonoBehaviour
         {
             if (GetNewTrigger())
             {
-                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_LADDER));
+                GetNewTrigger().SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Ladder));
             }
         }
     }
@@ -530,38 +530,38 @@ public class ClientFoothold : MonoBehaviour
             //1.翻开天空塔
             if (buildBase.Kind == DataTables.GameConst.AncientTowerBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_ANCIENT_TOWER, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.AncientTower, string.Empty, false);
             }
             //3.翻开鼠铃之锷Boss试炼
             else if (buildBase.Kind == DataTables.GameConst.BossRushBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_BOSSRUSH, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.BossRush, string.Empty, false);
             }
             //4.开启传送门
             else if (buildBase.Kind == DataTables.GameConst.PortalBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_PORTAL_MAIN, false);
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_PORTAL_GUILD, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Raid, string.Empty, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.NvN, string.Empty, false);
             }
             //5.开矿
             else if (buildBase.Kind == DataTables.GameConst.MineBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_GOLDMINE, this.data.m_id.ToString(), false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.GoldMine, this.data.m_id.ToString(), false);
             }
             //6.翻开炮塔
             else if (buildBase.Kind == DataTables.GameConst.TurretBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_TURRET, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Turret, string.Empty, false);
             }
             //7.翻开圣水
             else if (buildBase.Kind == DataTables.GameConst.CureFountainBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_FOUNTAIN, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.CureFountain, string.Empty, false);
             }
             //8.竞技场
             else if (buildBase.Kind == DataTables.GameConst.ArenaBuildingKind)
             {
-                PlayerSetting.SetUnlockIsNew(PlayerSetting.UNLOCK_TYPE.UT_LADDER, false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Ladder, string.Empty, false);
             }
 
             UpdateNewTrigger();

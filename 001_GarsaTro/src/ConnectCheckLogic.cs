@@ -90,7 +90,7 @@ public class ConnectCheckLogic : MonoBehaviour
 		Debug.Log(_checkResult);
 		switch (_checkResult)
 		{
-		case CheckResult.CheckComplete:
+		case CheckResult.VersionOK:
 			UiGameLogo.ProcessLogin();
 			break;
 		default:

@@ -124,7 +124,7 @@ public class DataManager : MonoBehaviour {
         /// payload is passed through unchecked and may be null, so each handler must cast it to the
         /// type its event sends.
         /// </summary>
-        public void TriggerEvent(DataEventType eventType, object param1)
+        public void TriggerEvent(DataEventType eventType, object param1 = null)
         {
              
             // Values with no case, such as None, fall through the switch and are ignored without

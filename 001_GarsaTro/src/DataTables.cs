@@ -22,6 +22,19 @@ public class DataTables : MonoBehaviour
 
     private static int IndexOffSet = 3;
 
+    public class BattleMapData { public enum EType { PvE = 1 } }   // map template ids (Tab_MapTemplet)
+
+    /// <summary>
+    /// Makes the labels drawn with the global font refresh, e.g. after the language changed.
+    /// </summary>
+    public static void RefreshFontMaterial()
+    {
+        if (globalFont != null)
+        {
+            globalFont.MarkAsDirty();
+        }
+    }
+
     /// <summary>
     /// The static flag makes only the first DataTables instance initialise; later instances skip
     /// loading and do not replace globalFont.

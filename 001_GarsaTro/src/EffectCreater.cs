@@ -149,7 +149,7 @@ public class EffectCreater : MonoBehaviour
     /// </summary>
     /// <param name="creater">特效机制挂载对象</param>
     /// <param name="effectSequenceId">特效id</param>
-    public static void CreateEffectSequenceObj(GameObject creater, int effectSequenceId, EffectExParam exParam)
+    public static void CreateEffectSequenceObj(GameObject creater, int effectSequenceId, EffectExParam exParam = null)
     {
         CreateEffectSequenceObj(creater, effectSequenceId, exParam, true);
     }

@@ -23,6 +23,9 @@ public class OperaterParam
 /// </summary>
 public class EffectOperater : MonoBehaviour 
 {
+    // Effect sequences of the building operations; each holds the action of the same number (3 rebuild, 4 level-up, 5 break-out).
+    public static class EffectType { public const int SLGBUILD = 3, SLGUPDATABUILD = 4, SLGDEMOLITION = 5; }
+
     GameObject m_tragetObj;
     EffectExParam exParam;
     List<OperaterParam> m_operterParamList = new List<OperaterParam>();

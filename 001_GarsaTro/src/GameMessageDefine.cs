@@ -1158,4 +1158,7 @@ public class GameMessageDefine
     /// </summary>
     public static string CMD_Lobby_S_C_Query_TencentBalances = "Sc_Query_TencentBalances";
     
+    // Language ids of the NvN shop alerts (the same texts UINVNInfoManager shows by number).
+    public enum GAME_MESSAGE { GM_INSUFFICIENT_CONTRIBUTION_POINTS = 647, GM_INSUFFICIENT_MILITARY_STRENGTH = 648 }
+    public enum MSG { UI_NVN_ITEM_MAX_HOLD_LIMIT = 671 }
 }

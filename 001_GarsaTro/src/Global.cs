@@ -767,6 +767,11 @@ public class Global
     //战斗中边上US允许携带的最大数目
     public static int MAX_ARMY_USE_NUM = 3;
 
+    // Seconds in a minute, an hour and a day.
+    public const int ONE_MINUTE_SECOND = 60;
+    public const int ONE_HOUR_SECOND = 3600;
+    public const int ONE_DAY_SECOND = 86400;
+
     //屏幕外路径点坐标
     public static Vector3 ArmyFarPosition = new Vector3(1000, 1000, 0);
 
@@ -1152,6 +1157,7 @@ public class Global
         MySelf = 1,
         Enemy = 2,
         Npc = 3,
+        TYPE_MY_ALLIED_ARMY = 4,
     }
 
     //NVN状态
@@ -1382,6 +1388,10 @@ public class Global
         SelectTerr_nickName_Error = 1,
         SelectTerr_TerrAlreadyExist = 2,
         SelectTerr_TerrResExist = 3,
+        ErrorCmd_SelectTerrainTable,
+        ErrorCmd_SelectTerrainDB,
+        ErrorCmd_SelectHeroId,
+        No_Such_Cmd,
     }
 
     public enum EquipmentRank
@@ -1462,6 +1472,7 @@ public class Global
         NaverCode,
         Item,
         EquipItem,
+        CommandPoint,
     }
     public enum GainGiftResult
     {
@@ -1577,4 +1588,19 @@ public class Global
         GAT_GooglePlay,
         GAT_IOS,
     }
+
+    // Values named by their callers only.
+    public enum BattleAttribute { Attack = 1 }        // explain-param slot of a costume fix; slot 0 is hp
+    public enum BonusMailType { RAID_STEALLING }
+    public enum FootholdStatusMsg { BUILDING_BUILD = 1, BUILDING_UPGRADE }   // dbIndex of the building screens; above 0 opens the locked view
+    public enum GiftGoodsInfo { RESTYPE, RESCOUNT }   // gift parameter index
+    public enum GiftResInfo { RESTYPE }
+    public enum LotteryEventType { Hc = 1 }
+    public enum MapEntranceType { Castle = 1 }        // Tab_BattleAttribute.Entrance of the city owner's castle
+    public enum MissionSpecial { Raid = 1, Lottery }
+    public enum MonthCardConfig { GIFT = 2, DAYS = 3 }   // GameConfigType.MonthCard parameter index
+    public enum RaidLooAttackResult { SUCCESS = 1 }
+    public enum ResourceType { Resource = 1, Item, UserPower, Hc }   // Tab_TaskList award type; 4 is HC
+    public enum StringTableId { InfoDominateTime = 207 }
+    public enum UnitSkillClassType { Explain = 4 }    // Tab_Item.EquipEffectType after auto, command and passive
 }

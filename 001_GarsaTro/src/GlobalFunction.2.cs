@@ -69,7 +69,7 @@ public static partial class GlobalFunction {
 	/// InputTarget is optional and only supplies the Accepter used in target selection. Selection
 	/// runs with the final flag set to true before the source effect plays and the function runs.
 	/// </summary>
-	public static void DoSkillBehavior( Actor sender , GameObject sendObj , ActorData data , int id , GameObject InputTarget )
+	public static void DoSkillBehavior( Actor sender , GameObject sendObj , ActorData data , int id , GameObject InputTarget = null )
 	{
 		if (sendObj == null)
 		{
@@ -894,7 +894,7 @@ public static partial class GlobalFunction {
 		
 		if (missile != null) {
 			//自己节点--自己方向
-			if (missile.MovePath == (int)Bullet.Type.SELF_PIONT || missile.MovePath == (int)Bullet.Type.SELF_WORLD || missile.MovePath == (int)Bullet.Type.TARGET_WORLD || missile.MovePath == (int)Bullet.Type.TARGET_WORLD2) 
+			if (missile.MovePath == (int)Bullet.Type.NO_MOTION || missile.MovePath == (int)Bullet.Type.RECTILINEAR_MOTION || missile.MovePath == (int)Bullet.Type.PARABOLA_MOTION_NO_TARGET || missile.MovePath == (int)Bullet.Type.RAY_MOTION_NO_TARGET) 
 			{
 				return	false;
 			}

@@ -532,7 +532,7 @@ public static partial class GlobalFunction
                     {
                         // Routed armies and armies with no wounded are not healed, and their shown
                         // healed number is reset to 0.
-                        if (sa[i].GetHurtArmyNum() > 0 && sa[i].ArmyState != NwSlgArmy.E_ARMY_STATE.ROUT)
+                        if (sa[i].GetHurtArmyNum() > 0 && sa[i].ArmyState != NwSlgArmy.State.ROUT)
                         {
                             int oldValue = sa[i].GetArmyNum();
                             sa[i].ResumeHurtArmy((short)resumeHurtArmyNum);

@@ -6,6 +6,9 @@ using System.Text;
 
 public static partial class GlobalFunction
 {
+    // Index of the hero attribute labels in UITroopControl.heroAttributeList.
+    public enum AllHeroAttribute { level, equipmentCount, attackPower, armyAttackPower, lifeValue, armyLifeValue }
+
     	/// <summary>
 	/// 销毁UiityManager
 	/// </summary>
@@ -807,7 +810,7 @@ public static partial class GlobalFunction
         }
     }
 
-    public static void SetRenderTexture(Camera camera, RenderTexture renderTexture, float time, ActionManager actionManager = null)
+    public static void SetRenderTexture(Camera camera, RenderTexture renderTexture, float time = 0.1f, ActionManager actionManager = null)
     {
         // Devices with at least four cores render live into the texture. Others also get a
         // DynamicRenderTexture helper object, made with the given time and ActionManager.

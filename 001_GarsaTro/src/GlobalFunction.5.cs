@@ -404,7 +404,7 @@ public static partial class GlobalFunction
 
 
     //得到贸易站的剩余时间
-    public static string GetCommandSlotTimeStr(int leftTime, bool isTiming)
+    public static string GetCommandSlotTimeStr(int leftTime, bool isTiming = false)
     {
         string time_str = string.Empty;
         // When at least one full day remains only the day count is shown; hours, minutes and
@@ -815,7 +815,7 @@ public static partial class GlobalFunction
         foreach (KeyValuePair<int, Tab_Shop> kv in TableManager.GetShop())
         {
             Tab_Shop packageInfo = kv.Value;
-            if (packageInfo != null && (UiShop.PayActionType)packageInfo.Class == UiShop.PayActionType.ActivateVIP)
+            if (packageInfo != null && (UiShop.Category)packageInfo.Class == UiShop.Category.VipAndPrivilege)
             {
                 // Only the first item of each VIP activation shop is checked.
                 int itemActionId = packageInfo.GetItembyIndex(0);

@@ -926,7 +926,7 @@ public static partial class GlobalFunction
     /// </summary>
     public static int GetCommandSlotHCNumByTime(int leftTime, Global.CommandSlotType type)
     {
-        Tab_HcExchangeRate rate = TableManager.GetHcExchangeRateByID((int)Global.HcExchangeType.CommandSlot); // 指挥官 基础数值
+        Tab_HcExchangeRate rate = TableManager.GetHcExchangeRateByID((int)PlayerRes.RES_TYPE.BUILD_CD); // 指挥官 基础数值
 
         // leftTime and ExchangeRate are divided before the ceiling is taken.
         int hcNum = 1 * (Mathf.CeilToInt(leftTime / rate.ExchangeRate));  //每1小时多少钻石

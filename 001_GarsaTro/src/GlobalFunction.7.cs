@@ -297,7 +297,7 @@ public static partial class GlobalFunction
             int targetMaxEnforceTime = 0;
             // White items are capped at one round of levels. Other ranks use the overall maximum.
             // The total counter is compared with these caps.
-            if (tempItem.rank == (int)Global.ITEM_RANK.WHITE)
+            if (tempItem.rank == (int)Global.EquipmentRank.White)
             {
                 targetMaxEnforceTime = Global.EquipmentStrengthenMaxTimesInOneRound;
             }
@@ -693,7 +693,7 @@ public static partial class GlobalFunction
 
     public static int GetRankByGoodsType(int goodsType, int goodsId)
     {
-        int rank = (int)Global.ITEM_RANK.WHITE;
+        int rank = (int)Global.EquipmentRank.White;
         switch (goodsType)
         {
             // Goods types 1, 2 and 4 have no rank and show as white. Types 3 and 5 read the item
@@ -701,14 +701,14 @@ public static partial class GlobalFunction
             case 1:
             case 2:
             case 4:
-                rank = (int)Global.ITEM_RANK.WHITE;
+                rank = (int)Global.EquipmentRank.White;
                 break;
             case 3:
             case 5:
                 Tab_Item temp = TableManager.GetItemByID(goodsId);
                 if (temp.Rank == 0)
                 {
-                    rank = (int)Global.ITEM_RANK.WHITE;
+                    rank = (int)Global.EquipmentRank.White;
                 }
                 else
                 {
@@ -975,7 +975,7 @@ public static partial class GlobalFunction
         // Only heroes the player owns are checked, so previews of other heroes never show the tip.
         if (LobbyNetworkManager.playerHero.heroLists.Exists(s => s.HeroDbSaveId == hero.HeroDbSaveId))
         {
-            for (int j = 0; j < (int)Global.HeroEquipList.MAX; j++)
+            for (int j = 0; j < (int)Global.HeroEquipList.MaxNum; j++)
             {
                 Global.HeroEquipList equipType = (Global.HeroEquipList)j;
                 EquipItem oldItem = hero.GetEquipItemByType(equipType);

@@ -528,7 +528,7 @@ public class GuildLogic {
             targetPlayer = serverGuildData.GetPlayerDataByUuid(targetUuid2);
             targetPlayer.rank = (GameDefineGuild.GuildPlayerRank)newRank2;
 
-            refreshDetail = targetPlayer.rank == GameDefineGuild.GuildPlayerRank.Rank0 || refreshDetail;
+            refreshDetail = targetPlayer.rank == GameDefineGuild.GuildPlayerRank.Rank1 || refreshDetail;
 
             if (targetUuid2.Equals(uuidOfMine)) {
                 refreshUi = true;
@@ -546,7 +546,7 @@ public class GuildLogic {
             }
             // If the local player ends at Rank0, the stored received invitations are cleared.
             ServerGuildPlayerData mine = serverGuildData.GetPlayerDataByUuid(uuidOfMine);
-            if(mine.rank == GameDefineGuild.GuildPlayerRank.Rank0) {
+            if(mine.rank == GameDefineGuild.GuildPlayerRank.Rank1) {
                 UIGuildManager.ClearBeInviteData();
             }
         }

@@ -415,7 +415,7 @@ public class LobbyNetworkManager : MonoBehaviour
         var passedSeconds = nowTime - playerMisc.m_builcCdTimeCalc;
         if (passedSeconds > Global.CraftsmanPowerRestoreInterval)
         {
-            playerMisc.m_builcCdTimeCalc += Global.CraftsmanPowerRestoreInterval;
+            playerMisc.m_builcCdTimeCalc += (long)Global.CraftsmanPowerRestoreInterval;
             var tab_LordLvAttribute = TableManager.GetLordLvAttributeByID(playerInfo.GetLordLevel());
             if (tab_LordLvAttribute != null)
             {
@@ -1541,7 +1541,7 @@ public class LobbyNetworkManager : MonoBehaviour
             parameter.PutByte("fid", (byte)fhid);
             parameter.PutByte("endType", (byte)battleType);
             // A new-style raid reports the PVE raid mode in place of the current SLG mode.
-            parameter.PutByte("mode", SlgManager.IsInNewRaid ? (byte)SlgManager.SlgMode.Network_PVE_Raid_Mode : (byte)SlgManager.GetSlgMode());
+            parameter.PutByte("mode", SlgManager.IsInNewRaid ? (byte)SlgManager.SlgMode.Network_Attack_Terr_Mode : (byte)SlgManager.GetSlgMode());
             parameter.PutInt("templetId", SlgManager.CUR_MAP_TEMPLET);
             parameter.PutBool("skip", skip);
             parameter.PutShort("ed1", (short)enemyUnit1Dead);
@@ -4278,11 +4278,11 @@ public class LobbyNetworkManager : MonoBehaviour
                 UIGlobalManager.Active.AddAndShowAlertMessage(Global.GetString(270));
                 if (SlgManager.IsNewCityMap())
                 {
-                    GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFlagEnum.UIBASE_SLG_BASE_NEW, true, true);
+                    GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBASE_SLG_BASE_NEW, true, true);
                 }
                 else
                 {
-                    GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFlagEnum.UIBASE_SLG_BASE, true, true);
+                    GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBASE_SLG_BASE, true, true);
                 }
                 break;
             case Global.RaidStartCode.OK:
@@ -4312,11 +4312,11 @@ public class LobbyNetworkManager : MonoBehaviour
                 UIGlobalManager.Active.AddAndShowAlertMessage(Global.GetString(565));
                 if (SlgManager.IsNewCityMap())
                 {
-                    GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFlagEnum.UIBASE_SLG_BASE_NEW, true, true);
+                    GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBASE_SLG_BASE_NEW, true, true);
                 }
                 else
                 {
-                    GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFlagEnum.UIBASE_SLG_BASE, true, true);
+                    GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBASE_SLG_BASE, true, true);
                 }
                 break;
         }
@@ -4327,12 +4327,12 @@ public class LobbyNetworkManager : MonoBehaviour
         bool ok = dt.GetBool("ok");
         if (ok)
         {
-            UIManager.Active.SetUIActive((int)UIManager.UIFlagEnum.UIBASE_RAID_RESULT, true, true);
+            UIManager.Active.SetUIActive((int)UIInfo.UIBASE_RAID_RESULT, true, true);
         }
         else
         {
             UiRaidResult.RaidReusltType = UiRaidResult.EndType.TimeOut;
-            UIManager.Active.SetUIActive((int)UIManager.UIFlagEnum.UIBASE_RAID_RESULT, true, true);
+            UIManager.Active.SetUIActive((int)UIInfo.UIBASE_RAID_RESULT, true, true);
         }
         SlgManager.IsInNewRaid = false;
         bool firstEnd = dt.ContainsKey("td_raid_firstActiveEnd");
@@ -4617,7 +4617,7 @@ public class LobbyNetworkManager : MonoBehaviour
                 CatchBriefCombat_EnemyDeadU1, CatchBriefCombat_EnemyDeadU2, CatchBriefCombat_EnemyHeroIsDie, true);
             // Enemy real deaths are also passed as the "without death rate" counts.
             SendMyselfBattleEndArmyInfo(CatchBriefCombat_ArmyId, CatchBriefCombat_Star,
-                SlgManager.IsInNewRaid ? (int)SlgManager.SlgMode.Network_PVE_Raid_Mode : CatchBriefCombat_SlgMode,
+                SlgManager.IsInNewRaid ? (int)SlgManager.SlgMode.Network_Attack_Terr_Mode : CatchBriefCombat_SlgMode,
                 CatchBriefCombat_MySelfDeadU1, CatchBriefCombat_MySelfHurtU1, CatchBriefCombat_MySelfDeadU2, CatchBriefCombat_MySelfHurtU2,
                 CatchBriefCombat_EnemyRealDeadU1, CatchBriefCombat_EnemyHurtU1, CatchBriefCombat_EnemyRealDeadU2, CatchBriefCombat_EnemyHurtU2,
                 CatchBriefCombat_FhID, CatchBriefCombat_CurSp, 0.0f, false, false, 0,

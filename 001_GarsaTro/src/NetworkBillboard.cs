@@ -278,11 +278,11 @@ public class NetworkBillboard : MonoBehaviour
             }
             if (GUILayout.Button("ShowUI"))
             {
-                UIManager.Active.SetUIActive(UIType.BILLBOARD, false);
+                UIManager.Active.SetUIActive(UIInfo.BILLBOARD, false);
             }
             if (GUILayout.Button("CloseUI"))
             {
-                UIManager.Active.CloseUI(UIType.BILLBOARD);
+                UIManager.Active.CloseUI(UIInfo.BILLBOARD);
             }
         }
     }

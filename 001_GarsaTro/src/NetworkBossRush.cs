@@ -73,7 +73,7 @@ internal class NetworkBossRush
                     AnalyticsManager.LogEvent_Hc_FirstChargeIntent((AnalyticsManager.HC_FirstChargeIntent)fci);
                 }
 
-                SlgManager.GotoBattleScene((int)UIType.UI_BOSS_RUSH_BATTLE);
+                SlgManager.GotoBattleScene((int)UIInfo.UI_BOSS_RUSH_BATTLE);
             }
         }
         else

@@ -43,8 +43,8 @@ public class NetworkBuilding
             // not cleared afterwards.
             if (UiBuildingUpgrade.Active)
             {
-                UIManager.Active.CloseUI(UIType.UPGRADE_CITY, true);
-                UIManager.Active.CloseUI(UIType.BUILDING_OPERATE, true);
+                UIManager.Active.CloseUI(UIInfo.UPGRADE_CITY, true);
+                UIManager.Active.CloseUI(UIInfo.BUILDING_OPERATE, true);
                 SlgGame.Active.CancelSelectFoothold();
             }
 

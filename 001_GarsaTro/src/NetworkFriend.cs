@@ -159,7 +159,7 @@ public class NetworkFriend
     /// Takes several uuids joined by '|'. Empty pieces are dropped, so "a||b|" sends ["a","b"] and
     /// an empty string sends an empty array.
     /// </summary>
-    public static void SendSend(string _uuid, bool isAll)
+    public static void SendSend(string _uuid, bool isAll = false)
     {
         ISFSObject dt = SFSObject.NewInstance();
         string[] splits = _uuid.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
@@ -171,7 +171,7 @@ public class NetworkFriend
     /// <summary>
     /// Splits uuids the same way as SendSend.
     /// </summary>
-    public static void SendGet(string _uuid, bool isAll)
+    public static void SendGet(string _uuid, bool isAll = false)
     {
         ISFSObject dt = SFSObject.NewInstance();
         string[] splits = _uuid.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);

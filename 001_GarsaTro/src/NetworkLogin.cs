@@ -30,7 +30,7 @@ public class NetworkLogin
 
 		if ( !string.IsNullOrEmpty(id) && !string.IsNullOrEmpty(pw) )
 		{
-			PlayerSetting.SavePlayerSelectLoginPlatform( (int)Global.LoginPlatform.Default );
+			PlayerSetting.SavePlayerSelectLoginPlatform( (int)Global.LoginPlatformType.Visitor );
 			PlayerSetting.SavePlayerDefaultAndPassword( id, pw );
 		}
 	}
@@ -49,7 +49,7 @@ public class NetworkLogin
 			if ( !string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(pw) )
 			{
 				PlayerSetting.SavePlayerEmailAndPassword( email, pw );
-				PlayerSetting.SavePlayerSelectLoginPlatform( (int)Global.LoginPlatform.Email );
+				PlayerSetting.SavePlayerSelectLoginPlatform( (int)Global.LoginPlatformType.Email );
 				LobbyNetworkManager.ServerBindEmail = email;
 				LobbyNetworkManager.ServerBindEmailPassword = pw;
 
@@ -105,7 +105,7 @@ public class NetworkLogin
 			if (!string.IsNullOrEmpty(account))
 			{
 				PlayerSetting.SavePlayerFacebookAccount( account );
-				PlayerSetting.SavePlayerSelectLoginPlatform( (int)Global.LoginPlatform.Facebook );
+				PlayerSetting.SavePlayerSelectLoginPlatform( (int)Global.LoginPlatformType.Facebook );
 			}
 
 			break;

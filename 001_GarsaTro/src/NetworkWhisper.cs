@@ -9,6 +9,8 @@ public class NetworkWhisper
     /// Each conversation keeps only the newest 50 messages; older ones are trimmed from the front.
     /// </summary>
     public static int MaxWhisperDataNumber = 50;    // 最大记录50条，保存新说的话
+    // Type of a whisper message: 0 sent by this player, 1 received.
+    public enum ChatType { Myself, Other }
 
     /// <summary>
     /// The three lists run in parallel: index i in each belongs to the same message, so they must

@@ -1172,31 +1172,31 @@ public class NwHero
 		switch(type)
 		{
 		    case Global.HeroAttribute.LeaderShip:
-		    	stType = (int)Global.EquipMainProperty.ai_leadershipfix;
+		    	stType = (int)Global.EquipmentExtraProperty.LeaderShip;
 		    	fixType=0;
 		        break;
 		    case Global.HeroAttribute.MaxSp:
-		    	stType = (int)Global.EquipMainProperty.building_amountfix;
+		    	stType = (int)Global.EquipmentExtraProperty.MaxSp;
 		    	fixType=0;
 		        break;
 		    case Global.HeroAttribute.BattleResRate:
-		    	stType = (int)Global.EquipMainProperty.getresource_ratefix;
+		    	stType = (int)Global.EquipmentExtraProperty.BattleResRate;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.BattleItemRate:
-		    	stType = (int)Global.EquipMainProperty.getitem_ratefix;
+		    	stType = (int)Global.EquipmentExtraProperty.BattleItemRate;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ExploreResRate:
-		    	stType = (int)Global.EquipMainProperty.explv_getresource_rate;
+		    	stType = (int)Global.EquipmentExtraProperty.ExploreResRate;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ExploreItemRate:
-		    	stType = (int)Global.EquipMainProperty.explv_getitem_rate;
+		    	stType = (int)Global.EquipmentExtraProperty.ExploreItemRate;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyDeathRate:
-		    	stType = (int)Global.EquipMainProperty.armydie_rate;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyDeathRate;
 		    	fixType=1;
 		        break;
 		    
@@ -1204,72 +1204,72 @@ public class NwHero
 		    	// Sorted so that worn pieces come first, then pieces this hero's job can wear,
 		    	// then higher rank, then higher item type, then higher score. With the flag set,
 		    	// "worn" means worn by any hero; without it, it means worn by this hero only.
-		    	stType = (int)Global.EquipMainProperty.attack;
+		    	stType = (int)Global.EquipMainProperty.AP;
 		    	fixType=0;
 		        break;
 		    case Global.HeroAttribute.Battle_MaxHp:
-		    	stType = (int)Global.EquipMainProperty.hp;
+		    	stType = (int)Global.EquipMainProperty.STA;
 		    	fixType=0;
 		        break;
 		    case Global.HeroAttribute.Battle_Dodge:
-		    	stType = (int)Global.EquipMainProperty.dodge;
+		    	stType = (int)Global.EquipmentExtraProperty.Battle_Dodge;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.Battle_DefMelee:
-		    	stType = (int)Global.EquipMainProperty.defMelee;
+		    	stType = (int)Global.EquipmentExtraProperty.Battle_DefMelee;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.Battle_DefRange:
-		    	stType = (int)Global.EquipMainProperty.defRange;
+		    	stType = (int)Global.EquipmentExtraProperty.Battle_DefRange;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.Battle_DefMagic:
-		    	stType = (int)Global.EquipMainProperty.defMagic;
+		    	stType = (int)Global.EquipmentExtraProperty.Battle_DefMagic;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.Battle_CritRate:
-		    	stType = (int)Global.EquipMainProperty.critRate;
+		    	stType = (int)Global.EquipmentExtraProperty.Battle_CritRate;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.Battle_CritDamage:
-		    	stType = (int)Global.EquipMainProperty.critDamage;
+		    	stType = (int)Global.EquipmentExtraProperty.Battle_CritDamage;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_AP:
-		    	stType = (int)Global.EquipMainProperty.arAttack;
+		    	stType = (int)Global.EquipMainProperty.TAP;
 		    	fixType=0;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_STA:
-		    	stType = (int)Global.EquipMainProperty.arHp;
+		    	stType = (int)Global.EquipMainProperty.TSTA;
 		    	fixType=0;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_Dodge:
-		    	stType = (int)Global.EquipMainProperty.arDodge;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_Dodge;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_DefMelee:
-		    	stType = (int)Global.EquipMainProperty.arDefMelee;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_DefMelee;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_DefRange:
-		    	stType = (int)Global.EquipMainProperty.arDefRange;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_DefRange;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_DefMagic:
-		    	stType = (int)Global.EquipMainProperty.arDefMagic;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_DefMagic;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_CritRate:
-		    	stType = (int)Global.EquipMainProperty.arCritRate;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_CritRate;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_CritDamage:
-		    	stType = (int)Global.EquipMainProperty.arCritDamage;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_CritDamage;
 		    	fixType=1;
 		        break;
 		    
 		    case Global.HeroAttribute.ArmyFix_Offset:
-		    	stType = (int)Global.EquipMainProperty.arOffset;
+		    	stType = (int)Global.EquipmentExtraProperty.ArmyFix_Offset;
 		    	fixType=1;
 		        break;
 		    case Global.HeroAttribute.ArmyFix_threshold:
@@ -1593,19 +1593,19 @@ public class NwHero
 						
 						// Each id list and its level list are appended together so that index i in
 						// one matches index i in the other.
-						if(effectType == (int)Global.SkillType.Auto)
+						if(effectType == (int)ArmyTroopEquipType.AutoSkill)
 						{
 							m_AutoSkillIdList.Add(effectId);
 							m_AutoSkillLvList.Add(effectLv);
 						}
 						
-						if(effectType == (int)Global.SkillType.Command)
+						if(effectType == (int)ArmyTroopEquipType.ConmondSkill)
 						{
 							m_CommandSkillIdList.Add(effectId);
 							m_CommandSkillLvList.Add(effectLv);
 						}
 						
-						if(effectType == (int)Global.SkillType.Passive)
+						if(effectType == (int)ArmyTroopEquipType.PassiveSkill)
 						{
 							m_PassiveSkillIdList.Add(effectId);
 							m_PassiveSkillLvList.Add(effectLv);

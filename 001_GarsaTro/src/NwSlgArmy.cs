@@ -50,6 +50,7 @@ public class NwSlgArmy
             ARRIVE,
             ATTACK_SHOW,
             BATTLE_RESULT_SHOW,
+            WAIT, DEAD, STANDBY, Free,      // tested by callers; no code enters them
         }
         private State m_armyState = State.IDLE;
         public float logicTime;
@@ -109,13 +110,13 @@ public class NwSlgArmy
             m_unit_1.unitId = 22001;
             m_unit_1.unitCount = 25;
             m_unit_1.powLv = 34;
-            m_unit_1.armyType = (int)Global.ArmyType.TYPE_PVE_ENEMY;
+            m_unit_1.armyType = (int)Global.ArmyType.Npc;
             m_unit_1.unitIndex = 0;
 
             m_unit_2.unitId = 0;
             m_unit_2.unitCount = 0;
             m_unit_2.powLv = 0;
-            m_unit_2.armyType = (int)Global.ArmyType.TYPE_PVE_ENEMY;
+            m_unit_2.armyType = (int)Global.ArmyType.Npc;
             m_unit_2.unitIndex = 1;
 
             m_newHero.HeroDbSaveId = 1;
@@ -149,13 +150,13 @@ public class NwSlgArmy
             m_unit_1.unitId = playerUnitId;
             m_unit_1.unitCount = 1;//小怪数量不多 一个人就足够了
             m_unit_1.powLv = 1;
-            m_unit_1.armyType = (int)Global.ArmyType.TYPE_PVE_ENEMY;
+            m_unit_1.armyType = (int)Global.ArmyType.Npc;
             m_unit_1.unitIndex = 0;
             //兵种数
             m_unit_2.unitId = 0;//队伍兵种类型 0位置不可省略
             m_unit_2.unitCount = 0;
             m_unit_2.powLv = 0;
-            m_unit_2.armyType = (int)Global.ArmyType.TYPE_PVE_ENEMY;
+            m_unit_2.armyType = (int)Global.ArmyType.Npc;
             m_unit_2.unitIndex = 1;
 
             m_newHero.HeroDbSaveId = 0;
@@ -700,7 +701,7 @@ public class NwSlgArmy
 
         public bool IsMySelfArmy()
         {
-            if (this.armyType == (int)Global.ArmyType.TYPE_MY_SELF_ARMY ||
+            if (this.armyType == (int)Global.ArmyType.MySelf ||
                 this.armyType == (int)Global.ArmyType.TYPE_MY_ALLIED_ARMY)
             {
                 return true;
@@ -712,7 +713,7 @@ public class NwSlgArmy
         }
 		public bool IsEnemyArmy()
 		{
-			if (this.armyType == (int)Global.ArmyType.TYPE_ENEMY_ARMY)
+			if (this.armyType == (int)Global.ArmyType.Enemy)
 			{
 				return true;
 			}
@@ -806,7 +807,7 @@ public class NwSlgArmy
             // Skill lists are sent only for enemy armies. The receiver clears its lists and
             // refills them only from the arrays that are present, so other types arrive with empty
             // skill lists.
-            if (armyType == (int)Global.ArmyType.TYPE_ENEMY_ARMY)//敌方军队
+            if (armyType == (int)Global.ArmyType.Enemy)//敌方军队
             {
                 obj.PutIntArray("autoSkill", autoSkillList.ToArray());
                 obj.PutIntArray("autoSkilllV", autoSkillLvList.ToArray());

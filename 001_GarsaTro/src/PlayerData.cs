@@ -684,7 +684,7 @@ public class PlayerAncientTower
         {
             // The daily free count is raised to the VIP maximum only when the VIP value is larger,
             // so VIP never lowers it. For example, free 1 and VIP 3 gives 3.
-            int freeNum = (int)Global.GetGameConfig(Global.GameConfigType.AncientTowerConfig, (int)Global.AncientTowerFreeParamIndex.ResetTimesPerDay);
+            int freeNum = (int)Global.GetGameConfig(Global.GameConfigType.AncientTowerConfig, (int)Global.AncientTowerConfig.BaseResetNum);
             int vipEffect = LobbyNetworkManager.playerPrivilege.GetCurrentEffectVipLevel();
             if (vipEffect > 0)
             {//vip起作用
@@ -882,7 +882,7 @@ public class PlayerCommandSlot
         CommandSlot cs = null;
         foreach (CommandSlot c in commandSlotList)
         {
-            if (c.type == (int)Global.CommandSlotType.Building &&
+            if (c.type == (int)Global.CommandSlotType.BuildLevelUp &&
                 c.param1 == fhid &&
                 c.isUse != 0)
             {
@@ -1060,7 +1060,7 @@ public class PlayerCommandSlot
         for (int i = 0; i < FinishedOrders.Count; i++)
         {
             CommandSlot cs = FinishedOrders[i];
-            if (cs.type == (int)Global.CommandSlotType.ComposeEquip)
+            if (cs.type == (int)Global.CommandSlotType.EquipRefine)
             {
                 string equipUuid = cs.strParam1;
                 EquipItem ei = LobbyNetworkManager.playerEquip.GetEquipItemByUuid(equipUuid);
@@ -1257,7 +1257,7 @@ public class PlayerDailySignIn
     /// An index of -1 checks every slot and returns true if any one is open now. Otherwise only
     /// slot index is checked.
     /// </summary>
-    public bool IsEnableVipCollect(int index)
+    public bool IsEnableVipCollect(int index = -1)
     {
         CalculationVipCollect();
         Tab_GameConfig data = TableManager.GetGameConfigByID((int)Global.GameConfigType.VipCollect);

@@ -285,7 +285,7 @@ public class PlayerSetting
         }
     }
 
-    public static bool GetUnlockIsNew(int unlockType, string param)
+    public static bool GetUnlockIsNew(int unlockType, string param = "")
     {
         string prefix = PlayerSettingPrefix();
 

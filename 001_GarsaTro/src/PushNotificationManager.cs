@@ -496,6 +496,15 @@ public partial class PushNotificationManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The poll: every pending push extra is handled again, so a reward claim is resent until the
+	/// server's reply removes it.
+	/// </summary>
+	private void CheckExtra()
+	{
+		HandleExtra();
+	}
+
+	/// <summary>
 	/// Changing Extra inside this loop would throw, so the reward entry is removed only later, from
 	/// the server response handler.
 	/// </summary>

@@ -749,7 +749,7 @@ public class Skill
                     {
                         layer = Global.LAYER_ENEMY;
                     }
-                    GlobalFunction.CreateAndShowBattleInfoText(dodgeObj, "", GlobalFunction.InfoType.InfoType_Dodge, layer);
+                    GlobalFunction.CreateAndShowBattleInfoText(dodgeObj, "", (int)Global.BattleInfoType.Dodge, layer);
                     hasDodge = true;
                     target.BufferDodgeTrigger(m_actor);
                     if (target.BattleDetail != null)

@@ -356,7 +356,7 @@ public class SlgCameraControl : MonoBehaviour
         }
     }
 
-    public void FocusPos(Vector3 pos, ClientFoothold cfh, float specMoveTime = 0f, bool isNormalSpeed = false)
+    public void FocusPos(Vector3 pos, ClientFoothold cfh = null, float specMoveTime = 0f, bool isNormalSpeed = false)
     {
         // 点击相同地块，不重新聚焦
         if (this.FocusMove && this.FocusCHF != null && cfh != null && cfh.data.m_id == this.FocusCHF.data.m_id)

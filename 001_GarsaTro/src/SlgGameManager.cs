@@ -712,7 +712,7 @@ public class MapFunctionLisener : ScriptableObject
     /// <summary>
     /// Events with no registered handler are silently ignored.
     /// </summary>
-    public static void HandleResponse(string eventName, MapFunParam param,MapFunParam nextParam)
+    public static void HandleResponse(string eventName, MapFunParam param,MapFunParam nextParam = null)
     {
         HandleResponseDelegate handle;
         if (handlerResponse.TryGetValue(eventName, out handle))
@@ -777,7 +777,7 @@ public class PveFunctionLisener : MonoBehaviour
             }
             else if(eventName == MapFunctionLisener.CLIENT_PALY_TIME_EVENT)
             {
-                GlobalFunction.GetUIManager().CloseUI((int)UIName.TipsUI, true);
+                GlobalFunction.GetUIManager().CloseUI((int)UIInfo.TipsUI, true);
             }
             else if (eventName == MapFunctionLisener.CLIENT_PALY_TIME_OVER_EVENT)
             {
@@ -892,7 +892,7 @@ public class PveFunctionLisener : MonoBehaviour
     /// </summary>
     public static void FinshedFunction(bool needAdd)
     { 
-        GlobalFunction.GetUIManager().CloseUI((int)UIName.TipsUI, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.TipsUI, true);
          
         BuildFunctionClass.ExploreFinished = true;
 

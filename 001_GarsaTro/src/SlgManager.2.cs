@@ -16,7 +16,7 @@ public partial class SlgManager : MonoBehaviour {
 		{
 
 		}
-		else if(army.ArmyState == NwSlgArmy.State.INVADE) 
+		else if(army.ArmyState == NwSlgArmy.State.MOVE) 
 		{
 			bool IsRaidPress = false;
 			if(IsInRaidMode()) {
@@ -381,7 +381,7 @@ public partial class SlgManager : MonoBehaviour {
 								// On its own stronghold the army deploys. On an occupiable one it
 								// occupies. Otherwise it switches to tactics.
 								ChangeToDeploy(army, fh);
-								CheckCreateThief(fh, army.ArmyOwnerType == (short)GetMyForcesId());
+								CheckCreateThief(fh, army.ArmyOwnerType == GetMyForcesId());
 							}
 							else if(SlgGame.Active.CheckFootholdCanBeOccupy(army.ArmyOwnerType,fh)) {
 								//是中立,并且有剩余兵力
@@ -430,7 +430,7 @@ public partial class SlgManager : MonoBehaviour {
 							}
 						}
 
-						if(battle.Entrance == GetMyForcesId()) {
+						if(battle.Entrance == (int)GetMyForcesId()) {
 							if(army.ArmyOwnerType == GetMyForcesId()) {
 								//my entrance
 								fh.GetOwner().HideTransportTrigger();
@@ -443,7 +443,7 @@ public partial class SlgManager : MonoBehaviour {
 								SlgGame.Active.HideArmyDispatchEffect();
 							}
 						}
-						else if(battle.Entrance == GetRaidEnemyForcesId()) {
+						else if(battle.Entrance == (int)GetRaidEnemyForcesId()) {
 							
 							if(army.ArmyOwnerType == GetMyForcesId()) {
 								SlgGame.Active.HideRaidEnemyEntranceEffect();
@@ -460,7 +460,7 @@ public partial class SlgManager : MonoBehaviour {
 					
 					if(army.PlayerName.Equals(m_mySelfName)) {
 						m_occupyCount++;
-						CheckCreateThief(fh, army.ArmyOwnerType == (short)GetMyForcesId());
+						CheckCreateThief(fh, army.ArmyOwnerType == GetMyForcesId());
 						
 					}
 					
@@ -634,7 +634,7 @@ public partial class SlgManager : MonoBehaviour {
 	public static bool CheckAutoMovePath(NwSlgArmy army, bool IsNeedCheckRefit){
 		if(army != null)
 		{
-			if(army.ArmyState == NwSlgArmy.State.INVADE) 
+			if(army.ArmyState == NwSlgArmy.State.MOVE) 
 			{
 				return false;
 			}
@@ -689,7 +689,7 @@ public partial class SlgManager : MonoBehaviour {
 			}
 		}
 		
-		if(army.ArmyState == NwSlgArmy.State.INVADE) {
+		if(army.ArmyState == NwSlgArmy.State.MOVE) {
 			if(army.moveTime > 0) {
 				army.moveTime -= time;
 				if(army.moveTime <= 0) {
@@ -700,7 +700,7 @@ public partial class SlgManager : MonoBehaviour {
 		
 		if(army.m_clientPlayer != null && army.m_clientPlayer.IsThief) {
 			switch(army.ArmyState){
-				case NwSlgArmy.State.INVADE:
+				case NwSlgArmy.State.MOVE:
 					time *= 1f;
 					break;
 			}
@@ -738,7 +738,7 @@ public partial class SlgManager : MonoBehaviour {
 	public static bool CheckMySelfCennection(NwFoothold fh) {
 		NwFoothold entranceFh = GetEntranceFh(GetMyForcesId());
 		if(entranceFh != null) {
-			return CheckFootholdFromAToB(entranceFh.m_id, fh.m_id, GetMyForcesId(), false, false);
+			return CheckFootholdFromAToB(entranceFh.m_id, fh.m_id, (int)GetMyForcesId(), false, false);
 		}
 		return false;
 	}
@@ -1109,7 +1109,7 @@ public partial class SlgManager : MonoBehaviour {
 		NwFoothold fh = FindFhDataById(fhid);
 		if(fh != null) {
 			//NPCs' force
-			int ownerType = fh.m_currentOwnerType;
+			int ownerType = (int)fh.m_currentOwnerType;
             // The owner index is mapped to a force id through the current map template. mode 0
             // tests equality and any other mode tests inequality.
             Tab_MapTemplet mapId = TableManager.GetMapTempletByID(CUR_MAP_TEMPLET);

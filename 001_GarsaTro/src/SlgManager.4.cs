@@ -13,7 +13,7 @@ public partial class SlgManager : MonoBehaviour
 	/// reused as is; otherwise an enemy is built or taken from BeAttacker and a fresh client object
 	/// is spawned for it.
 	/// </summary>
-	public static void ChangeToAttackShow(NwSlgArmy playerData, int enemyUnitID, string enemyName, int forceID, int enemyVipLevel, NwSlgArmy enemyData = null)
+	public static void ChangeToAttackShow(NwSlgArmy playerData, int enemyUnitID, string enemyName, int forceID = 0, int enemyVipLevel = 0, NwSlgArmy enemyData = null)
 	{
 		if (UIChannelManager.CheckCanShowUI(Application.loadedLevelName))
 		{
@@ -624,7 +624,7 @@ public partial class SlgManager : MonoBehaviour
     }
 	public static bool IsInSelfMode()
 	{
-		if (GetSlgMode() == SlgMode.Network_Self_Mode)
+		if (GetSlgMode() == SlgMode.Network_Myself_Terr_Mode)
 		{
 			return true;
 		}

@@ -1097,7 +1097,7 @@ public partial class SlgManager : MonoBehaviour
 	{
 	}
 	
-	public static bool ProcessPlayerMove(NwSlgArmy army, NwFoothold fh, bool isNeedMessage)
+	public static bool ProcessPlayerMove(NwSlgArmy army, NwFoothold fh, bool isNeedMessage = false)
 	{
 		// Own moves in raid mode ignore owner limits.
 		if (IsInRaidMode() && army.m_clientPlayer.IsMySelf())
@@ -1207,7 +1207,7 @@ public partial class SlgManager : MonoBehaviour
 		SlgGame.Active.PostPerformanceFlag = true;
 	}
 	
-	public static void ProcessFootholdChange(int fhId, int bid, ISFSObject fhfObj)
+	public static void ProcessFootholdChange(int fhId, int bid, ISFSObject fhfObj = null)
 	{
 		if (m_bfManager != null)
 		{

@@ -123,13 +123,13 @@ public partial class SlgManager : MonoBehaviour {
     m_corpsKillCount.Clear();
     // Corps ids are seeded from Dwarf up to but not including Undead, so every counted corps
     // starts at zero.
-    for (Actor.Corps corp = Actor.Corps.Dwarf; corp < Actor.Corps.Undead; corp++)
+    for (Actor.Corps corp = Actor.Corps.Dwarf; corp < Actor.Corps.CorpsNum; corp++)
     {
       m_corpsKillCount[GlobalFunction.GetCorpsId(corp)] = 0;
     }
     m_unitLostCount = 0;
     m_corpsLostCount.Clear();
-    for (Actor.Corps corp = Actor.Corps.Dwarf; corp < Actor.Corps.Undead; corp++)
+    for (Actor.Corps corp = Actor.Corps.Dwarf; corp < Actor.Corps.CorpsNum; corp++)
     {
       m_corpsLostCount[GlobalFunction.GetCorpsId(corp)] = 0;
     }
@@ -291,7 +291,7 @@ public partial class SlgManager : MonoBehaviour {
     {
       m_expGain += num;
     }
-    else if (id == (int)PlayerRes.RES_TYPE.LORD_FAME)
+    else if (id == (int)PlayerRes.RES_TYPE.LORD_EXP)
     {
       m_fameGain += num;
     }
@@ -519,7 +519,7 @@ public partial class SlgManager : MonoBehaviour {
       if (propResModel)
       {
         propResModel.transform.FindChild("Raid_Tutorial").gameObject.SetActive(false);
-        clientFh.RemoveResModle(false);
+        clientFh.RemoveResModle();
         clientFh.PlayPointAnimation();
         CreateThief(fh, propResModel, propResEffect);
         Debug.Log("Remove Raid Res Model at foothold: " + clientFh.data.m_id);
@@ -584,13 +584,13 @@ public partial class SlgManager : MonoBehaviour {
     {
       if (cArmy.ThiefResType == PlayerRes.RES_TYPE.TREASURE)
       {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.SceneUIDefine.Raid_Search, (int)RaidSearch.Phase.NORMAL, (int)UiRaidSearch.Child.PortalEntrance, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Raid_Search, (int)RaidSearch.Phase.NORMAL, (int)UIInfo.PortalEntrance, false, true);
       }
     }
   }
 
   // 销毁搬运工
-  public static void DestroyThief(ClientArmyData cThief, bool resLoot)
+  public static void DestroyThief(ClientArmyData cThief, bool resLoot = false)
   {
     // Only a carrier that delivered its load reports the loot to the server. The city node and
     // resource nodes use different requests. The node is then marked as pending.

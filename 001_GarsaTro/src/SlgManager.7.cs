@@ -38,7 +38,7 @@ public partial class SlgManager : MonoBehaviour
         // The button shows once the explore has finished and the explore army, if there is one, is
         // not in the EXPLORE state.
         bool showExploreBtn = ((GetExploreArmy() == null || GetExploreArmy().ArmyState != NwSlgArmy.State.EXPLORE ) && 
-            SlgManager.BuildFunctionClass.ExploreFinished); 
+            BuildFunctionClass.ExploreFinished); 
          
         if (IsInPvEMode())
         {
@@ -400,7 +400,7 @@ public partial class SlgManager : MonoBehaviour
     
     public static bool IsGameInExploreing()
     {
-        if (IsHaveArmyInExplore() || !SlgManager.BuildFunctionClass.ExploreFinished)
+        if (IsHaveArmyInExplore() || !BuildFunctionClass.ExploreFinished)
         {
             return true;
         }
@@ -689,12 +689,12 @@ public partial class SlgManager : MonoBehaviour
             if (IsSelfForce(fhId))
             {
                 param.tableId = location.GetExplorebyIndex(1);
-                param.funIndex = SlgManager.BuildFunctionClass.BuildFunctionIndex.EXPLORE2; 
+                param.funIndex = BuildFunctionClass.BuildFunctionIndex.EXPLORE2; 
             }
             else
             {
                 param.tableId = location.GetExplorebyIndex(0);
-                param.funIndex = SlgManager.BuildFunctionClass.BuildFunctionIndex.EXPLORE1;
+                param.funIndex = BuildFunctionClass.BuildFunctionIndex.EXPLORE1;
 
             }
 
@@ -941,7 +941,7 @@ public partial class SlgManager : MonoBehaviour
         return false;
     }
 
-    public static void AddNvNBattleData(NwNvnBattleInfo battleData, bool isNpc)
+    public static void AddNvNBattleData(NwNvnBattleInfo battleData, bool isNpc = false)
     {
         // A serial is stored only when it is neither cached nor already used, so an army that has
         // been spawned is not cached again.

@@ -264,7 +264,7 @@ public class SoundManager : MonoBehaviour {
 
 	public static bool debugForNvN = false;
 
-	public void PlayBGM( string clipName, float fadeOutTime, float fadeInTime, bool isLoop ) 
+	public void PlayBGM( string clipName, float fadeOutTime = 1.0f, float fadeInTime = 1.0f, bool isLoop = false ) 
 	{
         if ( AudioListener.volume == 0f && !UiLoading.IsCloseVolume )
         {
@@ -305,7 +305,7 @@ public class SoundManager : MonoBehaviour {
 		}
 	}
 
-	public void StopBGM( float _fadeTime )
+	public void StopBGM( float _fadeTime = 0f )
 	{
 		if ( enableBGM ) 
 		{

@@ -202,7 +202,7 @@ public class Spawner : MonoBehaviour
         if (!m_isFromSlg)
         {
             DebugFillAttributeList();
-            GlobalFunction.InitUIManager((int)UIManager.UIGroup.UIBattle, SlgManager.SlgMode.Network_Myself_Terr_Mode);
+            GlobalFunction.InitUIManager((int)UIInfo.UIBattle, SlgManager.SlgMode.Network_Myself_Terr_Mode);
             UIManager.Active.InitUiForSlgMode();
         }
 
@@ -276,12 +276,12 @@ public class Spawner : MonoBehaviour
         Active = this;
         if (!m_isFromSlg)
         {
-            GlobalFunction.InitUIManager((int)UIManager.UIGroup.UIBattle, SlgManager.GetSlgMode());
-            GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIGroup.UIBattle, true, false);
+            GlobalFunction.InitUIManager((int)UIInfo.UIBattle, SlgManager.GetSlgMode());
+            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBattle, true, false);
         }
         else
         {
-            GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIGroup.UIBattle, true, false);
+            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBattle, true, false);
         }
         IsHideGui = false;
 
@@ -308,7 +308,7 @@ public class Spawner : MonoBehaviour
                 TestSceneGui.Active.InitFieldEnemy(m_enemyPrefabs, m_enemyCountList);
                 TestSceneGui.Active.InitBalanceBar();
                 TestSceneGui.Active.InitResultButton();
-                GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIGroup.UIBattle, true, true);
+                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBattle, true, true);
             }
         }
 

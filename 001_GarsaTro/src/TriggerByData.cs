@@ -1022,7 +1022,7 @@ public class TriggerByData : MonoBehaviour
                 break;
             case LabelType.CurrHitPointTrans:
                 // Modes other than raw and transfer leave these labels unchanged.
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondCurrHitPoint(param1);
                 }
@@ -1032,7 +1032,7 @@ public class TriggerByData : MonoBehaviour
                 }
                 break;
             case LabelType.CurrPowerTrans:
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondCurrPower(param1);
                 }
@@ -1048,7 +1048,7 @@ public class TriggerByData : MonoBehaviour
             case LabelType.NextLevel:
                 // Next-level labels show the transfer target's values when the control is in
                 // transfer mode.
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondNextLevel(param1);
                 }
@@ -1058,7 +1058,7 @@ public class TriggerByData : MonoBehaviour
                 }
                 break;
             case LabelType.NextHitPoint:
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondNextHitPoint(param1);
                 }
@@ -1068,7 +1068,7 @@ public class TriggerByData : MonoBehaviour
                 }
                 break;
             case LabelType.NextAndMaxHp:
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondNextAndMaxHp(param1);
                 }
@@ -1078,7 +1078,7 @@ public class TriggerByData : MonoBehaviour
                 }
                 break;
             case LabelType.NextPower:
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondNextPower(param1);
                 }
@@ -1088,7 +1088,7 @@ public class TriggerByData : MonoBehaviour
                 }
                 break;
             case LabelType.NextAndMaxPower:
-                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+                if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
                 {
                     RespondNextAndMaxPower(param1);
                 }
@@ -1424,7 +1424,7 @@ public class TriggerByData : MonoBehaviour
     {
         // This warning only applies to plain level-ups. In transfer mode it returns without
         // touching visibility, so the object keeps whatever state it already had.
-        if (UIUnitControl.Active.m_dataMode != UIUnitControl.DataMode.RawData)
+        if (UIUnitControl.Active.m_dataMode != UIUnitControl.DataMode.TrainData)
         {
             return;
         }
@@ -1464,7 +1464,7 @@ public class TriggerByData : MonoBehaviour
     /// </summary>
     void RespondUnitAttributeUpgrade(object param1)
     {
-        if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.RawData)
+        if (UIUnitControl.Active.m_dataMode == UIUnitControl.DataMode.TrainData)
         {
             Tab_UnitAttribute nextAttribute = UIUnitControl.Active.GetNextAttributeData();
             if (nextAttribute != null && nextAttribute.Id > 0)

@@ -67,7 +67,7 @@ public class UIAssistantSkill : UIControl
         OnSelectSkill(GetSkillItemObjParam(firstIndex));
     }
 
-    public void RefeshAssistantSkillUI(int fhid)
+    public void RefeshAssistantSkillUI(int fhid = 999)
     {
         // 999 refreshes whichever foothold is open.
         if (fhid == SelectFhId || fhid == 999)

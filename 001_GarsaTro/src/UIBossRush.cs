@@ -421,7 +421,7 @@ public class UIBossRush : UIControl
             return;
         // The world map is entered only when the equipment bag is not full. The BossRush screen is
         // closed first.
-        GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIID.FU_BOSSRUSH, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_BOSSRUSH, true);
         SlgCameraControl.Active.DisableCamera();
         // The PVE atlas target is set only if the world map manager already exists. Otherwise only
         // the UI switch happens.
@@ -430,7 +430,7 @@ public class UIBossRush : UIControl
             UIWorldMapManager.Active.specPveMapAtlasId = int.Parse(mapAtlasId);
             UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.PVE);
         }
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIID.BASE_WORLDMAP, (int)UIManager.SceneID.Game, (int)UIManager.SceneID.Lobby, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BASE_WORLDMAP, (int)UIManager.SceneID.Game, (int)UIManager.SceneID.Lobby, true, true);
     }
 
     public void RefreshAttackPanel()
@@ -761,19 +761,19 @@ public class UIBossRush : UIControl
         Tab_DBArmyTroopSave da = TableManager.GetDBArmyTroopSaveByID(ua.DBSaveId);
         // The boss troop's UnitSaveId is passed on as the enemy race to the troop screen.
         UITroopControl.CurEnemyRaceID = da.UnitSaveId;
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIID.FU_TROOPCONTROL, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.FU_TROOPCONTROL, false, true);
         HideArmyRecruit();
     }
 
     void OpenItemShop()
     {
-        UIManager.Active.SetUIActive((int)UIManager.UIID.FU_ITEMSHOP, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.FU_ITEMSHOP, false, true);
         HideUI();
     }
 
     void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive((int)UIManager.UIID.FU_UPGRADE, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.FU_UPGRADE, false, true);
         HideUI();
     }
 
@@ -817,7 +817,7 @@ public class UIBossRush : UIControl
 
     void OnBuyCommand()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)(UIManager.UIID.FU_GENERALPKG), (int)(UIManager.ThreeCoinType.Diamond), (int)(UIManager.SceneID.Update), false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)(UIInfo.FU_GENERALPKG), (int)(UIManager.ThreeCoinType.Diamond), (int)(UIManager.SceneID.Update), false, true);
         HideUI();
     }
 
@@ -831,7 +831,7 @@ public class UIBossRush : UIControl
 
     void OnClose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIID.FU_BOSSRUSH, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_BOSSRUSH, true);
         if (UiBattleGuide.EntryFormBattleGuild)
         {
             //返回从战斗指南进入
@@ -881,7 +881,7 @@ public class UIBossRush : UIControl
         {
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.BossRushUnlock);
             unlockArrow.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(1719, -1, (int)UIManager.UIID.FU_SHADE, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1719, -1, (int)UIInfo.FU_SHADE, false, true);
             // The handler is added to a shared event and is never removed in the shown code. It
             // fires on that event's next step.
             FeatureTutorial.NextStep += EndUnlockTutorial;
@@ -896,7 +896,7 @@ public class UIBossRush : UIControl
     {
         unlockArrow.SetActive(false);
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.BossRushUnlock);
-        GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIID.FU_SHADE, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_SHADE, true);
         // Chains into the attack tutorial once the unlock tutorial finishes.
         CheckStartAttackTutorial();
     }
@@ -911,7 +911,7 @@ public class UIBossRush : UIControl
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.BossRushAttack);
             attackArrow1.SetActive(true);
             attackArrow2.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(1720, -1, (int)UIManager.UIID.FU_SHADE, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1720, -1, (int)UIInfo.FU_SHADE, false, true);
             WalnutUiStructure ws = bossInfo.GetComponent<WalnutUiStructure>();
             GameObject attackBtn = ws.GetObj<GameObject>("attackBtn");
             ta = UITutorialArrow.Create(attackBtn, attackBtn.transform.parent);
@@ -928,6 +928,6 @@ public class UIBossRush : UIControl
         attackArrow1.SetActive(false);
         attackArrow2.SetActive(false);
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.BossRushAttack);
-        GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIID.FU_SHADE, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_SHADE, true);
     }
 }

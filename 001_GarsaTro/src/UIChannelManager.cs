@@ -1859,7 +1859,7 @@ public class UIChannelManager : UIControl
                     content.text = data.content;
 
                     GameObject icon = wus.GetObj<GameObject>("icon");
-                    ServerExtraEnemySlot slot = NetworkExtraEnemy.GetExtraEnemyById(data.extraEnemyId);
+                    ServerExtraEnemy slot = NetworkExtraEnemy.GetExtraEnemyById(data.extraEnemyId);
                     bool isInProcess = (slot != null);
                     if (isInProcess)
                     {
@@ -2661,7 +2661,7 @@ public class UIChannelManager : UIControl
     /// An extra-enemy flag overrides the self/other type. Own messages are not queued to the
     /// ticker.
     /// </summary>
-    public void AddServerChat(int time, string content, int vip, int icon, string name, string uuid, bool isExtraEnemy)
+    public void AddServerChat(int time, string content, int vip, int icon, string name, string uuid, bool isExtraEnemy = false)
     {
         ServerChatData data = new ServerChatData();
         if (uuid.Equals(LobbyNetworkManager.playerInfo.GetUUID()))

@@ -64,30 +64,30 @@ public class UIEmailBind : UIControl {					// Inherit from UIControl.
 		// platform value is compared below.
 		int Active = 0;
 		PlayerSetting.LoadPlayerSelectLoginPlatform (ref Active);
-		if(Active == (int)Global.LoginPlatform.Type_Email)
+		if(Active == (int)Global.LoginPlatformType.Email)
 		{
 			SelectBindEmail();
 		}
-		else if(Active == (int)Global.LoginPlatform.Type_Naver)
+		else if(Active == (int)Global.LoginPlatformType.Naver)
 		{
 			ShowNaverInfo();
 		}
-		else if(Active == (int)Global.LoginPlatform.Type_Facebook)
+		else if(Active == (int)Global.LoginPlatformType.Facebook)
 		{
 			// A saved Facebook platform shows the e-mail panel filled from the server-bound
 			// e-mail, and a saved GameCenter platform shows the Facebook panel.
 			ShowEmailInfo();
 		}
-		else if(Active == (int)Global.LoginPlatform.Type_Visitor)
+		else if(Active == (int)Global.LoginPlatformType.Visitor)
 		{
 			SelectBindEmail();
 		}
-		else if(Active == (int)Global.LoginPlatform.Type_Kakao)
+		else if(Active == (int)Global.LoginPlatformType.Kakao)
 		{
 			// Kakao leaves every panel in whatever state it already had.
 			return;
 		}
-		else if(Active == (int)Global.LoginPlatform.Type_GameCenter)
+		else if(Active == (int)Global.LoginPlatformType.GameCenter)
 		{
 			ShowFacebookInfo();
 		}
@@ -95,7 +95,7 @@ public class UIEmailBind : UIControl {					// Inherit from UIControl.
 
 	public void OnQuit()
 	{
-		GlobalFunction.GetUIManager().CloseUI((int)UIID.Email_Bind, true);
+		GlobalFunction.GetUIManager().CloseUI((int)UIInfo.Email_Bind, true);
 	}
 
 	public void OnReturnToLogin()

@@ -69,7 +69,7 @@ public class UIEquipTips : UIControl
 		
 		// The panel is made active before filling so the widgets and animations below exist in a
 		// shown state.
-		GlobalFunction.GetUIManager().SetUIActive((int)UIID.Member_Equipment_Tips, false, true);
+		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Member_Equipment_Tips, false, true);
 		InitEquipUi();
 	}
 
@@ -261,7 +261,7 @@ public class UIEquipTips : UIControl
 	
 	public void CloseUI(ActiveAnimation anim)
 	{
-        GlobalFunction.GetUIManager().CloseUI((int)UIID.Member_Equipment_Tips, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.Member_Equipment_Tips, true);
 		isClose = false;
 	}
 

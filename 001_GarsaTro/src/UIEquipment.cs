@@ -3624,7 +3624,7 @@ public class UIEquipment : UIControl
     /// <summary>
     /// 刷新卸载后的武将装备信息
     /// </summary>
-    public void RefreshEquipmentItemAfterUnWear(bool isNeedUnWear)
+    public void RefreshEquipmentItemAfterUnWear(bool isNeedUnWear = true)
     {
         if (m_currentHero == null)
         {

@@ -133,7 +133,7 @@ public class UIExploreControl : UIControl
     public static void OpenOtherMsgUI(SUPER_UI_TYPE type)
     {
         UIManager uim = GlobalFunction.GetUIManager();
-        uim.SetUIActive(UIManager.LayerType.PERSISTENT, (int)type, (int)UIControl.UIType.EXPLORE_UI, false, true);
+        uim.SetUIActive(UIInfo.PERSISTENT, (int)type, (int)UIInfo.EXPLORE_UI, false, true);
     }
 
     /// <summary>
@@ -797,7 +797,7 @@ public class UIExploreControl : UIControl
             {
                 // A confirmFunctionId of zero or less ends the tutorial chain. The UI is closed
                 // before the events fire, so any dialog they open starts from a closed panel.
-                GlobalFunction.GetUIManager().CloseUI((int)UIControl.UIType.EXPLORE_UI, true);
+                GlobalFunction.GetUIManager().CloseUI((int)UIInfo.EXPLORE_UI, true);
 
                 if (FeatureTutorial.CheckIsInFeatureTutorial())
                 {
@@ -856,12 +856,12 @@ public class UIExploreControl : UIControl
 
     public void OnBattlePowerCheck()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIControl.UIType.EXPLORE_UI, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.EXPLORE_UI, true);
     }
 
     public void OnBattleLose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIControl.UIType.EXPLORE_UI, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.EXPLORE_UI, true);
         // Closing the dialog shows the PvE result only once every one of the player's armies is
         // routed.
         if (SlgManager.IsInPvEMode() && SlgGame.Active)
@@ -875,8 +875,8 @@ public class UIExploreControl : UIControl
 
     public void OnQuitPVE()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIControl.UIType.EXPLORE_UI, true);
-        GlobalFunction.GetUIManager().SetUIActive((int)UIControl.UIType.PVEResultUI, false, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.EXPLORE_UI, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.PVEResultUI, false, true);
     }
 
     public void OnQuitNVN()
@@ -886,7 +886,7 @@ public class UIExploreControl : UIControl
 
     public void OnNodeExploreOver()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIControl.UIType.EXPLORE_UI, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.EXPLORE_UI, true);
         // The flag is set before refreshing the explore icon.
         SlgManager.locOverShowed = true;
         SlgManager.UpdateExploreIcon(true);
@@ -894,7 +894,7 @@ public class UIExploreControl : UIControl
 
     public void OnBackToEntrance()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIControl.UIType.EXPLORE_UI, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.EXPLORE_UI, true);
         if (SlgManager.m_selectArmy != null)
         {
             SlgManager.m_selectArmy.m_clientPlayer.BackToBase();

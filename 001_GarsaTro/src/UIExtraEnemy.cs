@@ -457,7 +457,7 @@ public class UIExtraEnemy : UIControl
         if (giftIdList.Count >= 1)
         {
             Tab_Gift gift = TableManager.GetGiftByID(giftIdList[0]);
-            if (gift.GiftType == (int)ProductType.Item)
+            if (gift.GiftType == (int)Global.GiftType.Item)
             {
                 sprite1Obj.gameObject.SetActive(false);
                 sprite1ItemObj.transform.parent.gameObject.SetActive(true);
@@ -481,7 +481,7 @@ public class UIExtraEnemy : UIControl
         if (giftIdList.Count >= 2)
         {
             Tab_Gift gift = TableManager.GetGiftByID(giftIdList[1]);
-            if (gift.GiftType == (int)ProductType.Item)
+            if (gift.GiftType == (int)Global.GiftType.Item)
             {
                 sprite2Obj.gameObject.SetActive(false);
                 sprite2ItemObj.transform.parent.gameObject.SetActive(true);
@@ -523,11 +523,11 @@ public class UIExtraEnemy : UIControl
                 spriteName = TableManager.GetResourcesSettingByID(resId).Icon;
                 num = GlobalFunction.GetGiftResNum(gift);
                 break;
-            case (int)ProductType.HC:
+            case (int)Global.GiftType.Hc:
                 spriteName = 109;
                 num = int.Parse(gift.GetGiftParbyIndex(0));
                 break;
-            case (int)ProductType.Item:
+            case (int)Global.GiftType.Item:
                 spriteName = 600;
                 int itemId = int.Parse(gift.GetGiftParbyIndex(0));
                 num = int.Parse(gift.GetGiftParbyIndex(1));
@@ -546,7 +546,7 @@ public class UIExtraEnemy : UIControl
 
         // Non-item gifts reuse one icon group. Exactly one child is switched on for the resource
         // type, and every other child is turned off.
-        if (gift.GiftType != (int)ProductType.Item)
+        if (gift.GiftType != (int)Global.GiftType.Item)
         {
             GameObject coinObj = sprite.transform.FindChild("Icon_Coin").gameObject;
             GameObject hcObj = sprite.transform.FindChild("Icon_HC").gameObject;
@@ -557,22 +557,22 @@ public class UIExtraEnemy : UIControl
             bool showHC = false;
             bool showSoul = false;
             bool showMetal = false;
-            if (gift.GiftType == (int)ProductType.HC)
+            if (gift.GiftType == (int)Global.GiftType.Hc)
             {
                 showHC = true;
             }
             else
             {
                 int resType = int.Parse(gift.GetGiftParbyIndex(0));
-                if (resType == (int)ResourceType.Soul)
+                if (resType == (int)PlayerRes.RES_TYPE.SOUL_GEM)
                 {
                     showSoul = true;
                 }
-                else if (resType == (int)ResourceType.Coin)
+                else if (resType == (int)PlayerRes.RES_TYPE.GOLD)
                 {
                     showCoin = true;
                 }
-                else if (resType == (int)ResourceType.Metal)
+                else if (resType == (int)PlayerRes.RES_TYPE.METAL)
                 {
                     showMetal = true;
                 }
@@ -1145,7 +1145,7 @@ public class UIExtraEnemy : UIControl
         ServerExtraEnemy see = NetworkExtraEnemy.GetExtraEnemyById(curExtraEnemyId);
         if (see != null && see.valid > 0)
         {
-            if (see.createUuid == LobbyNetworkManager.playerInfo.GetUUID() || (ExtraEnemyStatus)see.status != ExtraEnemyStatus.InPreparation)
+            if (see.createUuid == LobbyNetworkManager.playerInfo.GetUUID() || see.status != GameDefineGuild.ExtraEnemyStatus.Appear)
             {
                 int totalCD = Global.GetGameConfigInt(Global.GameConfigType.ExtraEnemyBattleCD, 0);
                 int curCD = LobbyNetworkManager.playerGameInfo.GetExtraEnemyBattleCD();
@@ -1154,7 +1154,7 @@ public class UIExtraEnemy : UIControl
                 {
                     if (!LobbyNetworkManager.playerPrivilege.IsCanBuyExtraEnemyBattleCD())
                     {
-                        UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)VipPrivilegesType.ExtraEnemyBattleCD).ToString());
+                        UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)PlayerPrivilege.NewPrivilegeType.ExtraEnemyBuyCD).ToString());
                         return;
                     }
 
@@ -1256,7 +1256,7 @@ public class UIExtraEnemy : UIControl
             {
                 item1Obj.transform.parent.gameObject.SetActive(true);
                 Tab_Gift gift = TableManager.GetGiftByID(giftIdList[0]);
-                if (gift.GiftType == (int)ProductType.Item)
+                if (gift.GiftType == (int)Global.GiftType.Item)
                 {
                     item1Obj.gameObject.SetActive(false);
                     icon1Obj.transform.parent.gameObject.SetActive(true);
@@ -1278,7 +1278,7 @@ public class UIExtraEnemy : UIControl
             {
                 item2Obj.transform.parent.gameObject.SetActive(true);
                 Tab_Gift gift = TableManager.GetGiftByID(giftIdList[1]);
-                if (gift.GiftType == (int)ProductType.Item)
+                if (gift.GiftType == (int)Global.GiftType.Item)
                 {
                     item2Obj.gameObject.SetActive(false);
                     icon2Obj.transform.parent.gameObject.SetActive(true);

@@ -1520,8 +1520,8 @@ public class UIGuildManager : UIControl
         foreach (int enemyId in LobbyNetworkManager.serverGuildData.extraEnemyList)
         {
             ServerExtraEnemy extraEnemy = NetworkExtraEnemy.GetExtraEnemyById(enemyId);
-            // Enemies missing from the lookup or already in the Over state are not counted.
-            if (extraEnemy != null && extraEnemy.status != ExtraEnemyStatus.Over)
+            // Enemies missing from the lookup, routed or gone are not counted.
+            if (extraEnemy != null && extraEnemy.status != GameDefineGuild.ExtraEnemyStatus.Rout && extraEnemy.status != GameDefineGuild.ExtraEnemyStatus.Leave)
             {
                 enemyCount++;
             }
@@ -1539,7 +1539,7 @@ public class UIGuildManager : UIControl
         foreach (int enemyId in LobbyNetworkManager.serverGuildData.extraEnemyList)
         {
             ServerExtraEnemy extraEnemy = NetworkExtraEnemy.GetExtraEnemyById(enemyId);
-            if (extraEnemy != null && extraEnemy.status != ExtraEnemyStatus.Over)
+            if (extraEnemy != null && extraEnemy.status != GameDefineGuild.ExtraEnemyStatus.Rout && extraEnemy.status != GameDefineGuild.ExtraEnemyStatus.Leave)
             {
                 enemyCount++;
             }

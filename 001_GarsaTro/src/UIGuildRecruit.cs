@@ -168,7 +168,7 @@ public class UIGuildRecruit : MonoBehaviour
 		NGUITools.FindInParents<UIDraggablePanel>(this.memberGrid.gameObject).ResetPosition();
 
 		NGUITools.SetActiveSelf(nobody, data.applyDataList.Count < 1);
-		nobodyLabel.text = Global.GetString(selfRank == GameDefineGuild.GuildPlayerRank.Rank0 ? 19447 : 19286);
+		nobodyLabel.text = Global.GetString(selfRank == GameDefineGuild.GuildPlayerRank.Rank1 ? 19447 : 19286);
 		NGUITools.SetActiveSelf(page.gameObject, data.applyDataList.Count >= 1);
 
 		// Must run after currentPage is final so the arrow buttons match the new page count.
@@ -594,7 +594,7 @@ public class UIGuildRecruit : MonoBehaviour
 			ServerGuildData data = LobbyNetworkManager.serverGuildData;
 			ServerGuildPlayerData selfPlayerData = data.GetPlayerDataByName(LobbyNetworkManager.playerInfo.GetNickName());
 			GameDefineGuild.GuildPlayerRank selfRank = selfPlayerData.rank;
-			NGUITools.SetActiveSelf(Active.beInviteButton, selfRank != GameDefineGuild.GuildPlayerRank.Rank0 && UIGuildManager.guildInviteDataList.Count > 0);
+			NGUITools.SetActiveSelf(Active.beInviteButton, selfRank != GameDefineGuild.GuildPlayerRank.Rank1 && UIGuildManager.guildInviteDataList.Count > 0);
 			
 			Active.beInviteNewLabel.text = UIGuildManager.guildInviteDataList.Count.ToString();			
 		}

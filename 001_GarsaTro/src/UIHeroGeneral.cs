@@ -515,7 +515,7 @@ public class UIHeroGeneral : UIControl
         bool showTip = false;
         // Stops at the first equip slot that needs a reminder; one is enough to show the
         // hero-level tip.
-        for (Global.HeroEquipList i = Global.HeroEquipList.Weapon; i < Global.HeroEquipList.Max; ++i)
+        for (Global.HeroEquipList i = Global.HeroEquipList.Weapon; i < Global.HeroEquipList.MaxNum; ++i)
         {
             if (GlobalFunction.CheckNeedShowWearEquipReminderByType(hero, i))
             {
@@ -745,7 +745,7 @@ public class UIHeroGeneral : UIControl
     void OpenRecruit()
     {
         EnableCamera(false);
-        GlobalFunction.GetUIManager().SetUIActive(UIDefine.Inside_Recruit, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.Inside_Recruit, false, true);
     }
 
 	public void OpenHero(string heroId)
@@ -755,7 +755,7 @@ public class UIHeroGeneral : UIControl
 
 		int index = int.Parse(heroId);
 		UIHeroPanel.SetDefaultHero(index);
-		UIManager.Active.SetUIActive(UIDefine.UI_HeroPanel, false, true);
+		UIManager.Active.SetUIActive(UIInfo.UI_HeroPanel, false, true);
 		EnableCamera(false);
 
         //触发武器强化引导教学
@@ -795,7 +795,7 @@ public class UIHeroGeneral : UIControl
 
     public void CloseUI()
     {
-        GlobalFunction.GetUIManager().CloseUI(UIDefine.Inside_HeroGeneral_Person, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.Inside_HeroGeneral_Person, true);
         UIAncientTower.RecoveryUI();
         UIBossRush.RecoveryUI();
 
@@ -850,7 +850,7 @@ public class UIHeroGeneral : UIControl
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.ExpPotionGuide);
             DefaultHeroDbsaveId = ExpPotionTutorialHeroID;
             ExpPotionTutorialHeroItemArrow.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(UIDefine.Inside_ExpPotion_Guide_new, (int)UICacheType.DoNothing, (int)UILayerSortOrder.LayerUI3, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.Inside_ExpPotion_Guide_new, (int)UIInfo.DoNothing, (int)UIInfo.LayerUI3, false, true);
             // The arrow is parented beside the chosen hero item so it scrolls along with the grid.
             ta = UITutorialArrow.Create(ExpPotionTutorialHeroItem, ExpPotionTutorialHeroItem.transform.parent);
 
@@ -866,7 +866,7 @@ public class UIHeroGeneral : UIControl
             ta.DestroySelf();
 
         ExpPotionTutorialHeroItemArrow.SetActive(false);
-        GlobalFunction.GetUIManager().CloseUI(UIDefine.Inside_ExpPotion_Guide, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.Inside_ExpPotion_Guide, true);
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.ExpPotionGuide);
     }
 }

@@ -178,7 +178,7 @@ public class UIHeroInfo : UIControl
 
     void Close()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)Window_Type.Window_HeroAttributeInfo, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.Window_HeroAttributeInfo, true);
     }
 
     public void ShowServerLadderInfo(ServerLadderData sld)
@@ -608,7 +608,7 @@ public class UIHeroInfo : UIControl
                 attackBuyBtn.SetActive(false);
                 // The skip price is read from ladder config each frame and written on the cooldown
                 // button.
-                attackBtnCD.transform.FindChild("Num").GetComponent<UILabel>().text = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfig.LadderCdBuyHc).ToString();
+                attackBtnCD.transform.FindChild("Num").GetComponent<UILabel>().text = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigType.AttackCDHC).ToString();
             }
             else
             {
@@ -678,11 +678,11 @@ public class UIHeroInfo : UIControl
         // VIP warning and no price.
         if (!LobbyNetworkManager.playerPrivilege.IsCanBuyLadderAttackCD())
         {
-            UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)UIWarningPanel.WarningVip.TomeOutVipLimit).ToString());
+            UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)PlayerPrivilege.NewPrivilegeType.LadderBuyAttackCD).ToString());
             return;
         }
 
-        int hc = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfig.LadderCdBuyHc);
+        int hc = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigType.AttackCDHC);
         // The confirmation dialog opens only when CheckGotoBuyHC returns false. The actual
         // purchase is sent from BuyCDConfirm.
         bool isEnough = GlobalFunction.CheckGotoBuyHC(hc);
@@ -695,7 +695,7 @@ public class UIHeroInfo : UIControl
     void ShowHCBuyCDWarning()
     {
         hcBuyCDWarning.SetActive(true);
-        int hc = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfig.LadderCdBuyHc);
+        int hc = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigType.AttackCDHC);
         UILabel label = hcBuyCDWarning.transform.FindChild("HC/Label_HC").GetComponent<UILabel>();
         label.text = string.Format(LabelString.GetString(label), hc);
     }
@@ -719,7 +719,7 @@ public class UIHeroInfo : UIControl
         // A VIP level with no attempt purchases at all gets the VIP warning, not the shop.
         if (LobbyNetworkManager.playerPrivilege.GetCurVipLvCanBuyLadderAttackCountNum() <= 0)
         {
-            UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)UIWarningPanel.WarningVip.LadderCountVipLimit).ToString());
+            UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)PlayerPrivilege.NewPrivilegeType.LadderBuyAttackCount).ToString());
             return;
         }
 
@@ -957,7 +957,7 @@ public class UIHeroInfo : UIControl
         // MaxEquip and any values after it are counters, not slots, so they are skipped.
         foreach (Global.HeroEquipList eT in Enum.GetValues(typeof(Global.HeroEquipList)))
         {
-            if (eT >= Global.HeroEquipList.MaxEquip)
+            if (eT >= Global.HeroEquipList.MaxNum)
             {
                 continue;
             }

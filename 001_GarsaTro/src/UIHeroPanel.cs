@@ -617,14 +617,14 @@ public class UIHeroPanel : UIControl
     public void CLose()
     {
         UIHeroGeneral.RecoveryUI();
-        GlobalFunction.GetUIManager().CloseUI(UIConfig.UIID.Hero_Panel, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.Hero_Panel, true);
         if(UIHeroGeneral.Active && UIHeroGeneral.Active.gameObject.activeInHierarchy)
             UIHeroGeneral.Active.RefreshHeroItem();
     }
 
     void OnSelectHero()
     {
-        GlobalFunction.GetUIManager().SetUIActive(UIConfig.UIID.Panel_RightTop, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.Panel_RightTop, false, true);
 
         UISelectionHeroOrArmy.Active.ShowHeroList();
     }
@@ -1085,7 +1085,7 @@ public class UIHeroPanel : UIControl
             case Global.HeroEquipList.Horn:
             case Global.HeroEquipList.Flag:
             case Global.HeroEquipList.Ornaments:
-                UIManager.Active.SetUIActive(UIConfig.UIID.Equipment_intensify, false, true);
+                UIManager.Active.SetUIActive(UIInfo.Equipment_intensify, false, true);
                 if (UIEquipment.Active != null)
                 {
                     NwHero _hero = m_allHeros[m_currentHeroIndex];
@@ -1111,7 +1111,7 @@ public class UIHeroPanel : UIControl
             int index = int.Parse(idxParam);
             UIUnitSkillControl.DefSkillIdx = index;
         }
-        GlobalFunction.GetUIManager().SetUIActive(UIConfig.UIID.skill_preview_visible_align, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.skill_preview_visible_align, false, true);
         skillTutorialArrow.SetActive(false);
     }
 
@@ -1168,7 +1168,7 @@ public class UIHeroPanel : UIControl
         NwHero hero = GetCurHero();
         if (hero != null)
         {
-            GlobalFunction.GetUIManager().SetUIActive(0, hero.HeroDbSaveId, UIConfig.UIID.Hero_Add_Exp_Panel, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(0, hero.HeroDbSaveId, UIInfo.Hero_Add_Exp_Panel, false, true);
         }
     }
 
@@ -1180,7 +1180,7 @@ public class UIHeroPanel : UIControl
             // The base UI camera stays on for the limit panel. Only the model and high cameras are
             // switched off.
             EnableModeCameras(false);
-            GlobalFunction.GetUIManager().SetUIActive(0, hero.HeroDbSaveId, UIConfig.UIID.Hero_Limit_Attr_Panel, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(0, hero.HeroDbSaveId, UIInfo.Hero_Limit_Attr_Panel, false, true);
         }
         attributeTutorialArrow.SetActive(false);
     }

@@ -303,7 +303,7 @@ public class UILadder : UIControl
             ServerLadderData sld = searchResult[index];
             // The info dialog is opened first and is filled only if it actually became active.
             // canAttack is set to true here because these are challengeable opponents.
-            GlobalFunction.GetUIManager().SetUIActive((int)UIWindowsIndex.Dialog_HeroInfo, false, true);
+            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Dialog_HeroInfo, false, true);
             if (UIHeroInfo.Active && UIHeroInfo.Active.gameObject.activeInHierarchy)
             {
                 UIHeroInfo.canAttack = true;
@@ -337,7 +337,7 @@ public class UILadder : UIControl
 
     private void OnClose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIWindowsIndex.Slg_Ladder, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.Slg_Ladder, true);
         if (UiBattleGuide.EntryFormBattleGuild)
         {
             if (UiBattleGuide.Active)
@@ -354,7 +354,7 @@ public class UILadder : UIControl
         // A VIP level that allows zero purchases goes to the VIP warning instead of the shop.
         if (LobbyNetworkManager.playerPrivilege.GetCurVipLvCanBuyLadderAttackCountNum() <= 0)
         {
-            UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)FunctionOpenTableIndex.Ladder).ToString());
+            UIWarningPanel.Show(UIWarningPanel.ShowType.Vip, ((int)PlayerPrivilege.NewPrivilegeType.LadderBuyAttackCount).ToString());
             return;
         }
 
@@ -556,7 +556,7 @@ public class UILadder : UIControl
             if (sld.rank == rank)
             {
                 ServerLadderData sldEnemy = sld;
-                GlobalFunction.GetUIManager().SetUIActive((int)UIWindowsIndex.Dialog_HeroInfo, false, true);
+                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Dialog_HeroInfo, false, true);
                 if (UIHeroInfo.Active && UIHeroInfo.Active.gameObject.activeInHierarchy)
                 {
                     // Leaderboard entries open the info dialog with attacking disabled.
@@ -579,9 +579,9 @@ public class UILadder : UIControl
         UILabel labelDesc = wus.GetObj<UILabel>("desc");
         // The rule text takes three config values in this order: attempts, honor for a win, honor
         // for a loss.
-        int AttackTime = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigIndex.AttackTime);
-        int WinGainHonorPoints = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigIndex.WinGainHonorPoints);
-        int FailGainHonorPoints = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigIndex.FailGainHonorPoints);
+        int AttackTime = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigType.AttackCount);
+        int WinGainHonorPoints = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigType.WinSoulNum);
+        int FailGainHonorPoints = Global.GetGameConfigInt(Global.GameConfigType.LadderConfig, (int)Global.LadderConfigType.LoseSoulNum);
         labelDesc.text = string.Format(LabelString.GetString(labelDesc), AttackTime, WinGainHonorPoints, FailGainHonorPoints);
 
         int rank = LobbyNetworkManager.playerLadder.rank;
@@ -653,15 +653,15 @@ public class UILadder : UIControl
         // and gold packages use the fixed coin icon. Other gift types leave icon and num at 0.
         switch (giftData.GiftType)
         {
-            case (int)Tab_Gift.Type.ResourceGiftPackage:
-            case (int)Tab_Gift.Type.ResourceGiftPackageWithRate:
+            case (int)Global.GiftType.ResAbs:
+            case (int)Global.GiftType.ResFloat:
                 {
                     int resourceId = int.Parse(giftData.GetGiftParbyIndex(0));
                     icon = TableManager.GetResourcesSettingByID(resourceId).Icon;
                     num = GlobalFunction.GetGiftResNum(giftData);
                 }
                 break;
-            case (int)Tab_Gift.Type.GoldGiftGackage:
+            case (int)Global.GiftType.Hc:
                 {
                     icon = (int)ResourcesIconIndex.sns_coin;
                     num = int.Parse(giftData.GetGiftParbyIndex(0));
@@ -671,25 +671,25 @@ public class UILadder : UIControl
         }
         // ItemDisplay gifts leave the three currency icons in whatever state the copied row
         // already had.
-        if (giftData.GiftType != (int)Tab_Gift.Type.ItemDisplay)
+        if (giftData.GiftType != (int)Global.GiftType.Item)
         {
             bool showGold = false, showHC = false, showSoul = false, showTantiumOre = false;
-            if (giftData.GiftType == (int)Tab_Gift.Type.GoldGiftGackage)
+            if (giftData.GiftType == (int)Global.GiftType.Hc)
             {
                 showHC = true;
             }
             else
             {
                 int resourceId = int.Parse(giftData.GetGiftParbyIndex(0));
-                if (resourceId == (int)ResourcesType.RMB)
+                if (resourceId == (int)PlayerRes.RES_TYPE.SOUL_GEM)
                 {
                     showSoul = true;
                 }
-                else if (resourceId == (int)ResourcesType.GOLD)
+                else if (resourceId == (int)PlayerRes.RES_TYPE.GOLD)
                 {
                     showGold = true;
                 }
-                else if (resourceId == (int)ResourcesType.TANTIUM)
+                else if (resourceId == (int)PlayerRes.RES_TYPE.METAL)
                 {
                     showTantiumOre = true;
                 }

@@ -329,18 +329,18 @@ public class UILibrary : UIControl
 
     void OnClickBoard()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)WalnutEnum.UIFrameID.OTHER_PLAYER_INFO, false);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.OTHER_PLAYER_INFO, false);
         NetworkMission.MissionUI(1);
     }
 
     void OnClickRaidHistory()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)WalnutEnum.UIFrameID.RAID_KFRECORD, false);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.RAID_KFRECORD, false);
     }
     
     void OnClickEmail()
     {
-	    GlobalFunction.GetUIManager().SetUIActive((int)WalnutEnum.UIFrameID.GM_EMAIL, false);
+	    GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.GM_EMAIL, false);
     }
     
     void OnClickFacebook()
@@ -350,12 +350,12 @@ public class UILibrary : UIControl
 
     public void OnClickBranoLixSupport()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)WalnutEnum.UIFrameID.SMART_BZ_SUPPORT_MAIN_SCREEN,false);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.SMART_BZ_SUPPORT_MAIN_SCREEN,false);
 
     }
     
     void OnClose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)WalnutEnum.UIFrameID.GM_LIBRARY);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.GM_LIBRARY);
     }
 }

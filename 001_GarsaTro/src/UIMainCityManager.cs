@@ -261,7 +261,7 @@ public class UIMainCityManager : UIControl {
 
     public void OnClickEmail()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)CONSTANTS.UI_ID.UI_POPUP_EMAIL, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_POPUP_EMAIL, false, true);
         // The email click clears the "New" marker beside the bind button.
         buttonBind.transform.parent.FindChild("Label_New").gameObject.SetActive(false);        
     }
@@ -273,7 +273,7 @@ public class UIMainCityManager : UIControl {
 
     public void OnClickBranoLixSupport()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)CONSTANTS.UI_ID.UI_POPUP_BRANOLIX_SUPPORT, false, true);        
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_POPUP_BRANOLIX_SUPPORT, false, true);        
     }
 
     void OnClickFacebook()
@@ -289,7 +289,7 @@ public class UIMainCityManager : UIControl {
 
 	public void OnClickBoard() 
 	{
-        GlobalFunction.GetUIManager().SetUIActive((int)CONSTANTS.UI_ID.UI_POPUP_BOARD, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_POPUP_BOARD, false, true);
         NetworkMission.MissionUI((int)GameDefineMission.RankType.COUNTRY);
 	}
 
@@ -312,7 +312,7 @@ public class UIMainCityManager : UIControl {
 
     public void OnClickRaidHistory()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)CONSTANTS.UI_ID.UI_POPUP_RAID_HISTORY_LIST, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_POPUP_RAID_HISTORY_LIST, false, true);
     }
 
 	public void Disconnect()
@@ -326,7 +326,7 @@ public class UIMainCityManager : UIControl {
 
     public void OnClickGuild()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)CONSTANTS.UI_ID.UI_POPUP_GUILD, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_POPUP_GUILD, false, true);
         buttonGuild.transform.parent.FindChild("Label_New").gameObject.SetActive(false);
     }
     

@@ -29,6 +29,11 @@ public class UIManager : MonoBehaviour
         Max
     };
 
+    // Also passed to SetUIActive/CloseUI as screen ids, so their values follow UIInfo's.
+    public enum SceneID { Game = 318, Lobby, Update }
+    public enum GameType { TutorialActor = 321 }
+    public enum ThreeCoinType { Diamond = 322 }
+
 	[Serializable]
 	public class UIGroup
 	{
@@ -219,7 +224,7 @@ public class UIManager : MonoBehaviour
 		}
 	}
 
-    public void SetUIActive(int id, bool closeOthers, bool isNeedInitData)
+    public void SetUIActive(int id, bool closeOthers = false, bool isNeedInitData = true)
     {
         SetUIActive(0, 0, id, closeOthers, isNeedInitData);
     }
@@ -247,7 +252,7 @@ public class UIManager : MonoBehaviour
     /// can find their siblings active. The open event always fires last, even if no group matches
     /// the id.
     /// </summary>
-    public void SetUIActive(int fhId, int dbIndex, int id, bool closeOthers, bool isNeedInitData)
+    public void SetUIActive(int fhId, int dbIndex, int id = 1, bool closeOthers = false, bool isNeedInitData = true)
     {
         List<int> uiIdLi = new List<int>();
 

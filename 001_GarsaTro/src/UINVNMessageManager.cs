@@ -203,8 +203,8 @@ public class UINVNMessageManager : UIControl
 
     public void OnClose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)MelmeVan.eUI_Region.REGION_NVN_END_NORMAL, true);
-        UIShowSequence.CloseUI((int)MelmeVan.eUI_Region.REGION_NVN_END_NORMAL);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.REGION_NVN_END_NORMAL, true);
+        UIShowSequence.CloseUI((int)UIInfo.REGION_NVN_END_NORMAL);
     }
 
     private void AwardButton(float rate, int contribution)
@@ -299,7 +299,7 @@ public class UINVNMessageManager : UIControl
         // Equipment is shown in detail only after an equip chest was opened and
         // SetCurrentEquipmentItem stored the item received from the server. Otherwise the goods is
         // shown as an ordinary shop entry.
-        if (goods.GoodsType == (int)UINVNInfoManager.GoodsType.Equip && m_currentEquip != null)
+        if (goods.GoodsType == (int)PublicEnum.GoodsType.EQUIP && m_currentEquip != null)
         {
             chestNum.text = "1";
             UINVNInfoManager.HideBtnCostAndNeed(structure, true);
@@ -323,7 +323,7 @@ public class UINVNMessageManager : UIControl
             int colorRank = GlobalFunction.GetRankByGoodsType(goods.GoodsType, goods.GoodsID);
             rankPic.color = UIEquipment.GetEquipColorByRank(colorRank);
 
-            if (goods.GoodsType == (int)UINVNInfoManager.GoodsType.Equip || goods.GoodsType == (int)UINVNInfoManager.GoodsType.Achievement)
+            if (goods.GoodsType == (int)PublicEnum.GoodsType.EQUIP || goods.GoodsType == (int)PublicEnum.GoodsType.ACHIEVEMENT)
             {
                 chestNum.text = string.Empty;
             }
@@ -428,7 +428,7 @@ public class UINVNMessageManager : UIControl
             return;
 
         Tab_Goods goods = TableManager.GetGoodsByID(targetGoodsId);
-        if (goods.GoodsType != (int)UINVNInfoManager.GoodsType.Item)
+        if (goods.GoodsType != (int)PublicEnum.GoodsType.ITEM)
         {
             return;
         }
@@ -552,11 +552,11 @@ public class UINVNMessageManager : UIControl
         ResourceAddNum = goods.GoodsNumber;
         ResourceBaseNum = goods.GoodsNumber;
 
-        if (goods.GoodsType == (int)UINVNInfoManager.GoodsType.Item)
+        if (goods.GoodsType == (int)PublicEnum.GoodsType.ITEM)
         {
             lbNum.text = "x " + ItemAddNum;
         }
-        else if (goods.GoodsType == (int)UINVNInfoManager.GoodsType.Src)
+        else if (goods.GoodsType == (int)PublicEnum.GoodsType.RESOURCE)
         {
             lbNum.text = "x " + ResourceAddNum;
         }
@@ -613,7 +613,7 @@ public class UINVNMessageManager : UIControl
             return;
 
         Tab_Goods goods = TableManager.GetGoodsByID(targetGoodsId);
-        if (goods.GoodsType != (int)UINVNInfoManager.GoodsType.Src)
+        if (goods.GoodsType != (int)PublicEnum.GoodsType.RESOURCE)
         {
             return;
         }
@@ -703,7 +703,7 @@ public class UINVNMessageManager : UIControl
         TroopControlButton minusButton = objMinusEnable.GetComponent<TroopControlButton>();
         // Points the shared +/- buttons at the resource or item handlers, so that the matching
         // counter and step size are used.
-        if (goods.GoodsType == (int)UINVNInfoManager.GoodsType.Src)
+        if (goods.GoodsType == (int)PublicEnum.GoodsType.RESOURCE)
         {
             if (addButton)
             {
@@ -810,7 +810,7 @@ public class UINVNMessageManager : UIControl
 
         Tab_Goods goods = TableManager.GetGoodsByID(ID);
 
-        if (goods.GoodsType == (int)UINVNInfoManager.GoodsType.Src)
+        if (goods.GoodsType == (int)PublicEnum.GoodsType.RESOURCE)
         {
             // The server takes a number of packs. For example, ResourceAddNum 3000 with
             // GoodsNumber 1000 sends 3. This divides by zero if GoodsNumber is 0.
@@ -833,7 +833,7 @@ public class UINVNMessageManager : UIControl
     private bool isNeedCheckSoleContributeReward(int goodsId)
     {
         Tab_Goods tableGoods = TableManager.GetGoodsByID(goodsId);
-        if (tableGoods.GoodsType == (int)UINVNInfoManager.GoodsType.Achievement)
+        if (tableGoods.GoodsType == (int)PublicEnum.GoodsType.ACHIEVEMENT)
         {
             return true;
         }
@@ -933,7 +933,7 @@ public class UINVNMessageManager : UIControl
 
                     if (!costCheck && !forceCheck && !achiArmyCheck)
                     {
-                        if (item.GoodsType == (int)UINVNInfoManager.GoodsType.Equip)
+                        if (item.GoodsType == (int)PublicEnum.GoodsType.EQUIP)
                         {
                             equipNum++;
                         } 
@@ -1058,7 +1058,7 @@ public class UINVNMessageManager : UIControl
         Tab_Goods item = TableManager.GetGoodsByID(ID);
         // The detail panel is left open after an equip purchase, so that the opened equipment can
         // be shown.
-        if (item.GoodsType != (int)UINVNInfoManager.GoodsType.Equip)
+        if (item.GoodsType != (int)PublicEnum.GoodsType.EQUIP)
         {
             chestInfo.SetActive(false);
         }
@@ -1128,11 +1128,11 @@ public class UINVNMessageManager : UIControl
                 Tab_Goods item = TableManager.GetGoodsByID(shopGoodsID);
                 if (isShowEquip)
                 {
-                    obj.SetActive(item.GoodsType == (int)UINVNInfoManager.GoodsType.Equip);
+                    obj.SetActive(item.GoodsType == (int)PublicEnum.GoodsType.EQUIP);
                 }
                 else
                 {
-                    obj.SetActive(!(item.GoodsType == (int)UINVNInfoManager.GoodsType.Equip));
+                    obj.SetActive(!(item.GoodsType == (int)PublicEnum.GoodsType.EQUIP));
                 }
 
                 int goodsType = (int)item.GoodsType;
@@ -1199,7 +1199,7 @@ public class UINVNMessageManager : UIControl
                 UISprite equipFrame = obj.transform.FindChild("Item/BG_Scale/Equip_Frame").GetComponent<UISprite>();
                 int colorRank = GlobalFunction.GetRankByGoodsType(goodsType, item.GoodsID);
                 equipFrame.color = UIEquipment.GetEquipColorByRank(colorRank);
-                if (item.GoodsType == (int)UINVNInfoManager.GoodsType.Equip || item.GoodsType == (int)UINVNInfoManager.GoodsType.Achievement)
+                if (item.GoodsType == (int)PublicEnum.GoodsType.EQUIP || item.GoodsType == (int)PublicEnum.GoodsType.ACHIEVEMENT)
                 {
                     itemNum.text = string.Empty;
                 }

@@ -544,7 +544,7 @@ public class UIPlayerAchievementItem : MonoBehaviour {
 	/// <summary>
 	/// Returns an empty string when the id has no table entry.
 	/// </summary>
-	public static string GetDescOnly(int achievementId, bool finished) {
+	public static string GetDescOnly(int achievementId, bool finished = false) {
 		Tab_Achievements meta = TableManager.GetAchievementsByID(achievementId);
 		if (meta != null) {
 			float sliderValue = 0;
@@ -559,7 +559,7 @@ public class UIPlayerAchievementItem : MonoBehaviour {
 	/// of 10 gives 0.3 and "3/10". An id missing from dyndata counts as 0 through TryGetValue.
 	/// Modes without a case return an empty string and leave the slider at 0.
 	/// </summary>
-	public static string GetDescAndValue(Tab_Achievements _tabAchievement, out float _sliderValue, out string _processBarLabel, bool finished) {
+	public static string GetDescAndValue(Tab_Achievements _tabAchievement, out float _sliderValue, out string _processBarLabel, bool finished = false) {
 		_sliderValue = 0;
 		_processBarLabel = string.Empty;
 		AchievementMode achievementMode = (AchievementMode)_tabAchievement.FinishMode;

@@ -88,11 +88,11 @@ public class UIPlayerMission : UIControl
 
     private Dictionary<int, int> resourceWarningDic = new Dictionary<int, int>()
     {
-        {(int)PlayerRes.RES_TYPE.ResType_Food, 4550},
-        {(int)PlayerRes.RES_TYPE.ResType_Iron, 4551},
-        {(int)PlayerRes.RES_TYPE.ResType_Stone, 4552},
-        {(int)PlayerRes.RES_TYPE.ResType_Gold, 4553},
-        {(int)PlayerRes.RES_TYPE.ResType_Gas, 4554}
+        {(int)PlayerRes.RES_TYPE.GOLD, 4550},
+        {(int)PlayerRes.RES_TYPE.WOOD, 4551},
+        {(int)PlayerRes.RES_TYPE.METAL, 4552},
+        {(int)PlayerRes.RES_TYPE.EXP, 4553},
+        {(int)PlayerRes.RES_TYPE.SOLDIER, 4554}
     };
 
     /// <summary>
@@ -779,7 +779,7 @@ public class UIPlayerMission : UIControl
 
     private static void ShowEquipment()
     {
-        UIManager.Active.SetUIActive((int) UIManager.UIType.UI_EQUIPMENT_ENHANCE, false, true);
+        UIManager.Active.SetUIActive((int) UIInfo.UI_EQUIPMENT_ENHANCE, false, true);
         if (UIEquipment.Active != null)
         {
             NwHero hero = GetHeroNeedShowInMissionGoTo();

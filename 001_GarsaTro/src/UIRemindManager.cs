@@ -235,7 +235,7 @@ public class UIRemindManager : MonoBehaviour {
         return typeToId[(int)type];
     }
 
-    public void AddTriggerRemind(RemindConditionType type, string param)
+    public void AddTriggerRemind(RemindConditionType type, string param = "")
     {
        
         triggerRemindList.Add(new KeyValuePair<int, string>(GetTableIDByType(type), param));

@@ -763,7 +763,7 @@ public class UITroopControl : UIControl
             int test = m_ChooseUnitMap[m_currClass][m_indexChooseUnit].id;
 
             VelbeRio.Table.Tab_UnitAttribute unitAttribute = VelbeRio.Table.TableManager.GetUnitAttributeByID(test);
-            PlayerSetting.SetUnlockIsNew((int)UnlockType.Soldier, unitAttribute.DBSaveId.ToString(), false);
+            PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, unitAttribute.DBSaveId.ToString(), false);
         }
 
         FeatureTutorial.DoNextStep(FeatureTutorial.Type.Recruit, FeatureTutorial.Step.Step3);
@@ -1377,7 +1377,7 @@ public class UITroopControl : UIControl
 
     public void GoToMap()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIType.DialogTroop);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.DialogTroop);
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
 
         UIUnitGeneral.RecoverUI();
@@ -1430,7 +1430,7 @@ public class UITroopControl : UIControl
     private void OpenAllyManager()
     {
         UiAllyManager.Active.OpenAllyListImmediately = true;
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIType.AllyManager, false);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.AllyManager, false);
     }
 
     /// <summary>
@@ -1622,7 +1622,7 @@ public class UITroopControl : UIControl
 
         foreach (var hero in heroList)
         {
-            if (PlayerSetting.GetUnlockIsNew((int)UnlockType.Hero, hero.HeroDbSaveId.ToString()))
+            if (PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, hero.HeroDbSaveId.ToString()))
             {
                 newCount++;
             }
@@ -1705,7 +1705,7 @@ public class UITroopControl : UIControl
         var isFail = isHeroOpen && LobbyNetworkManager.playerAncientTower.failHeroList.Contains(hero.HeroDbSaveId);
         defeatLabel.SetActive(isFail);
         portraitLabel.color = isFail ? Color.red : Color.white;
-        newLabel.SetActive(PlayerSetting.GetUnlockIsNew((int)UnlockType.Hero, hero.HeroDbSaveId.ToString()));
+        newLabel.SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, hero.HeroDbSaveId.ToString()));
     }
 
     private void OnSelHeroType(string heroType)
@@ -1726,7 +1726,7 @@ public class UITroopControl : UIControl
         UIGlobalManager.Active.ShowReconnectWaiting(1f);
         UIWaiting.AddHideMessage(GameMessageDefine.CMD_Lobby_S_C_Army_Update);
         isHeroUpdate = true;
-        PlayerSetting.SetUnlockIsNew((int)UnlockType.Hero, tempHeroId.ToString(), false);
+        PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, tempHeroId.ToString(), false);
     }
 
     public bool CheckIsHeroUpdate()

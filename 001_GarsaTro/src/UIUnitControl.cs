@@ -147,7 +147,7 @@ public class UIUnitControl : UIControl {
         // The 3D model is placed through the camera of the first Block-layer UI whose name
         // contains "3D"; if none has a camera, the actor keeps its prefab position and is not
         // scaled.
-        GlobalFunction.GetUIManager().GetUIObjList(UIIndex.Block, ref uiList);
+        GlobalFunction.GetUIManager().GetUIObjList(UIInfo.Block, ref uiList);
         foreach (var ui in uiList)
         {
             if (ui.name.Contains("3D"))
@@ -172,7 +172,7 @@ public class UIUnitControl : UIControl {
             CreateActor(m_prefabData);
             ChooseSkill(m_selectSkillIndex);
             RefreshOutput();
-			GlobalFunction.GetUIManager().SetUIActive(UIIndex.Block, true);
+			GlobalFunction.GetUIManager().SetUIActive(UIInfo.Block, true);
         }
     }
 
@@ -644,7 +644,7 @@ public class UIUnitControl : UIControl {
             localRadarPos.z = m_characterTransfer.transform.localPosition.z;
 
             List<GameObject> uiList = new List<GameObject>();
-            GlobalFunction.GetUIManager().GetUIObjList(UIIndex.Block, ref uiList);
+            GlobalFunction.GetUIManager().GetUIObjList(UIInfo.Block, ref uiList);
             foreach (var ui in uiList)
             {
                 if (ui.name.Contains("3D"))

@@ -640,7 +640,7 @@ public class UIUnitGeneral : UIControl
 
     private void OpenRecruit()
     {
-        GlobalFunction.GetUIManager().SetUIActive(UIControlManager.WhichUI.UI_RECRUIT_TROOP, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_RECRUIT_TROOP, false, true);
         CloseUIWithoutBG();
     }
     /// <summary>
@@ -654,7 +654,7 @@ public class UIUnitGeneral : UIControl
         //UI界面操作废弃New状态
         PlayerSetting.SetUnlockIsNew(GlobalUnlockIsNewType.TroopInBarrack, attribute.DBSaveId.ToString(), false);
         UITrainControl.SetDefaultIndexByUnitId(unitIdInt);
-        GlobalFunction.GetUIManager().SetUIActive(UIControlManager.WhichUI.UI_TRAIN_TROOP, attribute.DBSaveId, 1, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_TRAIN_TROOP, attribute.DBSaveId, 1, false, true);
         CloseUIWithoutBG();
     }
     /// <summary>
@@ -695,7 +695,7 @@ public class UIUnitGeneral : UIControl
 
     public void CloseUI()
     {
-        GlobalFunction.GetUIManager().CloseUI(UIControlManager.WhichUI.UI_UNIT_GENERAL, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_UNIT_GENERAL, true);
 
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
         UIBlackBG.Close();

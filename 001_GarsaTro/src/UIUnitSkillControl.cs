@@ -859,7 +859,7 @@ public class UIUnitSkillControl : UIControl
 		{
 			UIHeroPanel.Active.EnableCamera(true);
 		}
-        GlobalFunction.GetUIManager().CloseUI((int)UIGlobalManager.UIID.UI_U0208_UnitSkillPanel);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UI_U0208_UnitSkillPanel);
     }
 
     void SetDefaultSelected()
@@ -1234,7 +1234,7 @@ public class UIUnitSkillControl : UIControl
 
     void OnSelectArmy()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIGlobalManager.UIID.UI_SelectionHeroOrArmy, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_SelectionHeroOrArmy, false, true);
         if (!isHeroSkill)
         {
             UISelectionHeroOrArmy.Active.ShowArmyList();
@@ -1262,7 +1262,7 @@ public class UIUnitSkillControl : UIControl
             if (curHero.GetHeroLevel() >= dbHeroDataTab.SkillUnlockLV)
             {
                 FeatureTutorial.StartTutorial(FeatureTutorial.Type.HeroSkillUpgrade);
-                GlobalFunction.GetUIManager().SetUIActive((int)UIGlobalManager.UIID.UI_Tutorial_Black, -1, (int)UIGlobalManager.UIID.UI_Tutorial_Main, false, true);
+                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_Tutorial_Black, -1, (int)UIInfo.UI_Tutorial_Main, false, true);
                 // EndTutorial is added to NextStep each time the tutorial starts here, and is
                 // never removed in this class.
                 FeatureTutorial.NextStep += new Action(EndTutorial);
@@ -1273,7 +1273,7 @@ public class UIUnitSkillControl : UIControl
     void EndTutorial()
     {
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.HeroSkillUpgrade);
-        GlobalFunction.GetUIManager().CloseUI((int)UIGlobalManager.UIID.UI_Tutorial_Main);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UI_Tutorial_Main);
     }
     #endregion
 }

@@ -166,7 +166,7 @@ public class UIWaiting : MonoBehaviour
 	/// Hide the specified disableTimeout.
 	/// </summary>
 	/// <param name="disableTimeout">If set to <c>true</c> disable timeout.</param>
-    public static void HideWaiting(bool disableTimeout)
+    public static void HideWaiting(bool disableTimeout = true)
     {
         _isShowing = false;
         _isShowTimeout = false;

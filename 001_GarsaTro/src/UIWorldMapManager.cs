@@ -510,7 +510,7 @@ public class UIWorldMapManager : UIControl
 							Global.NvnState state = NetworkNVN.serverNvnInfo.GetMapAtlasState(mapAtlas.id);
 							int mapId = NetworkNVN.serverNvnInfo.GetMapAtlasMapId(mapAtlas.id);
 							// Ended or invalid wars are still shown, but in the INVALID state.
-							if (state == Global.NvnState.INVALID || state == Global.NvnState.Finished)
+							if (state == Global.NvnState.None || state == Global.NvnState.Finished)
 							{
 								mapAtlas.SetState(MapAtlas.ATLAS_STATE.INVALID);
 								mapAtlas.gameObject.SetActive(true);

@@ -46,7 +46,7 @@ public class UiAllyManager : UIControl {
     }
 
     private void QuitAllyManager() {
-        GlobalFunction.GetUIManager().CloseUI(UIWindowBoxManager.UIPanleType.AllyManager, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.AllyManager, true);
         UIChannelManager.RefeshUIShow();
 
         if (UiWorldActivity.Active && UiWorldActivity.Active.gameObject.activeInHierarchy && UiWorldActivity.Active.curActivityShowType == Global.ActivityShowType.FriendNumNew) {

@@ -248,7 +248,7 @@ public class UiBattleGuide : UIControl
 
     public void OnClose() 
     {
-        UIManager.Active.CloseUI((int)UIManager.UIFeatureEnum.UIFeature_Battle_Guide, true);
+        UIManager.Active.CloseUI((int)UIInfo.UIFeature_Battle_Guide, true);
         // Cleared after closing, so a later InitUIData does not bring the guide back.
         EntryFormBattleGuild = false;
     }
@@ -363,7 +363,7 @@ public class UiBattleGuide : UIControl
 	void OnOpenMisson()
 	{
         SetEntryFromBattleGuide();
-		GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFeatureEnum.UIFeature_Mission, false, true);
+		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIFeature_Mission, false, true);
 	}
 
     void OnOpenLadder()
@@ -375,7 +375,7 @@ public class UiBattleGuide : UIControl
         }
 
         SetEntryFromBattleGuide();
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFeatureEnum.UIFeature_Leeherboard, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIFeature_Leeherboard, false, true);
     }
 
     void OnOpenRaidBoss()
@@ -433,10 +433,10 @@ public class UiBattleGuide : UIControl
         // The scene camera is turned off before the world map opens on top of it.
         SlgCameraControl.Active.DisableCamera();
 
-		GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIFeatureEnum.UIFeature_World_Map_UI, true);
+		GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_World_Map_UI, true);
 		// The arguments 0 and 9 pass straight to SetUIActive. This call matches the one in
 		// OnOpenRaid.
-		GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIMainType.UIMain_Slg, 0, 9, false, true);
+		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIMain_Slg, 0, 9, false, true);
 	}
 
     void OnOpenRaid()
@@ -455,8 +455,8 @@ public class UiBattleGuide : UIControl
             UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.RAID);
         }
 
-        GlobalFunction.GetUIManager().CloseUI((int)UIManager.UIFeatureEnum.UIFeature_World_Map_UI, true);
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIMainType.UIMain_Slg, 0, 9, false, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_World_Map_UI, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIMain_Slg, 0, 9, false, true);
     }
 
     void OnOpenTower()
@@ -468,7 +468,7 @@ public class UiBattleGuide : UIControl
 
         SetEntryFromBattleGuide();
 
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIMainType.UIMain_ArmyWin, 0, (int)UIManager.UIFeatureEnum.UIFeature_Ancient_Tower_Main, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIMain_ArmyWin, 0, (int)UIInfo.UIFeature_Ancient_Tower_Main, false, true);
     }
 
     void OnOpenBossRush()
@@ -479,7 +479,7 @@ public class UiBattleGuide : UIControl
         }
 
         SetEntryFromBattleGuide(); 
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIMainType.UIMain_OrderMenu, 0, (int)UIManager.UIFeatureEnum.UIFeature_BossRush, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIMain_OrderMenu, 0, (int)UIInfo.UIFeature_BossRush, false, true);
 
         // Clears walkthrough arrows after the guide has hidden itself, so none stay on the Boss
         // Rush screen.
@@ -676,7 +676,7 @@ public class UiBattleGuide : UIControl
         if (FeatureTutorial.CheckTutorail(FeatureTutorial.Type.BattleGuidePve))
         {
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.BattleGuidePve);
-            GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFeatureEnum.UIFeature_Battle_Guide_dialogue_7, -1, (int)UIManager.GameType.TutorialActor, false, true);
+            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIFeature_Battle_Guide_dialogue_7, -1, (int)UIManager.GameType.TutorialActor, false, true);
             UiBattleGuide.Active.checkBoxArrow.SetActive(true);
 
             FeatureTutorial.NextStep += Dialogue1;
@@ -690,7 +690,7 @@ public class UiBattleGuide : UIControl
         }
         // Any earlier arrow is destroyed first, so only one arrow points at the equipment button.
         ta = UITutorialArrow.Create(UiBattleGuide.Active.moreEquipBtn, UiBattleGuide.Active.moreEquipBtn.transform, null);
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFeatureEnum.UIFeature_Battle_Guide_dialogue_5, -1, (int)UIManager.GameType.TutorialActor, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIFeature_Battle_Guide_dialogue_5, -1, (int)UIManager.GameType.TutorialActor, false, true);
         UiBattleGuide.Active.checkBoxArrow.SetActive(false);
         UiBattleGuide.Active.moreEquipBtnArrow.SetActive(true);
         
@@ -698,7 +698,7 @@ public class UiBattleGuide : UIControl
     }
     void SelPve()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIManager.UIFeatureEnum.UIFeature_Battle_Guide_dialogue_6, -1, (int)UIManager.GameType.TutorialActor, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIFeature_Battle_Guide_dialogue_6, -1, (int)UIManager.GameType.TutorialActor, false, true);
         if (ta != null)
         {
             ta.DestroySelf();

@@ -1838,7 +1838,7 @@ public class UiBattleScene : UIControl
                 BattleScene.Active.GamePause();
             }
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.BattleControlBtn);
-            GlobalFunction.GetUIManager().SetUIActive(UIWindows.GameTutorialHintPanel, -1, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.GameTutorialHintPanel, -1, 14, false, true);
             FeatureTutorial.NextStep += HideControlBtnTutorial;
             controlBtn.collider.enabled = true;
         }

@@ -93,7 +93,7 @@ public class UiBuildingUpgrade : UIControl
 
     public static void ShowLockMessage(int fhId)
     {
-        UIManager.Active.SetUIActive(fhId, (int)Global.FootholdStatusMsg.BUILDING_BUILD, (int)UIManager.eUIType.UI_Building_Upgrade, false, true);
+        UIManager.Active.SetUIActive(fhId, (int)Global.FootholdStatusMsg.BUILDING_BUILD, (int)UIInfo.UI_Building_Upgrade, false, true);
     }
     private void ShowLockInfo()
     {
@@ -110,8 +110,8 @@ public class UiBuildingUpgrade : UIControl
         int buildLv = 0;
         if (foothold.m_currentBuildId == GameConst.LockedMineBuildingId)
         {
-            Tab_GameConfig tab_lv = TableManager.GetGameConfigByID((int)(GameConst.GameConfigType.AreaExtentPrice));
-            Tab_GameConfig tab_id = TableManager.GetGameConfigByID((int)GameConst.GameConfigType.MineFoothold);
+            Tab_GameConfig tab_lv = TableManager.GetGameConfigByID((int)(Global.GameConfigType.CityLevelForMineUnlock));
+            Tab_GameConfig tab_id = TableManager.GetGameConfigByID((int)Global.GameConfigType.MineUnlockFootholdId);
             if (tab_lv != null && tab_id != null)
             {
                 // The two config rows are parallel lists: index i of MineFoothold is a foothold id
@@ -207,7 +207,7 @@ public class UiBuildingUpgrade : UIControl
 
     public void CloseUI()
     {
-        UIManager.Active.CloseUI((int)UIManager.eUIType.UI_Building_Upgrade);
+        UIManager.Active.CloseUI((int)UIInfo.UI_Building_Upgrade);
     }
     private void ShowUpgrade()
     {
@@ -634,8 +634,8 @@ public class UiBuildingUpgrade : UIControl
         if (m_foothold != null)
         {
             // This panel closes before the assist-tool panel opens for the same foothold.
-            UIManager.Active.CloseUI((int)UIManager.eUIType.UI_Building_Upgrade);
-            UIManager.Active.SetUIActive((int)m_foothold.m_id, (int)Global.FootholdStatusMsg.BUILDING_UPGRADE, (int)UIManager.eUIType.UI_AssistTool, false, true);
+            UIManager.Active.CloseUI((int)UIInfo.UI_Building_Upgrade);
+            UIManager.Active.SetUIActive((int)m_foothold.m_id, (int)Global.FootholdStatusMsg.BUILDING_UPGRADE, (int)UIInfo.UI_AssistTool, false, true);
         }
     }
 

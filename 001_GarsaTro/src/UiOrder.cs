@@ -358,10 +358,10 @@ public class UiOrder : UIControl
             } else {
                 UnityEngine.Debug.LogError("Troop trainning data error!");
             }
-        } else if (cs.type == (int)Global.CommandSlotType.EquipLevelUp) {
+        } else if (cs.type == (int)Global.CommandSlotType.Equipment) {
             eTarget.SetActive(true);
             eIcon.SetActive(true);
-        } else if (cs.type == (int)Global.CommandSlotType.InLayTalent) {
+        } else if (cs.type == (int)Global.CommandSlotType.Treasure) {
             sTarget.SetActive(true);
             sIcon.SetActive(true);
         } else if (cs.type == (int)Global.CommandSlotType.EquipRefine) {
@@ -672,10 +672,10 @@ public class UiOrder : UIControl
                 } else {
                     UnityEngine.Debug.LogError("Troop trainning data error!");
                 }
-            } else if (GetFinishedOrders()[index].type == (int)Global.CommandSlotType.EquipLevelUp) {
+            } else if (GetFinishedOrders()[index].type == (int)Global.CommandSlotType.Equipment) {
                 eIcon.SetActive(true);
                 eTip.SetActive(true);
-            } else if (GetFinishedOrders()[index].type == (int)Global.CommandSlotType.InLayTalent) {
+            } else if (GetFinishedOrders()[index].type == (int)Global.CommandSlotType.Treasure) {
                 sIcon.SetActive(true);
                 sTip.SetActive(true);
             }

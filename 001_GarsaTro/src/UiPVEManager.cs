@@ -333,7 +333,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     public void OnRetreat(string param)
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIType.UI_PVE_Quit, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_PVE_Quit, false, true);
     }
 
     public void OnRestore(string param)
@@ -490,7 +490,7 @@ public class UiPVEManager : UiSlgBaseManager
             ExploreOverAnim.Recover();
             ExploreOverAnim = null;
             ExploreOver.SetActive(false);
-            GlobalFunction.GetUIManager().SetUIActive((int)UIType.UI_PVE_Quit, false, true);
+            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_PVE_Quit, false, true);
         }
     }
 
@@ -547,7 +547,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     void OpenAllyManager()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIType.UI_ARMYGROUP, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_ARMYGROUP, true, true);
     }
 
     /// <summary>
@@ -672,8 +672,8 @@ public class UiPVEManager : UiSlgBaseManager
 
     private void OnQuitPVE()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIType.UI_PVE, true);
-        GlobalFunction.GetUIManager().SetUIActive((int)UIType.UI_PVE_Quit, false, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UI_PVE, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_PVE_Quit, false, true);
     }
 
     private void FocusArmy()
@@ -686,12 +686,12 @@ public class UiPVEManager : UiSlgBaseManager
 
     private void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive((int)UIType.UI_HERO_GENERAL, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.UI_HERO_GENERAL, false, true);
     }
 
     private void OpenItemShop()
     {
-        UIManager.Active.SetUIActive((int)UIType.UI_ITEM_SHOP, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.UI_ITEM_SHOP, false, true);
     }
 
     public GameObject DisconnectMsg;

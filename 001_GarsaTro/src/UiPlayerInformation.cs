@@ -51,12 +51,12 @@ public class UiPlayerInformation : UIControl
 
     public void OnBack()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIType.UI_PLAYER_INIFORMATION, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UI_PLAYER_INIFORMATION, true);
     }
 
     public void OnClose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIType.UI_PLAYER_INIFORMATION, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UI_PLAYER_INIFORMATION, true);
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
     }
 
@@ -116,8 +116,8 @@ public class UiPlayerInformation : UIControl
                 // whole hours. For example, 200000 seconds with 86400-second days and 3600-second
                 // hours gives 2 days and 7 hours.
                 int crrentTime = (int)(Global.GetCurServerTime() - time);
-                int day = crrentTime / DataTables.GameConst.DaySeconds;
-                int hr = (crrentTime - day * DataTables.GameConst.DaySeconds) / DataTables.GameConst.HourSeconds;
+                int day = crrentTime / Global.ONE_DAY_SECOND;
+                int hr = (crrentTime - day * Global.ONE_DAY_SECOND) / Global.ONE_HOUR_SECOND;
                 num.text = string.Format(Global.GetString((int)Global.StringTableId.InfoDominateTime), day, hr);
                 break;
             case GameRecodeType.BattleWin:

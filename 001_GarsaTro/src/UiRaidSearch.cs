@@ -237,7 +237,7 @@ public class UiRaidSearch : UIControl
     public void CloseSearchUI()
     {
         SendCancelSearch();
-        GlobalFunction.GetUIManager().CloseUI(UIInfo.UiEnum.ERT_SEARCH, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.ERT_SEARCH, true);
         if (UIWorldMapManager.Active)
         {
             UIWorldMapManager.Active.ShowQuitAndBattleButton();

@@ -2327,7 +2327,7 @@ public class UiShop : UIControl
                     {
                         switch (itemTab.GiftType)
                         {
-                            case (int)Global.GiftItemType.RESOURCE:
+                            case (int)Global.GiftType.ResAbs:
                                 {
                                     int resType = int.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftResInfo.RESTYPE));
                                     int resValue = int.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftGoodsInfo.RESCOUNT));
@@ -2341,7 +2341,7 @@ public class UiShop : UIControl
                                     btnMsg.strParam = rewardItemObj.name + "|" + Global.GetString(resName);
                                 }
                                 break;
-                            case (int)Global.GiftItemType.BUILDING_RESOURCE:
+                            case (int)Global.GiftType.ResFloat:
                                 {
                                     int resType = int.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftResInfo.RESTYPE));
                                     // The building-resource reward is stored as a percentage of
@@ -2361,7 +2361,7 @@ public class UiShop : UIControl
                                     btnMsg.strParam = rewardItemObj.name + "|" + Global.GetString(resName);
                                 }
                                 break;
-                            case (int)Global.GiftItemType.HC:
+                            case (int)Global.GiftType.Hc:
                                 {
                                     int resValue = int.Parse(itemTab.GetGiftParbyIndex(0));
                                     int resIcon = 3202;
@@ -2374,7 +2374,7 @@ public class UiShop : UIControl
                                     btnMsg.strParam = rewardItemObj.name + "|" + Global.GetString(resName);
                                 }
                                 break;
-                            case (int)Global.GiftItemType.CommandPoint:
+                            case (int)Global.GiftType.CommandPoint:
                                 {
                                     int resValue = 1;
                                     int resIcon = 3210;
@@ -2387,7 +2387,7 @@ public class UiShop : UIControl
                                     btnMsg.strParam = rewardItemObj.name + "|" + Global.GetString(resName);
                                 }
                                 break;
-                            case (int)Global.GiftItemType.Item:
+                            case (int)Global.GiftType.Item:
                                 {
                                     int itemId = int.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftGoodsInfo.RESTYPE));
                                     int itemNum = int.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftGoodsInfo.RESCOUNT));
@@ -2413,7 +2413,7 @@ public class UiShop : UIControl
                                     btnMsg.strParam = rewardItemObj.name + "|" + Global.GetString(resName);
                                 }
                                 break;
-                            case (int)Global.GiftItemType.Equip:
+                            case (int)Global.GiftType.EquipItem:
                                 {
                                     int resName = int.Parse(itemTab.GetGiftParbyIndex(2));
                                     int resIcon = int.Parse(itemTab.GetGiftParbyIndex(1));
@@ -2504,7 +2504,7 @@ public class UiShop : UIControl
                 VelbeRio.Table.Tab_Gift itemTab = VelbeRio.Table.TableManager.GetGiftByID(gift.giftList[i]);
                 if (itemTab != null)
                 {
-                    if ((int)Global.GiftItemType.Equip == itemTab.GiftType)
+                    if ((int)Global.GiftType.EquipItem == itemTab.GiftType)
                     {
                         hasEquip = true;
                         break;

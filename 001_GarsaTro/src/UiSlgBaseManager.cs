@@ -334,7 +334,7 @@ public class UiSlgBaseManager : UIControl
 
                 // Army ids are 1-based, while slot and menu indices are 0-based.
                 UITroopControl.DefaultSelectIndex = armyId - 1;
-                GlobalFunction.GetUIManager().SetUIActive(UIManager.MenuUIType.Troop, false);
+                GlobalFunction.GetUIManager().SetUIActive(UIInfo.Troop, false);
                 return;
             }
         }
@@ -644,7 +644,7 @@ public class UiSlgBaseManager : UIControl
 
     public void UpdateArmyUi(UICheckbox armyUiObj, NwSlgArmy army)
     {
-        if(SlgManager.Operation == SlgManager.OperationType.MultiToggle){
+        if(SlgManager.Operation == SlgManager.OperationType.ArmyAndBuilding){
             UpdateArmyUi_Op1(armyUiObj, army);
         }else if(SlgManager.Operation == SlgManager.OperationType.ArmyOnly){
             UpdateArmyUi_Op2(armyUiObj, army);
@@ -1294,7 +1294,7 @@ public class UiSlgBaseManager : UIControl
     public GameObject GameResDisEffect;
 
     public void AddUiResAnimation(int type, GameObject icon, UILabel lable, UISlider slider,
-        int now, int target, int max, UILabel HeroLevel, UILabel percentLabel = null)
+        int now, int target, int max = 0, UILabel HeroLevel = null, UILabel percentLabel = null)
     {
         // An unchanged value is normally written straight to the label. An entry with a level
         // label still animates, because a level-up can leave the raw exp equal while the level
@@ -1845,7 +1845,8 @@ public class UiSlgBaseManager : UIControl
         Unknown,
         Boss,
         BossExplore,
-        NvNHot
+        NvNHot,
+        ExploreGray, Normal, Treasure
     };
 
     public GameObject[] GameUIFhExploreIcons;
@@ -2746,7 +2747,7 @@ public class UiSlgBaseManager : UIControl
         }
 
         UiAllyManager.Active.OpenAllyListImmediately = true;
-        GlobalFunction.GetUIManager().SetUIActive(UIManager.MenuUIType.Ally, false);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.Ally, false);
     }
 
     //Init..

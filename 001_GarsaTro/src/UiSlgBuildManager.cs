@@ -187,7 +187,7 @@ public class UiSlgBuildManager : MonoBehaviour
     {
         if (cfh != null && state != State.None)
         {
-            GlobalFunction.GetUIManager().SetUIActive(UIManager.State_Slg.BUILDOPERATER, false, false);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.BUILDOPERATER, false, false);
             ProcessShowUi(state, param);
             m_state = state;
         }
@@ -196,7 +196,7 @@ public class UiSlgBuildManager : MonoBehaviour
     {
         m_state = State.None;
         DestroyInstanceBuildList();
-        GlobalFunction.GetUIManager().CloseUI(UIManager.State_Slg.BUILDOPERATER, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.BUILDOPERATER, true);
     }
 
     /// <summary>
@@ -2098,7 +2098,7 @@ public class UiSlgBuildManager : MonoBehaviour
 
             }
             // The UI closes even when no building is selected.
-            UIManager.Active.CloseUI(UIManager.State_Slg.NONE, false);
+            UIManager.Active.CloseUI(UIInfo.NONE, false);
 
         }
     }

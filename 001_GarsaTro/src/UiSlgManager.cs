@@ -1055,11 +1055,11 @@ public class UiSlgManager : UiSlgBaseManager
             {
                 // The ladder "new" label on the enter button takes priority. The raid event label
                 // on the use button shows only when ladder is not new.
-                if (PlayerSetting.GetUnlockIsNew(UIManager.UnlockType.LADDER, string.Empty))
+                if (PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Ladder, string.Empty))
                 {
                     showNew = true;
                 }
-                else if (PlayerSetting.GetUnlockIsNew(UIManager.UnlockType.RAID, string.Empty))
+                else if (PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Raid, string.Empty))
                 {
                     ShowEvent = true;
                 }
@@ -1605,7 +1605,7 @@ public class UiSlgManager : UiSlgBaseManager
                 {
                     // Using the portal clears its raid "new" flag, which turns off the event label
                     // set in UpdateBuildButtonNew.
-                    PlayerSetting.SetUnlockIsNew(UIManager.UnlockType.RAID, string.Empty, false);
+                    PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Raid, string.Empty, false);
                 }
             }
 
@@ -2852,7 +2852,7 @@ public class UiSlgManager : UiSlgBaseManager
         int num = 0;
         foreach (NwHero nh in LobbyNetworkManager.playerHero.heroLists)
         {
-            if (PlayerSetting.GetUnlockIsNew(UIManager.UnlockType.HERO_LIST, nh.HeroDbSaveId.ToString()))
+            if (PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, nh.HeroDbSaveId.ToString()))
             {
                 num++;
             }
@@ -2873,7 +2873,7 @@ public class UiSlgManager : UiSlgBaseManager
         int num = 0;
         foreach (NwArmyTroop nat in LobbyNetworkManager.playerArmyTroop.GetArmyTroopList())
         {
-            if (PlayerSetting.GetUnlockIsNew(UIManager.UnlockType.TROOP_LIST, nat.m_id.ToString()))
+            if (PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, nat.m_id.ToString()))
             {
                 num++;
             }

@@ -69,6 +69,6 @@ public class UiUnlock : UIControl
 
     void OnConfirm()
     { 
-        UIManager.Active.CloseUI(UIName.UIUnlockMessageScreen, true);
+        UIManager.Active.CloseUI(UIInfo.UIUnlockMessageScreen, true);
     }
 }

@@ -77,7 +77,7 @@ public class UiUnlockMessage : UIControl
     /// Queues first and records the new flag at once, so the flag is saved even if the notice is
     /// never shown or the queue is cleared.
     /// </summary>
-    public static void Show(UnlockType type, string param)
+    public static void Show(UnlockType type, string param = "")
     {
         showList.Add(new ShowItem(type, param));
         RecodeNew(type, param);
@@ -107,7 +107,7 @@ public class UiUnlockMessage : UIControl
             // showing moves on to later entries by itself when it closes.
             if (!Active.isUIShow)
             {
-                GlobalFunction.GetUIManager().SetUIActive(UIManager.SceneType.MainScene, 0, UIName.UIUnlockMessageScreen, false,true);
+                GlobalFunction.GetUIManager().SetUIActive(UIInfo.MainScene, 0, UIInfo.UIUnlockMessageScreen, false,true);
                 Active.ShowUnlcok();
             }
         }
@@ -562,7 +562,7 @@ public class UiUnlockMessage : UIControl
     void CloseUiImmediately()
     {
         isUIShow = false;
-        UIManager.Active.CloseUI(UIName.UIUnlockMessageScreen, true);
+        UIManager.Active.CloseUI(UIInfo.UIUnlockMessageScreen, true);
     }
 
     public override void ReleaseUIData()

@@ -327,7 +327,7 @@ public class UiWorldActivity : UIControl
     /// </summary>
     private void CloseUI()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIName.UI_WORLD_ACTIVITY);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UI_WORLD_ACTIVITY);
         curActivityShowType = Global.ActivityShowType.None;
         UIChannelManager.RefeshUIShow();
     }
@@ -363,31 +363,31 @@ public class UiWorldActivity : UIControl
     private void OnOpenShopGift()
     {
         UiShop.isNeedHideHighlight = true;
-        GlobalFunction.GetUIManager().SetUIActive(UIName.UI_SHOP_DIRECT_BUY, 1, (int)UIType.UI_TYPE_SECOND, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SHOP_DIRECT_BUY, 1, (int)UIInfo.UI_TYPE_SECOND, false, true);
     }
     private void OnOpenShopHC()
     {
         UiShop.isNeedHideHighlight = true;
-        GlobalFunction.GetUIManager().SetUIActive(UIName.UI_SHOP_HC_TAB, 1, (int)UIType.UI_TYPE_SECOND, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SHOP_HC_TAB, 1, (int)UIInfo.UI_TYPE_SECOND, false, true);
     }
     private void OnOpenShopResource()
     {
         UiShop.isNeedHideHighlight = true;
-        GlobalFunction.GetUIManager().SetUIActive(UIName.UI_SHOP_RESOURCE_TAB, 1, (int)UIType.UI_TYPE_SECOND, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SHOP_RESOURCE_TAB, 1, (int)UIInfo.UI_TYPE_SECOND, false, true);
     }
     private void OnOpenBossRush()
     {
         CloseUI();
-        UIManager.Active.SetUIActive(UIName.UI_BOSS_RUSH, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_BOSS_RUSH, false, true);
     }
     private void OnOpenAlly()
     {
-        UIManager.Active.SetUIActive(UIName.UI_ALLY, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_ALLY, false, true);
     }
     private void OnOpenBattle()
     {
         CloseUI();
-        UIManager.Active.SetUIActive(UIName.UI_BATTLE_CAMPAIGN, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_BATTLE_CAMPAIGN, false, true);
     }
     /// <summary>
     /// The screen closes before the unlock check. When NvN is locked, the player ends up with this
@@ -418,8 +418,8 @@ public class UiWorldActivity : UIControl
         }
 
         SlgCameraControl.Active.DisableCamera();
-        GlobalFunction.GetUIManager().CloseUI(UIType.UI_TYPE_SECOND);
-        GlobalFunction.GetUIManager().SetUIActive(UIName.UI_WORLD_MAP, (int)WorldMapEntryType.SingleFight, (int)UIType.UI_TYPE_THIRD, false, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_TYPE_SECOND);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_WORLD_MAP, (int)UIInfo.SingleFight, (int)UIInfo.UI_TYPE_THIRD, false, true);
     }
     #endregion
 
@@ -2441,11 +2441,11 @@ public class UiWorldActivity : UIControl
 
             // 活动确定时间的面板
             GameObject targetObj = null;
-            if (tmpServerActivity.type == (int)Global.ActivityShowType.MoreCp_Noon)
+            if (tmpServerActivity.type == (int)Global.ActivityType.MoreCpNoon)
             {
                 targetObj = moreCpNoonObj;
             }
-            else if (tmpServerActivity.type == (int)Global.ActivityShowType.MoreCp_Dusk)
+            else if (tmpServerActivity.type == (int)Global.ActivityType.MoreCpDusk)
             {
                 targetObj = moreCpDuskObj;
             }
@@ -2517,12 +2517,12 @@ public class UiWorldActivity : UIControl
             // 活动确定时间的面板
             GameObject targetObj = null;
             bool canGetCp = false;
-            if (tmpServerActivity.type == (int)Global.ActivityShowType.MoreCp_Noon)
+            if (tmpServerActivity.type == (int)Global.ActivityType.MoreCpNoon)
             {
                 targetObj = moreCpNoonObj;
                 canGetCp = LobbyNetworkManager.playerGameRecode.CheckCpActivityCpCanGet(tmpServerActivity.type, curServerTime);
             }
-            else if (tmpServerActivity.type == (int)Global.ActivityShowType.MoreCp_Dusk)
+            else if (tmpServerActivity.type == (int)Global.ActivityType.MoreCpDusk)
             {
                 targetObj = moreCpDuskObj;
                 canGetCp = LobbyNetworkManager.playerGameRecode.CheckCpActivityCpCanGet(tmpServerActivity.type, curServerTime);

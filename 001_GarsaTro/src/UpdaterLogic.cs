@@ -86,16 +86,16 @@ public class UpdaterLogic : MonoBehaviour
 	{
 		switch (_updateResult)
 		{
-		case UpdateResult.NEED_UPDATE:
+		case UpdateResult.NeedUpdate:
 			HandleNeedUpdate();
 			break;
-		case UpdateResult.ERROR:
+		case UpdateResult.Error:
 			HandleError();
 			break;
-		case UpdateResult.DONE:
+		case UpdateResult.Done:
 			HandleDone(_updateResult);
 			break;
-		case UpdateResult.DONE_LOCAL_MODE:
+		case UpdateResult.DoneNoFile:
 			HandleDone(_updateResult);
 			break;
 		default:

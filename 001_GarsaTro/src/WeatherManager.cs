@@ -8,7 +8,7 @@ using VelbeRio.Table;
 public class WeatherManager : MonoBehaviour
 {
     public string currentSceneName = string.Empty;
-    public WeatherUtil.DayOrNight currentDayOrNight = WeatherUtil.DayOrNight.DZ_None;
+    public WeatherUtil.DayOrNight currentDayOrNight = WeatherUtil.DayOrNight.UnDefine;
     public int currentTerrid = 0;
 
     private bool bCanLogic = false;
@@ -268,8 +268,8 @@ public class WeatherManager : MonoBehaviour
         // Cleared first so the out parameter decides the group, and a scene with none keeps
         // effects off.
         sceneEffectGroup = 0;
-        // DZ_None means "use the current day or night".
-        currentDayOrNight = _dayOrNight == WeatherUtil.DayOrNight.DZ_None ? WeatherUtil.GetDayOrNight() : _dayOrNight;
+        // UnDefine means "use the current day or night".
+        currentDayOrNight = _dayOrNight == WeatherUtil.DayOrNight.UnDefine ? WeatherUtil.GetDayOrNight() : _dayOrNight;
         currentTerrid = _terrid;
 
         currentSceneName = WeatherUtil.GetSlgSceneName(_terrid, currentDayOrNight, out sceneEffectGroup);
@@ -280,7 +280,7 @@ public class WeatherManager : MonoBehaviour
     public string GetBattleSceneNameBeforeLoadScene(int _terrid, WeatherUtil.DayOrNight _dayOrNight)
     {
         sceneEffectGroup = 0;
-        currentDayOrNight = _dayOrNight == WeatherUtil.DayOrNight.DZ_None ? WeatherUtil.GetDayOrNight() : _dayOrNight;
+        currentDayOrNight = _dayOrNight == WeatherUtil.DayOrNight.UnDefine ? WeatherUtil.GetDayOrNight() : _dayOrNight;
         currentTerrid = _terrid;
 
         currentSceneName = WeatherUtil.GetBattleSceneName(_terrid, currentDayOrNight, out sceneEffectGroup);

@@ -39,6 +39,7 @@ namespace GarsaTro {
 
 
 
+			RegisterResponseHandler(GameMessageDefine.CMD_Lobby_S_C_Goto_Terr, HandleGoToTerrain);
 			RegisterResponseHandler(GameMessageDefine.CMD_Lobby_S_C_Default_Login_Id_And_Password, HandleDefaultLoginIdAndPw);
 			RegisterResponseHandler(GameMessageDefine.CMD_Lobby_S_C_NVN_GOTO_BATTALE_OK, HandlerNvnGoToBattleOK);
 			RegisterResponseHandler(GameMessageDefine.CMD_Lobby_S_C_NVN_GAIN_WORLD_INFO, HandleNvnGainInfo);

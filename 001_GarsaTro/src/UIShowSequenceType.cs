@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of queued popups of UIShowSequence.
+/// </summary>
+public enum UIShowSequenceType
+{
+	UnlockMessage,
+	NVNResult,
+	RaidHistory,
+}

@@ -1,0 +1,70 @@
+// Replacement of FXMaker's NcBillboard: turns its object to face the camera each frame, optionally spinning it.
+using UnityEngine;
+
+/// <summary>
+/// Each frame the object looks the way the camera (cam, else Camera.main) looks. In ROTATE mode it
+/// spins instead about its own m_RatationAxis; with stopWhenFaceCamera set, the spin stops once the
+/// object faces the camera and it stays facing it.
+/// </summary>
+public class NcBillboard : MonoBehaviour
+{
+	public enum ROTATION
+	{
+		NONE,
+		ROTATE
+	}
+
+	public enum AXIS
+	{
+		X,
+		Y,
+		Z
+	}
+
+	private const float RotationDegreesPerSecond = 90f;
+
+	public Camera cam;
+	public bool stopWhenFaceCamera;
+	public ROTATION m_RatationMode = ROTATION.NONE;
+	public AXIS m_RatationAxis = AXIS.Y;
+
+	private void Update()
+	{
+		Camera c = cam != null ? cam : Camera.main;
+		if (c == null)
+		{
+			return;
+		}
+		Vector3 camForward = c.transform.forward;
+		Quaternion facing = Quaternion.LookRotation(camForward);
+		if (m_RatationMode == ROTATION.ROTATE)
+		{
+			float step = RotationDegreesPerSecond * Time.deltaTime;
+			if (stopWhenFaceCamera && Vector3.Angle(transform.forward, camForward) <= step)
+			{
+				transform.rotation = facing;
+			}
+			else
+			{
+				transform.rotation = transform.rotation * Quaternion.Euler(AxisVector() * step);
+			}
+		}
+		else
+		{
+			transform.rotation = facing;
+		}
+	}
+
+	private Vector3 AxisVector()
+	{
+		switch (m_RatationAxis)
+		{
+			case AXIS.X:
+				return new Vector3(1f, 0f, 0f);
+			case AXIS.Z:
+				return new Vector3(0f, 0f, 1f);
+			default:
+				return new Vector3(0f, 1f, 0f);
+		}
+	}
+}

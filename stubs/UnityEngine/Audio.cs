@@ -1,0 +1,64 @@
+// Part of the stand-in of the Unity engine.
+namespace UnityEngine
+{
+	/// <summary>A sound: its length in seconds (0 when not known).</summary>
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	/// <summary>Plays a clip: the values the code sets, and whether it is playing. Nothing is heard. A clip
+	/// plays from Play until Stop, or, when not looping and its length is known, until that length has
+	/// passed on the real-time clock.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+		public int priority = 128;
+		public bool playOnAwake = true;
+
+		bool m_Playing;
+		float m_StartedAt;
+
+		public void Play()
+		{
+			m_Playing = clip != null;
+			m_StartedAt = Time.realtimeSinceStartup;
+		}
+
+		public void Stop()
+		{
+			m_Playing = false;
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (m_Playing && !loop && clip != null && clip.length > 0f && Elapsed >= clip.length) m_Playing = false;
+				return m_Playing;
+			}
+		}
+
+		float Elapsed { get { return Time.realtimeSinceStartup - m_StartedAt; } }
+
+		/// <summary>Seconds into the clip while playing, else 0.</summary>
+		public float time
+		{
+			get
+			{
+				if (!isPlaying) return 0f;
+				float t = Elapsed;
+				if (loop && clip.length > 0f) t %= clip.length;
+				return t;
+			}
+		}
+	}
+
+	/// <summary>The listener's master volume.</summary>
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+	}
+}

@@ -1220,7 +1220,7 @@ public class AiManager : MonoBehaviour {
 			}
 		}
 		if (CheckHasAvailableSkillViaStategy(SkillAiData.StategyType.DebuffClear)) {
-			int skillId = ChooseFirstAvailableSkill(m_skills[17]);
+			int skillId = ChooseFirstAvailableSkill(m_skills[18]);
 			Tab_Skill skillTable = TableManager.GetSkillByID(skillId);
 			if (skillTable != null) {
 				Tab_AIData aiDataTable = TableManager.GetAIDataByID(skillTable.AIData);

@@ -945,7 +945,7 @@ public static partial class GlobalFunction {
 			data.m_lastHurtDamage = actor.LAST_DAMAGE;
 			
 			data.m_reduceMeleeDefine	= actor.GetAttribute(0,Actor.ActorAttribute.REDUCE_MELEE_DEFINE);
-			data.m_reduceMagicDefine = actor.GetAttribute(0,Actor.ActorAttribute.REDUCE_RANGE_DEFINE);
+			data.m_reduceRangeDefine = actor.GetAttribute(0,Actor.ActorAttribute.REDUCE_RANGE_DEFINE);
 			data.m_reduceMagicDefine	= actor.GetAttribute(0,Actor.ActorAttribute.REDUCE_MAGIC_DEFINE);
 			data.m_reduceOffsetRatio	= actor.GetAttribute(0,Actor.ActorAttribute.REDUCE_OFFSET_RATIO);
 			data.m_reduceDodgeRation = actor.GetAttribute(0,Actor.ActorAttribute.REDUCE_DODGE_RATION);

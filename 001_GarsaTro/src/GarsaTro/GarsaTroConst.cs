@@ -66,7 +66,8 @@ namespace GarsaTro
             {"Game Server", "203.0.113.10"},
             {"Bob Server", "172.16.1.100"},
             {"Carol Server", "172.16.1.102" },
-            {"Walnut Server", "172.16.1.110" }
+            {"Walnut Server", "172.16.1.110" },
+            {"Local Server", "127.0.0.1" }
         };
 
         /// <summary>

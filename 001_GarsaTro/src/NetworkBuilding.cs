@@ -43,7 +43,7 @@ public class NetworkBuilding
             // not cleared afterwards.
             if (UiBuildingUpgrade.Active)
             {
-                UIManager.Active.CloseUI(UIInfo.UPGRADE_CITY, true);
+                UIManager.Active.CloseUI(UIInfo.UI_Building_Upgrade, true);
                 UIManager.Active.CloseUI(UIInfo.BUILDING_OPERATE, true);
                 SlgGame.Active.CancelSelectFoothold();
             }
@@ -100,7 +100,7 @@ public class NetworkBuilding
 
             // Checked before UpdateFhBuild so that the foothold still shows its locked mine
             // building.
-            NwFoothold lockedMineFh = LobbyNetworkManager.playerCity.GetFootholdInfoById(GameConst.LockedMineBuildingId);
+            NwFoothold lockedMineFh = LobbyNetworkManager.playerCity.GetFootholdInfoById(fid);
             if (lockedMineFh != null && lockedMineFh.m_currentBuildId == GameConst.LockedMineBuildingId)
             {
                 UiUnlockMessage.Show(UiUnlockMessage.UnlockType.GoldMine, fid.ToString());

@@ -213,7 +213,7 @@ public class BuildFunctionManager
                                         // function with zeros instead of throwing.
                                         long.TryParse(fh.FunctionDefaultP1, out number);
                                         int.TryParse(fh.FunctionDefaultP2, out count);
-                                        long.TryParse(fh.FunctionDefaultP2, out lifeTime);
+                                        long.TryParse(fh.FunctionDefaultP3, out lifeTime);
                                         bfc.InitParam(true, number, count, lifeTime, (BuildFunctionClass.BuildFunctionIndex)i);
  
                                     }

@@ -547,7 +547,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     void OpenAllyManager()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_ARMYGROUP, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.AllyManager, true, true);
     }
 
     /// <summary>
@@ -686,7 +686,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     private void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive((int)UIInfo.UI_HERO_GENERAL, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.Inside_HeroGeneral_Person, false, true);
     }
 
     private void OpenItemShop()

@@ -5,7 +5,7 @@ using UnityEngine;
 /// A checkbox: isChecked, shown by the alpha of checkSprite. A change calls onStateChange and sends
 /// functionName (with the new state) to eventReceiver, with UICheckbox.current set to the box meanwhile.
 /// Boxes sharing a radioButtonRoot form a group where checking one unchecks the others and a checked
-/// box cannot be unchecked unless optionCanBeNone. Until Start, isChecked is startsChecked.
+/// box cannot be unchecked unless optionCanBeNone. Until Start, isChecked is startsChecked; Start reports it.
 /// </summary>
 public class UICheckbox : MonoBehaviour
 {
@@ -50,10 +50,12 @@ public class UICheckbox : MonoBehaviour
 		}
 	}
 
+	// The starting state is reported like any change, so its listeners learn it.
 	void Start()
 	{
-		mChecked = startsChecked;
+		mChecked = !startsChecked;
 		mStarted = true;
+		Set(startsChecked);
 		ShowCheck(true);
 	}
 

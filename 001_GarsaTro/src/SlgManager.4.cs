@@ -5,7 +5,6 @@ using Sfs2X.Entities.Data;
 using VelbeRio.Table;
 using Sfs2X;
 using Sfs2X.Requests;
-using Sfs2X.Requests.MMO;
 public partial class SlgManager : MonoBehaviour
 {
 	/// <summary>

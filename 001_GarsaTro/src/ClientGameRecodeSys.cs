@@ -152,6 +152,8 @@ public class ClientGameRecodeLogic
 
     public static void Init()
     {
+        // An account with nothing saved starts empty instead of keeping the last account's record.
+        debugGameRecodeInfos = new DebugGameRecodeInfos();
         PlayerSetting.LoadClientGameRecodeMessage();
     }
 

@@ -76,9 +76,9 @@ public class TroopInfo {
 			HeroAttributeData heroData = new HeroAttributeData ();
 			heroData.m_displayName = army.GetArmyName ();
 			heroData.m_vipLevel = army.m_ShadowVipLv;
-			heroData.m_headIcon = army.m_newHero.PortraitId;
-			heroData.m_soldier = (int)army.m_newHero.GetHeroAttribute (Global.HeroAttribute.LeaderShip);
-			heroData.m_spMax = (int)army.m_newHero.GetHeroAttribute (Global.HeroAttribute.MaxSp);
+			heroData.m_headIcon = hero.PortraitId;
+			heroData.m_soldier = (int)hero.GetHeroAttribute (Global.HeroAttribute.LeaderShip);
+			heroData.m_spMax = (int)hero.GetHeroAttribute (Global.HeroAttribute.MaxSp);
 			heroData.CurSp = (int)army.m_heroSp.IntValue;
 			troopData.heroDataList.Add (heroData);
 			//将第一个hero的数据添加到heroData里面去

@@ -1,0 +1,87 @@
+using UnityEngine;
+using Xunit;
+
+// J16 Enter a battle
+public class CombatBattleEntryTests : CombatTest
+{
+	const int Melee = 7201;
+	const int Archer = 7203;
+	const int HeroUnit = 7204;       // leadership 60 and max SP 100 from the unit row
+	const int CombatTemplate = 7301; // MapTemplet row whose battle scene is BattleSence 7301 "CombatField"
+
+	public CombatBattleEntryTests()
+	{
+		new GameObject("DataManager").AddComponent<DataManager>();
+	}
+
+	public override void Dispose()
+	{
+		SlgManager.IsInNewRaid = false;
+		base.Dispose();
+	}
+
+	[Fact]
+	public void TheBattleTakesBothArmiesUnitsAndTheirHeroesLeadershipAndSp()
+	{
+		NwSlgArmy mine = Army(1, 4, Melee, 20, 5, Hero(HeroUnit, 40, 50));
+		mine.m_unit_2.unitId = Archer;
+		mine.m_unit_2.unitCount = 10;
+		mine.m_heroSp.IntValue = 30;
+		mine.m_newHeroList.Add(mine.m_newHero);
+		NwSlgArmy enemy = Army(9, 4, Melee, 8, 0, Hero(HeroUnit), Global.FthOwnerType.Forces_2);
+		enemy.m_newHeroList.Add(enemy.m_newHero);
+
+		TroopInfo.InitBattleSceneTroopData(mine, enemy);
+
+		TroopData myself = TroopInfo.GetMyselfTroopData();
+		Assert.Equal(new[] { 0, 1 }, new System.Collections.Generic.List<int>(myself.m_ArmyUnitMap.Keys).ToArray());
+		Assert.Equal(Melee, myself.m_ArmyUnitMap[0].id);
+		Assert.Equal(Archer, myself.m_ArmyUnitMap[1].id);
+		Assert.Equal(100, myself.heroData.m_soldier);
+		Assert.Equal(150f, myself.heroData.m_spMax);
+		Assert.Equal(30f, myself.heroData.CurSp);
+		Assert.Equal(0f, myself.CurSp);
+		TroopData other = TroopInfo.GetEnemyTroopData();
+		Assert.Single(other.m_ArmyUnitMap);
+		Assert.Equal(60, other.heroData.m_soldier);
+	}
+
+	// Several heroes on one side (ladder battles): each hero's entry has its own leadership and SP limit.
+	[Fact]
+	public void EachHeroOfASideGetsItsOwnLimits()
+	{
+		NwSlgArmy mine = Army(1, 4, Melee, 20, 0, Hero(HeroUnit, 40, 50));
+		mine.m_newHeroList.Add(mine.m_newHero);
+		NwHero second = new NwHero();
+		second.FromSFSObject(Hero(HeroUnit, 0, 20));
+		mine.m_newHeroList.Add(second);
+
+		TroopInfo.InitBattleSceneTroopData(mine, null);
+
+		TroopData myself = TroopInfo.GetMyselfTroopData();
+		Assert.Equal(2, myself.heroDataList.Count);
+		Assert.Same(myself.heroDataList[0], myself.heroData);
+		Assert.Equal(150f, myself.heroDataList[0].m_spMax);
+		Assert.Equal(120f, myself.heroDataList[1].m_spMax);
+		Assert.Equal(60, myself.heroDataList[1].m_soldier);
+		Assert.Empty(TroopInfo.GetEnemyTroopData().m_ArmyUnitMap);
+	}
+
+	public enum Kind { Normal, NewRaid, FirstBattle }
+
+	[Theory]
+	[InlineData(Kind.Normal, "CombatField")]
+	[InlineData(Kind.NewRaid, "RaidField")]
+	[InlineData(Kind.FirstBattle, "GreenDragonField")]
+	public void TheBattleSceneIsNamedByTheMapTemplateOrTheKindOfBattle(Kind kind, string scene)
+	{
+		SlgManager.IsInNewRaid = kind == Kind.NewRaid;
+		if (kind == Kind.FirstBattle)
+		{
+			LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.FirstBattle;
+		}
+
+		Assert.Equal(scene, WeatherManager.Inst.GetBattleSceneNameBeforeLoadScene(CombatTemplate, WeatherUtil.DayOrNight.Day));
+		Assert.Equal(scene + "Night", WeatherManager.Inst.GetBattleSceneNameBeforeLoadScene(CombatTemplate, WeatherUtil.DayOrNight.Night));
+	}
+}

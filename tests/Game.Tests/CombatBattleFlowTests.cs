@@ -1,0 +1,103 @@
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J17 Battle flow
+public class CombatBattleFlowTests : CombatTest
+{
+	[Fact]
+	public void ABattleItemIsConsumedAndTheServerSendsTheNewMaterials()
+	{
+		Login();
+
+		NetworkBattle.SendBattleConsumeItem(5001, 1);
+		ISFSObject sent = SentOnce("Cs_Battle_Consume_Item");
+		Assert.Equal(5001, sent.GetInt("ItemId"));
+		Assert.Equal(1, sent.GetInt("consumeNum"));
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("IsOk", true);
+		SFSObject materials = new SFSObject();
+		SFSArray list = new SFSArray();
+		SFSObject stack = new SFSObject();
+		stack.PutInt("itemId", 5001);
+		stack.PutInt("itemCount", 3);
+		list.AddSFSObject(stack);
+		materials.PutSFSArray("material", list);
+		reply.PutSFSObject("playerItemMaterial", materials);
+		reply.PutBool("td_battleConsume_hpPoint", true);
+		Reply("Sc_Battle_Consume_Item", reply);
+
+		Assert.Equal(3, PlayerItem.Inst.GetMaterialNumByID(5001));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// When the battle clock runs out, no deaths on either side is a loss; otherwise the side that lost
+	// no more units than the other wins. The result is reported with its star rating.
+	[Theory]
+	[InlineData(0, 0, false)]
+	[InlineData(3, 3, true)]
+	[InlineData(4, 3, false)]
+	public void WhenTimeRunsOutTheSideWithFewerDeadWins(int myDead, int enemyDead, bool win)
+	{
+		Login();
+		new GameObject("DataTables").AddComponent<DataTables>();
+		GameObject resultPrefab = new GameObject("BattleResultPrefab");
+		resultPrefab.AddComponent<BattleResult>();
+		BattleScene scene = new GameObject("BattleScene").AddComponent<BattleScene>();
+		scene.battleResultPrefab = resultPrefab;
+		scene.TotalTime = 90f;
+		scene.BattleRemainTime = 0.01f;
+		// The battle scene's spawner after BeginBattle (its Start needs the battle's prefabs).
+		GameObject spawnerObj = new GameObject("Spawner");
+		spawnerObj.SetActive(false);
+		Spawner spawner = spawnerObj.AddComponent<Spawner>();
+		spawner.m_hasBegin = true;
+		spawner.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
+		spawner.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
+		spawner.DeadMyselfCount.IntValue = myDead;
+		spawner.DeadEnemyCount.IntValue = enemyDead;
+		Spawner.Active = spawner;
+		EngineLoop.Tick(0f);
+
+		EngineLoop.Tick(1f / 60f);
+
+		Assert.Equal(BattleScene.EndType.TimeOver, scene.CurrentEndType);
+		Assert.Equal(win, scene.m_isWin);
+		Assert.Equal(win, BattleResult.Active.m_isWin);
+		Assert.Equal(win ? 1 : 0, BattleResult.Active.Star);
+		Assert.Empty(EngineLoop.Exceptions);
+		// The scene is left before the client sends its queue.
+		Object.Destroy(scene.gameObject);
+		Assert.Equal((byte)(win ? 1 : 0), SentOnce("Cs_Battle_End_Awards").GetByte("endType"));
+	}
+
+	[Fact]
+	public void ARetreatEndsTheBattleAsALossOnlyOnce()
+	{
+		Login();
+		new GameObject("DataTables").AddComponent<DataTables>();
+		GameObject resultPrefab = new GameObject("BattleResultPrefab");
+		resultPrefab.AddComponent<BattleResult>();
+		BattleScene scene = new GameObject("BattleScene").AddComponent<BattleScene>();
+		scene.battleResultPrefab = resultPrefab;
+		GameObject spawnerObj = new GameObject("Spawner");
+		spawnerObj.SetActive(false);
+		Spawner spawner = spawnerObj.AddComponent<Spawner>();
+		spawner.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
+		spawner.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
+		Spawner.Active = spawner;
+		scene.BattleDamage = 50f;
+
+		scene.Retreat();
+		scene.BattleDamage = 80f;
+		scene.Retreat();
+
+		Assert.True(scene.BattleHasEnded());
+		Assert.Equal(BattleScene.EndType.Retreat, scene.CurrentEndType);
+		Assert.False(BattleResult.Active.m_isWin);
+		Assert.Equal(50f, scene.BattleDamage);
+		Object.Destroy(scene.gameObject);
+		Assert.Single(Sent("Cs_Battle_End_Awards"));
+	}
+}

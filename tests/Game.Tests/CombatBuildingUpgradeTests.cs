@@ -1,0 +1,170 @@
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J24 Building upgrade, command slots, unlocks
+public class CombatBuildingUpgradeTests : CombatTest
+{
+	static ISFSObject Slot(int index, Global.CommandSlotType type, int isUse, int param1)
+	{
+		SFSObject slot = new SFSObject();
+		slot.PutUtfString("uuid", "slot" + index);
+		slot.PutInt("slotIndex", index);
+		slot.PutInt("isUse", isUse);
+		slot.PutInt("type", (int)type);
+		slot.PutInt("id", 1);
+		slot.PutInt("param1", param1);
+		slot.PutUtfString("strParam1", string.Empty);
+		slot.PutUtfString("strParam2", string.Empty);
+		return slot;
+	}
+
+	static void SetSlots(params ISFSObject[] slots)
+	{
+		SFSArray array = new SFSArray();
+		foreach (ISFSObject slot in slots)
+		{
+			array.AddSFSObject(slot);
+		}
+		LobbyNetworkManager.playerCommandSlot.FromSFSArray(array);
+	}
+
+	[Fact]
+	public void UpgradeStartFillsTheCommandSlotAndTakesTheCostTheServerNames()
+	{
+		Login();
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		SetCity(Foothold(3, 100));
+		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0), Slot(1, Global.CommandSlotType.None, 0, 0));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, 1000);
+
+		NetworkBuilding.SendStartBuildingUpgrade(101, 3, 1);
+
+		ISFSObject sent = SentOnce("Cs_Build_Start");
+		Assert.Equal((short)101, sent.GetShort("id"));
+		Assert.Equal(3, sent.GetInt("fid"));
+		Assert.Equal(1, sent.GetInt("cid"));
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("isOK", true);
+		reply.PutSFSObject("commandSlot", Slot(1, Global.CommandSlotType.BuildLevelUp, 1, 3));
+		reply.PutInt("resId", (int)PlayerRes.RES_TYPE.WOOD);
+		reply.PutInt("resNum", 300);
+		Reply("Sc_Build_Start_Response", reply);
+
+		CommandSlot slot = LobbyNetworkManager.playerCommandSlot.GetCommandSlotByIndex(1);
+		Assert.Equal((int)Global.CommandSlotType.BuildLevelUp, slot.type);
+		Assert.Same(slot, LobbyNetworkManager.playerCommandSlot.GetInUsedBuildingCommandSlot(3));
+		Assert.Equal(0, LobbyNetworkManager.playerCommandSlot.GetCommandSlotByIndex(0).isUse);
+		Assert.Equal(700, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.WOOD));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AFinishedBuildingOrderSetsTheNewBuildingAndIsRememberedOnce()
+	{
+		Login();
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		SetCity(Foothold(3, 100));
+		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
+		NetworkCommandSlot.ToAddUpgradeModelIds.Clear();
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("isOK", true);
+		reply.PutBool("isHCFinish", false);
+		SFSArray slots = new SFSArray();
+		slots.AddSFSObject(Slot(0, Global.CommandSlotType.None, 0, 0));
+		reply.PutSFSArray("playerCommandSlot", slots);
+		reply.PutSFSObject("commandSlot", Slot(0, Global.CommandSlotType.BuildLevelUp, 0, 3));
+		reply.PutInt("fid", 3);
+		reply.PutInt("bid", 101);
+		reply.PutSFSObject("fhf", new NwFoothold().ToFunctionSFSObject());
+		Reply("Sc_Command_Slot", reply);
+		Reply("Sc_Command_Slot", reply);
+
+		Assert.Equal(101, LobbyNetworkManager.playerCity.GetFootholdInfoById(3).m_currentBuildId);
+		Assert.Equal(0, LobbyNetworkManager.playerCommandSlot.GetOccupiedCommandSlotNumber());
+		Assert.Equal(1, LobbyNetworkManager.playerCommandSlot.GetFinishedOrderNumber());
+		Assert.Contains(3, NetworkCommandSlot.ToAddUpgradeModelIds);
+		Assert.Empty(EngineLoop.Exceptions);
+		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
+		NetworkCommandSlot.ToAddUpgradeModelIds.Clear();
+	}
+
+	[Fact]
+	public void AHardCurrencyFinishReloadsThePlayersCurrency()
+	{
+		Login();
+		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
+		LobbyNetworkManager.playerInfo.SetHc(100);
+
+		NetworkCommandSlot.SendCommandSlotHCFinish(2);
+		Assert.Equal(2, SentOnce("Cs_Command_Slot_HC_Finish").GetInt("slotIndex"));
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("isOK", true);
+		reply.PutBool("isHCFinish", true);
+		SFSObject info = new SFSObject();
+		info.PutInt("hc", 60);
+		reply.PutSFSObject("pInfo", info);
+		reply.PutSFSArray("playerCommandSlot", new SFSArray());
+		reply.PutSFSObject("commandSlot", Slot(2, Global.CommandSlotType.None, 0, 0));
+		Reply("Sc_Command_Slot", reply);
+
+		Assert.Equal(60, LobbyNetworkManager.playerInfo.GetHc());
+		Assert.Equal(1, LobbyNetworkManager.playerCommandSlot.GetFinishedOrderNumber());
+		Assert.Empty(EngineLoop.Exceptions);
+		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
+	}
+
+	[Fact]
+	public void UnlockingALockedMineSetsItsBuildingAndMarksTheGoldMineNew()
+	{
+		Login();
+		SetCity(Foothold(9, DataTables.GameConst.LockedMineBuildingId));
+
+		NetworkBuilding.SendTerritoryBuildingUnlock(9);
+		Assert.Equal(9, SentOnce("Cs_Building_Unlock").GetInt("fhId"));
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("isOK", true);
+		reply.PutInt("fid", 9);
+		reply.PutInt("bid", 11001);
+		reply.PutSFSObject("fh", new NwFoothold().ToFunctionSFSObject());
+		Reply("Sc_Building_Unlock_Response", reply);
+
+		Assert.Equal(11001, LobbyNetworkManager.playerCity.GetFootholdInfoById(9).m_currentBuildId);
+		Assert.Equal(11001, SlgManager.FindFhDataById(9).m_currentBuildId);
+		Assert.True(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.GoldMine, "9"));
+		Assert.Empty(EngineLoop.Exceptions);
+		UiUnlockMessage.ClearMsg();
+	}
+
+	[Fact]
+	public void BuyingAnOrderSlotReplacesTheSlotsAndTheCurrency()
+	{
+		Login();
+		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0));
+		LobbyNetworkManager.playerInfo.SetHc(100);
+
+		NetworkShop.SendVipBuyOrder(1, 50);
+		ISFSObject sent = SentOnce("Cs_Vip_Buy_Order");
+		Assert.Equal(1, sent.GetInt("curSize"));
+		Assert.Equal(50, sent.GetInt("hcCostNum"));
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("IsOk", true);
+		SFSArray slots = new SFSArray();
+		slots.AddSFSObject(Slot(0, Global.CommandSlotType.None, 0, 0));
+		slots.AddSFSObject(Slot(1, Global.CommandSlotType.None, 0, 0));
+		reply.PutSFSArray("commond", slots);
+		SFSObject info = new SFSObject();
+		info.PutInt("hc", 50);
+		reply.PutSFSObject("pInfo", info);
+		Reply("Sc_Vip_Buy_Order_Finished", reply);
+
+		Assert.Equal(2, LobbyNetworkManager.playerCommandSlot.GetMaxCommandSlotNumber());
+		Assert.Equal(50, LobbyNetworkManager.playerInfo.GetHc());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+using Xunit;
+
+// J18 Skills, buffs, bullets, hits
+public class CombatDamageTests : CombatTest
+{
+	// Unit_Attribute rows: 7201 melee soldier (attack 400, HP 1000), 7202 target (HP 1000, melee and ranged
+	// defence 30%), 7203 archer (ranged, attack 400, critical rate 100%, critical damage +50%).
+	const int Melee = 7201;
+	const int Target = 7202;
+	const int Archer = 7203;
+	// Buffer rows: attack +15 as PERCENT / ABS / PERCENT_ABS, ranged defence reduction 0.1, god.
+	const int AttackPercent = 7301;
+	const int AttackAbs = 7302;
+	const int AttackPercentAbs = 7303;
+	const int ReduceRangeDefence = 7304;
+	const int God = 7305;
+
+	public CombatDamageTests()
+	{
+		BuildBattleScene();
+	}
+
+	[Fact]
+	public void AHitAddsTheAttackShareAndIsReducedByTheTargetsDefence()
+	{
+		Actor attacker = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Actor target = Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+		Assert.Equal(1000f, target.HP);
+
+		// 100 + 50% of attack 400 = 300; melee defence 30% leaves 210.
+		float dealt = Hit(attacker, target, "100", "1", "50", "0", "0", "1");
+
+		Assert.Equal(210f, dealt, 3);
+		Assert.Equal(790f, target.HP, 3);
+		Assert.Equal(210, target.LAST_DAMAGE);
+		// Without the defence flag the full 300 lands.
+		Assert.Equal(300f, Hit(attacker, target, "100", "1", "50", "0", "0", "0"), 3);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ACriticalHitAddsTheCriticalDamageAndTheCastersReductionLowersTheDefence()
+	{
+		Actor archer = Spawn(Archer, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Actor target = Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+
+		// 200 flat, always critical (+50%) = 300; ranged defence 30% leaves 210.
+		Assert.Equal(210f, Hit(archer, target, "200", "0", "0", "0", "1", "1"), 3);
+
+		// A buffer on the archer takes 0.1 off the target's ranged defence: 300 * 0.8 = 240.
+		GlobalFunction.AddBufferToActor(archer.gameObject, archer, ReduceRangeDefence.ToString(), null);
+		Assert.Equal(240f, Hit(archer, target, "200", "0", "0", "0", "1", "1"), 3);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(AttackPercent, 460f)]
+	[InlineData(AttackAbs, 415f)]
+	[InlineData(AttackPercentAbs, 400.15f)]
+	public void AttributeBuffersAddByTheirValueType(int bufferId, float attack)
+	{
+		Actor actor = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Assert.Equal(400f, actor.ATTACK);
+
+		Buffer buffer = GlobalFunction.AddBufferToActor(actor.gameObject, actor, bufferId.ToString(), null);
+
+		Assert.NotNull(buffer);
+		Assert.Equal(attack, actor.ATTACK, 3);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AGodBufferTurnsHitsAwayAndTheSameBufferIsOnlyRefreshed()
+	{
+		Actor attacker = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Actor target = Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+
+		Buffer first = GlobalFunction.AddBufferToActor(target.gameObject, target, God.ToString(), null);
+		Buffer again = GlobalFunction.AddBufferToActor(target.gameObject, target, God.ToString(), null);
+
+		Assert.Same(first, again);
+		Assert.Equal(0f, Hit(attacker, target, "100", "0", "0", "0", "0", "0"));
+		Assert.Equal(1000f, target.HP);
+	}
+
+	[Fact]
+	public void ACureAddsTheAttackShareUpToTheMaximumHp()
+	{
+		Actor healer = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Actor wounded = Spawn(Target, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Hit(healer, wounded, "500", "0", "0", "0", "0", "0");
+		Assert.Equal(500f, wounded.HP);
+
+		ActorData data = GlobalFunction.CreateActorData(healer, wounded, 1, 1);
+		// 50 + 25% of attack 400 = 150.
+		GlobalFunction.ApplyCure(healer, wounded, data, "50", "1", "25", "0", "0", "0");
+		Assert.Equal(650f, wounded.HP, 3);
+
+		GlobalFunction.ApplyCure(healer, wounded, data, "1000", "0", "0", "0", "0", "0");
+		Assert.Equal(1000f, wounded.HP);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+}

@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using Sfs2X;
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Base of the battle and SLG tests: a lobby client logged in with a default account against the
+/// stand-in server, builders for server records and for the battle scene's actors, and the SLG map,
+/// mode and battle statics of the game set back around each test.
+/// </summary>
+public abstract class CombatTest : GameTest
+{
+	// A default account as the game saves it (Global.Login_Default_Id_Length, with '#').
+	protected const string DefaultId = "combat#00000000000000000000000001";
+
+	protected CombatTest()
+	{
+		LeaveMap();
+		SlgManager.Attacker = null;
+		SlgManager.BeAttacker = null;
+		UiLoading.LOAD_SCENE_NAME = string.Empty;
+		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+		// A player with no lord level, currency or template until a test gives them.
+		LobbyNetworkManager.playerInfo.FromSFSObject(new SFSObject());
+	}
+
+	static bool s_loggedIn;
+	static bool s_wasLocalServer;
+
+	public override void Dispose()
+	{
+		// The client's connection closes, so the next test's client is the only one the server answers.
+		if (s_loggedIn)
+		{
+			s_loggedIn = false;
+			LobbyNetworkManager.Disconnect();
+			DebugController.Inst.IsLocalServer = s_wasLocalServer;
+		}
+		LeaveMap();
+		SlgManager.Attacker = null;
+		SlgManager.BeAttacker = null;
+		UiLoading.LOAD_SCENE_NAME = string.Empty;
+		UiLoading.isLoadingUI = false;
+		Spawner.Active = null;
+		base.Dispose();
+	}
+
+	/// <summary>The game's own clean-up when a map is left (footholds, armies, functions, statistics),
+	/// back to the own territory; it stops the sounds through the sound manager the game keeps.</summary>
+	static void LeaveMap()
+	{
+		if (!SoundManager.Active)
+		{
+			// The sound manager as its prefab is wired: music and effect lists (empty here).
+			GameObject sound = new GameObject("SoundManager");
+			sound.SetActive(false);
+			SoundManager manager = sound.AddComponent<SoundManager>();
+			manager.backgroundMusicList = sound.AddComponent<SoundClipList>();
+			manager.soundClipList = sound.AddComponent<SoundClipList>();
+			sound.SetActive(true);
+		}
+		SlgManager.Clear(SlgManager.SlgMode.Network_Myself_Terr_Mode);
+	}
+
+	/// <summary>The play button's path for a saved default account, run until the server answers LOGIN.</summary>
+	protected static void Login()
+	{
+		s_wasLocalServer = DebugController.Inst.IsLocalServer;
+		DebugController.Inst.IsLocalServer = true;
+		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
+		new GameObject("DataTables").AddComponent<DataTables>();
+		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		PlayerSetting.SavePlayerSelectLoginPlatform(1);
+		PlayerSetting.SavePlayerDefaultAndPassword(DefaultId, "combat");
+		StandInConnection earlier = StandInServer.LastConnection;
+		UiGameLogo.ProcessLogin();
+		Assert.True(RunUntil(() => StandInServer.LastConnection != earlier && StandInServer.LastConnection.UserName == DefaultId, 60));
+		s_loggedIn = true;
+		StandInServer.Reset();
+	}
+
+	/// <summary>Queues a server reply and runs the frame in which the client handles it.</summary>
+	protected static void Reply(string cmd, ISFSObject dt)
+	{
+		StandInServer.QueueExtensionResponse(cmd, dt);
+		EngineLoop.Tick();
+	}
+
+	/// <summary>The requests with that command the server received, oldest first (the client sends its queue
+	/// at its next frame, which runs first).</summary>
+	protected static List<ISFSObject> Sent(string cmd)
+	{
+		EngineLoop.Tick();
+		List<ISFSObject> list = new List<ISFSObject>();
+		foreach (ExtensionCall call in StandInServer.ExtensionRequests)
+		{
+			if (call.Command == cmd)
+			{
+				list.Add(call.Parameters);
+			}
+		}
+		return list;
+	}
+
+	/// <summary>The one request with that command.</summary>
+	protected static ISFSObject SentOnce(string cmd)
+	{
+		return Assert.Single(Sent(cmd));
+	}
+
+	/// <summary>A foothold record as the server sends it (NwFoothold.ToSFSObject keys).</summary>
+	protected static ISFSObject Foothold(int id, int buildId, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1)
+	{
+		NwFoothold fh = new NwFoothold();
+		fh.m_id = (byte)id;
+		fh.m_defaultOwnerType = owner;
+		fh.m_currentOwnerType = owner;
+		fh.m_defaultBuildId = buildId;
+		fh.m_currentBuildId = buildId;
+		return fh.ToSFSObject();
+	}
+
+	/// <summary>The player's city and the SLG map hold the same footholds, as on the own territory.</summary>
+	protected static void SetCity(params ISFSObject[] footholds)
+	{
+		SFSArray city = new SFSArray();
+		SFSArray map = new SFSArray();
+		foreach (ISFSObject fh in footholds)
+		{
+			city.AddSFSObject(fh);
+			map.AddSFSObject(fh);
+		}
+		LobbyNetworkManager.playerCity.FromSFSArray(city);
+		SlgManager.InitNetWorkMapData(map);
+	}
+
+	/// <summary>A hero record as the server sends it (NwHero.ToSFSObject keys) of that unit.</summary>
+	protected static ISFSObject Hero(int unitId, int leadShip = 0, int maxSp = 0)
+	{
+		ISFSObject hero = new NwHero().ToSFSObject();
+		hero.PutInt("unitId", unitId);
+		hero.PutInt("leadShip", leadShip);
+		hero.PutInt("maxSp", maxSp);
+		return hero;
+	}
+
+	/// <summary>An army record as the server sends it (NwSlgArmy.ToSFSObject keys).</summary>
+	protected static NwSlgArmy Army(int armyId, int fhId, int unitId, int count, int hurt, ISFSObject hero, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1)
+	{
+		NwSlgArmy army = new NwSlgArmy();
+		army.m_armyId = (byte)armyId;
+		army.m_curFhId = (byte)fhId;
+		army.m_NodeId = (byte)fhId;
+		army.ArmyOwnerType = owner;
+		army.m_unit_1.unitId = unitId;
+		army.m_unit_1.unitCount = count;
+		army.m_unit_1.hurtCount = hurt;
+		army.m_newHero.FromSFSObject(hero);
+		return army;
+	}
+
+	/// <summary>
+	/// The battle scene's objects the combat code reads: tables' constants, the data hub, the battle scene
+	/// with its info panel, and the spawner. The spawner's Start (which also publishes it) builds the whole
+	/// battle from prefabs, so it stands here unstarted and is published as its Start would.
+	/// </summary>
+	protected static Spawner BuildBattleScene()
+	{
+		new GameObject("DataTables").AddComponent<DataTables>();
+		new GameObject("DataManager").AddComponent<DataManager>();
+		new GameObject("BattleScene").AddComponent<BattleScene>().BattleInfoPanel = new GameObject("BattleInfo_Panel");
+		GameObject spawner = new GameObject("Spawner");
+		spawner.SetActive(false);
+		Spawner.Active = spawner.AddComponent<Spawner>();
+		TroopInfo.InitBattleSceneTroopData(null, null);
+		return Spawner.Active;
+	}
+
+	/// <summary>An actor as the spawner makes one: manager prefabs instantiated by CreateManagers, then
+	/// the unit's table data.</summary>
+	protected static Actor Spawn(int unitId, string tag, int layer, GameObject aiManagerPrefab = null)
+	{
+		GameObject skillManager = new GameObject("SkillManager");
+		skillManager.AddComponent<SkillManager>();
+		GameObject eventManager = new GameObject("EventManager");
+		eventManager.AddComponent<EventManager>();
+		GameObject mesh = new GameObject("Mesh");
+		mesh.AddComponent<AnimationAndBindViewer>();
+
+		GameObject obj = new GameObject("Actor_" + unitId);
+		obj.tag = tag;
+		obj.layer = layer;
+		Actor actor = obj.AddComponent<Actor>();
+		actor.m_skillManagerPrefab = skillManager;
+		actor.m_eventManagerPrefab = eventManager;
+		actor.m_meshModePrefab = mesh;
+		actor.m_aiManagerPrefab = aiManagerPrefab;
+		actor.m_unitAttributId = unitId;
+		actor.CreateManagers();
+		Unit unit = new Unit();
+		unit.Init(unitId);
+		actor.InitDataFromTable(unit, false, new NwHero());
+		return actor;
+	}
+
+	/// <summary>One hit of a skill behaviour's damage (ApplyDamage parameters 1 to 7; the rest 0).</summary>
+	protected static float Hit(Actor sender, Actor accepter, string damage, string type, string factor, string attackType, string critical, string defence)
+	{
+		ActorData data = GlobalFunction.CreateActorData(sender, accepter, 1, 1);
+		return GlobalFunction.ApplyDamage(sender, accepter, data, damage, type, factor, attackType, critical, "0", defence, "0", "0", "0", "0", "0");
+	}
+
+	/// <summary>A resource record (PlayerRes.FromSFSObject) with the amounts by RES_TYPE index.</summary>
+	protected static ISFSObject Res(params int[] amounts)
+	{
+		SFSObject res = new SFSObject();
+		res.PutIntArray("res", amounts);
+		return res;
+	}
+}

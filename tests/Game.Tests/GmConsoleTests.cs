@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sfs2X;
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J49 GM console
+public class GmConsoleTests : GmScreenTest
+{
+	[Fact]
+	public void LoginSendsGmModeAndLoginOkOpensMain()
+	{
+		StandInConnection c = LogIn();
+
+		Assert.Equal("127.0.0.1", c.Host);
+		Assert.Equal(9933, c.Port);
+		Assert.Equal("gm", c.Login.UserName);
+		Assert.Equal("secret", c.Login.Password);
+		Assert.Equal("BasicExamples", c.Login.ZoneName);
+		Assert.Equal((byte)10, c.Login.Parameters.GetByte("mode"));
+		Assert.Equal("secret", c.Login.Parameters.GetUtfString("ps"));
+		Assert.Equal("CM20140120", c.Login.Parameters.GetUtfString("cm"));
+		Assert.False(gm.Login.activeSelf);
+
+		c.QueueExtensionResponse("Sc_GM_Login_Ok", new SFSObject());
+		Assert.True(RunUntil(() => gm.Main.activeSelf));
+		Assert.False(gm.PushScanner.activeSelf);
+		Assert.Contains(Global.GetString(101002), GmStage.Alerts());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void PushServerLoginOpensTheScannerWhichFollowsTheServerState()
+	{
+		GmStage.Press(gm, "OnServerListChange", "Push Server");
+		StandInConnection c = LogIn();
+		c.QueueExtensionResponse("Sc_GM_Login_Ok", new SFSObject());
+		Assert.True(RunUntil(() => GmStage.Count(c, "Cs_Push_Scan_Status") == 1));
+		Assert.True(gm.PushScanner.activeSelf);
+		Assert.False(gm.Main.activeSelf);
+
+		c.QueueExtensionResponse("Sc_Push_Scan_Status", Reply("isRunning", false));
+		Assert.True(RunUntil(() => gm.PushScannerStartScan.activeSelf));
+		gm.PushScannerStartScanForce.isChecked = false;
+		GmStage.Press(gm, "StartScan");
+		Assert.True(RunUntil(() => GmStage.Last(c, "Cs_Push_Scan") != null));
+		ISFSObject scan = GmStage.Last(c, "Cs_Push_Scan").Parameters;
+		Assert.True(scan.GetBool("start"));
+		Assert.False(scan.GetBool("forceReset"));
+
+		// An accepted scan asks for the status again, and the view follows it.
+		c.QueueExtensionResponse("Sc_Push_Scan", Reply("isOk", true));
+		Assert.True(RunUntil(() => GmStage.Count(c, "Cs_Push_Scan_Status") == 2));
+		c.QueueExtensionResponse("Sc_Push_Scan_Status", Reply("isRunning", true));
+		Assert.True(RunUntil(() => gm.PushScannerScanning.activeSelf));
+		Assert.False(gm.PushScannerStartScan.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void LoginElsewhereReturnsToLoginAndDisconnects()
+	{
+		StandInConnection c = LogIn();
+		c.QueueExtensionResponse("Sc_GM_Login_Ok", new SFSObject());
+		Assert.True(RunUntil(() => gm.Main.activeSelf));
+
+		c.QueueExtensionResponse("Sc_GM_Login_Elsewhere", new SFSObject());
+		Assert.True(RunUntil(() => !c.IsOpen));
+		Assert.True(gm.Login.activeSelf);
+		Assert.False(gm.Main.activeSelf);
+		Assert.Contains(Global.GetString(101001), GmStage.Alerts());
+	}
+
+	[Fact]
+	public void RefusedConnectionAlertsAndTheRebuiltClientCanRetry()
+	{
+		DebugController.Inst.IsLocalServer = false;
+		NetworkGm.serverName = "gm-server.invalid";
+		int before = StandInServer.Connections.Count;
+		gm.LoginInputUserName.text = "gm";
+		GmStage.Press(gm, "OnPressLogin");
+		Assert.True(RunUntil(() => gm.Login.activeSelf));
+		Assert.Contains(Global.GetString(101003), GmStage.Alerts());
+		Assert.Equal(before, StandInServer.Connections.Count);
+
+		DebugController.Inst.IsLocalServer = true;
+		StandInConnection c = LogIn();
+		Assert.Equal("gm", c.UserName);
+	}
+
+	[Theory]
+	[InlineData("2", "5", 53)]
+	[InlineData("two", "5", -1)]
+	public void BanUserSendsTheDurationInHours(string days, string hours, int sentHours)
+	{
+		StandInConnection c = LogIn();
+		GmStage.Press(gm, "ShowBanUser");
+		gm.BanUserNickname.text = "cheater";
+		gm.BanUserReason.text = "bot";
+		gm.BanUserExpireDateDay.text = days;
+		gm.BanUserExpireDateHour.text = hours;
+		gm.BanUserLogin.isChecked = true;
+		gm.BanUserBroadcast.isChecked = false;
+		GmStage.Press(gm, "OnBanUser");
+		EngineLoop.Tick();
+
+		ExtensionCall ban = GmStage.Last(c, "Cs_GM_Ban_User");
+		if (sentHours < 0)
+		{
+			Assert.Null(ban);
+			Assert.Contains(Global.GetString(101016), GmStage.Alerts());
+			return;
+		}
+		Assert.Equal("cheater", ban.Parameters.GetUtfString("nickname"));
+		Assert.Equal("bot", ban.Parameters.GetUtfString("reason"));
+		Assert.Equal(sentHours, ban.Parameters.GetInt("hour"));
+		Assert.True(ban.Parameters.GetBool("login"));
+		Assert.False(ban.Parameters.GetBool("broadcast"));
+	}
+
+	[Theory]
+	[InlineData("", 101026, "")]
+	[InlineData("nobody", 101027, ": nobody")]
+	public void GiftReplyNamesTheRejectedPlayer(string invalidName, int messageId, string suffix)
+	{
+		StandInConnection c = LogIn();
+		c.QueueExtensionResponse("Sc_GM_Send_Gift_Response", Reply("invalidName", invalidName));
+		string expected = Global.GetString(messageId) + suffix;
+		Assert.True(RunUntil(() => GmStage.Alerts().Contains(expected)));
+	}
+
+	[Fact]
+	public void CodeEventSendsStartAndEndFromTheEnteredDate()
+	{
+		StandInConnection c = LogIn();
+		int year = DateTime.Now.Year + 1;
+		EnterEvent(year);
+		GmStage.Press(gm, "StartEvent");
+		EngineLoop.Tick();
+
+		ISFSObject sent = GmStage.Last(c, "Cs_GM_Start_Event").Parameters;
+		int start = (int)(new DateTime(year, 3, 15, 10, 30, 0) - new DateTime(1970, 1, 1)).TotalSeconds;
+		Assert.Equal((int)GmDefine.EventType.Code, sent.GetInt("type"));
+		Assert.Equal(77, sent.GetInt("eventId"));
+		Assert.Equal(start, sent.GetInt("startTime"));
+		// 1 day 2 hours 30 minutes.
+		Assert.Equal(start + 1590 * 60, sent.GetInt("endTime"));
+	}
+
+	[Fact]
+	public void EventAlreadyOverIsRefused()
+	{
+		StandInConnection c = LogIn();
+		EnterEvent(2000);
+		GmStage.Press(gm, "StartEvent");
+		EngineLoop.Tick();
+
+		Assert.Null(GmStage.Last(c, "Cs_GM_Start_Event"));
+		Assert.Contains(Global.GetString(101016), GmStage.Alerts());
+	}
+
+	private void EnterEvent(int year)
+	{
+		GmStage.Press(gm, "ShowEvent");
+		gm.EventPopupList.selection = Global.GetString(101017);
+		gm.EventId.text = "77";
+		gm.EventStartingDateYear.text = year.ToString();
+		gm.EventStartingDateMonth.text = "3";
+		gm.EventStartingDateDay.text = "15";
+		gm.EventStartingDateHour.text = "10";
+		gm.EventStartingDateMinute.text = "30";
+		gm.EventLastTimeDay.text = "1";
+		gm.EventLastTimeHour.text = "2";
+		gm.EventLastTimeMinute.text = "30";
+	}
+
+	// The last sub-type of a log type ("All") asks once per sub-type with the export page size.
+	[Theory]
+	[InlineData(0, 13, 13, 1500)]
+	[InlineData(2, 17, 17, 1500)]
+	[InlineData(3, 4, 4, 1500)]
+	[InlineData(4, 2, 2, 1500)]
+	[InlineData(2, 5, 1, 30)]
+	public void StatsForAllSubTypesAskOncePerSubType(int logType, int type, int requests, int pageSize)
+	{
+		StandInConnection c = LogIn();
+		GmStage.Press(gm, "ShowPlayerStats");
+		gm.PlayerStatsName.text = "bob";
+		GmStage.Press(gm, "OnChoosePSLogType", logType.ToString());
+		GmStage.Press(gm, "OnChoosePSType", type.ToString());
+		GmStage.Press(gm, "OnGetPlayerStats");
+		EngineLoop.Tick();
+
+		List<ISFSObject> sent = c.ExtensionRequests.Where(r => r.Command == "Cs_GM_Player_Stats").Select(r => r.Parameters).ToList();
+		Assert.Equal(requests, sent.Count);
+		IEnumerable<int> types = requests == 1 ? new[] { type } : Enumerable.Range(0, requests);
+		Assert.Equal(types.OrderBy(t => t), sent.Select(p => p.GetInt("type")).OrderBy(t => t));
+		foreach (ISFSObject p in sent)
+		{
+			Assert.Equal("bob", p.GetUtfString("playerName"));
+			Assert.Equal(logType, p.GetInt("logtype"));
+			Assert.Equal(1, p.GetInt("startPage"));
+			Assert.Equal(pageSize, p.GetInt("maxPrePage"));
+			// The default span: 1970-01-01 to 2020-01-01.
+			Assert.Equal(0, p.GetInt("startTime"));
+			Assert.Equal(1577836800, p.GetInt("endTime"));
+		}
+	}
+}

@@ -1,0 +1,199 @@
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J28 Army and troops
+public class ItemsArmyTests : ItemsTestBase
+{
+	// Unit_Attribute rows added for these tests: 2801 (save id 2810) and 2802 (save id 2820).
+	static ISFSObject Troop(byte id, byte enable, short unitAttributeId, int relic = 0, int relicCount = 0)
+	{
+		return Obj(("id", id), ("en", enable), ("trid", (short)3), ("uaid", unitAttributeId),
+			("itemSacristyId", relic), ("itemSacristyCount", relicCount));
+	}
+
+	static bool TroopMarkedNew(int dbSaveId)
+	{
+		return PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, dbSaveId.ToString());
+	}
+
+	[Fact]
+	public void TroopLevelUpIsSentAndTheReplySetsGoldAndTheCommandSlot()
+	{
+		SlgManager.SetSlgMode(SlgManager.SlgMode.Network_Myself_Terr_Mode);
+		LobbyNetworkManager.playerCommandSlot.FromSFSArray(Arr(Obj(("slotIndex", 2))));
+
+		LobbyNetworkManager.SendArmyTroopLevelUp(12);
+		Assert.Equal((short)12, SentOnce("Cs_Army_Troop_LevelUp").GetShort("uid"));
+
+		Reply("Sc_Army_Troop_LevelUpOk", Obj(("isOK", true), ("goldNum", 777),
+			("commandSlot", Obj(("slotIndex", 2), ("isUse", 1), ("id", 12)))));
+
+		Assert.Equal(777, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.GOLD));
+		CommandSlot slot = LobbyNetworkManager.playerCommandSlot.GetCommandSlotByIndex(2);
+		Assert.Equal(1, slot.isUse);
+		Assert.Equal(12, slot.id);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ARefusedTroopLevelUpChangesNoGold()
+	{
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 50);
+
+		Reply("Sc_Army_Troop_LevelUpOk", Obj(("isOK", false), ("goldNum", 777)));
+
+		Assert.Equal(50, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.GOLD));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Troop orders go out only on the player's own map; unit changes also in NvN; the hero change always.
+	[Theory]
+	[InlineData("levelUp", SlgManager.SlgMode.Network_Myself_Terr_Mode, true)]
+	[InlineData("levelUp", SlgManager.SlgMode.Network_NVN_Mode, false)]
+	[InlineData("transfer", SlgManager.SlgMode.Network_PVE_Mode, false)]
+	[InlineData("clearSp", SlgManager.SlgMode.Network_NONE, false)]
+	[InlineData("addNum", SlgManager.SlgMode.Network_NVN_Mode, true)]
+	[InlineData("addNum", SlgManager.SlgMode.Network_Attack_Terr_Mode, false)]
+	[InlineData("dismiss", SlgManager.SlgMode.Network_NVN_Mode, true)]
+	[InlineData("heroChange", SlgManager.SlgMode.Network_NONE, true)]
+	public void ArmyOrdersAreSentOnlyInTheirModes(string order, SlgManager.SlgMode mode, bool sent)
+	{
+		SlgManager.SetSlgMode(mode);
+		string cmd;
+		switch (order)
+		{
+			case "levelUp": LobbyNetworkManager.SendArmyTroopLevelUp(1); cmd = "Cs_Army_Troop_LevelUp"; break;
+			case "transfer": LobbyNetworkManager.SendArmyTroopTransfer(1, 2, 3); cmd = "Cs_Army_Troop_Transfer"; break;
+			case "clearSp": LobbyNetworkManager.SendClearAllSpWithArmy(); cmd = GameMessageDefine.CMD_Client_C_S_Army_Clear_All_Sp; break;
+			case "addNum": LobbyNetworkManager.SendArmyAddNum(1, 1, 5); cmd = GameMessageDefine.CMD_Client_C_S_Army_Add_Num; break;
+			case "dismiss": LobbyNetworkManager.SendDismissArmy(1, 1); cmd = GameMessageDefine.CMD_Client_C_S_Army_Dismiss; break;
+			default: LobbyNetworkManager.SendArmyHeroChange(1, 7); cmd = GameMessageDefine.CMD_Client_C_S_Army_Hero_Change; break;
+		}
+		Assert.Equal(sent ? 1 : 0, Sent(cmd).Count);
+	}
+
+	[Fact]
+	public void TransferCarriesFootholdCoreAndTransferId()
+	{
+		SlgManager.SetSlgMode(SlgManager.SlgMode.Network_Myself_Terr_Mode);
+
+		LobbyNetworkManager.SendArmyTroopTransfer(4, 2802, 9);
+
+		ISFSObject sent = SentOnce("Cs_Army_Troop_Transfer");
+		Assert.Equal((byte)4, sent.GetByte("fid"));
+		Assert.Equal((byte)9, sent.GetByte("cid"));
+		Assert.Equal(2802, sent.GetInt("tid"));
+	}
+
+	[Fact]
+	public void AVipBuyOfATroopIsSentAndItsReplyAppliesThePlayerInfo()
+	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 500)));
+
+		NetworkShop.SendVipBuyHeroOrArmy(2, 2820);
+		ISFSObject sent = SentOnce("Cs_Vip_Buy_HeroOrArmy");
+		Assert.Equal(2, sent.GetInt("modeId"));
+		Assert.Equal(2820, sent.GetInt("dbSaveId"));
+
+		Reply("Sc_Vip_Buy_HeroOrArmy_Finished", Obj(("IsOk", true), ("pInfo", Obj(("hc", 350)))));
+
+		Assert.Equal(350, LobbyNetworkManager.playerInfo.GetHc());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void UnlockReplacesTheTroopsAndMarksOnlyNewlyEnabledOnesNew()
+	{
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801), Troop(2, 0, 2802)));
+
+		Reply("Sc_Army_Troop_Unlock", Obj(("armytroop", Arr(Troop(1, 1, 2801), Troop(2, 1, 2802)))));
+
+		Assert.Equal(1, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(2).m_enable);
+		Assert.True(TroopMarkedNew(2820));
+		Assert.False(TroopMarkedNew(2810));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void SkillUpdateReplacesTheTroopAndTheArmiesWhenSent()
+	{
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801)));
+		NwSlgArmy army = new NwSlgArmy();
+		army.m_armyId = 6;
+
+		Reply("Sc_Army_Troop_Skill_Update", Obj(("armyTroop", Troop(1, 1, 2802)), ("playerArmy", Arr(army.ToSFSObject()))));
+
+		Assert.Equal(2802, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(1).m_UnitAttributeid);
+		Assert.NotNull(LobbyNetworkManager.playerArmy.GetArmy(6));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void RelicCountUpdateSetsTroopAndItemCountsAndQueuesTheBrokenPopupOnce()
+	{
+		UIPopupMsgManager popup = new GameObject("PopupMsgManager").AddComponent<UIPopupMsgManager>();
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801, 501, 2), Troop(2, 1, 2802, 502, 3)));
+
+		Reply("S_c_Army_Troop_SacristyCount_Update", Obj(
+			("armytroops", Arr(Troop(1, 1, 2801, 501, 0), Troop(2, 1, 2802, 502, 1))),
+			("sacristycount", Obj(("sacristycount", Arr(Obj(("itemId", 502), ("itemCount", 1))))))));
+
+		Assert.Equal(0, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(1).itemSacristyCount);
+		Assert.Equal(1, PlayerItem.Inst.GetSacristyCount(502));
+		Assert.Single(popup.relicList);
+		Assert.Equal(2801, popup.relicList[501]);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ArmyUpdateReplacesResourcesAndArmies()
+	{
+		Tutorial.TutorialStep saved = LobbyNetworkManager.playerMisc.TutorialProgress;
+		try
+		{
+			LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+			NwSlgArmy army = new NwSlgArmy();
+			army.m_armyId = 3;
+			PlayerRes res = new PlayerRes();
+			res.SetResNum(PlayerRes.RES_TYPE.WOOD, 4321);
+
+			Reply("Sc_Army_Update", Obj(("playerRes", res.ToSFSObject()), ("playerArmy", Arr(army.ToSFSObject()))));
+
+			Assert.Equal(4321, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.WOOD));
+			Assert.Equal(1, LobbyNetworkManager.playerArmy.GetArmyNum());
+			Assert.NotNull(LobbyNetworkManager.playerArmy.GetArmy(3));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+		finally
+		{
+			LobbyNetworkManager.playerMisc.TutorialProgress = saved;
+		}
+	}
+
+	[Fact]
+	public void InTheFirstTutorialBattleArmyUpdateFillsOnlyTheTutorialCache()
+	{
+		Tutorial.TutorialStep saved = LobbyNetworkManager.playerMisc.TutorialProgress;
+		PlayerArmy savedCache = Tutorial.playerArmyCache;
+		try
+		{
+			LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.FirstBattle;
+			LobbyNetworkManager.playerArmy.FromSFSArray(Arr());
+			Tutorial.playerArmyCache = new PlayerArmy();
+			NwSlgArmy army = new NwSlgArmy();
+			army.m_armyId = 1;
+
+			Reply("Sc_Army_Update", Obj(("playerArmy", Arr(army.ToSFSObject()))));
+
+			Assert.Equal(1, Tutorial.playerArmyCache.GetArmyNum());
+			Assert.Equal(0, LobbyNetworkManager.playerArmy.GetArmyNum());
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+		finally
+		{
+			LobbyNetworkManager.playerMisc.TutorialProgress = saved;
+			Tutorial.playerArmyCache = savedCache;
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J32 Shop, gifts, codes
+public class ItemsShopTests : ItemsTestBase
+{
+	// Shop and ShopItem rows 3201 added for these tests (one hard-currency item).
+	static ISFSObject ShopBuy(bool ok)
+	{
+		PlayerRes res = new PlayerRes();
+		res.SetResNum(PlayerRes.RES_TYPE.STONE, 900);
+		return Obj(("IsOK", ok), ("ShopId", 3201), ("ShopCd", "3201,86400"),
+			("pInfo", Obj(("hc", 400))), ("pRes", res.ToSFSObject()),
+			("pPrivilege", Obj(("vipLevel", 2), ("privilegedata", "3,2,7,1"))),
+			("pMisc", Misc(chargeCount: 6)),
+			("pItemMaterials", Obj(("material", Arr(Obj(("itemId", 3170), ("itemCount", 9)))))),
+			("pMonthCard", Obj(("endTime", 123456))));
+	}
+
+	static void StartWith(int hc)
+	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", hc)));
+		LobbyNetworkManager.playerPrivilege.FromSFSObject(Obj(("vipLevel", 0)));
+		LobbyNetworkManager.playerMisc.FromSFSObject(Misc());
+		LobbyNetworkManager.playerMonthCard.FromSFSObject(Obj(("endTime", 0)));
+	}
+
+	[Fact]
+	public void APackageIsBoughtAndTheReplyAppliesEveryPlayerPart()
+	{
+		WaitingOverlay();
+		ManagersInScene();
+		StartWith(100);
+
+		NetworkShop.SendBuyShopPackage(3201);
+		ISFSObject sent = SentOnce("Cs_Buy_Shop_Package");
+		Assert.Equal(3201, sent.GetInt("id"));
+		Assert.False(sent.ContainsKey("IapPlateForm"));
+
+		Reply("Sc_SHOP_BUY", ShopBuy(true));
+
+		Assert.Equal(400, LobbyNetworkManager.playerInfo.GetHc());
+		Assert.Equal(900, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.STONE));
+		Assert.Equal(2, LobbyNetworkManager.playerPrivilege.GetCurrentEffectVipLevel());
+		Assert.Equal(1, LobbyNetworkManager.playerPrivilege.privilegedata[7]);
+		Assert.Equal(6, LobbyNetworkManager.playerMisc.chargeCount);
+		Assert.Equal(86400, LobbyNetworkManager.playerMisc.ShopCd[3201]);
+		Assert.Equal(9, PlayerItem.Inst.GetMaterialNumByID(3170));
+		Assert.Equal(123456, LobbyNetworkManager.playerMonthCard.endTime);
+		EngineLoop.RunFrames(30);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ARefusedPurchaseHidesTheWaitingOverlayAndChangesNothing()
+	{
+		UIWaiting waiting = WaitingOverlay();
+		StartWith(100);
+		UIWaiting.HideWaiting();
+		UIWaiting.ShowWaiting("", "", 30f, null);
+		Assert.True(waiting.tipPanelGo.activeSelf);
+
+		Reply("Sc_SHOP_BUY", ShopBuy(false));
+
+		Assert.False(waiting.tipPanelGo.activeSelf);
+		Assert.Equal(100, LobbyNetworkManager.playerInfo.GetHc());
+		Assert.Equal(0, LobbyNetworkManager.playerPrivilege.GetCurrentEffectVipLevel());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AFreePackageIsAskedForByItsOwnRequest()
+	{
+		NetworkShop.SendFreeShopPackage(3201);
+
+		Assert.Equal(3201, SentOnce("Cs_Free_Shop_Package").GetInt("id"));
+		Assert.Empty(Sent("Cs_Buy_Shop_Package"));
+	}
+
+	static ISFSObject Gift(string id)
+	{
+		return Obj(("id", id), ("giftList", new[] { 1 }), ("title", "t"));
+	}
+
+	[Fact]
+	public void GiftAndCodeRequestsCarryTheirKeys()
+	{
+		NetworkGift.SendGainGiftWithId("gift-7");
+		NetworkGift.SendGainExchangeCode("CODE42");
+		NetworkGift.SendGainSlogenCode("slogan");
+
+		Assert.Equal("gift-7", SentOnce("Cs_Gift_Gain").GetUtfString("id"));
+		Assert.Equal("CODE42", SentOnce("Cs_ExChange_Code").GetUtfString("code"));
+		Assert.Equal("slogan", SentOnce("Cs_ExChange_Slogen").GetUtfString("slogen"));
+	}
+
+	// The gift list is replaced before the result is looked at; a result the client does not know shows nothing.
+	[Fact]
+	public void AGiftResultReplacesTheGiftList()
+	{
+		LobbyNetworkManager.playerGiftPackage.FromSFSArray(Arr(Gift("old")));
+
+		Reply("Sc_Gift_Gain_Result", Obj(("result", 99), ("title", "t"), ("giftInfo", Arr(Gift("new-1"), Gift("new-2")))));
+
+		Assert.Null(LobbyNetworkManager.playerGiftPackage.FindGiftWithId("old"));
+		Assert.NotNull(LobbyNetworkManager.playerGiftPackage.FindGiftWithId("new-2"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ANewGiftReplacesTheGiftList()
+	{
+		LobbyNetworkManager.playerGiftPackage.FromSFSArray(Arr(Gift("old")));
+
+		Reply("Sc_Gift_AddNew", Obj(("title", ""), ("giftInfo", Arr(Gift("new-1")))));
+		EngineLoop.RunFrames(60);
+
+		Assert.Null(LobbyNetworkManager.playerGiftPackage.FindGiftWithId("old"));
+		Assert.NotNull(LobbyNetworkManager.playerGiftPackage.FindGiftWithId("new-1"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+}

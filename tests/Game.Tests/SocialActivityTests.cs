@@ -1,0 +1,128 @@
+using Sfs2X.Entities.Data;
+using Xunit;
+
+// J47 World activities and rankings, J48 Daily sign-in and push reward
+public class SocialActivityTests : SocialTest
+{
+	readonly bool savedFirstCharge = LobbyNetworkManager.playerMisc.firstCharge;
+
+	public SocialActivityTests()
+	{
+		LogIn();
+		SetPlayer("me", "Me");
+	}
+
+	public override void Dispose()
+	{
+		LobbyNetworkManager.playerMisc.firstCharge = savedFirstCharge;
+		base.Dispose();
+	}
+
+	static SFSObject Activity(Global.ActivityType type, int index, int start, int end, string param2 = "", string param3 = "")
+	{
+		return Obj("type", (int)type, "index", index, "startTime", start, "endTime", end, "param2", param2, "param3", param3);
+	}
+
+	[Theory]
+	[InlineData(3999, false)]
+	[InlineData(4000, true)]
+	[InlineData(9000, true)]
+	[InlineData(9001, false)]
+	public void AQueriedActivityCountsOnlyInsideItsTimeWindow(int serverTime, bool valid)
+	{
+		NetworkActivity.SendQueryActivities();
+		Assert.NotNull(Sent("Cs_Activity_Query"));
+
+		Reply("Sc_Activity_Query", Obj("activities", Arr(Activity(Global.ActivityType.HcBuy, 8, 4000, 9000))));
+		Global.SetLoginTime(serverTime);
+
+		Assert.Equal(valid, LobbyNetworkManager.serverActivityManager.FindValidAtivityWithType(Global.ActivityType.HcBuy) != null);
+		Assert.Null(LobbyNetworkManager.serverActivityManager.FindValidAtivityWithType(Global.ActivityType.MoreExp));
+	}
+
+	[Theory]
+	[InlineData(11, false)]
+	[InlineData(12, true)]
+	[InlineData(14, true)]
+	[InlineData(15, false)]
+	public void ACommandPointHourActivityRunsFromItsStartHourThroughItsEndHour(int hour, bool valid)
+	{
+		Reply("Sc_Activity_Query", Obj("activities", Arr(Activity(Global.ActivityType.MoreCpNoon, 1, 0, 0, "12", "14"))));
+		Global.SetLoginTime(86400 * 3 + hour * 3600 + 1800);
+
+		Assert.Equal(valid, LobbyNetworkManager.serverActivityManager.FindValidAtivityWithType(Global.ActivityType.MoreCpNoon) != null);
+	}
+
+	[Theory]
+	[InlineData(false, true)]
+	[InlineData(true, false)]
+	public void TheFirstChargeOfferLastsUntilTheFirstCharge(bool charged, bool valid)
+	{
+		LobbyNetworkManager.playerMisc.firstCharge = charged;
+
+		Reply("Sc_Activity_Query", Obj("activities", Arr(Activity(Global.ActivityType.FirstCharge, 1, 0, 0))));
+
+		Assert.Equal(valid, LobbyNetworkManager.serverActivityManager.FindValidAtivityWithType(Global.ActivityType.FirstCharge) != null);
+	}
+
+	[Fact]
+	public void RewardClaimsNameTheActivityType()
+	{
+		NetworkActivity.SendGetCommandPoint(14);
+		NetworkActivity.SendGetFriendNumPackage(19);
+		NetworkActivity.SendGetHcNumPackage(10);
+
+		Assert.Equal(14, Sent("Cs_Activity_CommandPoint").GetInt("type"));
+		Assert.Equal(19, Sent("Cs_Activity_FriendNum").GetInt("type"));
+		Assert.Equal(10, Sent("Cs_Activity_HcNum").GetInt("type"));
+	}
+
+	[Fact]
+	public void TheRaidRankingListsHigherScoresFirstCountingFromThePage()
+	{
+		SFSObject reply = Obj("version", 5, "page", 2, "totalPage", 3, "myRank", 14, "myPage", 2,
+			"900", new[] { "u1,3,Ann,2" }, "1200", new[] { "u2,4,Bob,0", "u3,5,Cid,1" });
+
+		Reply("Sc_Billboard", reply);
+
+		Assert.Equal(new[] { "Bob", "Cid", "Ann" }, BillboardInfo.billboardInfo.ConvertAll(b => b.name));
+		Assert.Equal(new[] { 11, 12, 13 }, BillboardInfo.billboardInfo.ConvertAll(b => b.rank));
+		Assert.Equal(new[] { 1200, 1200, 900 }, BillboardInfo.billboardInfo.ConvertAll(b => b.score));
+		Assert.Equal(5, BillboardInfo.version);
+		Assert.True(UIBillboard.raidHaveMe);
+	}
+
+	[Fact]
+	public void TheFameRankingSkipsMalformedEntries()
+	{
+		Reply("Sc_Billboard_Fame", Obj("curPage", 1, "totalPage", 1, "fameInfos", new[] { "u1,Ann,3,1,2015-01-01,2015-02-01", "u2,Bob,3" }));
+
+		Assert.Equal(new[] { "Ann" }, BillboardFameInfo.billboardFameInfo.ConvertAll(f => f.name));
+		Assert.Equal(3, BillboardFameInfo.billboardFameInfo[0].vipLevel);
+	}
+
+	[Fact]
+	public void ASignInReplyReplacesTheRewardList()
+	{
+		NetworkMisc.SendDailySignIn();
+		Assert.NotNull(Sent("Cs_DailySignIn"));
+
+		SFSObject signIn = Obj("playerDailySignIn", Obj("lastTime", 5000, "count", 2, "rewards", "1,2,300,4,5,3,0|6,1,50,7,8,1,2"));
+		Reply("Sc_DailySignIn", signIn);
+		Reply("Sc_DailySignIn", signIn);
+
+		PlayerDailySignIn daily = LobbyNetworkManager.playerDailySignIn;
+		Assert.Equal(2, daily.count);
+		Assert.Equal(5000, daily.lastTime);
+		Assert.Equal(new[] { 300, 50 }, daily.rewards.ConvertAll(r => r.rewardNum));
+		Assert.Equal(new[] { 3, 1 }, daily.rewards.ConvertAll(r => r.rewardRank));
+	}
+
+	[Fact]
+	public void APushRewardClaimNamesThePush()
+	{
+		PushNotificationManager.SendPushRewardRequest(3);
+
+		Assert.Equal(3, Sent("Cs_Push_Reward").GetInt("index"));
+	}
+}

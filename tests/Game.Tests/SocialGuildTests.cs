@@ -1,0 +1,262 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J37 Guild
+public class SocialGuildTests : SocialTest
+{
+	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();
+	readonly ServerGuildData savedGuild = LobbyNetworkManager.serverGuildData;
+	readonly PlayerGuild savedPlayerGuild = LobbyNetworkManager.playerGuild;
+
+	public SocialGuildTests()
+	{
+		LogIn();
+		SetPlayer("me", "Me");
+		LobbyNetworkManager.serverGuildData = new ServerGuildData();
+		LobbyNetworkManager.playerGuild = new PlayerGuild();
+	}
+
+	public override void Dispose()
+	{
+		SlgManager.SetSlgMode(savedMode);
+		LobbyNetworkManager.serverGuildData = savedGuild;
+		LobbyNetworkManager.playerGuild = savedPlayerGuild;
+		base.Dispose();
+	}
+
+	static SFSObject Member(string uuid, string name, int rank)
+	{
+		return Obj("uuid", uuid, "name", name, "rank", rank, "onlineStatus", "");
+	}
+
+	static SFSObject Guild(params ISFSObject[] members)
+	{
+		return Obj("id", 7, "name", "Wolves", "status", (int)GameDefineGuild.GuildStatus.Normal, "isNormal", 1,
+			"playerDataList", Arr(members));
+	}
+
+	void JoinGuild(params ISFSObject[] members)
+	{
+		Reply("Sc_g_UpdatePlayerGuildInfo", Obj("guilddata", Guild(members),
+			"playerGuild", Obj("guildStatus", (int)GameDefineGuild.PlayerGuildStatus.AlreadyHave, "guildId", 7, "guildName", "Wolves")));
+	}
+
+	[Fact]
+	public void PlayerGuildInfoReplyFillsTheGuildAndTheMembership()
+	{
+		JoinGuild(Member("me", "Me", 1), Member("u2", "Boss", 0));
+
+		Assert.Equal("Wolves", LobbyNetworkManager.serverGuildData.name);
+		Assert.Equal(GameDefineGuild.GuildStatus.Normal, LobbyNetworkManager.serverGuildData.status);
+		Assert.Equal("Boss", LobbyNetworkManager.serverGuildData.GetLeaderPlayerData().name);
+		Assert.True(LobbyNetworkManager.playerGuild.HasGuild());
+		Assert.Equal(7, LobbyNetworkManager.playerGuild.guildId);
+	}
+
+	[Theory]
+	[InlineData("Wolves", 12, 3, "guildName")]
+	[InlineData("", 12, 3, "guildId")]
+	[InlineData("", 0, 3, "guildPage")]
+	[InlineData("", 0, -1, null)]
+	public void SearchSendsOnlyTheFirstCriterionThatApplies(string name, int id, int page, string sentKey)
+	{
+		NetworkGuild.SendSearch(name, id, page);
+
+		ISFSObject sent = Sent("Cs_g_Search");
+		if (sentKey == null)
+		{
+			Assert.Null(sent);
+		}
+		else
+		{
+			Assert.Equal(new[] { sentKey }, sent.GetKeys());
+		}
+	}
+
+	[Fact]
+	public void AnAcceptedInviteBlocksASecondOneUntilTheInviteeDeclines()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		Assert.Equal(GameDefineGuild.InviteFriendResult.Ok, GuildLogic.CanInvitePlayer("u9"));
+
+		Reply("Sc_g_InviteFriend", Obj("friendUuid", "u9", "result", (int)GameDefineGuild.InviteFriendResult.Ok, "self", false));
+		Assert.Equal(GameDefineGuild.InviteFriendResult.AlreadyInvite, GuildLogic.CanInvitePlayer("u9"));
+
+		Reply("Sc_g_InviteFriendConfirm", Obj("result", (int)GameDefineGuild.InviteConfirmResult.Disagree, "self", false, "inviteeUuid", "u9"));
+		Assert.Equal(GameDefineGuild.InviteFriendResult.Ok, GuildLogic.CanInvitePlayer("u9"));
+		Assert.Equal(GameDefineGuild.InviteFriendResult.SameGuild, GuildLogic.CanInvitePlayer("me"));
+	}
+
+	[Fact]
+	public void AJoiningMemberIsAddedAndLeavesTheInviteList()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		Reply("Sc_g_InviteFriend", Obj("friendUuid", "u9", "result", (int)GameDefineGuild.InviteFriendResult.Ok, "self", false));
+
+		Reply("Sc_g_JoinMemeber", Obj("result", (int)GameDefineGuild.GuildConfirmApplyResult.OK, "guildName", "Wolves", "memberData", Member("u9", "Newbie", 3)));
+
+		Assert.Equal("Newbie", LobbyNetworkManager.serverGuildData.GetPlayerDataByUuid("u9").name);
+		Assert.Empty(LobbyNetworkManager.serverGuildData.inviteDataList);
+		Assert.Equal(GameDefineGuild.InviteFriendResult.SameGuild, GuildLogic.CanInvitePlayer("u9"));
+	}
+
+	[Fact]
+	public void RemovingTheLocalPlayerDropsTheGuildButRemovingAnotherOnlyDropsThatMember()
+	{
+		JoinGuild(Member("me", "Me", 1), Member("u2", "Boss", 0), Member("u3", "Other", 3));
+
+		Reply("Sc_g_RemoveMember", Obj("result", true, "removeUuid", "u3", "nickName", "Boss"));
+		Assert.Null(LobbyNetworkManager.serverGuildData.GetPlayerDataByUuid("u3"));
+		Assert.Equal("Wolves", LobbyNetworkManager.serverGuildData.name);
+
+		Reply("Sc_g_RemoveMember", Obj("result", true, "removeUuid", "me", "nickName", "Boss",
+			"playerGuild", Obj("guildStatus", (int)GameDefineGuild.PlayerGuildStatus.Unknown)));
+		Assert.False(LobbyNetworkManager.playerGuild.HasGuild());
+		Assert.Empty(LobbyNetworkManager.serverGuildData.playerDataList);
+		Assert.Equal(-1, LobbyNetworkManager.serverGuildData.id);
+	}
+
+	[Fact]
+	public void AnApplicationIsListedAnsweredAndDroppedOnceReviewed()
+	{
+		JoinGuild(Member("me", "Me", 0));
+
+		Reply("Sc_g_ApplyConfirm", Obj("guildApplyData", Obj("guildId", 7, "applicantUuid", "u5", "applicantName", "Hopeful", "power", 900)));
+		ServerGuildApplyData application = LobbyNetworkManager.serverGuildData.applyDataList[0];
+		Assert.Equal(GameDefineGuild.InviteFriendResult.Apply, GuildLogic.CanInvitePlayer("u5"));
+
+		NetworkGuild.SendApplyConfirm(application, true);
+		ISFSObject sent = Sent("Cs_g_ApplyConfirm");
+		Assert.True(sent.GetBool("accept"));
+		Assert.Equal("u5", sent.GetSFSObject("applyData").GetUtfString("applicantUuid"));
+		Assert.Equal(900, sent.GetSFSObject("applyData").GetInt("power"));
+
+		Reply("Sc_g_ApplyConfirmResult", Obj("result", (int)GameDefineGuild.GuildConfirmApplyResult.OK, "applicant", false, "self", false, "uuid", "u5"));
+		Assert.Empty(LobbyNetworkManager.serverGuildData.applyDataList);
+	}
+
+	[Fact]
+	public void HandingOverTheLeadChangesBothRanksInOneReply()
+	{
+		JoinGuild(Member("me", "Me", (int)GameDefineGuild.GuildPlayerRank.Rank1), Member("u2", "Pal", (int)GameDefineGuild.GuildPlayerRank.Rank3));
+		NetworkGuild.SendChangeRank(GameDefineGuild.GuildPlayerRank.Rank1, "u2");
+		ISFSObject sent = Sent("Cs_g_ChangeRank");
+		Assert.Equal((int)GameDefineGuild.GuildPlayerRank.Rank1, sent.GetInt("rank"));
+		Assert.Equal("u2", sent.GetUtfString("targetUuid"));
+
+		Reply("Sc_g_ChangeRank", Obj("targetUuid", "u2", "rank", (int)GameDefineGuild.GuildPlayerRank.Rank1, "nickname", "Me",
+			"targetUuid2", "me", "rank2", (int)GameDefineGuild.GuildPlayerRank.Rank2));
+
+		Assert.Equal("Pal", LobbyNetworkManager.serverGuildData.GetLeaderPlayerData().name);
+		Assert.Equal(GameDefineGuild.GuildPlayerRank.Rank2, LobbyNetworkManager.serverGuildData.GetPlayerDataByUuid("me").rank);
+	}
+
+	[Theory]
+	[InlineData(true, GameDefineGuild.GuildStatus.Dismissing)]
+	[InlineData(false, GameDefineGuild.GuildStatus.Normal)]
+	public void DismissStartsOrCancelsTheCountdown(bool dismiss, GameDefineGuild.GuildStatus status)
+	{
+		JoinGuild(Member("me", "Me", 0));
+
+		Reply("Sc_g_Dismiss", Obj("self", true, "result", true, "dismiss", dismiss, "time", 86400));
+
+		Assert.Equal(status, LobbyNetworkManager.serverGuildData.status);
+		Assert.Equal(86400, LobbyNetworkManager.serverGuildData.dismissingTime);
+	}
+
+	[Theory]
+	[InlineData(true, "19403")]
+	[InlineData(false, "19404")]
+	public void AMemberGoingOnOrOfflineGetsTheMatchingStatus(bool online, string status)
+	{
+		JoinGuild(Member("me", "Me", 0), Member("u2", "Pal", 3));
+
+		Reply("Sc_g_ChangeOnline", Obj("uuid", "u2", "online", online));
+
+		ServerGuildPlayerData pal = LobbyNetworkManager.serverGuildData.GetPlayerDataByUuid("u2");
+		Assert.Equal(online, pal.online);
+		Assert.Equal(status, pal.onlineStatus);
+	}
+
+	[Fact]
+	public void TheOnlineStatusIsSentOncePerSceneEntryAfterAMinute()
+	{
+		// GuildLogic keeps its timer and last sent mode in statics: start them as at launch.
+		typeof(GuildLogic).GetField("lastMode", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SlgManager.SlgMode.Network_NONE);
+		typeof(GuildLogic).GetField("deltaTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+		JoinGuild(Member("me", "Me", 0));
+		SlgManager.SetSlgMode(SlgManager.SlgMode.Network_PVE_Mode);
+
+		GuildLogic.OnEnterScene(12);
+		Assert.Equal("19400|12", LobbyNetworkManager.serverGuildData.GetPlayerDataByUuid("me").onlineStatus);
+
+		EngineLoop.RunFrames(55, 1f);
+		Assert.Equal(0, SentCount("Cs_g_ChangeOnlineStatus"));
+
+		EngineLoop.RunFrames(10, 1f);
+		Assert.Equal("19400|12", Sent("Cs_g_ChangeOnlineStatus").GetUtfString("newStatus"));
+
+		EngineLoop.RunFrames(70, 1f);
+		Assert.Equal(1, SentCount("Cs_g_ChangeOnlineStatus"));
+	}
+
+	[Theory]
+	[InlineData(GameDefineGuild.GuildCreateTempResult.GuildName, 19302)]
+	[InlineData(GameDefineGuild.GuildCreateTempResult.CityLevel, 19344)]
+	[InlineData(GameDefineGuild.GuildCreateTempResult.Gold, 19301)]
+	public void AFailedGuildCreationTellsWhy(GameDefineGuild.GuildCreateTempResult result, int textId)
+	{
+		List<UILabel> alerts = AddAlerts();
+
+		Reply("Sc_g_CreateTemp", Obj("result", (int)result));
+
+		Assert.Equal(new[] { Global.GetString(textId) }, Texts(alerts));
+		Assert.False(LobbyNetworkManager.playerGuild.HasGuild());
+	}
+
+	[Fact]
+	public void ACreatedTemporaryGuildReplacesTheGuildData()
+	{
+		List<UILabel> alerts = AddAlerts();
+
+		Reply("Sc_g_CreateTemp", Obj("result", (int)GameDefineGuild.GuildCreateTempResult.OK,
+			"guilddata", Obj("id", 9, "name", "Foxes", "status", (int)GameDefineGuild.GuildStatus.Temp, "playerDataList", Arr(Member("me", "Me", 0))),
+			"playerGuild", Obj("guildStatus", (int)GameDefineGuild.PlayerGuildStatus.AlreadyHave, "guildId", 9)));
+
+		Assert.Equal("Foxes", LobbyNetworkManager.serverGuildData.name);
+		Assert.Equal(GameDefineGuild.GuildStatus.Temp, LobbyNetworkManager.serverGuildData.status);
+		Assert.True(LobbyNetworkManager.playerGuild.HasGuild());
+		Assert.Equal(new[] { Global.GetString(19300) }, Texts(alerts));
+	}
+
+	[Theory]
+	[InlineData(GameDefineGuild.GuildApplyResult.MemberLimited, 19318)]
+	[InlineData(GameDefineGuild.GuildApplyResult.Dissmissing, 19322)]
+	public void ARefusedApplicationTellsWhyAndKeepsThePlayerOutside(GameDefineGuild.GuildApplyResult result, int textId)
+	{
+		List<UILabel> alerts = AddAlerts();
+		NetworkGuild.SendApply(7);
+		Assert.Equal(7, Sent("Cs_g_Apply").GetInt("guildId"));
+
+		Reply("Sc_g_Apply", Obj("result", (int)result));
+
+		Assert.Equal(new[] { Global.GetString(textId) }, Texts(alerts));
+		Assert.Equal(GameDefineGuild.PlayerGuildStatus.Unknown, LobbyNetworkManager.playerGuild.guildStatus);
+	}
+
+	[Fact]
+	public void AnAcceptedApplicationRecordsThePendingGuild()
+	{
+		List<UILabel> alerts = AddAlerts();
+
+		Reply("Sc_g_Apply", Obj("result", (int)GameDefineGuild.GuildApplyResult.OK,
+			"applyData", Obj("guildStatus", (int)GameDefineGuild.PlayerGuildStatus.Apply, "guildId", 7, "guildName", "Wolves")));
+
+		Assert.Equal(GameDefineGuild.PlayerGuildStatus.Apply, LobbyNetworkManager.playerGuild.guildStatus);
+		Assert.Equal("Wolves", LobbyNetworkManager.playerGuild.guildName);
+		Assert.Equal(new[] { Global.GetString(19324) }, Texts(alerts));
+	}
+}

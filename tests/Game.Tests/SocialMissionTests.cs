@@ -1,0 +1,108 @@
+using Sfs2X.Entities.Data;
+using Xunit;
+
+// J40 Missions, achievements, unlocks, records
+public class SocialMissionTests : SocialTest
+{
+	public SocialMissionTests()
+	{
+		LogIn();
+		SetPlayer("me", "Me");
+	}
+
+	static SFSObject Missions(int[] doing, int[] done, int[] open)
+	{
+		return Obj("doing", doing, "done", done, "open", open);
+	}
+
+	[Fact]
+	public void CollectingAMissionMovesItToDone()
+	{
+		Reply("Sc_Mission", Missions(new[] { 9101 }, new int[0], new[] { 9102 }));
+		Assert.Equal(new[] { 9101 }, LobbyNetworkManager.playerMission.doing);
+
+		NetworkMission.Receive(9101);
+		Assert.Equal(9101, Sent("Cs_Mission_Receive").GetInt("missionid"));
+
+		SFSObject reply = Missions(new int[0], new[] { 9101 }, new[] { 9102 });
+		reply.PutInt("missionid", 9101);
+		Reply("Sc_Mission_Receive", reply);
+
+		Assert.Empty(LobbyNetworkManager.playerMission.doing);
+		Assert.Equal(new[] { 9101 }, LobbyNetworkManager.playerMission.done);
+		Assert.Equal(new[] { 9102 }, LobbyNetworkManager.playerMission.open);
+	}
+
+	[Fact]
+	public void AchievementRepliesReplaceTheStateAndTheScoreCountsOnlyScoredKinds()
+	{
+		NetworkAchievement.Receive(9201);
+		Assert.Equal(9201, Sent("Cs_Achievement_Receive").GetInt("achievementid"));
+
+		// 9201 and 9202 are scored kinds (type 0, 10 and 5 points), 9203 is not, 9299 has no row.
+		Reply("Sc_Achievement", Obj("doing", new[] { 9202 }, "done", new[] { 9201, 9203, 9299 }, "dyndata", "3,10,7,2"));
+
+		Assert.True(PlayerAchievement.Inst.IsFinishedAchievement(9202));
+		Assert.Equal(10, PlayerAchievement.Inst.dyndata[3]);
+		Assert.Equal(2, PlayerAchievement.Inst.dyndata[7]);
+		Assert.Equal(10, AchievementLogic.CountAchievementScore());
+
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9201, 9202 }, "dyndata", ""));
+		Assert.Equal(15, AchievementLogic.CountAchievementScore());
+		Assert.Empty(PlayerAchievement.Inst.dyndata);
+	}
+
+	[Fact]
+	public void AnUnlockIsReportedAndTheServerStateReplacesTheLists()
+	{
+		LobbyNetworkManager.playerUnlock.otherUnlock.Add(99);
+
+		NetworkUnlock.SendUpdateUnLock(UnlockType.Other, 12);
+		ISFSObject sent = Sent("Cs_Unlock");
+		Assert.Equal((int)UnlockType.Other, sent.GetInt("type"));
+		Assert.Equal(12, sent.GetInt("id"));
+
+		Reply("Sc_Unlock", Obj("achievementUnlock", new[] { 4 }, "otherUnlock", new[] { 12 }, "soldierUnlock", new int[0],
+			"missionUnlock", new int[0], "sacristyUnlock", new int[0]));
+
+		Assert.Equal(new[] { 12 }, LobbyNetworkManager.playerUnlock.otherUnlock);
+		Assert.True(LobbyNetworkManager.playerUnlock.AchievementUnlock(4));
+	}
+
+	[Fact]
+	public void PveRecordsCountPerAtlasAndAreReadBackAtLogin()
+	{
+		ClientGameRecodeLogic.debugGameRecodeInfos = new DebugGameRecodeInfos();
+
+		// Atlases 3 and 11 share the first record; unknown atlases count nowhere.
+		ClientGameRecodeLogic.AddPveEntry(3);
+		ClientGameRecodeLogic.AddPveEntry(11);
+		ClientGameRecodeLogic.AddPveEntry(42);
+		ClientGameRecodeLogic.AddPlayerResUpdate(4, new[] { 1, 7, 9 }, new[] { 10, 20, 30 });
+
+		ClientGameRecodeLogic.debugGameRecodeInfos = new DebugGameRecodeInfos();
+		ClientGameRecodeLogic.Init();
+
+		Assert.Equal(2, ClientGameRecodeLogic.GetPveRecodeInfoById(1).entry);
+		Assert.Equal(10, ClientGameRecodeLogic.GetPveRecodeInfoById(2).gold);
+		Assert.Equal(20, ClientGameRecodeLogic.GetPveRecodeInfoById(2).lordExp);
+		Assert.Equal(0, ClientGameRecodeLogic.GetPveRecodeInfoById(2).entry);
+
+		// Another account logging in on the same device starts from its own (empty) record.
+		SetPlayer("other", "Other");
+		ClientGameRecodeLogic.Init();
+		Assert.Equal(0, ClientGameRecodeLogic.GetPveRecodeInfoById(1).entry);
+	}
+
+	[Fact]
+	public void ABanUpdateReplacesTheBanState()
+	{
+		Reply("Sc_Update_Ban_Info", Obj("banInfo", Obj("loginTime", 3600, "banLoginReadson", "cheating",
+			"banGlobalChatTime", 600, "banGlobalChatReason", "spam")));
+
+		Assert.Equal(3600, LobbyNetworkManager.playerBanInfo.banLoginTime);
+		Assert.Equal("cheating", LobbyNetworkManager.playerBanInfo.banLoginReadson);
+		Assert.Equal(600, LobbyNetworkManager.playerBanInfo.banGlobalChatTime);
+		Assert.Equal("spam", LobbyNetworkManager.playerBanInfo.banGlobalChatReason);
+	}
+}

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Sfs2X.Entities.Data;
+using UnityEngine;
+using Xunit;
+
+// J44 Boss rush, J45 Ancient tower, J46 Extra enemy
+public class SocialModesTests : SocialTest
+{
+	readonly string savedLoadScene = UiLoading.LOAD_SCENE_NAME;
+	readonly Tutorial.TutorialStep savedStep = LobbyNetworkManager.playerMisc.TutorialProgress;
+	readonly NwSlgArmy myArmy = new NwSlgArmy();
+	readonly NwSlgArmy savedAttacker = SlgManager.Attacker;
+	readonly NwSlgArmy savedBeAttacker = SlgManager.BeAttacker;
+	readonly bool savedBossRush = SlgManager.isBossRushBattle;
+	readonly int savedBossRushId = SlgManager.selBossRushId;
+	readonly bool savedTower = SlgManager.isAncientTowerBattle;
+
+	public SocialModesTests()
+	{
+		LogIn();
+		SetPlayer("me", "Me");
+		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+		// The client is still on the login scene, so GotoBattleScene stops at its first check: the
+		// battle scene itself needs the scene's managers (DataManager, UIManager, UiLoading).
+		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
+		SlgManager.Attacker = null;
+		SlgManager.BeAttacker = null;
+	}
+
+	public override void Dispose()
+	{
+		UiLoading.LOAD_SCENE_NAME = savedLoadScene;
+		LobbyNetworkManager.playerMisc.TutorialProgress = savedStep;
+		SlgManager.Attacker = savedAttacker;
+		SlgManager.BeAttacker = savedBeAttacker;
+		SlgManager.isBossRushBattle = savedBossRush;
+		SlgManager.selBossRushId = savedBossRushId;
+		SlgManager.isAncientTowerBattle = savedTower;
+		// The army the map scene would have placed goes with it.
+		((List<NwSlgArmy>)typeof(SlgManager).GetField("m_pdList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(myArmy);
+		base.Dispose();
+	}
+
+	/// <summary>The player's army 2 on the map, as the SLG scene places it.</summary>
+	void PlaceMyArmy()
+	{
+		myArmy.m_armyId = 2;
+		myArmy.ArmyOwnerType = SlgManager.GetMyForcesId();
+		myArmy.m_unit_1.unitCount = 50;
+		SlgManager.AddNewPlayerArmy(myArmy);
+	}
+
+	static SFSObject ServerArmy(int armyId, int unitCount)
+	{
+		NwSlgArmy army = new NwSlgArmy();
+		army.m_armyId = (byte)armyId;
+		army.m_unit_1.unitCount = unitCount;
+		army.m_unit_1.hurtCount = 3;
+		return (SFSObject)army.ToSFSObject();
+	}
+
+	// Internal game classes (NetworkBossRush, NetworkExtraEnemy) are reached through reflection.
+	static object CallInternal(string type, string method, params object[] args)
+	{
+		return typeof(LobbyNetworkManager).Assembly.GetType(type).GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+	}
+
+	[Fact]
+	public void AnAcceptedBossFightPutsTheChosenArmyAgainstTheBoss()
+	{
+		PlaceMyArmy();
+		CallInternal("NetworkBossRush", "SendBossRushBattle", 2, 7);
+		ISFSObject sent = Sent("Cs_BossRush_Battle");
+		Assert.Equal(2, sent.GetInt("armyId"));
+		Assert.Equal(7, sent.GetInt("bossId"));
+
+		Reply("Sc_BossRush_Battle", Obj("IsOk", true, "bossId", 7, "armyId", (byte)2, "enemyArmy", ServerArmy(9, 500), "myselfArmy", ServerArmy(2, 44)));
+
+		Assert.True(SlgManager.isBossRushBattle);
+		Assert.Equal(7, SlgManager.selBossRushId);
+		Assert.Same(myArmy, SlgManager.Attacker);
+		Assert.True(myArmy.m_isMyself);
+		Assert.Equal(44, myArmy.m_unit_1.unitCount);
+		Assert.Equal(500, SlgManager.BeAttacker.m_unit_1.unitCount);
+		Assert.Equal(Global.FthOwnerType.Forces_0, SlgManager.BeAttacker.ArmyOwnerType);
+		Assert.True(SlgManager.BeAttacker.IsVirtualArmy);
+	}
+
+	[Fact]
+	public void ABossFightForAnArmyNotOnTheMapStartsNothing()
+	{
+		Reply("Sc_BossRush_Battle", Obj("IsOk", true, "bossId", 7, "armyId", (byte)3, "enemyArmy", ServerArmy(9, 500), "myselfArmy", ServerArmy(3, 44)));
+
+		Assert.Null(SlgManager.Attacker);
+		Assert.Null(SlgManager.BeAttacker);
+	}
+
+	[Theory]
+	[InlineData(9401, true)]
+	[InlineData(9402, false)]
+	public void ARefusedBossFightWarnsOnlyForAnActivityBoss(int bossId, bool warned)
+	{
+		List<UILabel> alerts = AddAlerts();
+
+		Reply("Sc_BossRush_Battle", Obj("IsOk", false, "bossId", bossId));
+
+		Assert.Equal(warned ? new[] { Global.GetString(24515) } : new string[0], Texts(alerts));
+	}
+
+	[Theory]
+	[InlineData("isOK", 4)]
+	[InlineData("IsOk", 0)]
+	public void ATowerResetIsTakenUnderTheKeyTheResetReplyUses(string okKey, int floor)
+	{
+		LobbyNetworkManager.playerAncientTower = new PlayerAncientTower();
+		NetworkAncientTower.SendReset();
+		Assert.NotNull(Sent("Cs_AnceintTower_Reset"));
+
+		Reply("Sc_AnceintTower_Reset", Obj(okKey, true, "ancientTower", Tower(4)));
+
+		Assert.Equal(floor, LobbyNetworkManager.playerAncientTower.curFloor);
+	}
+
+	static SFSObject Tower(int floor)
+	{
+		return Obj("curFloor", floor, "curPower", 2, "failHeroList", new[] { 31 }, "enemyArray", Arr());
+	}
+
+	[Fact]
+	public void ATowerRewardUpdatesTheTowerAndResources()
+	{
+		List<UILabel> alerts = AddAlerts();
+		NetworkAncientTower.SendReward(5);
+		Assert.Equal(5, Sent("Cs_AnceintTower_Reward").GetInt("floor"));
+		PlayerRes res = new PlayerRes();
+		res.SetResNum(PlayerRes.RES_TYPE.GOLD, 1234);
+
+		Reply("Sc_AnceintTower_Reward", Obj("IsOk", true, "pRes", res.ToSFSObject(), "floorNum", 5, "playerAncientTower", Tower(6)));
+
+		Assert.Equal(6, LobbyNetworkManager.playerAncientTower.curFloor);
+		Assert.Equal(new[] { 31 }, LobbyNetworkManager.playerAncientTower.failHeroList);
+		Assert.Equal(1234, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.GOLD));
+		Assert.Equal(new[] { Global.GetString(25020) }, Texts(alerts));
+	}
+
+	[Fact]
+	public void AnAcceptedTowerFightKeepsTheMapArmyAndTakesOnlyItsHeroSp()
+	{
+		PlaceMyArmy();
+		NetworkAncientTower.SendBattle(3, 2);
+		ISFSObject sent = Sent("Cs_AnceintTower_Battle");
+		Assert.Equal(3, sent.GetInt("floor"));
+		Assert.Equal(2, sent.GetInt("armyId"));
+		SFSObject server = ServerArmy(2, 41);
+		server.PutInt("heroSp", 77);
+
+		Reply("Sc_AnceintTower_Battle", Obj("IsOk", true, "armyId", (byte)2, "enemyArmy", ServerArmy(9, 300), "myselfArmy", server));
+
+		Assert.True(SlgManager.isAncientTowerBattle);
+		Assert.Same(myArmy, SlgManager.Attacker);
+		Assert.Equal(41, myArmy.m_unit_1.unitCount);
+		Assert.Equal(77, myArmy.m_heroSp.IntValue);
+		Assert.Equal(300, SlgManager.BeAttacker.m_unit_1.unitCount);
+	}
+
+	static SFSObject Enemy(int id, int valid, GameDefineGuild.ExtraEnemyStatus status, int createTime)
+	{
+		return Obj("id", id, "valid", valid, "status", (int)status, "createTime", createTime, "stageArmyNum", new[] { 10, 20 },
+			"stageBossKilled", new int[0], "killCount", "", "topList", Arr());
+	}
+
+	static List<int> EnabledEnemies()
+	{
+		List<int> ids = new List<int>();
+		foreach (ServerExtraEnemy see in (System.Collections.IEnumerable)CallInternal("NetworkExtraEnemy", "GetEnableExtraEnemyList"))
+		{
+			ids.Add(see.id);
+		}
+		return ids;
+	}
+
+	[Fact]
+	public void TheEnemySnapshotReplacesTheListAndUpdatesMergeIntoIt()
+	{
+		CallInternal("NetworkExtraEnemy", "SendExtraEnemy");
+		Assert.NotNull(Sent("Cs_ExtraEnemy"));
+
+		Reply("Sc_ExtraEnemy", Obj("array", Arr(Enemy(1, 1, GameDefineGuild.ExtraEnemyStatus.Soldier, 300),
+			Enemy(2, 1, GameDefineGuild.ExtraEnemyStatus.Boss, 100), Enemy(3, 0, GameDefineGuild.ExtraEnemyStatus.Soldier, 50),
+			Enemy(4, 1, GameDefineGuild.ExtraEnemyStatus.Rout, 20))));
+		Assert.Equal(new[] { 2, 1 }, EnabledEnemies());
+
+		Reply("Sc_ExtraEnemy_Update", Obj("array", Arr(Enemy(1, 1, GameDefineGuild.ExtraEnemyStatus.Leave, 300), Enemy(5, 1, GameDefineGuild.ExtraEnemyStatus.Appear, 10))));
+		Assert.Equal(new[] { 5, 2 }, EnabledEnemies());
+
+		Reply("Sc_ExtraEnemy", Obj("array", Arr(Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Elite, 1))));
+		Assert.Equal(new[] { 6 }, EnabledEnemies());
+	}
+
+	[Fact]
+	public void TheResultIsAskedForUnderItsScNameAndKeptUntilTheNextAsk()
+	{
+		CallInternal("NetworkExtraEnemy", "SendExtraEnemyHistory", 5);
+		ISFSObject history = Sent("Cs_ExtraEnemy_History");
+		Assert.Equal(5, history.GetInt("num"));
+		Assert.True(history.GetBool("remove"));
+
+		CallInternal("NetworkExtraEnemy", "SendExtraEnemyResult");
+		Assert.NotNull(Sent("Sc_ExtraEnemy_Result_OK"));
+		Reply("Sc_ExtraEnemy_Result", Obj("extraEnemyId", 6, "playerName", "Boss", "resultType", (int)GameDefineGuild.ExtraEnemyStatus.Rout));
+
+		ServerExtraEnemyResult result = (ServerExtraEnemyResult)typeof(LobbyNetworkManager).Assembly.GetType("NetworkExtraEnemy").GetField("myEnemyResult").GetValue(null);
+		Assert.Equal(6, result.extraEnemyId);
+		Assert.Equal(GameDefineGuild.ExtraEnemyStatus.Rout, result.resultType);
+
+		CallInternal("NetworkExtraEnemy", "SendExtraEnemyResult");
+		Assert.Null(typeof(LobbyNetworkManager).Assembly.GetType("NetworkExtraEnemy").GetField("myEnemyResult").GetValue(null));
+	}
+}

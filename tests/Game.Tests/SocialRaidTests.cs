@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using Sfs2X.Entities.Data;
+using Xunit;
+
+// J43 Raid (PvP plunder)
+public class SocialRaidTests : SocialTest
+{
+	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();
+	readonly List<int> savedPending = SlgManager.m_raidPendingFootholdIds;
+	readonly bool savedCityLoot = SlgManager.m_cityLoot;
+
+	public SocialRaidTests()
+	{
+		LogIn();
+		SetPlayer("me", "Me");
+		RaidHistoryLogic.Init();
+	}
+
+	public override void Dispose()
+	{
+		SlgManager.SetSlgMode(savedMode);
+		SlgManager.m_raidPendingFootholdIds = savedPending;
+		SlgManager.m_cityLoot = savedCityLoot;
+		base.Dispose();
+	}
+
+	static SFSObject History(string attacker, int time, int isNew)
+	{
+		return Obj("raidtime", time, "result_type", 1, "armyinfo", "", "resinfo", "", "attacker_name", "A" + attacker,
+			"attacker_uuid", attacker, "isnew", isNew, "myArmyInfo", "");
+	}
+
+	[Theory]
+	[InlineData("u9", 777, true)]
+	[InlineData("", 0, false)]
+	public void TheSearchNamesTheTargetOnlyForARevenge(string uuid, int date, bool revenge)
+	{
+		LobbyNetworkManager.SendRaidSearch(uuid, date);
+
+		ISFSObject sent = Sent("Cs_Raid_Search");
+		Assert.Equal(revenge, sent.ContainsKey("uuid"));
+		Assert.Equal(date, sent.GetInt("date"));
+		Assert.Equal((int)Global.CurrLanguage, sent.GetInt("currLanguage"));
+	}
+
+	[Fact]
+	public void AFoundTargetSetsTheEnemyAndTheFootholdsToLoot()
+	{
+		Reply("Sc_Raid_Search_ok", Obj("isOk", true, "revenge", false, "glod", 900,
+			"enmeyInfo", Obj("uuid", "u9", "nickName", "Rival"), "enmeyCity", Arr(), "enmeyRes", new PlayerRes().ToSFSObject(),
+			"enmeyArmy", Arr(), "enmeyResFix", new PlayerRes().ToSFSObject(), "enmeyPrivilege", Obj("privilegedata", ""),
+			"isDummy", true, "resfh", new[] { 11, 12, 13 }, "todayRaidCount", 4, "cityId", 1));
+
+		Assert.Equal(900, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.GOLD));
+		Assert.Equal("Rival", LobbyNetworkManager.enemyPlayerInfo.GetNickName());
+		Assert.Equal(new[] { 1, 11, 12, 13 }, SlgManager.m_raidLootOriginalFootholdIds);
+		Assert.Equal(4, SlgManager.m_raidLootNum);
+		Assert.Equal(4, SlgManager.m_raidTodayNum);
+		Assert.Null(LobbyNetworkManager.raidEquipItem);
+	}
+
+	[Fact]
+	public void TheHistoryReplyKeepsTheNewestFirstAndTheUnseenApart()
+	{
+		Reply("Sc_Raid_History", Obj("raidhistory", Arr(History("u1", 100, 0), History("u2", 300, 1), History("u3", 200, 1))));
+
+		Assert.Equal(new[] { 300, 200, 100 }, RaidHistoryLogic.m_raidHistoryDatas.RaidHistoryDataList.ConvertAll(d => d.raidTime));
+		Assert.Equal(new[] { "u2", "u3" }, RaidHistoryLogic.m_newRaidHistoryDatas.RaidHistoryDataList.ConvertAll(d => d.attacker_uuid));
+		Assert.True(RaidHistoryLogic.ShowHistoryFlag);
+		Assert.Equal(3, RaidHistoryLogic.m_raidHistoryDatas.GetDefenseLoseCount());
+
+		Reply("Sc_Raid_History_Single", Obj("uuid", "u1", "date", 100, "result", 1));
+		Assert.Equal(1, RaidHistoryLogic.m_raidHistoryDatas.RaidHistoryDataList[2].isrevenge);
+	}
+
+	[Fact]
+	public void StartingARevengeMarksThatRaidRevengedAndSeen()
+	{
+		Reply("Sc_Raid_History", Obj("raidhistory", Arr(History("u2", 300, 1), History("u2", 200, 1))));
+		LobbyNetworkManager.enemyPlayerInfo.FromSFSObject(Obj("uuid", "u2", "nickName", "Rival"));
+		UiRaidSearch.revengeDate = 200;
+
+		LobbyNetworkManager.SendRaidStart(true);
+
+		Assert.True(Sent("Cs_Raid_Start").GetBool("revenge"));
+		List<RaidHistoryData> all = RaidHistoryLogic.m_raidHistoryDatas.RaidHistoryDataList;
+		Assert.Equal(new[] { 0, 1 }, all.ConvertAll(d => d.isrevenge));
+		Assert.Equal(new[] { 1, 0 }, all.ConvertAll(d => d.isnew));
+		Assert.Equal(new[] { 300 }, RaidHistoryLogic.m_newRaidHistoryDatas.RaidHistoryDataList.ConvertAll(d => d.raidTime));
+	}
+
+	[Fact]
+	public void LootRepliesTakeThePendingFootholdsInOrderAndTheCityWinsTheRaid()
+	{
+		SlgManager.SetSlgMode(SlgManager.SlgMode.Network_Attack_Terr_Mode);
+		SlgManager.m_raidPendingFootholdIds = new List<int> { 5, 6 };
+		SlgManager.m_raidLootedFootholdIds.Clear();
+		SlgManager.m_raidGainSoulNum = 0;
+		SlgManager.m_goldLoot = 0;
+		SlgManager.m_cityLoot = false;
+		PlayerRes loot = new PlayerRes();
+		loot.SetResNum(PlayerRes.RES_TYPE.GOLD, 300);
+
+		LobbyNetworkManager.SendRaidNodeLoot(5, 2, 1);
+		ISFSObject sent = Sent("Cs_Raid_Node_Loot");
+		Assert.Equal((byte)5, sent.GetByte("fid"));
+		Assert.Equal((byte)2, sent.GetByte("gainType"));
+		Reply("Sc_Raid_Node_Loot_OK", Obj("raidRes", loot.ToSFSObject(), "gainSoulNum", 2));
+
+		Assert.Equal(new[] { 5 }, SlgManager.m_raidLootedFootholdIds);
+		Assert.Equal(new[] { 6 }, SlgManager.m_raidPendingFootholdIds);
+		Assert.Equal(2, SlgManager.m_raidGainSoulNum);
+		Assert.Equal(300, SlgManager.m_goldLoot);
+		Assert.False(SlgManager.CheckRaidWin());
+
+		Reply("Sc_Raid_City_Loot_OK", new SFSObject());
+		Assert.True(SlgManager.CheckRaidWin());
+		Assert.Equal(new[] { 6 }, SlgManager.m_raidPendingFootholdIds);
+	}
+}

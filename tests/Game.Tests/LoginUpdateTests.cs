@@ -77,18 +77,18 @@ public class LoginUpdateTests : LoginTest
 	public void ChangedFilesAreDownloadedThenTheLoginGoesOn()
 	{
 		string shipped = FileManager.GetFileString("Table/client/RandomName.txt", true);
-		ServerFile("Table/client/LoginUpdateA.txt", "alpha");
-		ServerFile("Table/client/LoginUpdateB.txt", "beta");
-		FileList("Table/client/LoginUpdateA.txt\t" + Md5("alpha"),
-			"Table/client/LoginUpdateB.txt\t" + Md5("beta"),
+		ServerFile("Table/client/UI/ClassTips.txt", "alpha");
+		ServerFile("Table/client/UI/Remind.txt", "beta");
+		FileList("Table/client/UI/ClassTips.txt\t" + Md5("alpha"),
+			"Table/client/UI/Remind.txt\t" + Md5("beta"),
 			"Table/client/RandomName.txt\t" + Md5(shipped));
 		UiGameLogo logo = BuildLogoWithUpdater();
 
 		logo.StartCheckUpdateAutoLogin();
 
 		Assert.True(RunUntil(LoggedIn, 60));
-		Assert.Equal("alpha", FileManager.GetFileString("Table/client/LoginUpdateA.txt", false));
-		Assert.Equal("beta", FileManager.GetFileString("Table/client/LoginUpdateB.txt", false));
+		Assert.Equal("alpha", FileManager.GetFileString("Table/client/UI/ClassTips.txt", false));
+		Assert.Equal("beta", FileManager.GetFileString("Table/client/UI/Remind.txt", false));
 		// A file that matches its shipped copy is not fetched (the server folder does not even hold it).
 		Assert.False(File.Exists(Path.Combine(EngineLoop.PersistentFolder, "Table/client/RandomName.txt")));
 		Assert.Empty(FileManager.Inst.invalidFiles);
@@ -127,7 +127,7 @@ public class LoginUpdateTests : LoginTest
 	{
 		if (listed)
 		{
-			FileList("Table/client/LoginUpdateMissing.txt\t" + Md5("gone"));
+			FileList("Table/client/UI/Icon.txt\t" + Md5("gone"));
 		}
 		UiGameLogo logo = BuildLogoWithUpdater();
 
@@ -139,7 +139,24 @@ public class LoginUpdateTests : LoginTest
 		Assert.Equal(Global.GetString(686), logo.PromptTitle.text);
 		Assert.Equal("RetryUpdate", logo.PromptButtonMessage.functionName);
 		Assert.False(logo.UpdateProgress.activeSelf);
-		Assert.Null(FileManager.GetFileString("Table/client/LoginUpdateMissing.txt", false));
+		Assert.False(File.Exists(Path.Combine(EngineLoop.PersistentFolder, "Table/client/UI/Icon.txt")));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AChangedFileTheBuildMayNotReplaceAsksForANewBuild()
+	{
+		ServerFile("Table/client/LoginUpdateNew.txt", "new");
+		FileList("Table/client/LoginUpdateNew.txt\t" + Md5("new"));
+		UiGameLogo logo = BuildLogoWithUpdater();
+
+		logo.StartCheckUpdateAutoLogin();
+		EngineLoop.RunFrames(10);
+
+		Assert.Null(Connection);
+		Assert.True(logo.Prompt.activeSelf);
+		Assert.Equal(Global.GetString(688), logo.PromptTitle.text);
+		Assert.Equal("UpdateBinary", logo.PromptButtonMessage.functionName);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -170,8 +187,8 @@ public class LoginUpdateTests : LoginTest
 	[Fact]
 	public void ReconnectWithChangedFilesReturnsToTheLoginScene()
 	{
-		ServerFile("Table/client/LoginUpdateA.txt", "alpha");
-		FileList("Table/client/LoginUpdateA.txt\t" + Md5("alpha"));
+		ServerFile("Table/client/UI/ClassTips.txt", "alpha");
+		FileList("Table/client/UI/ClassTips.txt\t" + Md5("alpha"));
 
 		ConnectCheckLogic.Inst.ReConnect();
 		EngineLoop.RunFrames(10);

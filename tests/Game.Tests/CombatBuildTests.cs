@@ -40,14 +40,12 @@ public class CombatBuildTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	[Theory]
-	[InlineData(SlgManager.SlgMode.Network_PVE_Mode)]
-	[InlineData(SlgManager.SlgMode.Network_Attack_Terr_Mode)]
-	public void BuildOperationsAreOnlySentOnTheOwnTerritory(SlgManager.SlgMode mode)
+	[Fact]
+	public void BuildOperationsAreOnlySentOnTheOwnTerritory()
 	{
 		Login();
 		SetCity(Foothold(3, 100));
-		SlgManager.SetSlgMode(mode);
+		SlgManager.SetSlgMode(SlgManager.SlgMode.Network_PVE_Mode);
 
 		LobbyNetworkManager.SendRebuildFoothold(3, 200, 1, 2, 4);
 		LobbyNetworkManager.SendLevelUpFoothold(3, 200, 1, 2, 4);

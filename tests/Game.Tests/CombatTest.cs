@@ -71,11 +71,7 @@ public abstract class CombatTest : GameTest
 		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
 		new GameObject("DataTables").AddComponent<DataTables>();
 		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
-		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword(DefaultId, "combat");
-		StandInConnection earlier = StandInServer.LastConnection;
-		UiGameLogo.ProcessLogin();
-		Assert.True(RunUntil(() => StandInServer.LastConnection != earlier && StandInServer.LastConnection.UserName == DefaultId, 60));
+		LogInDefaultAccount(DefaultId, "combat");
 		s_loggedIn = true;
 		StandInServer.Reset();
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Sfs2X;
+using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
@@ -32,5 +33,60 @@ public abstract class GameTest : IDisposable
 			EngineLoop.Tick();
 		}
 		return condition();
+	}
+
+	/// <summary>A child object of parent, as a scene or prefab nests it.</summary>
+	internal static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>The lobby client, pointed at the stand-in server through the game's local-server setting.</summary>
+	internal static void PointLobbyAtStandIn()
+	{
+		DebugController.Inst.IsLocalServer = true;
+		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
+		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+	}
+
+	/// <summary>
+	/// The play button's path for a saved default account (login platform 1), run until the stand-in server
+	/// answers LOGIN on a new connection (those of earlier tests' clients stay open); returns that connection.
+	/// </summary>
+	protected static StandInConnection LogInDefaultAccount(string id, string password)
+	{
+		StandInConnection before = StandInServer.LastConnection;
+		PlayerSetting.SavePlayerSelectLoginPlatform(1);
+		PlayerSetting.SavePlayerDefaultAndPassword(id, password);
+		UiGameLogo.ProcessLogin();
+		Assert.True(RunUntil(() => StandInServer.LastConnection != before && StandInServer.LastConnection.UserName == id, 60));
+		return StandInServer.LastConnection;
+	}
+
+	/// <summary>The waiting overlay as the scene wires it (its Awake needs the panel objects).</summary>
+	protected static UIWaiting BuildWaitingOverlay()
+	{
+		GameObject go = new GameObject("UIWaiting");
+		go.SetActive(false);
+		UIWaiting waiting = go.AddComponent<UIWaiting>();
+		waiting.tipPanelGo = Child(go, "Panel");
+		waiting.BackgroundCollider = Child(go, "Collider");
+		waiting.tipAnimationGo = Child(go, "Animation");
+		waiting.uilTip = Child(go, "Tip").AddComponent<UILabel>();
+		waiting.uilTimeoutTip = Child(go, "TimeoutTip").AddComponent<UILabel>();
+		go.SetActive(true);
+		return waiting;
+	}
+
+	protected static SFSArray Arr(params ISFSObject[] items)
+	{
+		SFSArray a = new SFSArray();
+		foreach (ISFSObject item in items)
+		{
+			a.AddSFSObject(item);
+		}
+		return a;
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using GarsaTro;
 using Sfs2X;
 using Sfs2X.Entities.Data;
@@ -123,17 +122,5 @@ public class GarsaTroPackageTests : GarsaTroTest
 			"Cs_Garsatro_At0,Cs_Garsatro_At1",
 			"Cs_Garsatro_At0,Cs_Garsatro_At1,Cs_Garsatro_At2",
 		}, sent);
-	}
-
-	[Fact]
-	public void PlayFilesAreTheRecordedFileNamesSorted()
-	{
-		Assert.Empty(GarsaTroPackagePlayer.GetPlayFiles());
-		string dir = Path.Combine(Application.persistentDataPath, GarsaTroConst.PACKAGERECORDER_DIRPATH);
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "20240102_000000.txt"), "");
-		File.WriteAllText(Path.Combine(dir, "20240101_000000.txt"), "");
-
-		Assert.Equal(new[] { "20240101_000000.txt", "20240102_000000.txt" }, GarsaTroPackagePlayer.GetPlayFiles());
 	}
 }

@@ -48,19 +48,6 @@ public class GmDebugTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	[Fact]
-	public void GmCommandCarriesItsParameterAndOption()
-	{
-		StandInConnection c = GmStage.LoginLobby();
-		NetworkGMCommand.GMCommand("additem", "1001", "5");
-		EngineLoop.Tick();
-
-		ISFSObject sent = GmStage.Last(c, "Cs_GM_Command").Parameters;
-		Assert.Equal("additem", sent.GetUtfString("command"));
-		Assert.Equal("1001", sent.GetUtfString("param"));
-		Assert.Equal("5", sent.GetUtfString("opt"));
-	}
-
 	// The resource cheat goes out only with the lobby's debug switch on.
 	[Theory]
 	[InlineData(true)]

@@ -53,7 +53,7 @@ public class GmSdkTests : GameTest
 	[Fact]
 	public void LjLoginResultSavesTheAccountAndLogsInWithIt()
 	{
-		GmStage.PointLobbyAtStandIn();
+		PointLobbyAtStandIn();
 		UiGameLogo logo = BuildLoginScreen();
 		DebugController.Inst.IgnoreAssetBundle = true;
 		int before = StandInServer.Connections.Count;

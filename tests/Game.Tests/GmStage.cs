@@ -174,7 +174,7 @@ static class GmStage
 	/// </summary>
 	public static StandInConnection LoginLobby()
 	{
-		PointLobbyAtStandIn();
+		GameTest.PointLobbyAtStandIn();
 		int before = StandInServer.Connections.Count;
 		LobbyNetworkManager.ConnectToLobbyServer("standin#0000000000000000000000009", "standin", 1);
 		for (int i = 0; i < 60 && (StandInServer.Connections.Count == before || StandInServer.LastConnection.UserName == null); i++)
@@ -182,14 +182,6 @@ static class GmStage
 			EngineLoop.Tick();
 		}
 		return StandInServer.LastConnection;
-	}
-
-	/// <summary>The lobby client, pointed at the stand-in server through the game's local-server setting.</summary>
-	public static void PointLobbyAtStandIn()
-	{
-		DebugController.Inst.IsLocalServer = true;
-		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
 	}
 
 	/// <summary>The last extension request of that command on the connection, or null.</summary>

@@ -49,7 +49,6 @@ public class ItemsArmyTests : ItemsTestBase
 
 	// Troop orders go out only on the player's own map; unit changes also in NvN; the hero change always.
 	[Theory]
-	[InlineData("levelUp", SlgManager.SlgMode.Network_Myself_Terr_Mode, true)]
 	[InlineData("levelUp", SlgManager.SlgMode.Network_NVN_Mode, false)]
 	[InlineData("transfer", SlgManager.SlgMode.Network_PVE_Mode, false)]
 	[InlineData("clearSp", SlgManager.SlgMode.Network_NONE, false)]

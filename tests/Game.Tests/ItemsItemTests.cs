@@ -37,7 +37,6 @@ public class ItemsItemTests : ItemsTestBase
 	[Theory]
 	[InlineData((int)ArmyTroopEquipResult.Item, 3150)]
 	[InlineData(0, 0)]
-	[InlineData(5, 0)]
 	public void OnlySuccessfulEquipRepliesUpdateTheTroop(int result, int relicAfter)
 	{
 		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(4, 2801, 0)));

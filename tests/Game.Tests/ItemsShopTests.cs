@@ -29,7 +29,7 @@ public class ItemsShopTests : ItemsTestBase
 	[Fact]
 	public void APackageIsBoughtAndTheReplyAppliesEveryPlayerPart()
 	{
-		WaitingOverlay();
+		BuildWaitingOverlay();
 		ManagersInScene();
 		StartWith(100);
 
@@ -55,7 +55,7 @@ public class ItemsShopTests : ItemsTestBase
 	[Fact]
 	public void ARefusedPurchaseHidesTheWaitingOverlayAndChangesNothing()
 	{
-		UIWaiting waiting = WaitingOverlay();
+		UIWaiting waiting = BuildWaitingOverlay();
 		StartWith(100);
 		UIWaiting.HideWaiting();
 		UIWaiting.ShowWaiting("", "", 30f, null);

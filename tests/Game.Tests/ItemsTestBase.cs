@@ -17,17 +17,12 @@ public abstract class ItemsTestBase : GameTest
 
 	protected ItemsTestBase()
 	{
-		// Connections of earlier tests' clients stay open; wait for this client's own one.
-		StandInConnection previous = StandInServer.LastConnection;
 		DebugController.Inst.IsLocalServer = true;
 		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
 		new GameObject("DataTables").AddComponent<DataTables>();
 		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
 		EngineLoop.Tick();
-		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword(DefaultId, DefaultPassword);
-		UiGameLogo.ProcessLogin();
-		Xunit.Assert.True(RunUntil(() => StandInServer.LastConnection != previous && StandInServer.LastConnection.UserName == DefaultId, 60));
+		LogInDefaultAccount(DefaultId, DefaultPassword);
 		StandInServer.Reset();
 	}
 
@@ -87,21 +82,6 @@ public abstract class ItemsTestBase : GameTest
 		return Obj(("heroDbSaveId", dbSaveId), ("unitId", unitId), ("initialSkillMap", ""), ("bookSkillMap", ""), ("equipMap", equipMap));
 	}
 
-	/// <summary>The waiting overlay as the scene wires it (its Awake needs the panel objects).</summary>
-	protected static UIWaiting WaitingOverlay()
-	{
-		GameObject go = new GameObject("UIWaiting");
-		go.SetActive(false);
-		UIWaiting waiting = go.AddComponent<UIWaiting>();
-		waiting.tipPanelGo = Child(go, "Panel");
-		waiting.BackgroundCollider = Child(go, "Collider");
-		waiting.tipAnimationGo = Child(go, "Animation");
-		waiting.uilTip = Child(go, "Tip").AddComponent<UILabel>();
-		waiting.uilTimeoutTip = Child(go, "TimeoutTip").AddComponent<UILabel>();
-		go.SetActive(true);
-		return waiting;
-	}
-
 	/// <summary>The sound and analytics managers the scene carries (replies end with a sound and report to analytics).</summary>
 	protected static void ManagersInScene()
 	{
@@ -114,28 +94,11 @@ public abstract class ItemsTestBase : GameTest
 		new GameObject("AnalyticsManager").AddComponent<AnalyticsManager>();
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
 	/// <summary>A full player misc object as the server sends it under "pMisc".</summary>
 	protected static ISFSObject Misc(int chargeCount = 0)
 	{
 		PlayerMisc misc = new PlayerMisc();
 		misc.chargeCount = chargeCount;
 		return misc.ToSFSObject();
-	}
-
-	protected static ISFSArray Arr(params ISFSObject[] items)
-	{
-		SFSArray a = new SFSArray();
-		foreach (ISFSObject i in items)
-		{
-			a.AddSFSObject(i);
-		}
-		return a;
 	}
 }

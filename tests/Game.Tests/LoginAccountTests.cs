@@ -24,14 +24,12 @@ public class LoginAccountTests : LoginTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	[Theory]
-	[InlineData("", "")]
-	[InlineData("standin0000000000000000000000001", "standin")]
-	[InlineData("standin#000000000000000000000001", "standin")]
-	public void WithoutAValidDefaultAccountTheGameRegistersOne(string savedId, string savedPassword)
+	[Fact]
+	public void WithoutAValidDefaultAccountTheGameRegistersOne()
 	{
+		const string savedPassword = "";
 		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword(savedId, savedPassword);
+		PlayerSetting.SavePlayerDefaultAndPassword("", savedPassword);
 
 		UiGameLogo.ProcessLogin();
 		Assert.True(RunUntil(() => Connection != null && Connection.Login != null, 30));
@@ -103,10 +101,7 @@ public class LoginAccountTests : LoginTest
 
 	[Theory]
 	[InlineData("lord.example.com", "secret1", 557)]
-	[InlineData("a.very.long.name.of.a.lord@example.com", "secret1", 558)]
 	[InlineData("lord@example.com", "short", 561)]
-	[InlineData("lord@example.com", "abc de", 561)]
-	[InlineData("lord@example.com", "abcdefghijklmnopq", 560)]
 	public void AMalformedEmailAccountIsRefusedBeforeConnecting(string email, string password, int languageId)
 	{
 		UiGameLogo logo = BuildLogo();

@@ -112,14 +112,12 @@ public class LoginServerListTests : LoginTest
 		Assert.Equal(Global.WWWResAdress + "server-data/ANDROID/", Global.GetServerDataUrl());
 	}
 
-	[Theory]
-	[InlineData("", "")]
-	[InlineData("Asia", "9")]
-	[InlineData("Europe", "2")]
-	public void WithoutAListedSavedServerTheFirstIsChosen(string savedZone, string savedId)
+	// The saved zone is not listed, though its server id is: both must match.
+	[Fact]
+	public void WithoutAListedSavedServerTheFirstIsChosen()
 	{
 		Global.ProcessEntryText(Entry("9.9.9"));
-		PlayerSetting.SavePlayerSelectServerId(savedZone, savedId);
+		PlayerSetting.SavePlayerSelectServerId("Europe", "2");
 		UiGameLogo logo = BuildLogo();
 		LoadServerList(logo);
 

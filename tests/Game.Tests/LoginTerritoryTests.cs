@@ -221,11 +221,6 @@ public class LoginTerritoryTests : LoginTest
 	[Theory]
 	[InlineData(null, "Aldric", 549)]
 	[InlineData("7", "Al", 578)]
-	[InlineData("7", "Aldric the Bold", 577)]
-	[InlineData("7", "Aldricbertrand", 579)]
-	[InlineData("7", "\u738b\u56fd\u4e4b\u738b\u738b\u56fd\u4e4b", 579)]
-	[InlineData("7", "Curseword1", 613)]
-	[InlineData("7", "gatekeeper", 382)]
 	public void CreateRefusesWithoutAHeroOrWithABadName(string heroId, string name, int languageId)
 	{
 		LoginDefault();

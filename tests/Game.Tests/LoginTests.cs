@@ -33,7 +33,9 @@ public abstract class LoginTest : GameTest
 		UiLoading.Active = null;
 
 		new GameObject("DataTables").AddComponent<DataTables>();
-		BuildWaiting();
+		BuildWaitingOverlay();
+		// Its shown/hidden state is static, so it starts hidden.
+		UIWaiting.HideWaiting(true);
 		BuildGlobalUi();
 		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
 		EngineLoop.Tick();
@@ -52,23 +54,6 @@ public abstract class LoginTest : GameTest
 		DebugController.Inst.IgnoreAssetBundle = wasIgnoreAssetBundle;
 		VelbeRio.Updater.FileManager.bIsNeedUseInner = wasInnerOnly;
 		base.Dispose();
-	}
-
-	/// <summary>
-	/// The waiting overlay with its tip labels and panels; its shown/hidden state is static, so it starts hidden.
-	/// </summary>
-	static void BuildWaiting()
-	{
-		GameObject go = new GameObject("UIWaiting");
-		go.SetActive(false);
-		UIWaiting waiting = go.AddComponent<UIWaiting>();
-		waiting.tipPanelGo = Child(go, "Panel");
-		waiting.BackgroundCollider = Child(go, "Collider");
-		waiting.tipAnimationGo = Child(go, "Animation");
-		waiting.uilTip = Child(go, "Tip").AddComponent<UILabel>();
-		waiting.uilTimeoutTip = Child(go, "TimeoutTip").AddComponent<UILabel>();
-		go.SetActive(true);
-		UIWaiting.HideWaiting(true);
 	}
 
 	/// <summary>
@@ -169,13 +154,6 @@ public abstract class LoginTest : GameTest
 		item.AddComponent<BoxCollider>();
 		item.SetActive(false);
 		return item;
-	}
-
-	protected static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	/// <summary>

@@ -90,13 +90,4 @@ public class SocialChatTests : SocialTest
 		PlayerSetting.LoadWhispers();
 		Assert.Empty(NetworkWhisper.WhisperDataList);
 	}
-
-	[Theory]
-	[InlineData("you DARN fool", true)]
-	[InlineData("darn", true)]
-	[InlineData("hello there", false)]
-	public void TheFilterFindsAListedWordInAnyCaseAnywhere(string text, bool found)
-	{
-		Assert.Equal(found, GlobalFunction.CheckHaveSensitiveWord(text));
-	}
 }

@@ -35,15 +35,8 @@ public abstract class SocialTest : GameTest
 	/// <summary>The lobby client, connected and logged in with the default account.</summary>
 	protected static void LogIn()
 	{
-		DebugController.Inst.IsLocalServer = true;
-		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
-		// Connections of clients from earlier tests stay open on the stand-in server: wait for a new one.
-		StandInConnection before = StandInServer.LastConnection;
-		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword(DefaultId, "social");
-		UiGameLogo.ProcessLogin();
-		Xunit.Assert.True(RunUntil(() => StandInServer.LastConnection != before && StandInServer.LastConnection.UserName == DefaultId, 60), "login answered");
+		PointLobbyAtStandIn();
+		LogInDefaultAccount(DefaultId, "social");
 	}
 
 	/// <summary>The stand-in server sends the reply; the client takes it in at its next frames.</summary>
@@ -141,16 +134,6 @@ public abstract class SocialTest : GameTest
 			else throw new System.ArgumentException(key);
 		}
 		return o;
-	}
-
-	protected static SFSArray Arr(params ISFSObject[] items)
-	{
-		SFSArray a = new SFSArray();
-		foreach (ISFSObject item in items)
-		{
-			a.AddSFSObject(item);
-		}
-		return a;
 	}
 
 	/// <summary>The player the prefs are kept for (PlayerSetting prefixes them with uuid and start time).</summary>

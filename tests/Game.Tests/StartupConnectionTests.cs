@@ -43,18 +43,7 @@ public class StartupConnectionTests : GameTest
 	{
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.WeaponEquip;
 		StartupStartScene.InGameScene(GameScene);
-		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword(DefaultId, Password);
-		return LogIn();
-	}
-
-	// The login started by the game (UiGameLogo.ProcessLogin) answered on a new connection.
-	static StandInConnection LogIn()
-	{
-		StandInConnection before = StandInServer.LastConnection;
-		UiGameLogo.ProcessLogin();
-		Assert.True(RunUntil(() => StandInServer.LastConnection != before && StandInServer.LastConnection.UserName == DefaultId, 60));
-		return StandInServer.LastConnection;
+		return LogInDefaultAccount(DefaultId, Password);
 	}
 
 	// Runs frames for the given seconds, the server answering every heartbeat.

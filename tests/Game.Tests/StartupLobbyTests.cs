@@ -34,16 +34,6 @@ public class StartupLobbyTests : GameTest
 		return ((IDictionary)typeof(LobbyNetworkManager).GetField("handlerResponse", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Count;
 	}
 
-	static StandInConnection LogIn()
-	{
-		StandInConnection before = StandInServer.LastConnection;
-		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword(DefaultId, "startup");
-		UiGameLogo.ProcessLogin();
-		Assert.True(RunUntil(() => StandInServer.LastConnection != before && StandInServer.LastConnection.UserName == DefaultId, 60));
-		return StandInServer.LastConnection;
-	}
-
 	// A module's reply (NetworkLogin: the server hands out a default account) reaches its handler.
 	static void AssertModuleReplyHandled()
 	{
@@ -74,7 +64,7 @@ public class StartupLobbyTests : GameTest
 		Application.LoadLevel(Global.LoginScene);
 		Assert.True(lobby != null);
 		Assert.Same(lobby, LobbyNetworkManager.Instance);
-		LogIn();
+		LogInDefaultAccount(DefaultId, "startup");
 		AssertModuleReplyHandled();
 		Assert.Empty(EngineLoop.Exceptions);
 	}
@@ -83,11 +73,11 @@ public class StartupLobbyTests : GameTest
 	public void LoggingInToAnotherServerRebuildsTheClientWithItsModules()
 	{
 		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
-		StandInConnection first = LogIn();
+		StandInConnection first = LogInDefaultAccount(DefaultId, "startup");
 
 		DebugController.Inst.IsLocalServer = false;
 		LobbyNetworkManager.ChangeServerIndex("Local", "2", "localhost", "9933");
-		StandInConnection second = LogIn();
+		StandInConnection second = LogInDefaultAccount(DefaultId, "startup");
 
 		Assert.False(first.IsOpen);
 		Assert.Equal("localhost", second.Host);

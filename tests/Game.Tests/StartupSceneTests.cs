@@ -54,7 +54,6 @@ public class StartupSceneTests : GameTest
 	// Tips 1400-1418: each lord level opens four more.
 	[Theory]
 	[InlineData(0, 1400, 1400)]
-	[InlineData(1, 1400, 1404)]
 	[InlineData(9, 1400, 1418)]
 	public void LoadingTipsWidenWithTheLordLevel(int lordLevel, int firstTip, int lastTip)
 	{

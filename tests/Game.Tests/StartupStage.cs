@@ -29,10 +29,10 @@ static class StartupStartScene
 	{
 		GameObject go = StartupStage.Inactive("UiLogo");
 		UiLogo logo = go.AddComponent<UiLogo>();
-		logo.UiCamera = StartupStage.Child(go, "Camera").AddComponent<Camera>();
-		logo.RenlarenLogo = StartupStage.Child(go, "Renlaren");
-		logo.BranoLixLogo = StartupStage.Child(go, "BranoLix");
-		logo.WalnutLogo = StartupStage.Child(go, "Walnut");
+		logo.UiCamera = GameTest.Child(go, "Camera").AddComponent<Camera>();
+		logo.RenlarenLogo = GameTest.Child(go, "Renlaren");
+		logo.BranoLixLogo = GameTest.Child(go, "BranoLix");
+		logo.WalnutLogo = GameTest.Child(go, "Walnut");
 		go.SetActive(true);
 		return logo;
 	}
@@ -42,15 +42,15 @@ static class StartupStartScene
 	{
 		GameObject go = StartupStage.Inactive("UiLoading");
 		UiLoading loading = go.AddComponent<UiLoading>();
-		loading.UiCamera = StartupStage.Child(go, "Camera").AddComponent<Camera>();
-		loading.normalPanel = StartupStage.Child(loading.UiCamera.gameObject, "normal");
-		loading.nvnPanel = StartupStage.Child(loading.UiCamera.gameObject, "nvn");
-		loading.m_slider = StartupStage.Child(loading.normalPanel, "Slider").AddComponent<UISlider>();
-		loading.m_nvnSlider = StartupStage.Child(loading.nvnPanel, "Slider").AddComponent<UISlider>();
-		loading.m_Title = StartupStage.Child(loading.normalPanel, "Title").AddComponent<UILabel>();
-		loading.m_Tips = StartupStage.Child(loading.normalPanel, "Tips").AddComponent<UILabel>();
-		loading.m_nvnTitle = StartupStage.Child(loading.nvnPanel, "Title").AddComponent<UILabel>();
-		loading.m_nvnTips = StartupStage.Child(loading.nvnPanel, "Tips").AddComponent<UILabel>();
+		loading.UiCamera = GameTest.Child(go, "Camera").AddComponent<Camera>();
+		loading.normalPanel = GameTest.Child(loading.UiCamera.gameObject, "normal");
+		loading.nvnPanel = GameTest.Child(loading.UiCamera.gameObject, "nvn");
+		loading.m_slider = GameTest.Child(loading.normalPanel, "Slider").AddComponent<UISlider>();
+		loading.m_nvnSlider = GameTest.Child(loading.nvnPanel, "Slider").AddComponent<UISlider>();
+		loading.m_Title = GameTest.Child(loading.normalPanel, "Title").AddComponent<UILabel>();
+		loading.m_Tips = GameTest.Child(loading.normalPanel, "Tips").AddComponent<UILabel>();
+		loading.m_nvnTitle = GameTest.Child(loading.nvnPanel, "Title").AddComponent<UILabel>();
+		loading.m_nvnTips = GameTest.Child(loading.nvnPanel, "Tips").AddComponent<UILabel>();
 		loading.LoadingPrefabList.Add(new UiLoading.LoadingPrefabStruct { name = "normal", firstWeight = 1, weight = 1 });
 		go.SetActive(true);
 		return loading;
@@ -101,13 +101,6 @@ static class StartupStage
 		return go;
 	}
 
-	public static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	// Creates the chain of children named by a '/' path below root (the parts already there are reused).
 	static GameObject Path(GameObject root, string path)
 	{
@@ -115,7 +108,7 @@ static class StartupStage
 		foreach (string name in path.Split('/'))
 		{
 			Transform found = at.transform.FindChild(name);
-			at = found != null ? found.gameObject : Child(at, name);
+			at = found != null ? found.gameObject : GameTest.Child(at, name);
 		}
 		return at;
 	}
@@ -128,12 +121,12 @@ static class StartupStage
 		GameObject go = Inactive("Channel");
 		go.transform.parent = UIGlobalManager.Active.transform;
 		UIChannelManager channel = go.AddComponent<UIChannelManager>();
-		channel.m_uiShortInfo = Child(go, "ShortInfo");
-		channel.m_uiDetailedInfo = Child(go, "DetailedInfo");
-		channel.m_lordChooseTab = Child(go, "LordChoose");
-		channel.m_guildCamera = Child(go, "GuildCamera").AddComponent<UIDraggableCamera>();
-		channel.m_whisperCamera = Child(go, "WhisperCamera").AddComponent<UIDraggableCamera>();
-		channel.m_serverChatCamera = Child(go, "ServerChatCamera").AddComponent<UIDraggableCamera>();
+		channel.m_uiShortInfo = GameTest.Child(go, "ShortInfo");
+		channel.m_uiDetailedInfo = GameTest.Child(go, "DetailedInfo");
+		channel.m_lordChooseTab = GameTest.Child(go, "LordChoose");
+		channel.m_guildCamera = GameTest.Child(go, "GuildCamera").AddComponent<UIDraggableCamera>();
+		channel.m_whisperCamera = GameTest.Child(go, "WhisperCamera").AddComponent<UIDraggableCamera>();
+		channel.m_serverChatCamera = GameTest.Child(go, "ServerChatCamera").AddComponent<UIDraggableCamera>();
 		UIChannelManager.Active = channel;
 		return channel;
 	}
@@ -143,8 +136,8 @@ static class StartupStage
 	{
 		GameObject go = Inactive("SoundManager");
 		SoundManager sound = go.AddComponent<SoundManager>();
-		sound.soundClipList = Child(go, "Effects").AddComponent<SoundClipList>();
-		sound.backgroundMusicList = Child(go, "Music").AddComponent<SoundClipList>();
+		sound.soundClipList = GameTest.Child(go, "Effects").AddComponent<SoundClipList>();
+		sound.backgroundMusicList = GameTest.Child(go, "Music").AddComponent<SoundClipList>();
 		go.SetActive(true);
 		return sound;
 	}
@@ -154,12 +147,12 @@ static class StartupStage
 	{
 		GameObject go = Inactive("UIWaiting");
 		UIWaiting waiting = go.AddComponent<UIWaiting>();
-		waiting.UiCamera = Child(go, "Camera").AddComponent<Camera>();
-		waiting.tipPanelGo = Child(waiting.UiCamera.gameObject, "Panel");
-		waiting.uilTip = Child(waiting.tipPanelGo, "Tip").AddComponent<UILabel>();
-		waiting.uilTimeoutTip = Child(waiting.tipPanelGo, "TimeoutTip").AddComponent<UILabel>();
-		waiting.tipAnimationGo = Child(waiting.tipPanelGo, "Animation");
-		waiting.BackgroundCollider = Child(waiting.UiCamera.gameObject, "Collider");
+		waiting.UiCamera = GameTest.Child(go, "Camera").AddComponent<Camera>();
+		waiting.tipPanelGo = GameTest.Child(waiting.UiCamera.gameObject, "Panel");
+		waiting.uilTip = GameTest.Child(waiting.tipPanelGo, "Tip").AddComponent<UILabel>();
+		waiting.uilTimeoutTip = GameTest.Child(waiting.tipPanelGo, "TimeoutTip").AddComponent<UILabel>();
+		waiting.tipAnimationGo = GameTest.Child(waiting.tipPanelGo, "Animation");
+		waiting.BackgroundCollider = GameTest.Child(waiting.UiCamera.gameObject, "Collider");
 		go.SetActive(true);
 		return waiting;
 	}
@@ -190,7 +183,7 @@ static class StartupStage
 	{
 		GameObject prefabs = Inactive("Prefabs");
 
-		GameObject alert = Child(prefabs, "Alert");
+		GameObject alert = GameTest.Child(prefabs, "Alert");
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject label = Path(alert, "Camera/Anchor/Label_" + i);
@@ -199,11 +192,11 @@ static class StartupStage
 		}
 		GameObject battlePts = Path(alert, "Camera/Anchor_BattlePts");
 		battlePts.AddComponent<WalnutUiStructure>();
-		Child(battlePts, "addObj");
-		Child(battlePts, "num_lab").AddComponent<UILabel>();
-		Child(battlePts, "plusLab").AddComponent<UILabel>();
+		GameTest.Child(battlePts, "addObj");
+		GameTest.Child(battlePts, "num_lab").AddComponent<UILabel>();
+		GameTest.Child(battlePts, "plusLab").AddComponent<UILabel>();
 
-		GameObject warning = Child(prefabs, "Warning");
+		GameObject warning = GameTest.Child(prefabs, "Warning");
 		GameObject root = Path(warning, "Camera/Warning");
 		foreach (string part in WarningParts)
 		{
@@ -222,20 +215,20 @@ static class StartupStage
 		{
 			GameObject b = Path(root, "Grid_Buttons/" + button);
 			b.AddComponent<UIButtonMessage>();
-			Child(b, "Label_OK").AddComponent<UILabel>();
+			GameTest.Child(b, "Label_OK").AddComponent<UILabel>();
 		}
 		Path(root, "Grid_Buttons/Button_Close/Label_Close").AddComponent<UILabel>();
 		Path(root, "Button_Cancel").AddComponent<WarningDialogCancelButton>();
 		GameObject smith = Path(warning, "Blacksmith Model Preview Root/Smith");
 		smith.AddComponent<AnimationAndBindViewer>();
 		smith.AddComponent<ActionManagerGuider>();
-		Child(smith, "Camera").AddComponent<Camera>();
+		GameTest.Child(smith, "Camera").AddComponent<Camera>();
 
 		GameObject go = Inactive("UIGlobalManager");
 		UIGlobalManager ui = go.AddComponent<UIGlobalManager>();
 		ui.m_alertPrefab = alert;
 		ui.m_warningPrefab = warning;
-		ui.m_nvnBoardCastPrefab = Child(prefabs, "NvnBoardCast");
+		ui.m_nvnBoardCastPrefab = GameTest.Child(prefabs, "NvnBoardCast");
 		go.SetActive(true);
 		return ui;
 	}

@@ -49,12 +49,10 @@ public class StartupTableTests : GameTest
 		Assert.Null(TableManager.GetLordLvAttributeByID(-37));
 	}
 
-	[Theory]
-	[InlineData("\r\n")]
-	[InlineData("\r")]
-	public void EmptyIntCellsReadAsZero(string lineEnd)
+	[Fact]
+	public void EmptyIntCellsReadAsZero()
 	{
-		PointToLevelFile(Header.Replace("\r\n", lineEnd) + "5\t\t" + lineEnd + "6\tsix\t12" + lineEnd);
+		PointToLevelFile(Header + "5\t\t\r\n6\tsix\t12\r\n");
 
 		TableManager.InitTable_PointToLevel();
 

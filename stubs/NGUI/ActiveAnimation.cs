@@ -32,16 +32,11 @@ public class ActiveAnimation : IgnoreTimeScale
 	/// </summary>
 	public bool isPlaying { get { return mPlaying; } }
 
-	// The state of the clip played: the named one, else the Animation's default clip.
+	// The state of the named clip played (an Animation has no default clip here).
 	AnimationState FindState()
 	{
-		if (mAnim == null) return null;
-		if (!string.IsNullOrEmpty(mClip)) return mAnim[mClip];
-		foreach (AnimationState state in mAnim)
-		{
-			if (mAnim.clip != null && state.clip == mAnim.clip) return state;
-		}
-		return null;
+		if (mAnim == null || string.IsNullOrEmpty(mClip)) return null;
+		return mAnim[mClip];
 	}
 
 	void Play(string clipName, Direction playDirection)

@@ -37,17 +37,6 @@ public static class NGUIMath
 		return b;
 	}
 
-	/// <summary>
-	/// The area one widget covers, in root's local space.
-	/// </summary>
-	internal static Bounds CalculateWidgetBounds(Transform root, UIWidget w)
-	{
-		bool any = false;
-		Bounds b = new Bounds(Vector3.zero, Vector3.zero);
-		AddWidget(ref b, ref any, w, root);
-		return b;
-	}
-
 	// Grows b by the corners of w, in root's space (world space when root is null).
 	static void AddWidget(ref Bounds b, ref bool any, UIWidget w, Transform root)
 	{

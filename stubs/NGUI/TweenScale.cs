@@ -2,15 +2,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Tweens the local scale from "from" to "to".
+/// Tweens the local scale from "from" to unit scale.
 /// </summary>
 public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		transform.localScale = from * (1f - factor) + to * factor;
+		transform.localScale = from * (1f - factor) + Vector3.one * factor;
 	}
 }

@@ -2,26 +2,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the object at one side (or the centre) of the view of uiCamera (the camera it sits under when not
-/// set), moved by relativeOffset times the view's size.
+/// Keeps the object at the centre of the view of the camera it sits under, moved by relativeOffset times
+/// the view's size.
 /// </summary>
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side
-	{
-		BottomLeft,
-		Left,
-		TopLeft,
-		Top,
-		TopRight,
-		Right,
-		BottomRight,
-		Bottom,
-		Center,
-	}
-
-	public Camera uiCamera;
-	public Side side = Side.Center;
 	public Vector2 relativeOffset = Vector2.zero;
 
 	/// <summary>
@@ -29,16 +14,12 @@ public class UIAnchor : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if (uiCamera == null) uiCamera = NGUITools.FindInParents<Camera>(gameObject);
+		Camera uiCamera = NGUITools.FindInParents<Camera>(gameObject);
 		if (uiCamera == null) return;
 
 		Rect rect = uiCamera.pixelRect;
-		float x = (side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft) ? rect.xMin
-			: (side == Side.BottomRight || side == Side.Right || side == Side.TopRight) ? rect.xMax : rect.x + rect.width * 0.5f;
-		float y = (side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight) ? rect.yMin
-			: (side == Side.TopLeft || side == Side.Top || side == Side.TopRight) ? rect.yMax : rect.y + rect.height * 0.5f;
-		x += relativeOffset.x * rect.width;
-		y += relativeOffset.y * rect.height;
+		float x = rect.x + rect.width * 0.5f + relativeOffset.x * rect.width;
+		float y = rect.y + rect.height * 0.5f + relativeOffset.y * rect.height;
 
 		// Kept at its distance from the camera.
 		float z = uiCamera.WorldToScreenPoint(transform.position).z;

@@ -4,8 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A checkbox: isChecked, shown by the alpha of checkSprite. A change calls onStateChange and sends
 /// functionName (with the new state) to eventReceiver, with UICheckbox.current set to the box meanwhile.
-/// Boxes sharing a radioButtonRoot form a group where checking one unchecks the others and a checked
-/// box cannot be unchecked unless optionCanBeNone. Until Start, isChecked is startsChecked; Start reports it.
+/// Until Start, isChecked is startsChecked; Start reports it.
 /// </summary>
 public class UICheckbox : MonoBehaviour
 {
@@ -18,7 +17,6 @@ public class UICheckbox : MonoBehaviour
 
 	public UISprite checkSprite;
 	public bool startsChecked = true;
-	public Transform radioButtonRoot;
 	public bool optionCanBeNone = false;
 	/// <summary>
 	/// Shows the check mark at once rather than fading it.
@@ -45,7 +43,6 @@ public class UICheckbox : MonoBehaviour
 				startsChecked = value;
 				return;
 			}
-			if (radioButtonRoot != null && !value && !optionCanBeNone) return;
 			Set(value);
 		}
 	}
@@ -67,16 +64,6 @@ public class UICheckbox : MonoBehaviour
 	void Set(bool state)
 	{
 		if (state == mChecked) return;
-
-		if (state && radioButtonRoot != null)
-		{
-			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
-			{
-				if (cb == this || cb.radioButtonRoot != radioButtonRoot) continue;
-				if (cb.mStarted) cb.Set(false);
-				else cb.startsChecked = false;
-			}
-		}
 
 		mChecked = state;
 		ShowCheck(instantTween);

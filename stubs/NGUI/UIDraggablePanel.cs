@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Scrolls the contents of its UIPanel: moving the panel's object by some amount moves its clip area
 /// back by the same amount, so the contents slide under a fixed window. "scale" says along which axes
-/// it moves. With restrictWithinPanel the contents are brought back inside the window after a scroll,
-/// a drag or a glide (currentMomentum, which wears off over time).
+/// it moves. With restrictWithinPanel the contents are brought back inside the window after a scroll
+/// or a glide (currentMomentum, which wears off over time).
 /// </summary>
 public class UIDraggablePanel : IgnoreTimeScale
 {
@@ -18,10 +18,7 @@ public class UIDraggablePanel : IgnoreTimeScale
 
 	UIPanel mPanel;
 	Vector3 mMomentum = Vector3.zero;
-	bool mPressed = false;
-	bool mDragStarted = false;
 	bool mRestrict = false;
-	Vector3 mDragged = Vector3.zero;
 
 	public UIPanel panel
 	{
@@ -32,7 +29,7 @@ public class UIDraggablePanel : IgnoreTimeScale
 		}
 	}
 
-	public Vector3 currentMomentum { get { return mMomentum; } set { mMomentum = value; } }
+	public Vector3 currentMomentum { set { mMomentum = value; } }
 
 	// The contents' widgets, in the panel's space.
 	Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform); } }
@@ -76,42 +73,19 @@ public class UIDraggablePanel : IgnoreTimeScale
 	bool shouldMove { get { return !disableDragIfFits || shouldMoveHorizontally || shouldMoveVertically; } }
 
 	/// <summary>
-	/// Whether the panel is held down.
+	/// Whether the panel is held down (the stand-in takes no input: never).
 	/// </summary>
 	public bool Pressed()
 	{
-		return mPressed;
+		return false;
 	}
 
 	/// <summary>
-	/// Whether the panel has been dragged since it was pressed.
+	/// Whether the panel has been dragged since it was pressed (never, as above).
 	/// </summary>
 	public bool DragStarted()
 	{
-		return mDragStarted;
-	}
-
-	/// <summary>
-	/// The panel is pressed (true) or let go (false).
-	/// </summary>
-	public void Press(bool pressed)
-	{
-		mPressed = pressed;
-		mDragStarted = false;
-		if (pressed) mMomentum = Vector3.zero;
-		else mRestrict = true;
-	}
-
-	/// <summary>
-	/// The pressed panel is dragged by delta (in the panel's units).
-	/// </summary>
-	public void Drag(Vector2 delta)
-	{
-		if (!mPressed || !shouldMove) return;
-		mDragStarted = true;
-		Vector3 offset = new Vector3(delta.x * scale.x, delta.y * scale.y, 0f);
-		mDragged += offset;
-		MoveRelative(offset);
+		return false;
 	}
 
 	/// <summary>
@@ -221,14 +195,6 @@ public class UIDraggablePanel : IgnoreTimeScale
 	void LateUpdate()
 	{
 		float delta = UpdateRealTimeDelta();
-		if (mPressed)
-		{
-			// Let go, the contents glide on at the speed they were last dragged.
-			if (delta > 0f) mMomentum = mDragged / delta;
-			mDragged = Vector3.zero;
-			return;
-		}
-
 		if (mMomentum.sqrMagnitude > 0.0001f)
 		{
 			MoveRelative(NGUIMath.SpringDampen(ref mMomentum, 9f, delta));

@@ -2,7 +2,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Passes the clicks and presses an object receives on to delegates.
+/// Holds the delegates that hear an object's clicks and presses. The stand-in takes no input, so no click
+/// or press reaches them.
 /// </summary>
 public class UIEventListener : MonoBehaviour
 {
@@ -11,16 +12,6 @@ public class UIEventListener : MonoBehaviour
 
 	public VoidDelegate onClick;
 	public BoolDelegate onPress;
-
-	void OnClick()
-	{
-		if (onClick != null) onClick(gameObject);
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (onPress != null) onPress(gameObject, isPressed);
-	}
 
 	/// <summary>
 	/// The listener of go, added if it has none.

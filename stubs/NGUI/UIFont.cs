@@ -13,7 +13,6 @@ public class UIFont : MonoBehaviour
 	{
 		None,
 		Uncolored,
-		Colored,
 	}
 
 	/// <summary>

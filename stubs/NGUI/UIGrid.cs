@@ -3,19 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays its children out in cells of cellWidth x cellHeight, left to right (or top to bottom), starting
-/// a new line after maxPerLine cells when that is set.
+/// Lays its children out in a row, one cell of cellWidth after another from left to right.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	/// <summary>
@@ -57,18 +48,10 @@ public class UIGrid : MonoBehaviour
 		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 
 		int x = 0;
-		int y = 0;
 		foreach (Transform t in list)
 		{
-			float depth = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal)
-				? new Vector3(cellWidth * x, cellHeight * -y, depth)
-				: new Vector3(cellWidth * y, cellHeight * -x, depth);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			t.localPosition = new Vector3(cellWidth * x, 0f, t.localPosition.z);
+			++x;
 		}
 	}
 }

@@ -11,7 +11,6 @@ public class UILabel : UIWidget
 	public enum Effect
 	{
 		None,
-		Shadow,
 		Outline,
 	}
 

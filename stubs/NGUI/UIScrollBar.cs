@@ -2,15 +2,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A scroll bar whose position, from 0 to 1, is scrollValue.
+/// A scroll bar. Nothing is drawn and nothing reads its position back, so the position set is not kept.
 /// </summary>
 public class UIScrollBar : MonoBehaviour
 {
-	[SerializeField] float mScroll = 0f;
-
 	public float scrollValue
 	{
-		get { return mScroll; }
-		set { mScroll = Mathf.Clamp01(value); }
+		set { }
 	}
 }

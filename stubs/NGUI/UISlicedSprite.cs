@@ -5,5 +5,4 @@
 /// </summary>
 public class UISlicedSprite : UISprite
 {
-	public override Type type { get { return Type.Sliced; } }
 }

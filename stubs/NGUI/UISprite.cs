@@ -9,7 +9,6 @@ public class UISprite : UIWidget
 	public enum Type
 	{
 		Simple,
-		Sliced,
 		Tiled,
 	}
 

@@ -10,7 +10,6 @@ public abstract class UITweener : IgnoreTimeScale
 	public enum Style
 	{
 		Once,
-		Loop,
 		PingPong,
 	}
 
@@ -47,11 +46,7 @@ public abstract class UITweener : IgnoreTimeScale
 
 		mFactor += amountPerDelta * delta;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f || mFactor < 0f) mFactor -= Mathf.FloorToInt(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			// Bounces at either end and runs back the other way.
 			if (mFactor > 1f)

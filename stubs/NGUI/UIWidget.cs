@@ -9,15 +9,8 @@ public class UIWidget : MonoBehaviour
 {
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
 		Left,
 		Center,
-		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
 	}
 
 	[SerializeField] Color mColor = Color.white;
@@ -26,7 +19,7 @@ public class UIWidget : MonoBehaviour
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 
-	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
+	public Pivot pivot { set { mPivot = value; } }
 
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 
@@ -41,11 +34,8 @@ public class UIWidget : MonoBehaviour
 	internal void GetLocalCorners(out Vector3 min, out Vector3 max)
 	{
 		Vector2 size = relativeSize;
-		float px = (mPivot == Pivot.TopLeft || mPivot == Pivot.Left || mPivot == Pivot.BottomLeft) ? 0f
-			: (mPivot == Pivot.TopRight || mPivot == Pivot.Right || mPivot == Pivot.BottomRight) ? 1f : 0.5f;
-		float py = (mPivot == Pivot.BottomLeft || mPivot == Pivot.Bottom || mPivot == Pivot.BottomRight) ? 0f
-			: (mPivot == Pivot.TopLeft || mPivot == Pivot.Top || mPivot == Pivot.TopRight) ? 1f : 0.5f;
-		min = new Vector3(-px * size.x, -py * size.y, 0f);
-		max = new Vector3((1f - px) * size.x, (1f - py) * size.y, 0f);
+		float px = mPivot == Pivot.Left ? 0f : 0.5f;
+		min = new Vector3(-px * size.x, -0.5f * size.y, 0f);
+		max = new Vector3((1f - px) * size.x, 0.5f * size.y, 0f);
 	}
 }

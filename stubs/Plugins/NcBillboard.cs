@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Each frame the object looks the way the camera (cam, else Camera.main) looks. In ROTATE mode it
-/// spins instead about its own m_RatationAxis; with stopWhenFaceCamera set, the spin stops once the
-/// object faces the camera and it stays facing it.
+/// spins instead about its own m_RatationAxis (the Y axis, the only one); with stopWhenFaceCamera set,
+/// the spin stops once the object faces the camera and it stays facing it.
 /// </summary>
 public class NcBillboard : MonoBehaviour
 {
@@ -16,9 +16,7 @@ public class NcBillboard : MonoBehaviour
 
 	public enum AXIS
 	{
-		X,
-		Y,
-		Z
+		Y
 	}
 
 	private const float RotationDegreesPerSecond = 90f;
@@ -46,25 +44,12 @@ public class NcBillboard : MonoBehaviour
 			}
 			else
 			{
-				transform.rotation = transform.rotation * Quaternion.Euler(AxisVector() * step);
+				transform.rotation = transform.rotation * Quaternion.Euler(new Vector3(0f, step, 0f));
 			}
 		}
 		else
 		{
 			transform.rotation = facing;
-		}
-	}
-
-	private Vector3 AxisVector()
-	{
-		switch (m_RatationAxis)
-		{
-			case AXIS.X:
-				return new Vector3(1f, 0f, 0f);
-			case AXIS.Z:
-				return new Vector3(0f, 0f, 1f);
-			default:
-				return new Vector3(0f, 1f, 0f);
 		}
 	}
 }

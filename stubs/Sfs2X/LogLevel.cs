@@ -7,8 +7,6 @@ namespace Sfs2X.Logging
 	public enum LogLevel
 	{
 		DEBUG = 100,
-		INFO = 200,
-		WARN = 300,
-		ERROR = 400
+		WARN = 300
 	}
 }

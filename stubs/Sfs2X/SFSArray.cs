@@ -55,10 +55,5 @@ namespace Sfs2X.Entities.Data
 		{
 			return data.GetEnumerator();
 		}
-
-		public override string ToString()
-		{
-			return "[SFSArray, size: " + data.Count + "]";
-		}
 	}
 }

@@ -9,7 +9,6 @@ namespace Sfs2X.Entities.Data
 	{
 		bool ContainsKey(string key);
 		string[] GetKeys();
-		int Size();
 		void RemoveElement(string key);
 		string GetDump();
 
@@ -67,11 +66,6 @@ namespace Sfs2X.Entities.Data
 			return keys;
 		}
 
-		public int Size()
-		{
-			return data.Count;
-		}
-
 		public void RemoveElement(string key)
 		{
 			data.Remove(key);
@@ -125,11 +119,6 @@ namespace Sfs2X.Entities.Data
 		internal IEnumerable<KeyValuePair<string, object>> Entries()
 		{
 			return data;
-		}
-
-		public override string ToString()
-		{
-			return "[SFSObject, size: " + data.Count + "]";
 		}
 	}
 

@@ -30,10 +30,6 @@ namespace Sfs2X
 		private StandInConnection connection;
 		private bool connecting;
 
-		public SmartFox() : this(false)
-		{
-		}
-
 		/// <summary>
 		/// With debug on, the client's DEBUG messages go to the log listeners as well.
 		/// </summary>

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 
@@ -44,37 +43,6 @@ namespace Sfs2X
 		public static StandInConnection LastConnection
 		{
 			get { lock (sync) { return lastConnection; } }
-		}
-
-		/// <summary>
-		/// The latest connection the client opened, or null if it never connected.
-		/// </summary>
-		public static StandInConnection ConnectionOf(SmartFox client)
-		{
-			lock (sync)
-			{
-				for (int i = connections.Count - 1; i >= 0; i--)
-				{
-					if (connections[i].Client == client)
-					{
-						return connections[i];
-					}
-				}
-				return null;
-			}
-		}
-
-		/// <summary>
-		/// Queues a reply to the client's open connection; throws InvalidOperationException if it has none.
-		/// </summary>
-		public static void QueueExtensionResponse(SmartFox client, string cmd, ISFSObject parameters)
-		{
-			StandInConnection c = ConnectionOf(client);
-			if (c == null)
-			{
-				throw new InvalidOperationException("The client has no connection to the stand-in server");
-			}
-			c.QueueExtensionResponse(cmd, parameters);
 		}
 
 		/// <summary>
@@ -156,7 +124,7 @@ namespace Sfs2X
 			ExtensionRequest ext = request as ExtensionRequest;
 			if (ext != null)
 			{
-				ExtensionCall call = new ExtensionCall(c, ext.Command, ext.Parameters, ext.Room);
+				ExtensionCall call = new ExtensionCall(ext.Command, ext.Parameters);
 				lock (sync)
 				{
 					extensionRequests.Add(call);
@@ -236,17 +204,13 @@ namespace Sfs2X
 	/// </summary>
 	public class ExtensionCall
 	{
-		public StandInConnection Connection { get; private set; }
 		public string Command { get; private set; }
 		public ISFSObject Parameters { get; private set; }
-		public Room Room { get; private set; }
 
-		internal ExtensionCall(StandInConnection connection, string command, ISFSObject parameters, Room room)
+		internal ExtensionCall(string command, ISFSObject parameters)
 		{
-			Connection = connection;
 			Command = command;
 			Parameters = parameters;
-			Room = room;
 		}
 	}
 }

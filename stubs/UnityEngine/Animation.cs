@@ -14,7 +14,6 @@ namespace UnityEngine
 	/// (Time.time) times speed; a clip played once stops when its length (if known) has passed.</summary>
 	public class AnimationState
 	{
-		readonly Animation m_Owner;
 		public readonly AnimationClip clip;
 		public string name;
 		public WrapMode wrapMode;
@@ -24,24 +23,12 @@ namespace UnityEngine
 		float m_BaseTime;
 		float m_BaseClock;
 
-		internal AnimationState(Animation owner, AnimationClip clip, string name)
-		{
-			m_Owner = owner;
-			this.clip = clip;
-			this.name = name;
-		}
-
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
-		// the wrap mode in force: the state's own, else the Animation's, else once
+		// the wrap mode in force: the state's own, else once
 		WrapMode Wrap
 		{
-			get
-			{
-				if (wrapMode != WrapMode.Default) return wrapMode;
-				if (m_Owner.wrapMode != WrapMode.Default) return m_Owner.wrapMode;
-				return WrapMode.Once;
-			}
+			get { return wrapMode != WrapMode.Default ? wrapMode : WrapMode.Once; }
 		}
 
 		// ends a once-played clip whose length has passed
@@ -111,17 +98,6 @@ namespace UnityEngine
 		/// <summary>How clips whose state has no wrap mode of its own behave past their end.</summary>
 		public WrapMode wrapMode;
 
-		/// <summary>The clip Play() with no name plays.</summary>
-		public AnimationClip clip;
-
-		/// <summary>Adds a clip under a name (replacing one of that name).</summary>
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			m_States.RemoveAll(s => s.name == newName);
-			m_States.Add(new AnimationState(this, clip, newName));
-			if (this.clip == null) this.clip = clip;
-		}
-
 		/// <summary>The state of the clip of that name, or null.</summary>
 		public AnimationState this[string name]
 		{
@@ -152,11 +128,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Plays the default clip.</summary>
+		/// <summary>Plays the default clip; no default clip is set on the stand-in, so nothing plays.</summary>
 		public bool Play()
 		{
-			AnimationState state = m_States.Find(s => s.clip == clip && clip != null);
-			return state != null && Play(state.name);
+			return false;
 		}
 
 		/// <summary>Plays the clip; the stand-in does not blend, so this is Play.</summary>

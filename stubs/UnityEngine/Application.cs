@@ -93,9 +93,9 @@ namespace UnityEngine
 			return EngineLoop.LoadLevelAsync(name, EngineLoop.LevelIndex(name), true);
 		}
 
+		// The stand-in has no browser: nothing is opened.
 		public static void OpenURL(string url)
 		{
-			EngineLoop.OpenedUrls.Add(url);
 		}
 
 		public static void Quit()
@@ -103,9 +103,9 @@ namespace UnityEngine
 			EngineLoop.Quit();
 		}
 
+		// The stand-in runs on after Quit anyway, so there is no quit to cancel.
 		public static void CancelQuit()
 		{
-			EngineLoop.CancelQuit();
 		}
 	}
 }

@@ -1,15 +1,13 @@
 // Part of the stand-in of the Unity engine.
 namespace UnityEngine
 {
-	/// <summary>A sound: its length in seconds (0 when not known).</summary>
+	/// <summary>A sound (its length is not known).</summary>
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	/// <summary>Plays a clip: the values the code sets, and whether it is playing. Nothing is heard. A clip
-	/// plays from Play until Stop, or, when not looping and its length is known, until that length has
-	/// passed on the real-time clock.</summary>
+	/// plays from Play until Stop.</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -34,11 +32,7 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get
-			{
-				if (m_Playing && !loop && clip != null && clip.length > 0f && Elapsed >= clip.length) m_Playing = false;
-				return m_Playing;
-			}
+			get { return m_Playing; }
 		}
 
 		float Elapsed { get { return Time.realtimeSinceStartup - m_StartedAt; } }
@@ -46,13 +40,7 @@ namespace UnityEngine
 		/// <summary>Seconds into the clip while playing, else 0.</summary>
 		public float time
 		{
-			get
-			{
-				if (!isPlaying) return 0f;
-				float t = Elapsed;
-				if (loop && clip.length > 0f) t %= clip.length;
-				return t;
-			}
+			get { return isPlaying ? Elapsed : 0f; }
 		}
 	}
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Vector3 extents
 		{
 			get { return size * 0.5f; }
-			set { size = value * 2f; }
 		}
 
 		public Vector3 min { get { return center - extents; } }
@@ -31,7 +30,5 @@ namespace UnityEngine
 			center = (lo + hi) * 0.5f;
 			size = hi - lo;
 		}
-
-		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
 	}
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		/// <summary>The old name of orthographic.</summary>
-		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
+		public bool isOrthoGraphic { get { return orthographic; } }
 
 		/// <summary>The enabled camera on an active object tagged "MainCamera", or null.</summary>
 		public static Camera main
@@ -56,11 +56,6 @@ namespace UnityEngine
 			{
 				float w = Screen.width, h = Screen.height;
 				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
-			}
-			set
-			{
-				float w = Screen.width, h = Screen.height;
-				rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
 			}
 		}
 

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	// The stand-in's own entry point, used only by start/ and the tests: the data folder, the frame tick and
 	// a reset. Everything else in here is the engine's bookkeeping: live objects, behaviours, coroutines,
-	// Invoke timers, deferred destroys and level loads.
+	// Invoke timers, destroys deferred to the end of the frame and level loads.
 	public static class EngineLoop
 	{
 		static readonly string[] s_DefaultLevels = { "VelbeRio2Start", "LoadingScene" };
@@ -22,12 +22,6 @@ namespace UnityEngine
 
 		// Level names by build index; a name loaded for the first time is added at the end.
 		public static readonly List<string> LevelNames = new List<string>(s_DefaultLevels);
-
-		// Addresses handed to Application.OpenURL (the stand-in opens nothing).
-		public static readonly List<string> OpenedUrls = new List<string>();
-
-		// Set when Application.Quit went through (no OnApplicationQuit cancelled it).
-		public static bool QuitRequested;
 
 		// Exceptions thrown by game code that the engine called; printed and kept, as the engine goes on.
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -55,11 +49,9 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
-		static readonly List<KeyValuePair<Object, float>> s_DelayedDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<AsyncOperation> s_AsyncLoads = new List<AsyncOperation>();
 		static LevelLoad s_PendingLoad;
 		static bool s_InFrame;
-		static bool s_QuitCancelled;
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
@@ -69,8 +61,8 @@ namespace UnityEngine
 		// ---- Frames ----
 
 		// One frame: time advances by deltaTime (scaled by Time.timeScale), pending level loads finish, then
-		// Start (for new behaviours), FixedUpdate, coroutine steps, Invoke timers, Update, LateUpdate, due
-		// destroys and level loads, and the coroutines waiting for the end of the frame.
+		// Start (for new behaviours), FixedUpdate, coroutine steps, Invoke timers, Update, LateUpdate, the
+		// destroys and level loads asked for meanwhile, and the coroutines waiting for the end of the frame.
 		public static void Tick(float deltaTime = 1f / 60f)
 		{
 			s_InFrame = true;
@@ -90,7 +82,6 @@ namespace UnityEngine
 				RunStarts();
 				CallAll("Update");
 				CallAll("LateUpdate");
-				DueDestroys();
 				FlushPending();
 				StepCoroutines(Phase.EndOfFrame);
 			}
@@ -122,7 +113,6 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			s_PendingDestroy.Clear();
-			s_DelayedDestroy.Clear();
 			s_AsyncLoads.Clear();
 			s_PendingLoad = null;
 			PlayerPrefs.DeleteAll();
@@ -132,8 +122,6 @@ namespace UnityEngine
 			s_LoadedLevel = -1;
 			LevelNames.Clear();
 			LevelNames.AddRange(s_DefaultLevels);
-			OpenedUrls.Clear();
-			QuitRequested = false;
 			Exceptions.Clear();
 		}
 
@@ -276,14 +264,12 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
-		// Destroy waits for the end of the current frame (or t seconds); outside a frame it happens at once.
-		internal static void Destroy(Object obj, float t)
+		// Destroy waits for the end of the current frame; outside a frame it happens at once.
+		internal static void Destroy(Object obj)
 		{
 			if (ReferenceEquals(obj, null) || obj.m_Destroyed)
 				return;
-			if (t > 0f)
-				s_DelayedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-			else if (s_InFrame)
+			if (s_InFrame)
 			{
 				if (!s_PendingDestroy.Contains(obj))
 					s_PendingDestroy.Add(obj);
@@ -370,16 +356,6 @@ namespace UnityEngine
 			if (c.m_GameObject != null)
 				c.m_GameObject.m_Components.Remove(c);
 			c.m_Destroyed = true;
-		}
-
-		static void DueDestroys()
-		{
-			foreach (KeyValuePair<Object, float> d in s_DelayedDestroy.ToArray())
-				if (Time.time >= d.Value)
-				{
-					s_DelayedDestroy.Remove(d);
-					DestroyNow(d.Key);
-				}
 		}
 
 		static void FlushPending()
@@ -480,19 +456,12 @@ namespace UnityEngine
 					CallMagic(mb, "OnLevelWasLoaded", l.Index);
 		}
 
+		// The behaviours hear OnApplicationQuit; the stand-in then runs on, as nothing reads that it quit.
 		internal static void Quit()
 		{
-			s_QuitCancelled = false;
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (!mb.m_Destroyed && mb.m_Awoken)
 					CallMagic(mb, "OnApplicationQuit");
-			if (!s_QuitCancelled)
-				QuitRequested = true;
-		}
-
-		internal static void CancelQuit()
-		{
-			s_QuitCancelled = true;
 		}
 
 		// ---- Calls to behaviours ----
@@ -642,7 +611,6 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c.m_Owner = owner;
-			c.m_Routine = routine;
 			c.m_MethodName = methodName;
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
@@ -751,14 +719,6 @@ namespace UnityEngine
 			foreach (InvokeEntry e in s_Invokes)
 				if (e.Owner == (object)owner && (methodName == null || e.Method == methodName))
 					e.Cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.Cancelled && e.Owner == (object)owner && (methodName == null || e.Method == methodName))
-					return true;
-			return false;
 		}
 
 		static void RunInvokes()

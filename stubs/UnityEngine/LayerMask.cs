@@ -1,18 +1,13 @@
 // Part of the stand-in of the Unity engine.
 namespace UnityEngine
 {
-	/// <summary>A bit mask of layers; converts to and from int.</summary>
+	/// <summary>A bit mask of layers, made from an int. The stand-in has no physics to test layers against,
+	/// and nothing reads the mask back, so it keeps no bits.</summary>
 	public struct LayerMask
 	{
-		int m_Mask;
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
 		public static implicit operator LayerMask(int intVal)
 		{
-			LayerMask mask;
-			mask.m_Mask = intVal;
-			return mask;
+			return new LayerMask();
 		}
 	}
 }

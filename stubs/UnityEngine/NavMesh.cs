@@ -1,10 +1,9 @@
 // Part of the stand-in of the Unity engine.
 namespace UnityEngine
 {
-	/// <summary>A path as its corner points.</summary>
+	/// <summary>A path (nothing reads its corner points).</summary>
 	public class NavMeshPath
 	{
-		public Vector3[] corners = new Vector3[0];
 	}
 
 	/// <summary>The result of a navigation-mesh query.</summary>
@@ -39,11 +38,10 @@ namespace UnityEngine
 		Vector3 m_Destination;
 		NavMeshPath m_Path;
 
-		/// <summary>Where the agent is going; setting it is SetDestination.</summary>
+		/// <summary>Where the agent is going.</summary>
 		public Vector3 destination
 		{
 			get { return m_Destination; }
-			set { SetDestination(value); }
 		}
 
 		/// <summary>Records the target and the straight path to it from where the object stands.</summary>
@@ -51,7 +49,6 @@ namespace UnityEngine
 		{
 			m_Destination = target;
 			m_Path = new NavMeshPath();
-			CalculatePath(target, m_Path);
 			return true;
 		}
 
@@ -61,10 +58,9 @@ namespace UnityEngine
 			get { return m_Path; }
 		}
 
-		/// <summary>Fills path with the straight line from the object to target.</summary>
+		/// <summary>Whether target can be reached: all space is open, so it always can.</summary>
 		public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
 		{
-			path.corners = new Vector3[] { transform.position, targetPosition };
 			return true;
 		}
 

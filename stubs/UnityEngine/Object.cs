@@ -1,6 +1,4 @@
 // Part of the stand-in of the Unity engine.
-using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -42,11 +40,6 @@ namespace UnityEngine
 		public int GetInstanceID()
 		{
 			return m_InstanceId;
-		}
-
-		public override string ToString()
-		{
-			return (m_Destroyed ? "null" : name) + " (" + GetType().FullName + ")";
 		}
 
 		public override bool Equals(object other)
@@ -105,17 +98,12 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			EngineLoop.Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			EngineLoop.Destroy(obj, t);
+			EngineLoop.Destroy(obj);
 		}
 
 		public static void DestroyObject(Object obj)
 		{
-			EngineLoop.Destroy(obj, 0f);
+			EngineLoop.Destroy(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)

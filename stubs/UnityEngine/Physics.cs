@@ -4,9 +4,9 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public Collider collider { get; set; }
+		public Vector3 point { get; }
+		public Vector3 normal { get; }
+		public Collider collider { get; }
 	}
 
 	// The physics world of the stand-in holds no shapes: rays and casts hit nothing.

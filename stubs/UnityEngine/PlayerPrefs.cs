@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Saved settings, kept in memory for the run. A key holds one int, float or string; asking for another kind
+	// Saved settings, kept in memory for the run. A key holds one int or string; asking for the other kind
 	// gives the default.
 	public static class PlayerPrefs
 	{
@@ -23,22 +23,6 @@ namespace UnityEngine
 		{
 			object v;
 			return s_Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			s_Values[key] = value;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return s_Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
 		public static void SetString(string key, string value)
@@ -62,18 +46,9 @@ namespace UnityEngine
 			return s_Values.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			s_Values.Remove(key);
-		}
-
 		public static void DeleteAll()
 		{
 			s_Values.Clear();
-		}
-
-		public static void Save()
-		{
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Part of the stand-in of the Unity engine.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -48,15 +47,11 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Draws a line through points, kept by index.</summary>
+	/// <summary>Draws a line through points; nothing is drawn and nothing reads the points back.</summary>
 	public class LineRenderer : Renderer
 	{
-		readonly List<Vector3> m_Positions = new List<Vector3>();
-
 		public void SetPosition(int index, Vector3 position)
 		{
-			while (m_Positions.Count <= index) m_Positions.Add(Vector3.zero);
-			m_Positions[index] = position;
 		}
 	}
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return transform.position; }
-			set { transform.position = value; }
 		}
 
 		/// <summary>Moves the body to position.</summary>

@@ -16,39 +16,22 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>A texture held in memory as colours, bottom row first.</summary>
+	/// <summary>An RGB texture in memory. Nothing is ever drawn, so every pixel is black.</summary>
 	public class Texture2D : Texture
 	{
 		readonly int width;
 		readonly int height;
-		readonly Color32[] m_Pixels;
-		readonly TextureFormat m_Format;
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width;
 			this.height = height;
-			m_Format = format;
-			m_Pixels = new Color32[width * height];
-			for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = new Color32(0, 0, 0, 255);
 		}
 
 		/// <summary>Copies the given part of what was drawn to the screen (or the active render texture) to
-		/// (destX, destY). The stand-in draws nothing, so the part copied is black.</summary>
+		/// (destX, destY). The stand-in draws nothing, so the part copied is black, as the texture already is.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
-			int w = (int)source.width, h = (int)source.height;
-			for (int y = 0; y < h; y++)
-			{
-				int ty = destY + y;
-				if (ty < 0 || ty >= height) continue;
-				for (int x = 0; x < w; x++)
-				{
-					int tx = destX + x;
-					if (tx < 0 || tx >= width) continue;
-					m_Pixels[ty * width + tx] = new Color32(0, 0, 0, 255);
-				}
-			}
 		}
 
 		/// <summary>Sends the pixels to the graphics card; the stand-in has none.</summary>
@@ -56,24 +39,13 @@ namespace UnityEngine
 		{
 		}
 
-		/// <summary>The pixels as a PNG file (8-bit RGB, or RGBA for other formats).</summary>
+		/// <summary>The pixels as a PNG file (8-bit RGB).</summary>
 		public byte[] EncodeToPNG()
 		{
-			bool alpha = m_Format != TextureFormat.RGB24;
-			int channels = alpha ? 4 : 3;
+			// Each row: filter type 0, then black RGB pixels.
 			MemoryStream raw = new MemoryStream();
-			for (int y = height - 1; y >= 0; y--)
-			{
-				raw.WriteByte(0);
-				for (int x = 0; x < width; x++)
-				{
-					Color32 c = m_Pixels[y * width + x];
-					raw.WriteByte(c.r);
-					raw.WriteByte(c.g);
-					raw.WriteByte(c.b);
-					if (alpha) raw.WriteByte(c.a);
-				}
-			}
+			for (int y = 0; y < height; y++)
+				raw.Write(new byte[1 + width * 3], 0, 1 + width * 3);
 			MemoryStream packed = new MemoryStream();
 			using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
 			{
@@ -86,7 +58,7 @@ namespace UnityEngine
 			WriteInt(header, 0, width);
 			WriteInt(header, 4, height);
 			header[8] = 8;
-			header[9] = (byte)(alpha ? 6 : 2);
+			header[9] = 2;
 			WriteChunk(png, "IHDR", header);
 			WriteChunk(png, "IDAT", packed.ToArray());
 			WriteChunk(png, "IEND", new byte[0]);

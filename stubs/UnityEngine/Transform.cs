@@ -198,11 +198,6 @@ namespace UnityEngine
 			get { return Rotate(rotation, new Vector3(1f, 0f, 0f)); }
 		}
 
-		public Vector3 up
-		{
-			get { return Rotate(rotation, new Vector3(0f, 1f, 0f)); }
-		}
-
 		// Conversions between local and world space
 
 		public Vector3 TransformPoint(Vector3 p)

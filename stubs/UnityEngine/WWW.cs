@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient();
 
-		readonly Task m_Task;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		volatile bool m_Done;
@@ -30,7 +29,7 @@ namespace UnityEngine
 					Finish(null, "Couldn't open file " + uri.LocalPath);
 			}
 			else if ((uri.Scheme == "http" || uri.Scheme == "https") && uri.IsLoopback)
-				m_Task = Fetch(uri);
+				_ = Fetch(uri);
 			else
 				Finish(null, "not reachable: " + uri.Host);
 		}
@@ -66,11 +65,6 @@ namespace UnityEngine
 		public string error
 		{
 			get { return m_Done ? m_Error : null; }
-		}
-
-		public byte[] bytes
-		{
-			get { return m_Done ? m_Bytes : new byte[0]; }
 		}
 
 		public string text

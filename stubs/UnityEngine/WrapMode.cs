@@ -20,7 +20,6 @@ namespace UnityEngine
 	/// <summary>Shapes that GameObject.CreatePrimitive makes.</summary>
 	public enum PrimitiveType
 	{
-		Capsule = 1,
 		Cube = 3,
 	}
 }

@@ -9,7 +9,7 @@ namespace Sfs2X
 {
 	/// <summary>
 	/// What the clients talk to instead of a socket. It accepts connections to loopback hosts only,
-	/// answers a login with LOGIN for a non-empty user name and LOGIN_ERROR otherwise, and records every
+	/// answers a login with LOGIN for a non-empty user name and LOGIN_ERROR otherwise (or with the refusal a run set), and records every
 	/// extension request. It computes no game replies: a run or a test queues them with
 	/// QueueExtensionResponse, and the client raises them as EXTENSION_RESPONSE at its next
 	/// ProcessEvents. State is process-wide; Reset empties it.
@@ -20,6 +20,7 @@ namespace Sfs2X
 		private static readonly List<StandInConnection> connections = new List<StandInConnection>();
 		private static readonly List<ExtensionCall> extensionRequests = new List<ExtensionCall>();
 		private static StandInConnection lastConnection;
+		private static string nextLoginError;
 
 		/// <summary>
 		/// Every connection accepted since the last Reset, open or closed, oldest first.
@@ -63,11 +64,25 @@ namespace Sfs2X
 		/// Forgets the recorded extension requests and the closed connections; open connections stay,
 		/// and LastConnection becomes the last of them that was accepted (or null).
 		/// </summary>
+		/// <summary>
+		/// Makes the next login received anywhere answer LOGIN_ERROR with this message, as the game server
+		/// answers the login channel's non-login requests (an email check, a security code, an unbind) and
+		/// its refusals.
+		/// </summary>
+		public static void RefuseNextLogin(string errorMessage)
+		{
+			lock (sync)
+			{
+				nextLoginError = errorMessage;
+			}
+		}
+
 		public static void Reset()
 		{
 			lock (sync)
 			{
 				extensionRequests.Clear();
+				nextLoginError = null;
 				connections.RemoveAll(c => !c.IsOpen);
 				foreach (StandInConnection c in connections)
 				{
@@ -106,7 +121,18 @@ namespace Sfs2X
 			{
 				c.Login = login;
 				Hashtable p = new Hashtable();
-				if (!string.IsNullOrEmpty(login.UserName))
+				string refusal;
+				lock (sync)
+				{
+					refusal = nextLoginError;
+					nextLoginError = null;
+				}
+				if (refusal != null)
+				{
+					p["errorMessage"] = refusal;
+					c.Client.Raise(Sfs2X.Core.SFSEvent.LOGIN_ERROR, p);
+				}
+				else if (!string.IsNullOrEmpty(login.UserName))
 				{
 					c.UserName = login.UserName;
 					p["user"] = login.UserName;

@@ -1,3 +1,4 @@
+using Sfs2X;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using UnityEngine;
@@ -113,6 +114,49 @@ public class LoginAccountAdminTests : LoginTest
 		Assert.Equal("CM20140120", login.Parameters.GetUtfString("cm"));
 		// Only a registration repeats the password for the server to store.
 		Assert.Equal(action == "register" ? password : null, login.Parameters.GetUtfString("ps"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void AnEmailCheckTheServerPassesSavesTheEmailAccount()
+	{
+		UiGameLogo logo = BuildLogo();
+		StandInServer.RefuseNextLogin(Global.LoginErrorCode.Email_Login_Check_OK.ToString());
+
+		logo.PressLoginEmailCheck("lord@example.com", "secret1");
+
+		Assert.True(RunUntil(() => Alerts().Count > 0, 30));
+		Assert.Equal(new[] { Global.GetString(585) }, Alerts());
+		Assert.Equal("lord@example.com", PlayerPrefs.GetString("Login_Email_Id"));
+		Assert.Equal(LoginPlatformSelect.Email, PlayerPrefs.GetInt("loginPlatform"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ASecurityCodeAnswerFillsTheFindPasswordScreen()
+	{
+		UiGameLogo logo = BuildLogo();
+		StandInServer.RefuseNextLogin(Global.LoginErrorCode.SecurityCode.ToString() + "|04821");
+
+		// What the find-password popup asks for when it opens.
+		LobbyNetworkManager.ConnectToLobbyServer(string.Empty, string.Empty, (int)SDOAuthProtocol_MsgOpCode_Tag.SDOAuthProtocol_Offline_Avatar_FindPasswd_Req);
+
+		Assert.True(RunUntil(() => logo.ServerFindPasswordSecurityCode.text != "", 30));
+		Assert.Equal("4821", logo.ServerFindPasswordSecurityCode.text);
+		Assert.Empty(Alerts());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void ABannedAccountIsToldTheTimeLeftAndTheReason()
+	{
+		StandInServer.RefuseNextLogin(Global.LoginErrorCode.LoginBanedByGm.ToString() + "|7200|cheating|3600");
+
+		StartDefaultLogin();
+
+		Assert.True(RunUntil(() => Alerts().Count > 0, 30));
+		Assert.Equal(new[] { string.Format(Global.GetString(22120), "1:00:00", "cheating") }, Alerts());
+		Assert.Null(Connection.UserName);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -52,12 +52,12 @@ public class AiConditionData
 	}
 
 	/// <summary>
-	/// Whose distance CheckDistanceWithTarget measures: 0 the current target, 1 the focus.
+	/// Whose distance CheckDistanceWithTarget measures: 0 the current target, any other value the
+	/// focus.
 	/// </summary>
 	public enum TargetType
 	{
 		Target = 0,
-		Focus = 1,
 	}
 
 	public ConditionType CheckConditionType;

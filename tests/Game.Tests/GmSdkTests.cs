@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Sfs2X;
 using UnityEngine;
 using Xunit;
@@ -75,9 +77,23 @@ public class GmSdkTests : GameTest
 		Assert.Equal("CM20140120", lobby.Login.Parameters.GetUtfString("cm"));
 	}
 
-	// The sign-in check asks the game's check server, which is not reachable here: the login fails.
+	// The sign-in check asks the game's check server (pointed at this machine, where it does not answer): the login fails.
 	[Fact]
 	public void LjSignInThatCannotBeCheckedFailsAndSavesNothing()
+	{
+		string wasCheckUrl = Global.SdkLjCheckLoginUrl;
+		Global.SdkLjCheckLoginUrl = new Uri(Path.Combine(Path.GetTempPath(), "no-check-" + Guid.NewGuid().ToString("N"))).AbsoluteUri;
+		try
+		{
+			SignInThatCannotBeChecked();
+		}
+		finally
+		{
+			Global.SdkLjCheckLoginUrl = wasCheckUrl;
+		}
+	}
+
+	void SignInThatCannotBeChecked()
 	{
 		BuildLoginScreen();
 		GameObject sdk = new GameObject("SdkLj");

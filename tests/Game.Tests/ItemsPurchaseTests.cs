@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,15 +9,28 @@ public class ItemsPurchaseTests : ItemsTestBase
 	[Fact]
 	public void OnTheLinuxPlayerABuyIsNeitherSentAsATestPurchaseNorPaid()
 	{
+		// The order-id service, pointed at this machine: it hands out an order id.
+		string uuidFile = Path.Combine(Path.GetTempPath(), "order-" + Guid.NewGuid().ToString("N") + ".txt");
+		File.WriteAllText(uuidFile, "order-1");
+		string wasUuidAddress = Global.WWWServerUUIDAdress;
+		Global.WWWServerUUIDAdress = new Uri(uuidFile).AbsoluteUri;
+		new GameObject("SdkLjManager").AddComponent<SdkLjManager>();
 		PurchaseManager purchase = new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
 		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 100)));
-
-		purchase.BuyInAppPackage(PurchaseManager.InAppPackage.HC1);
-		EngineLoop.RunFrames(60);
+		try
+		{
+			purchase.BuyInAppPackage(PurchaseManager.InAppPackage.HC1);
+			EngineLoop.RunFrames(60);
+		}
+		finally
+		{
+			Global.WWWServerUUIDAdress = wasUuidAddress;
+			File.Delete(uuidFile);
+		}
 
 		Assert.Empty(Sent("Cs_Buy_Shop_Package"));
 		Assert.Equal(100, LobbyNetworkManager.playerInfo.GetHc());
-		// The order id is asked of the fixed address, which is never reached, so the pay SDK is never called.
-		Assert.DoesNotContain(EngineLoop.Exceptions, e => e.ToString().Contains("SdkLjManager"));
+		// With an order id the pay SDK is asked, and it exists only on Android: nothing is paid.
+		Assert.Contains(EngineLoop.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("SdkLjManager.Pay"));
 	}
 }

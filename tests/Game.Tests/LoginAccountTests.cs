@@ -121,7 +121,7 @@ public class LoginAccountTests : LoginTest
 	public void AnUnreachableServerIsReportedAndTheNextTryStartsFresh()
 	{
 		DebugController.Inst.IsLocalServer = false;
-		LobbyNetworkManager.ChangeServerIndex("Asia", "2", "198.51.100.7", "9933");
+		LobbyNetworkManager.ChangeServerIndex("Asia", "2", "127.0.0.2", "9933");
 
 		StartDefaultLogin();
 		EngineLoop.RunFrames(5);
@@ -130,7 +130,7 @@ public class LoginAccountTests : LoginTest
 		Assert.Equal(new[] { Global.GetString(1101) }, Alerts());
 
 		DebugController.Inst.IsLocalServer = true;
-		LobbyNetworkManager.ChangeServerIndex("Asia", "2", "198.51.100.7", "9933");
+		LobbyNetworkManager.ChangeServerIndex("Asia", "2", "127.0.0.2", "9933");
 		LoginDefault();
 		Assert.Empty(EngineLoop.Exceptions);
 	}

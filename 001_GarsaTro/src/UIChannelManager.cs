@@ -123,7 +123,6 @@ public class UIChannelManager : UIControl
     private int m_lastSendMsgTime = 0;
     #region Guild page
     private List<GameObject> gameInfoInstanceItems = new List<GameObject>();
-    [System.NonSerialized]
     public List<GameObject> m_guildListItem;
     private List<GuildData> m_guildData = new List<GuildData>();
     //
@@ -148,7 +147,6 @@ public class UIChannelManager : UIControl
     private List<GameObject> lordChooseInstanceItems = new List<GameObject>();
     #endregion
     #region Server chat page
-    [System.NonSerialized]
     public List<GameObject> m_serverChatListItem;
     private List<ServerChatData> m_serverChatData = new List<ServerChatData>();
     //

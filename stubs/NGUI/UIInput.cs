@@ -2,15 +2,21 @@
 using UnityEngine;
 
 /// <summary>
-/// A text field; text is what it holds.
+/// A text field; text is what it holds, and it writes its text into its label, where screens read it.
 /// </summary>
 public class UIInput : MonoBehaviour
 {
+	public UILabel label;
+
 	[SerializeField] string mText = string.Empty;
 
 	public string text
 	{
 		get { return mText; }
-		set { mText = value ?? string.Empty; }
+		set
+		{
+			mText = value ?? string.Empty;
+			if (label != null) label.text = mText;
+		}
 	}
 }

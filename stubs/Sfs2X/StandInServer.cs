@@ -9,8 +9,8 @@ namespace Sfs2X
 {
 	/// <summary>
 	/// What the clients talk to instead of a socket. It accepts connections to loopback hosts only,
-	/// answers a login with LOGIN for a non-empty user name and LOGIN_ERROR otherwise (or with the refusal a run set), and records every
-	/// extension request. It computes no game replies: a run or a test queues them with
+	/// answers every login with LOGIN (the user name as sent) unless a run asked it to refuse the next one, and
+	/// records every extension request. It computes no game replies: a run or a test queues them with
 	/// QueueExtensionResponse, and the client raises them as EXTENSION_RESPONSE at its next
 	/// ProcessEvents. State is process-wide; Reset empties it.
 	/// </summary>
@@ -61,10 +61,6 @@ namespace Sfs2X
 		}
 
 		/// <summary>
-		/// Forgets the recorded extension requests and the closed connections; open connections stay,
-		/// and LastConnection becomes the last of them that was accepted (or null).
-		/// </summary>
-		/// <summary>
 		/// Makes the next login received anywhere answer LOGIN_ERROR with this message, as the game server
 		/// answers the login channel's non-login requests (an email check, a security code, an unbind) and
 		/// its refusals.
@@ -77,6 +73,10 @@ namespace Sfs2X
 			}
 		}
 
+		/// <summary>
+		/// Forgets the recorded extension requests and the closed connections; open connections stay,
+		/// and LastConnection becomes the last of them that was accepted (or null).
+		/// </summary>
 		public static void Reset()
 		{
 			lock (sync)
@@ -132,17 +132,12 @@ namespace Sfs2X
 					p["errorMessage"] = refusal;
 					c.Client.Raise(Sfs2X.Core.SFSEvent.LOGIN_ERROR, p);
 				}
-				else if (!string.IsNullOrEmpty(login.UserName))
+				else
 				{
 					c.UserName = login.UserName;
 					p["user"] = login.UserName;
 					p["data"] = new SFSObject();
 					c.Client.Raise(Sfs2X.Core.SFSEvent.LOGIN, p);
-				}
-				else
-				{
-					p["errorMessage"] = "Login refused: empty user name";
-					c.Client.Raise(Sfs2X.Core.SFSEvent.LOGIN_ERROR, p);
 				}
 				return;
 			}

@@ -3,46 +3,52 @@ using System;
 
 namespace UnityEngine
 {
-	// Java classes exist only on Android, which the stand-in never is: every use throws.
+	// The device's Java side is not rebuilt: every call does nothing and answers the empty value of its type (an
+	// empty string, 0, false; another such object for an AndroidJavaObject), and nothing ever calls back into the game.
 	public class AndroidJavaObject : IDisposable
 	{
 		internal AndroidJavaObject()
 		{
 		}
 
-		internal static Exception OnlyOnAndroid()
+		static T Empty<T>()
 		{
-			return new NotSupportedException("AndroidJavaObject and AndroidJavaClass work only on Android");
+			if (typeof(T) == typeof(string))
+			{
+				return (T)(object)string.Empty;
+			}
+			if (typeof(T) == typeof(AndroidJavaObject))
+			{
+				return (T)(object)new AndroidJavaObject();
+			}
+			return default(T);
 		}
 
 		public void Call(string methodName, params object[] args)
 		{
-			throw OnlyOnAndroid();
 		}
 
 		public T Call<T>(string methodName, params object[] args)
 		{
-			throw OnlyOnAndroid();
+			return Empty<T>();
 		}
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			throw OnlyOnAndroid();
+			return Empty<T>();
 		}
 
 		public void CallStatic(string methodName, params object[] args)
 		{
-			throw OnlyOnAndroid();
 		}
 
 		public T GetStatic<T>(string fieldName)
 		{
-			throw OnlyOnAndroid();
+			return Empty<T>();
 		}
 
 		public void Dispose()
 		{
-			throw OnlyOnAndroid();
 		}
 	}
 
@@ -50,7 +56,6 @@ namespace UnityEngine
 	{
 		public AndroidJavaClass(string className)
 		{
-			throw OnlyOnAndroid();
 		}
 	}
 }

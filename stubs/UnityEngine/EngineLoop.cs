@@ -52,6 +52,7 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> s_AsyncLoads = new List<AsyncOperation>();
 		static LevelLoad s_PendingLoad;
 		static bool s_InFrame;
+		static double s_FixedTimeLeft;
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
@@ -61,8 +62,9 @@ namespace UnityEngine
 		// ---- Frames ----
 
 		// One frame: time advances by deltaTime (scaled by Time.timeScale), pending level loads finish, then
-		// Start (for new behaviours), FixedUpdate, coroutine steps, Invoke timers, Update, LateUpdate, the
-		// destroys and level loads asked for meanwhile, and the coroutines waiting for the end of the frame.
+		// Start (for new behaviours), as many fixed steps (FixedUpdate, with Time.deltaTime the fixed step) as
+		// the elapsed game time holds, coroutine steps, Invoke timers, Update, LateUpdate, the destroys and
+		// level loads asked for meanwhile, and the coroutines waiting for the end of the frame.
 		public static void Tick(float deltaTime = 1f / 60f)
 		{
 			s_InFrame = true;
@@ -71,11 +73,7 @@ namespace UnityEngine
 				Time.Advance(deltaTime);
 				CompleteAsyncLoads();
 				RunStarts();
-				if (Time.timeScale > 0f)
-				{
-					CallAll("FixedUpdate");
-					StepCoroutines(Phase.Fixed);
-				}
+				RunFixedSteps();
 				RunStarts();
 				StepCoroutines(Phase.Normal);
 				RunInvokes();
@@ -92,6 +90,22 @@ namespace UnityEngine
 			FlushPending();
 			s_Objects.RemoveAll(o => o.m_Destroyed);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
+		}
+
+		// As many fixed steps as the elapsed game time holds, Time.deltaTime being the fixed step meanwhile; the
+		// rest carries over to the next frame.
+		static void RunFixedSteps()
+		{
+			float frameDelta = Time.deltaTime;
+			s_FixedTimeLeft += frameDelta;
+			Time.deltaTime = Time.fixedDeltaTime;
+			while (Time.fixedDeltaTime > 0f && s_FixedTimeLeft >= Time.fixedDeltaTime)
+			{
+				s_FixedTimeLeft -= Time.fixedDeltaTime;
+				CallAll("FixedUpdate");
+				StepCoroutines(Phase.Fixed);
+			}
+			Time.deltaTime = frameDelta;
 		}
 
 		public static void RunFrames(int n, float deltaTime = 1f / 60f)
@@ -115,6 +129,7 @@ namespace UnityEngine
 			s_PendingDestroy.Clear();
 			s_AsyncLoads.Clear();
 			s_PendingLoad = null;
+			s_FixedTimeLeft = 0;
 			PlayerPrefs.DeleteAll();
 			Time.Reset();
 			Resources.ClearCache();

@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		static float s_TimeScale = 1f;
 
-		public static float deltaTime { get; private set; }
+		public static float deltaTime { get; internal set; }
 
 		public static float time { get; private set; }
 

@@ -84,6 +84,23 @@ public class CombatDamageTests : CombatTest
 		Assert.Equal(1000f, target.HP);
 	}
 
+	// A straight bullet as its effect prefab carries it (a rigidbody and the bullet), given a fly time and a speed:
+	// it moves in the engine's fixed steps, so in half a second of 60 frames a second it flies half its speed.
+	[Fact]
+	public void AStraightBulletFliesItsSpeedTimesTheTime()
+	{
+		GameObject go = new GameObject("Bullet");
+		go.AddComponent<Rigidbody>();
+		Bullet bullet = go.AddComponent<Bullet>();
+
+		bullet.InitBullet(null, 0, null, Bullet.Type.RECTILINEAR_MOTION, 0, 1f, 6f, 0, 0, null);
+		EngineLoop.RunFrames(30);
+
+		Assert.Equal(3f, go.transform.position.z, 3);
+		Assert.Equal(0f, go.transform.position.x, 3);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Fact]
 	public void ACureAddsTheAttackShareUpToTheMaximumHp()
 	{

@@ -76,11 +76,11 @@ public abstract class CombatTest : GameTest
 		StandInServer.Reset();
 	}
 
-	/// <summary>Queues a server reply and runs the frame in which the client handles it.</summary>
+	/// <summary>Queues a server reply and runs the frames in which the client handles it.</summary>
 	protected static void Reply(string cmd, ISFSObject dt)
 	{
 		StandInServer.QueueExtensionResponse(cmd, dt);
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 	}
 
 	/// <summary>The requests with that command the server received, oldest first (the client sends its queue

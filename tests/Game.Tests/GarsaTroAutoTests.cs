@@ -71,6 +71,7 @@ public class GarsaTroAutoTests : GarsaTroTest
 		IGarsaTroPlayer bot = GarsaTroManager.Instance.AddPlayer(false);
 		((Component)bot).gameObject.AddComponent<GarsaTroPlayerAutoLogic>();
 		bot.PlayerInfo().Account = string.Empty;
+		StandInServer.RefuseNextLogin("Login refused");
 
 		Assert.True(RunUntil(() => GarsaTroManager.Instance.PlayerCount() == 0, 600));
 

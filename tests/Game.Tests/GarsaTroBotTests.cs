@@ -39,6 +39,7 @@ public class GarsaTroBotTests : GarsaTroTest
 		IGarsaTroPlayer bot = ConnectedBot(out connection);
 		Assert.Equal(GarsaTroConst.PlayerState.Connected, bot.PlayerInfo().PlayerState);
 
+		StandInServer.RefuseNextLogin("Login refused");
 		Logic(bot).Register();
 		Assert.Equal(GarsaTroConst.PlayerState.Registering, bot.PlayerInfo().PlayerState);
 		EngineLoop.Tick();

@@ -58,7 +58,7 @@ public abstract class GarsaTroTest : GameTest
 		UseSavedServer();
 		IGarsaTroPlayer bot = GarsaTroManager.Instance.AddPlayer(false);
 		Logic(bot).Connect();
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 		connection = StandInServer.LastConnection;
 		return bot;
 	}
@@ -67,7 +67,7 @@ public abstract class GarsaTroTest : GameTest
 	{
 		IGarsaTroPlayer bot = ConnectedBot(out connection);
 		Logic(bot).Login();
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 		return bot;
 	}
 

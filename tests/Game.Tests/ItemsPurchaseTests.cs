@@ -30,7 +30,7 @@ public class ItemsPurchaseTests : ItemsTestBase
 
 		Assert.Empty(Sent("Cs_Buy_Shop_Package"));
 		Assert.Equal(100, LobbyNetworkManager.playerInfo.GetHc());
-		// With an order id the pay SDK is asked, and it exists only on Android: nothing is paid.
-		Assert.Contains(EngineLoop.Exceptions, e => e is NotSupportedException && e.StackTrace.Contains("SdkLjManager.Pay"));
+		// With an order id the pay goes to the SDK, whose stand-in never calls back: the pay never completes.
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -24,45 +24,41 @@ public class LoginAccountTests : LoginTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>
+	/// A new visitor (login platform 1, as the visitor choice saves it, and no saved account; with no choice Play
+	/// goes to the SDK's sign-in, which never completes here) presses Play: the game registers (mode 0, an empty
+	/// name), the server's LOGIN logs it in, and the account the server then gives is saved and used by the next
+	/// Play.
+	/// </summary>
 	[Fact]
-	public void WithoutAValidDefaultAccountTheGameRegistersOne()
+	public void ANewVisitorPressingPlayRegistersAndTheAccountTheServerGivesIsUsedNext()
 	{
-		const string savedPassword = "";
+		UiGameLogo logo = BuildLogo();
+		DebugController.Inst.IgnoreAssetBundle = true;
 		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		PlayerSetting.SavePlayerDefaultAndPassword("", savedPassword);
+		UIButtonMessage play = logo.MainPlayButton.GetComponent<UIButtonMessage>();
 
-		UiGameLogo.ProcessLogin();
-		Assert.True(RunUntil(() => Connection != null && Connection.Login != null, 30));
-		EngineLoop.RunFrames(2);
+		play.OnClick();
 
+		Assert.True(RunUntil(() => Connection != null && Connection.UserName != null, 30));
 		LoginRequest login = Connection.Login;
 		Assert.Equal("", login.UserName);
 		Assert.Equal((byte)0, login.Parameters.GetByte("mode"));
-		Assert.Equal(savedPassword, login.Parameters.GetUtfString("ps"));
+		Assert.Equal("", login.Parameters.GetUtfString("ps"));
 		Assert.Equal("CM20140120", login.Parameters.GetUtfString("cm"));
-		// The stand-in server refuses an empty user name; a refusal the game has no code for is shown as sent.
-		Assert.Null(Connection.UserName);
-		Assert.Single(Alerts());
-		Assert.NotEqual("", Alerts()[0]);
-	}
-
-	[Fact]
-	public void TheAccountTheServerGivesIsSavedAndUsedForTheNextLogin()
-	{
-		PlayerSetting.SavePlayerSelectLoginPlatform(1);
-		UiGameLogo.ProcessLogin();
-		Assert.True(RunUntil(() => Connection != null && Connection.Login != null, 30));
 		SFSObject account = new SFSObject();
 		account.PutUtfString("id", DefaultId);
 		account.PutUtfString("pw", "given");
 
 		Reply("Sc_Default_Login_Id_Password", account);
-		UiGameLogo.ProcessLogin();
+		play.OnClick();
 
 		Assert.True(RunUntil(() => Connection.UserName == DefaultId, 30));
 		Assert.Equal("given", Connection.Login.Password);
 		Assert.Equal((byte)1, Connection.Login.Parameters.GetByte("mode"));
 		Assert.Equal((int)Global.LoginPlatformType.Visitor, PlayerPrefs.GetInt("loginPlatform"));
+		Assert.Empty(Alerts());
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Theory]

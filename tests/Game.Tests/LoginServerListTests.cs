@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -13,8 +11,10 @@ public class LoginServerListTests : LoginTest
 		+ "{\"ZoneName\":\"Asia\",\"ServerId\":\"2\",\"ServerName\":\"Dusk\",\"ServerIp\":\"127.0.0.3\",\"ServerPort\":\"9934\",\"AnnouncementArea\":\"east\",\"ServerState\":\"1\"}]}";
 	const string EastAnnouncement = "{\"list\":[{\"Id\":\"1\",\"Text\":\"Welcome to Dusk\",\"Link\":\"\"},{\"Id\":\"2\",\"Text\":\"Double drops tonight\",\"Link\":\"http://127.0.0.1/drops\"}]}";
 
-	// The resource folder the entry config names: server-list/ and announcement/<area>/.
+	// The resource folder the entry config names: server-list/ and announcement/<area>/; the entry folder
+	// (Global.WWWEntryAdress) is its Entry/.
 	readonly string folder = Path.Combine(Path.GetTempPath(), "login-res-" + Guid.NewGuid().ToString("N"));
+	readonly string wasEntryAddress = Global.WWWEntryAdress;
 	readonly string wasResAddress = Global.WWWResAdress;
 	readonly string wasUpdateAddress = Global.WWWUpdateAdress;
 
@@ -30,6 +30,7 @@ public class LoginServerListTests : LoginTest
 
 	public override void Dispose()
 	{
+		Global.WWWEntryAdress = wasEntryAddress;
 		Global.WWWResAdress = wasResAddress;
 		Global.WWWUpdateAdress = wasUpdateAddress;
 		Directory.Delete(folder, true);
@@ -51,16 +52,25 @@ public class LoginServerListTests : LoginTest
 	}
 
 	/// <summary>
-	/// The steps of UiGameLogo.GetServerList after the entry config: the server list downloaded from
-	/// Global.GetServerListUrl(), its "list" kept as the screen's list. Its first step cannot run off Android
-	/// (Global.GetWWWEntryUrl asks the SDK for the channel label), so the list is handed to the screen here.
+	/// The login screen started with the entry address on this machine, run until it offers the Play button.
+	/// Off the device the SDK's channel label is empty, so the entry config is read from Area_lj_test/; the
+	/// resource update check is skipped through the game's own setting.
 	/// </summary>
-	static void LoadServerList(UiGameLogo logo)
+	UiGameLogo StartLogo()
 	{
-		WWW www = new WWW(Global.GetServerListUrl());
-		Assert.True(string.IsNullOrEmpty(www.error), www.error);
-		JsonData list = JsonMapper.ToObject(www.text)["list"];
-		typeof(UiGameLogo).GetField("serverListJason", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(logo, list);
+		string entryFolder = Path.Combine(folder, "Entry", "Area_lj_test");
+		Directory.CreateDirectory(entryFolder);
+		File.WriteAllText(Path.Combine(entryFolder, "AreaConfig.txt"), Entry("9.9.9"));
+		Global.WWWEntryAdress = new Uri(Path.Combine(folder, "Entry") + Path.DirectorySeparatorChar).AbsoluteUri;
+		DebugController.Inst.IgnoreAssetBundle = true;
+		UiGameLogo logo = BuildLogo(true);
+
+		// The screen hides the Play button while it waits on the fetch, then offers it.
+		Assert.True(RunUntil(() => !logo.MainPlayButton.activeSelf, 60));
+		Assert.True(logo.Waiting.activeSelf);
+		Assert.Equal(Global.GetString(960), logo.WaitingTip.text);
+		Assert.True(RunUntil(() => logo.MainPlayButton.activeSelf, 120));
+		return logo;
 	}
 
 	void FetchAnnouncement()
@@ -71,16 +81,16 @@ public class LoginServerListTests : LoginTest
 	}
 
 	[Fact]
-	public void SavedServerIsChosenFromTheListAndItsAnnouncementsFetched()
+	public void TheLoginScreenReadsTheEntryTheServerListAndTheSavedServersAnnouncementsThenOffersPlay()
 	{
-		Assert.True(Global.ProcessEntryText(Entry("9.9.9")));
 		PlayerSetting.SavePlayerSelectServerId("Asia", "2");
-		UiGameLogo logo = BuildLogo();
-		LoadServerList(logo);
 
-		logo.RefreshServerName();
-		FetchAnnouncement();
+		UiGameLogo logo = StartLogo();
 
+		Assert.Equal(FolderUrl, Global.WWWResAdress);
+		Assert.True(logo.Main.activeSelf);
+		Assert.False(logo.Waiting.activeSelf);
+		Assert.False(logo.Prompt.activeSelf);
 		Assert.Equal("Dusk", logo.ServerNameLabel.text);
 		Assert.Equal("Dusk", LobbyNetworkManager.zoneName);
 		Assert.Equal("Asia", LobbyNetworkManager.zoneDesc);
@@ -116,12 +126,9 @@ public class LoginServerListTests : LoginTest
 	[Fact]
 	public void WithoutAListedSavedServerTheFirstIsChosen()
 	{
-		Global.ProcessEntryText(Entry("9.9.9"));
 		PlayerSetting.SavePlayerSelectServerId("Europe", "2");
-		UiGameLogo logo = BuildLogo();
-		LoadServerList(logo);
 
-		logo.RefreshServerName();
+		UiGameLogo logo = StartLogo();
 
 		Assert.Equal("Dawn", logo.ServerNameLabel.text);
 		Assert.Equal("1", LobbyNetworkManager.serverId);
@@ -133,10 +140,7 @@ public class LoginServerListTests : LoginTest
 	[Fact]
 	public void PickingAServerInThePopupSwitchesToIt()
 	{
-		Global.ProcessEntryText(Entry("9.9.9"));
-		UiGameLogo logo = BuildLogo();
-		LoadServerList(logo);
-		logo.RefreshServerName();
+		UiGameLogo logo = StartLogo();
 
 		logo.ShowServerList();
 		UIButtonMessage[] items = logo.PopupServerListGrid.GetComponentsInChildren<UIButtonMessage>(false);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -104,21 +103,46 @@ public class LoginTerritoryTests : LoginTest
 		return hero;
 	}
 
-	/// <summary>
-	/// The scene switch needs the loading screen (UiLoading, with the chat UI), which only a scene supplies: the
-	/// handler stops there, after the records are filled and the target scene is chosen.
-	/// </summary>
-	static void AssertStoppedOnlyAtTheLoadingScreen()
+	public override void Dispose()
 	{
-		Exception e = Assert.Single(EngineLoop.Exceptions);
-		Assert.IsType<NullReferenceException>(e);
-		Assert.Contains("GlobalFunction.LoadScene", e.StackTrace);
+		base.Dispose();
+		StartupStage.Forget();
+	}
+
+	/// <summary>
+	/// What the entry into the game finds kept from the earlier scenes: the loading screen and the chat channel
+	/// of the start scene (with the ticker label and the guild and server chat lists, one row template per kind,
+	/// that a login empties), the remind manager, and the SDK manager the login screen made.
+	/// </summary>
+	static void BuildKeptObjects()
+	{
+		StartupStartScene.LoadingScreen();
+		UIChannelManager channel = StartupStage.Channel();
+		channel.m_labelShortInfo = Child(channel.m_uiShortInfo, "Label").AddComponent<UILabel>();
+		channel.m_guildList = Child(channel.m_guildCamera.gameObject, "List");
+		channel.m_guildList.AddComponent<UITable>();
+		channel.m_guildListItem = new List<GameObject>();
+		for (int i = 0; i < (int)UIChannelManager.GuildDataType.Length; i++)
+		{
+			channel.m_guildListItem.Add(Child(channel.m_guildList, "Item" + i));
+		}
+		channel.m_serverChatList = Child(channel.m_serverChatCamera.gameObject, "List");
+		channel.m_serverChatList.AddComponent<UITable>();
+		channel.m_serverChatListItem = new List<GameObject>();
+		for (int i = 0; i < (int)UIChannelManager.ServerChatDataType.Length; i++)
+		{
+			channel.m_serverChatListItem.Add(Child(channel.m_serverChatList, "Item" + i));
+		}
+		new GameObject("UIRemindManager").AddComponent<UIRemindManager>();
+		new GameObject("SdkLjManager").AddComponent<SdkLjManager>();
+		EngineLoop.Tick();
 	}
 
 	[Fact]
 	public void GotoTerrFillsThePlayerRecordsAndHeadsForTheTerritoryScene()
 	{
 		LoginDefault();
+		BuildKeptObjects();
 
 		Reply("Sc_Goto_Terr", InitData("Aldric", 42));
 
@@ -136,32 +160,37 @@ public class LoginTerritoryTests : LoginTest
 		// Territory template 2 -> map template 2 -> its SLG scene (daytime).
 		Assert.Equal(SlgManager.SlgMode.Network_Myself_Terr_Mode, SlgManager.GetSlgMode());
 		Assert.Equal("SlgDesertDay", UiLoading.LOAD_SCENE_NAME);
-		AssertStoppedOnlyAtTheLoadingScreen();
+		Assert.True(UiLoading.isLoadingUI);
+		// The entry runs to its end: the login report goes to the server, then the SDK (which answers nothing) is told.
+		Assert.NotNull(LastRequest("Cs_Login_UpLoginInfo"));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]
 	public void GotoTerrWithoutALadderRecordKeepsTheLadderItHad()
 	{
 		LoginDefault();
+		BuildKeptObjects();
 		Reply("Sc_Goto_Terr", InitData("Aldric", 42));
-		EngineLoop.Exceptions.Clear();
 
 		Reply("Sc_Goto_Terr", InitData("Berengar", 0));
 
 		Assert.Equal("Berengar", LobbyNetworkManager.playerInfo.GetNickName());
 		Assert.Equal(42, LobbyNetworkManager.playerLadder.rank);
-		AssertStoppedOnlyAtTheLoadingScreen();
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]
 	public void SelectTerrSendsANewPlayerToTheCreateScene()
 	{
 		LoginDefault();
+		BuildKeptObjects();
 
 		Reply("Sc_Select_Terr", new SFSObject());
 
 		Assert.Equal(Global.SelectTerritoryScene, UiLoading.LOAD_SCENE_NAME);
-		AssertStoppedOnlyAtTheLoadingScreen();
+		Assert.True(UiLoading.isLoadingUI);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Theory]
@@ -190,7 +219,8 @@ public class LoginTerritoryTests : LoginTest
 		go.SetActive(false);
 		UiGameCreateTerrainManager screen = go.AddComponent<UiGameCreateTerrainManager>();
 		screen.InputNameObj = Child(go, "Input").AddComponent<UIInput>();
-		screen.InputName = Child(go, "InputLabel").AddComponent<UILabel>();
+		screen.InputName = Child(screen.InputNameObj.gameObject, "Label").AddComponent<UILabel>();
+		screen.InputNameObj.label = screen.InputName;
 		screen.InputNameTips = Child(go, "InputTips").AddComponent<UILabel>();
 		screen.SelectHeroIcon = Child(go, "HeroIcon").AddComponent<UISprite>();
 		screen.HeroList = Child(go, "HeroList").transform;
@@ -200,19 +230,20 @@ public class LoginTerritoryTests : LoginTest
 	}
 
 	[Fact]
-	public void CreateSendsTheNameTheHeroAndTerritoryTwo()
+	public void CreateSendsTheOfferedRandomNameTheHeroAndTerritoryTwo()
 	{
 		LoginDefault();
 		UiGameCreateTerrainManager screen = BuildCreateScreen();
+		string offered = screen.InputNameObj.text;
+		Assert.NotEqual("", offered);
 
 		screen.SendMessage("SelectHero", "7");
-		screen.InputName.text = "Aldric";
 		screen.SendMessage("PressCreate");
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 
 		ISFSObject request = LastRequest("Cs_Select_Terr");
 		Assert.NotNull(request);
-		Assert.Equal("Aldric", request.GetUtfString("nick"));
+		Assert.Equal(offered, request.GetUtfString("nick"));
 		Assert.Equal((byte)2, request.GetByte("id"));
 		Assert.Equal((byte)7, request.GetByte("heroid"));
 		Assert.Empty(EngineLoop.Exceptions);
@@ -230,9 +261,9 @@ public class LoginTerritoryTests : LoginTest
 		{
 			screen.SendMessage("SelectHero", heroId);
 		}
-		screen.InputName.text = name;
+		screen.InputNameObj.text = name;
 		screen.SendMessage("PressCreate");
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 
 		Assert.Null(LastRequest("Cs_Select_Terr"));
 		Assert.Equal(new[] { Global.GetString(languageId) }, Alerts());

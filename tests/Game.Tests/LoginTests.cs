@@ -88,32 +88,57 @@ public abstract class LoginTest : GameTest
 	}
 
 	/// <summary>
-	/// The login screen (UiGameLogo) with the parts its waiting tip, prompt, update progress, server name, server
-	/// list popup and account popups use. It is kept from starting: its Start creates the SDK prefab and begins
-	/// the entry fetch, whose URL asks the Android SDK for the channel label.
+	/// The login screen (UiGameLogo) with the parts its start, waiting tip, prompt, update progress, main menu,
+	/// server name, server list popup and account popups use, and its SDK prefab. It starts only when asked: its
+	/// Start fetches the entry config from Global.WWWEntryAdress.
 	/// </summary>
-	protected static UiGameLogo BuildLogo()
+	protected static UiGameLogo BuildLogo(bool start = false)
 	{
 		if (SoundManager.Active == null)
 		{
-			// The sound prefab, with no clips.
+			// The sound prefab, with no effects and the login screen's music.
 			GameObject sound = new GameObject("SoundManager");
 			SoundManager manager = sound.AddComponent<SoundManager>();
 			manager.soundClipList = sound.AddComponent<SoundClipList>();
 			manager.backgroundMusicList = sound.AddComponent<SoundClipList>();
+			manager.backgroundMusicList.soundList = new[] { new SoundClip { _name = "NvNBGM", Clip = new AudioClip() } };
 		}
 		GameObject go = new GameObject("GameLogo");
 		go.SetActive(false);
 		UiGameLogo logo = go.AddComponent<UiGameLogo>();
-		logo.enabled = false;
+		logo.enabled = start;
 
+		// The SDK prefab, kept (as a prefab is) under an inactive holder.
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		logo.SDK_Lj_MANAGER_Perfab = Child(prefabs, "SdkLjManager");
+		logo.SDK_Lj_MANAGER_Perfab.AddComponent<SdkLjManager>();
+		logo.Background = Child(go, "Background");
+		logo.LogoCN = Child(go, "LogoCN");
+		logo.LogoKR = Child(go, "LogoKR");
+		logo.LogoGAT = Child(go, "LogoGAT");
+		logo.GameRate = Child(go, "GameRate");
+		logo.CopyrightLabel = Child(go, "Copyright").AddComponent<UILabel>();
+		logo.VersionLabel = Child(go, "Version").AddComponent<UILabel>();
+		logo.ConfigurationChilds = Child(go, "ConfigurationChilds");
 		logo.Waiting = Child(go, "Waiting");
 		logo.WaitingTip = Child(logo.Waiting, "Tip").AddComponent<UILabel>();
 		logo.WaitingTimeOut = Child(logo.Waiting, "TimeOut").AddComponent<UILabel>();
 		logo.WaitingIcon = Child(logo.Waiting, "Icon");
 		logo.Main = Child(go, "Main");
 		logo.MainPlayButton = Child(logo.Main, "Play");
+		UIButtonMessage play = logo.MainPlayButton.AddComponent<UIButtonMessage>();
+		play.target = go;
+		play.functionName = "PressLogin";
 		logo.MainPlayButtonNaver = Child(logo.Main, "PlayNaver");
+		logo.MainBg = Child(logo.Main, "Bg");
+		logo.MainOptions = Child(logo.Main, "Options");
+		logo.MainOptions.AddComponent<UIGrid>();
+		logo.MainServerButton = Child(logo.MainOptions, "Server");
+		logo.MainConfigurationButton = Child(logo.MainOptions, "Configuration");
+		logo.MainAccountButton = Child(logo.MainOptions, "Account");
+		logo.MainAnnouncementButton = Child(logo.MainOptions, "Announcement");
+		logo.MainMoreGameButton = Child(logo.MainOptions, "MoreGame");
 		logo.Prompt = Child(go, "Prompt");
 		logo.PromptTitle = Child(logo.Prompt, "Title").AddComponent<UILabel>();
 		logo.PromptButtonLabel = Child(logo.Prompt, "ButtonLabel").AddComponent<UILabel>();
@@ -129,6 +154,7 @@ public abstract class LoginTest : GameTest
 		logo.PopupSeverItemObj.GetComponent<UIButtonMessage>().target = go;
 		logo.PopupAccount = Child(logo.Popup, "Account");
 		logo.PopupConfiguration = Child(logo.Popup, "Configuration");
+		logo.PopupConfigurationMusicCheckbox = Child(logo.PopupConfiguration, "Music").AddComponent<UICheckbox>();
 		logo.UserInputFindPasswordEmail = Child(logo.PopupAccount, "FindEmail").AddComponent<UILabel>();
 		logo.UserInputFindPasswordSecurityCode = Child(logo.PopupAccount, "FindCode").AddComponent<UILabel>();
 		logo.ServerFindPasswordSecurityCode = Child(logo.PopupAccount, "ServerCode").AddComponent<UILabel>();

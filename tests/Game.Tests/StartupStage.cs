@@ -38,7 +38,7 @@ static class StartupStartScene
 	}
 
 	// The loading screen with its plain panel only (one weighted entry naming "normal").
-	static UiLoading LoadingScreen()
+	public static UiLoading LoadingScreen()
 	{
 		GameObject go = StartupStage.Inactive("UiLoading");
 		UiLoading loading = go.AddComponent<UiLoading>();

@@ -1,12 +1,15 @@
 using System.Collections.Generic;
 
 using Sfs2X.Entities.Data;
+using VelbeRio.Table;
 
 /// <summary>
 /// The player's items: relics (sacristy) with their charge counts, skills, treasures, material
 /// stacks, bought troop costumes (model) with their end times, and the skill lottery state.
-/// Each part loader reads its own key from the object it is given, so a full item object ("pItem",
-/// "playerItem", Sc_Item_Info) fills every part, and a reply carrying one part fills that part.
+/// Each part loader but the lottery's (given the object under "lottery") reads its own key from the
+/// object it is given, so a full item object ("pItem", "playerItem", Sc_Item_Info) fills every part,
+/// and a reply carrying one part fills that part.
+/// Reading the skills or relics rebuilds ItemLogic's troop skill and relic maps from them.
 /// </summary>
 public class PlayerItem
 {
@@ -58,7 +61,7 @@ public class PlayerItem
 		MaterialFromSFSObject(data);
 		ModelFromSFSObject(data);
 		ModelEffectTimeFromSFSObject(data);
-		LotteryFromSFSObject(data);
+		LotteryFromSFSObject(data.GetSFSObject("lottery"));
 	}
 
 	/// <summary>
@@ -74,9 +77,21 @@ public class PlayerItem
 		}
 	}
 
+	/// <summary>
+	/// The relic maps are refilled for every class of the ClassTips table.
+	/// </summary>
 	public void SacristyFromSFSObject(ISFSObject data)
 	{
 		ReadList(data, "sacristy", sacristy);
+		ItemLogic.ReadRelicList();
+		foreach (Tab_ClassTips classTips in TableManager.GetClassTips().Values)
+		{
+			ClassSacristy classSacristy = new ClassSacristy();
+			classSacristy.classId = classTips.ID;
+			classSacristy.className = classTips.Name;
+			ItemLogic.AddAvailableRelic(classTips.ID, sacristy, ref classSacristy);
+			ItemLogic.m_classSacristyMap[classTips.ID] = classSacristy;
+		}
 	}
 
 	/// <summary>
@@ -96,6 +111,7 @@ public class PlayerItem
 	public void SkillFromSFSObject(ISFSObject data)
 	{
 		ReadList(data, "skill", skill);
+		ItemLogic.ReadSkillList();
 	}
 
 	public void TreasureFromSFSObject(ISFSObject data)
@@ -130,7 +146,7 @@ public class PlayerItem
 
 	public void LotteryFromSFSObject(ISFSObject data)
 	{
-		lottery.FromSFSObject(data.GetSFSObject("lottery"));
+		lottery.FromSFSObject(data);
 	}
 
 	public List<int> GetSacristy()

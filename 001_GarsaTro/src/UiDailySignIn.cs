@@ -381,7 +381,7 @@ public class UiDailySignIn : UIControl
     void    StartPlayRewardAnimationSub(int index)
     {
         int childCount = RewardGridPanel.transform.childCount;
-        if (index > 0 && index <= childCount)
+        if (index > 0 && index < childCount)
         {
             // GetChild(index) is not GetChild(index - 1): child 0 is assumed to be the inactive
             // RewardGridPanelItem template, so cell i sits at child i + 1. Day 1 (index 1) is

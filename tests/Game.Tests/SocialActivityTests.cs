@@ -1,4 +1,5 @@
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 // J47 World activities and rankings, J48 Daily sign-in and push reward
@@ -116,6 +117,51 @@ public class SocialActivityTests : SocialTest
 		Assert.Equal(5000, daily.lastTime);
 		Assert.Equal(new[] { 300, 50 }, daily.rewards.ConvertAll(r => r.rewardNum));
 		Assert.Equal(new[] { 3, 1 }, daily.rewards.ConvertAll(r => r.rewardRank));
+	}
+
+	// LoginReward has one day, already claimed: opening the screen the next day sends the claim and
+	// animates no cell past the grid (child 0 is the cell template).
+	[Fact]
+	public void OpeningTheSignInScreenWithEveryDayClaimedSendsTheClaimAndAnimatesNoCell()
+	{
+		Reply("Sc_DailySignIn", Obj("playerDailySignIn", Obj("lastTime", 0, "count", 1, "rewards", "1,2,300,4,5,3,0")));
+		Global.SetLoginTime(86400 * 3);
+
+		GameObject go = new GameObject("DailySignIn");
+		go.SetActive(false);
+		UiDailySignIn screen = go.AddComponent<UiDailySignIn>();
+		screen.InfoPanel = Child(go, "Info");
+		screen.SignInInfoLabel = Child(go, "SignInInfo").AddComponent<UILabel>();
+		screen.VipYesPanel = Child(go, "VipYes");
+		screen.VipNoPanel = Child(go, "VipNo");
+		screen.RewardDraggablePanel = Child(go, "Rewards").AddComponent<UIDraggablePanel>();
+		screen.RewardGridPanel = Child(go, "Grid");
+		screen.RewardGridPanelItem = Child(screen.RewardGridPanel, "Reward");
+		screen.RewardGridPanelItem.AddComponent<WalnutUiStructure>();
+		screen.RewardGridPanelItem.AddComponent<UIButtonMessage>();
+		foreach (string sprite in new[] { "icon", "vipIcon", "frame" })
+		{
+			Child(screen.RewardGridPanelItem, sprite).AddComponent<UISprite>();
+		}
+		foreach (string label in new[] { "num", "vipLabel" })
+		{
+			Child(screen.RewardGridPanelItem, label).AddComponent<UILabel>();
+		}
+		foreach (string part in new[] { "vip", "has", "effect" })
+		{
+			Child(screen.RewardGridPanelItem, part);
+		}
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = 74;
+		group.rootObjList.Add(go);
+		manager.m_groupList.Add(group);
+
+		manager.SetUIActive(74, false, true);
+
+		Assert.Equal(2, screen.RewardGridPanel.transform.childCount);
+		Assert.NotNull(Sent("Cs_DailySignIn"));
+		UIManager.Active = null;
 	}
 
 	[Fact]

@@ -151,17 +151,10 @@ public class SocialActivityTests : SocialTest
 		{
 			Child(screen.RewardGridPanelItem, part);
 		}
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = 74;
-		group.rootObjList.Add(go);
-		manager.m_groupList.Add(group);
-
-		manager.SetUIActive(74, false, true);
+		OpenWindow(74, go);
 
 		Assert.Equal(2, screen.RewardGridPanel.transform.childCount);
 		Assert.NotNull(Sent("Cs_DailySignIn"));
-		UIManager.Active = null;
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 // J40 Missions, achievements, unlocks, records
@@ -31,6 +32,69 @@ public class SocialMissionTests : SocialTest
 		Assert.Empty(LobbyNetworkManager.playerMission.doing);
 		Assert.Equal(new[] { 9101 }, LobbyNetworkManager.playerMission.done);
 		Assert.Equal(new[] { 9102 }, LobbyNetworkManager.playerMission.open);
+	}
+
+	static UIPlayerMissionReward Reward(GameObject parent, string name)
+	{
+		UIPlayerMissionReward reward = Child(parent, name).AddComponent<UIPlayerMissionReward>();
+		reward.icon = Child(reward.gameObject, "icon").AddComponent<UISprite>();
+		reward.num = Child(reward.gameObject, "num").AddComponent<UILabel>();
+		reward.resourceBG = Child(reward.gameObject, "resourceBG");
+		reward.relicBG = Child(reward.gameObject, "relicBG");
+		reward.relicBG.AddComponent<UISprite>();
+		return reward;
+	}
+
+	// Mission 9103 awards 200 stone; at lord level 38 stone is capped at 1000 (LordLvAttribute 38). With 900
+	// held, the claim button holds the claim back and the reminder warns of stone.
+	[Fact]
+	public void ClaimingAStoneAwardPastTheCapWarnsOfStone()
+	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "lordLv", 38));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.STONE, 900);
+		Reply("Sc_Mission", Missions(new[] { 9103 }, new int[0], new int[0]));
+
+		GameObject go = new GameObject("PlayerMission");
+		go.SetActive(false);
+		UIPlayerMission screen = go.AddComponent<UIPlayerMission>();
+		screen.missionItemGrid = Child(Child(go, "Panel"), "Grid").AddComponent<UIGrid>();
+		screen.missionItemGrid.transform.parent.gameObject.AddComponent<UIDraggablePanel>();
+		screen.missionItemPrefab = Child(screen.missionItemGrid.gameObject, "Row").AddComponent<UIPlayerMissionItem>();
+		GameObject row = screen.missionItemPrefab.gameObject;
+		row.AddComponent<TweenScale>();
+		screen.missionItemPrefab.open = Child(row, "open");
+		screen.missionItemPrefab.done = Child(row, "done");
+		screen.missionItemPrefab.getReward = Child(row, "getReward");
+		screen.missionItemPrefab.isNew = Child(row, "isNew");
+		screen.missionItemPrefab.title = Child(row, "title").AddComponent<UILabel>();
+		screen.missionItemPrefab.icon = Child(row, "icon");
+		screen.missionItemPrefab.icon.AddComponent<WalnutUiStructure>();
+		Child(screen.missionItemPrefab.icon, "item");
+		Child(screen.missionItemPrefab.icon, "itemIcon").AddComponent<UISprite>();
+		Child(screen.missionItemPrefab.icon, "spRank").AddComponent<UISprite>();
+		screen.winFlag = Child(go, "winFlag");
+		screen.getReward = Child(go, "getReward");
+		screen.compeleted = Child(go, "compeleted");
+		screen.doing = Child(go, "doing");
+		screen.normalBg = Child(go, "normalBg");
+		screen.missionDone = Child(go, "missionDone");
+		screen.missionTitle = Child(go, "missionTitle").AddComponent<UILabel>();
+		screen.missionDescription = Child(go, "missionDescription").AddComponent<UILabel>();
+		screen.missionProgress = Child(go, "missionProgress").AddComponent<UISlider>();
+		screen.missionProgressDesc = Child(go, "missionProgressDesc").AddComponent<UILabel>();
+		screen.dailyGo = Child(go, "dailyGo").AddComponent<UIButtonMessage>();
+		screen.reward1 = Reward(go, "reward1");
+		screen.reward2 = Reward(go, "reward2");
+		screen.reminder = Child(go, "reminder").AddComponent<UIPlayerMissionReminder>();
+		screen.reminder.reward1 = Reward(screen.reminder.gameObject, "reward1");
+		screen.reminder.reward2 = Reward(screen.reminder.gameObject, "reward2");
+		OpenWindow(19, go);
+
+		go.SendMessage("ReceiveMission");
+
+		Assert.True(screen.reminder.gameObject.activeSelf);
+		Assert.Equal(Global.GetString(4552), screen.reminder.reward1.num.text);
+		Assert.Equal(0, SentCount("Cs_Mission_Receive"));
 	}
 
 	[Fact]

@@ -28,6 +28,7 @@ public abstract class SocialTest : GameTest
 		List<System.Exception> thrown = new List<System.Exception>(EngineLoop.Exceptions);
 		LobbyNetworkManager.playerInfo = savedPlayerInfo;
 		LobbyNetworkManager.serverActivityManager = savedActivities;
+		UIManager.Active = null;
 		base.Dispose();
 		Xunit.Assert.Empty(thrown);
 	}
@@ -37,6 +38,17 @@ public abstract class SocialTest : GameTest
 	{
 		PointLobbyAtStandIn();
 		LogInDefaultAccount(DefaultId, "social");
+	}
+
+	/// <summary>The screen opened as UIManager opens a window id: the manager holds it as that id's group.</summary>
+	protected static void OpenWindow(int id, GameObject screen)
+	{
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = id;
+		group.rootObjList.Add(screen);
+		manager.m_groupList.Add(group);
+		manager.SetUIActive(id, false, true);
 	}
 
 	/// <summary>The stand-in server sends the reply; the client takes it in at its next frames.</summary>

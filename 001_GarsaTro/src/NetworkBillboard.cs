@@ -278,11 +278,11 @@ public class NetworkBillboard : MonoBehaviour
             }
             if (GUILayout.Button("ShowUI"))
             {
-                UIManager.Active.SetUIActive(UIInfo.UIBillboard, false);
+                UIManager.Active.SetUIActive(UIInfo.BILLBOARD, false);
             }
             if (GUILayout.Button("CloseUI"))
             {
-                UIManager.Active.CloseUI(UIInfo.UIBillboard);
+                UIManager.Active.CloseUI(UIInfo.BILLBOARD);
             }
         }
     }

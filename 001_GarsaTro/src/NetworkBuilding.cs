@@ -43,7 +43,7 @@ public class NetworkBuilding
             // not cleared afterwards.
             if (UiBuildingUpgrade.Active)
             {
-                UIManager.Active.CloseUI(UIInfo.UI_Building_Upgrade, true);
+                UIManager.Active.CloseUI(UIInfo.UPGRADE_CITY, true);
                 UIManager.Active.CloseUI(UIInfo.BUILDING_OPERATE, true);
                 SlgGame.Active.CancelSelectFoothold();
             }

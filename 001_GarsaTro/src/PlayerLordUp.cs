@@ -52,7 +52,7 @@ public class UIPlayerLordUp : UIControl
         HeroLvUpList = inputList;
         if (HeroLvUpList.Count > 0)
         {
-            GlobalFunction.GetUIManager().SetUIActive(UIInfo.PlayerLordUp, false);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.PlayerGetItemTopBan, false);
             StartLvUp();
         }
     }

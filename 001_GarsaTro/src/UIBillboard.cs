@@ -541,7 +541,7 @@ public class UIBillboard : UIControl
         UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.NVN);
         // This assumes the player owns a portal building. If none is found, getFH is still null
         // here.
-        GlobalFunction.GetUIManager().SetUIActive((int)getFH.m_id, 0, (int)UIInfo.UIFeature_World_Map_UI, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)getFH.m_id, 0, (int)UIInfo.UIWorldMap, true, true);
         
     }
 
@@ -1210,7 +1210,7 @@ public class UIBillboard : UIControl
 			{
 				ServerLadderData heroListItem = item;
 
-                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Window_HeroAttributeInfo, false, true);
+                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIHeroInfo, false, true);
 				// The info panel is filled only if it actually became active after the request to
 				// open it.
 				if (null != UIHeroInfo.Active && UIHeroInfo.Active.gameObject.activeInHierarchy)

@@ -421,7 +421,7 @@ public class UIBossRush : UIControl
             return;
         // The world map is entered only when the equipment bag is not full. The BossRush screen is
         // closed first.
-        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_BossRush, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_BOSSRUSH, true);
         SlgCameraControl.Active.DisableCamera();
         // The PVE atlas target is set only if the world map manager already exists. Otherwise only
         // the UI switch happens.
@@ -430,7 +430,7 @@ public class UIBossRush : UIControl
             UIWorldMapManager.Active.specPveMapAtlasId = int.Parse(mapAtlasId);
             UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.PVE);
         }
-        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BASE_WORLDMAP, (int)UIManager.SceneID.Game, (int)UIInfo.UIFeature_World_Map_UI, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BASE_WORLDMAP, (int)UIManager.SceneID.Game, (int)UIManager.SceneID.Lobby, true, true);
     }
 
     public void RefreshAttackPanel()
@@ -767,13 +767,13 @@ public class UIBossRush : UIControl
 
     void OpenItemShop()
     {
-        UIManager.Active.SetUIActive((int)UIInfo.UI_ITEM_SHOP, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.FU_ITEMSHOP, false, true);
         HideUI();
     }
 
     void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive((int)UIInfo.Inside_HeroGeneral_Person, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.FU_UPGRADE, false, true);
         HideUI();
     }
 
@@ -831,7 +831,7 @@ public class UIBossRush : UIControl
 
     void OnClose()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_BossRush, true);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_BOSSRUSH, true);
         if (UiBattleGuide.EntryFormBattleGuild)
         {
             //返回从战斗指南进入

@@ -617,14 +617,14 @@ public class UIHeroPanel : UIControl
     public void CLose()
     {
         UIHeroGeneral.RecoveryUI();
-        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_HeroPanel, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.Hero_Panel, true);
         if(UIHeroGeneral.Active && UIHeroGeneral.Active.gameObject.activeInHierarchy)
             UIHeroGeneral.Active.RefreshHeroItem();
     }
 
     void OnSelectHero()
     {
-        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SelectionHeroOrArmy, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.Panel_RightTop, false, true);
 
         UISelectionHeroOrArmy.Active.ShowHeroList();
     }
@@ -1085,7 +1085,7 @@ public class UIHeroPanel : UIControl
             case Global.HeroEquipList.Horn:
             case Global.HeroEquipList.Flag:
             case Global.HeroEquipList.Ornaments:
-                UIManager.Active.SetUIActive(UIInfo.UI_EQUIPMENT_ENHANCE, false, true);
+                UIManager.Active.SetUIActive(UIInfo.Equipment_intensify, false, true);
                 if (UIEquipment.Active != null)
                 {
                     NwHero _hero = m_allHeros[m_currentHeroIndex];
@@ -1111,7 +1111,7 @@ public class UIHeroPanel : UIControl
             int index = int.Parse(idxParam);
             UIUnitSkillControl.DefSkillIdx = index;
         }
-        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_U0208_UnitSkillPanel, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.skill_preview_visible_align, false, true);
         skillTutorialArrow.SetActive(false);
     }
 

@@ -1,6 +1,7 @@
 /// <summary>
 /// Ids of the UIManager screen groups that the code opens and closes by name (SetUIActive, CloseUI,
-/// GetUIObjList). Each has its own value, apart from the literal ids the code passes.
+/// GetUIObjList). The values are chosen (nothing in the code gives them); names the code uses for one
+/// window share its value, and each other name has its own, apart from the literal ids the code passes.
 /// </summary>
 public static class UIInfo
 {
@@ -9,9 +10,14 @@ public static class UIInfo
 	public const int UIBillboard = 203;
 	public const int PlayerBookMenu = 204;
 	public const int NVNForceManager = 205;
+	public const int PlayerGetItemTopBan = 206;
 	public const int PlayerLordUp = 207;
+	public const int UIWorldMap = UIFeature_World_Map_UI;
+	public const int UIHeroInfo = Window_HeroAttributeInfo;
 	public const int Order = 210;
 	public const int NewCityArmy = 211;
+	public const int NewCityEquipment = UI_EQUIPMENT_ENHANCE;
+	public const int Building = UI_Building_Upgrade;
 	public const int ERT_SEARCH = 214;
 	public const int UIUnlockMessageScreen = 215;
 	public const int TipsUI = 216;
@@ -19,14 +25,22 @@ public static class UIInfo
 	public const int UI_SHOP_DIRECT_BUY = 218;
 	public const int UI_SHOP_HC_TAB = 219;
 	public const int UI_SHOP_RESOURCE_TAB = 220;
+	public const int UI_BOSS_RUSH = UIFeature_BossRush;
+	public const int UI_ALLY = AllyManager;
 	public const int UI_BATTLE_CAMPAIGN = 223;
+	public const int UI_WORLD_MAP = BASE_WORLDMAP;
+	public const int BILLBOARD = UIBillboard;
 	public const int UI_BOSS_RUSH_BATTLE = 226;
+	public const int UPGRADE_CITY = UI_Building_Upgrade;
 	public const int BUILDING_OPERATE = 228;
+	public const int UI_ARMYGROUP = AllyManager;
+	public const int UI_HERO_GENERAL = Inside_HeroGeneral_Person;
 	public const int UI_ITEM_SHOP = 231;
 	public const int UI_PLAYER_INIFORMATION = 232;
 	public const int UI_PVE = 233;
 	public const int UI_PVE_Quit = 234;
 	public const int UI_TYPE_SECOND = 235;
+	public const int UI_TYPE_THIRD = 236;
 	public const int EXPLORE_UI = 237;
 	public const int PVEResultUI = 238;
 	public const int Inside_Recruit = 239;
@@ -41,9 +55,15 @@ public static class UIInfo
 	public const int BattleResult = 248;
 	public const int Block = 249;
 	public const int GameTutorialHintPanel = 250;
+	public const int Dialog_HeroInfo = Window_HeroAttributeInfo;
 	public const int Slg_Ladder = 252;
 	public const int Window_HeroAttributeInfo = 253;
+	public const int LayerUI3 = 254;
 	public const int DoNothing = 255;
+	public const int Hero_Panel = UI_HeroPanel;
+	public const int Panel_RightTop = UI_SelectionHeroOrArmy;
+	public const int Equipment_intensify = UI_EQUIPMENT_ENHANCE;
+	public const int skill_preview_visible_align = UI_U0208_UnitSkillPanel;
 	public const int Hero_Add_Exp_Panel = 260;
 	public const int Hero_Limit_Attr_Panel = 261;
 	public const int OTHER_PLAYER_INFO = 262;
@@ -63,9 +83,13 @@ public static class UIInfo
 	public const int AllyManager = 276;
 	public const int SingleFight = 277;
 	public const int BASE_WORLDMAP = 278;
+	public const int FU_BOSSRUSH = UIFeature_BossRush;
 	public const int FU_GENERALPKG = 280;
+	public const int FU_ITEMSHOP = UI_ITEM_SHOP;
 	public const int FU_SHADE = 282;
 	public const int FU_TROOPCONTROL = 283;
+	public const int FU_UPGRADE = Inside_HeroGeneral_Person;
+	public const int DialogTroop = FU_TROOPCONTROL;
 	public const int UI_EQUIPMENT_ENHANCE = 286;
 	public const int UIFeature_Ancient_Tower_Main = 287;
 	public const int UIFeature_Battle_Guide = 288;
@@ -73,6 +97,7 @@ public static class UIInfo
 	public const int UIFeature_Battle_Guide_dialogue_6 = 290;
 	public const int UIFeature_Battle_Guide_dialogue_7 = 291;
 	public const int UIFeature_BossRush = 292;
+	public const int UIFeature_Leeherboard = Slg_Ladder;
 	public const int UIFeature_Mission = 294;
 	public const int UIFeature_World_Map_UI = 295;
 	public const int UIBASE_RAID_RESULT = 296;
@@ -80,14 +105,18 @@ public static class UIInfo
 	public const int UIBASE_SLG_BASE_NEW = 298;
 	public const int UIMain_ArmyWin = 299;
 	public const int UIMain_OrderMenu = 300;
+	public const int UIMain_Slg = BASE_WORLDMAP;
+	public const int BUILDOPERATER = BUILDING_OPERATE;
 	public const int NONE = 303;
 	public const int MainScene = 304;
 	public const int UI_AssistTool = 305;
 	public const int UI_Building_Upgrade = 306;
 	public const int COMBAT = 307;
+	public const int Ally = AllyManager;
+	public const int Troop = FU_TROOPCONTROL;
 	public const int Raid_Search = 310;
 	public const int PERSISTENT = 311;
-	public const int UIBattle = 312;
+	public const int UIBattle = Battle;
 	public const int PortalEntrance = 313;
 	public const int UI_SelectionHeroOrArmy = 314;
 	public const int UI_Tutorial_Black = 315;

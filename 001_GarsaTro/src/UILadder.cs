@@ -303,7 +303,7 @@ public class UILadder : UIControl
             ServerLadderData sld = searchResult[index];
             // The info dialog is opened first and is filled only if it actually became active.
             // canAttack is set to true here because these are challengeable opponents.
-            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Window_HeroAttributeInfo, false, true);
+            GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Dialog_HeroInfo, false, true);
             if (UIHeroInfo.Active && UIHeroInfo.Active.gameObject.activeInHierarchy)
             {
                 UIHeroInfo.canAttack = true;
@@ -556,7 +556,7 @@ public class UILadder : UIControl
             if (sld.rank == rank)
             {
                 ServerLadderData sldEnemy = sld;
-                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Window_HeroAttributeInfo, false, true);
+                GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Dialog_HeroInfo, false, true);
                 if (UIHeroInfo.Active && UIHeroInfo.Active.gameObject.activeInHierarchy)
                 {
                     // Leaderboard entries open the info dialog with attacking disabled.

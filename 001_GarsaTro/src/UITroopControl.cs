@@ -1377,7 +1377,7 @@ public class UITroopControl : UIControl
 
     public void GoToMap()
     {
-        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.FU_TROOPCONTROL);
+        GlobalFunction.GetUIManager().CloseUI((int)UIInfo.DialogTroop);
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
 
         UIUnitGeneral.RecoverUI();

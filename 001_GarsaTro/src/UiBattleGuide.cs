@@ -375,7 +375,7 @@ public class UiBattleGuide : UIControl
         }
 
         SetEntryFromBattleGuide();
-        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.Slg_Ladder, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIFeature_Leeherboard, false, true);
     }
 
     void OnOpenRaidBoss()
@@ -436,7 +436,7 @@ public class UiBattleGuide : UIControl
 		GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_World_Map_UI, true);
 		// The arguments 0 and 9 pass straight to SetUIActive. This call matches the one in
 		// OnOpenRaid.
-		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BASE_WORLDMAP, 0, 9, false, true);
+		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIMain_Slg, 0, 9, false, true);
 	}
 
     void OnOpenRaid()
@@ -456,7 +456,7 @@ public class UiBattleGuide : UIControl
         }
 
         GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_World_Map_UI, true);
-        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BASE_WORLDMAP, 0, 9, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIMain_Slg, 0, 9, false, true);
     }
 
     void OnOpenTower()

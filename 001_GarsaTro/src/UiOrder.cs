@@ -528,7 +528,7 @@ public class UiOrder : UIControl
 
     void SelectOrderEquipment()
     {
-        UIManager.Active.SetUIActive(UIInfo.UI_EQUIPMENT_ENHANCE, false);
+        UIManager.Active.SetUIActive(UIInfo.NewCityEquipment, false);
 
         if (UIEquipment.Active != null) {
             List<NwHero> heros = LobbyNetworkManager.playerHero.heroLists;
@@ -972,6 +972,6 @@ public class UiOrder : UIControl
     void StartBuildingUpgrade(string str)
     {
         int fhId = int.Parse(str);
-        UIManager.Active.SetUIActive(fhId, 0, UIInfo.UI_Building_Upgrade, false);
+        UIManager.Active.SetUIActive(fhId, 0, UIInfo.Building, false);
     }
 }

@@ -334,7 +334,7 @@ public class UiSlgBaseManager : UIControl
 
                 // Army ids are 1-based, while slot and menu indices are 0-based.
                 UITroopControl.DefaultSelectIndex = armyId - 1;
-                GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false);
+                GlobalFunction.GetUIManager().SetUIActive(UIInfo.Troop, false);
                 return;
             }
         }
@@ -2747,7 +2747,7 @@ public class UiSlgBaseManager : UIControl
         }
 
         UiAllyManager.Active.OpenAllyListImmediately = true;
-        GlobalFunction.GetUIManager().SetUIActive(UIInfo.AllyManager, false);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.Ally, false);
     }
 
     //Init..

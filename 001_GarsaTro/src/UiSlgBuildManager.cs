@@ -187,7 +187,7 @@ public class UiSlgBuildManager : MonoBehaviour
     {
         if (cfh != null && state != State.None)
         {
-            GlobalFunction.GetUIManager().SetUIActive(UIInfo.BUILDING_OPERATE, false, false);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.BUILDOPERATER, false, false);
             ProcessShowUi(state, param);
             m_state = state;
         }
@@ -196,7 +196,7 @@ public class UiSlgBuildManager : MonoBehaviour
     {
         m_state = State.None;
         DestroyInstanceBuildList();
-        GlobalFunction.GetUIManager().CloseUI(UIInfo.BUILDING_OPERATE, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.BUILDOPERATER, true);
     }
 
     /// <summary>

@@ -378,11 +378,11 @@ public class UiWorldActivity : UIControl
     private void OnOpenBossRush()
     {
         CloseUI();
-        UIManager.Active.SetUIActive(UIInfo.UIFeature_BossRush, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_BOSS_RUSH, false, true);
     }
     private void OnOpenAlly()
     {
-        UIManager.Active.SetUIActive(UIInfo.AllyManager, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_ALLY, false, true);
     }
     private void OnOpenBattle()
     {
@@ -419,7 +419,7 @@ public class UiWorldActivity : UIControl
 
         SlgCameraControl.Active.DisableCamera();
         GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_TYPE_SECOND);
-        GlobalFunction.GetUIManager().SetUIActive(UIInfo.BASE_WORLDMAP, (int)UIInfo.SingleFight, (int)UIInfo.UIFeature_World_Map_UI, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_WORLD_MAP, (int)UIInfo.SingleFight, (int)UIInfo.UI_TYPE_THIRD, false, true);
     }
     #endregion
 

@@ -72,6 +72,44 @@ public class CombatBattleFlowTests : CombatTest
 		Assert.Equal((byte)(win ? 1 : 0), SentOnce("Cs_Battle_End_Awards").GetByte("endType"));
 	}
 
+	// The spawner opens the battle HUD as UIInfo.UIBattle; the battle process, starting with the scene,
+	// looks up the same window's roots and keeps the HUD and its debug panel for the loaded scene.
+	[Fact]
+	public void TheBattleProcessFindsTheHudTheSpawnerOpens()
+	{
+		BuildBattleScene();
+		GameObject hud = new GameObject("BattleUI");
+		hud.SetActive(false);
+		UiBattleScene battleUi = hud.AddComponent<UiBattleScene>();
+		battleUi.normalRoot = Child(hud, "Normal");
+		battleUi.ladderRoot = Child(hud, "Ladder");
+		// Only the roots are wired: the HUD's per-frame update reads the prefab's widgets.
+		battleUi.enabled = false;
+		GameObject camera = Child(hud, "Camera");
+		Child(camera, "Fight");
+		GameObject debug = Child(camera, "Debug");
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = UIInfo.UIBattle;
+		group.rootObjList.Add(hud);
+		manager.m_groupList.Add(group);
+		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBattle, true, false);
+		GameObject cameras = new GameObject("Cameras");
+		GameObject process = new GameObject("BattleProcess");
+		process.SetActive(false);
+		BattleProcess battle = process.AddComponent<BattleProcess>();
+		battle.StartCamera = Child(cameras, "StartCamera");
+		process.SetActive(true);
+
+		EngineLoop.Tick();
+
+		Assert.Same(battleUi.normalRoot, battle.UI_HUD);
+		Assert.Same(debug, battle.UI_Debug);
+		Assert.False(battleUi.ladderRoot.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+		UIManager.Active = null;
+	}
+
 	[Fact]
 	public void ARetreatEndsTheBattleAsALossOnlyOnce()
 	{

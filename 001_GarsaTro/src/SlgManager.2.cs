@@ -628,8 +628,8 @@ public partial class SlgManager : MonoBehaviour {
 
 	/// <summary>
 	/// Tries to start the next step of the army's queued path. It returns true only if a move
-	/// began. INVADE and IDLE armies never auto-move, and neither do REFIT armies unless
-	/// IsNeedCheckRefit is set.
+	/// began. MOVE (already moving) and IDLE armies start no step, and neither do REFIT armies
+	/// unless IsNeedCheckRefit is set.
 	/// </summary>
 	public static bool CheckAutoMovePath(NwSlgArmy army, bool IsNeedCheckRefit){
 		if(army != null)

@@ -8,8 +8,10 @@ using Xunit;
 // J58 Auto-create / auto-play
 public class GarsaTroAutoTests : GarsaTroTest
 {
+	// Within its 60 s online the bot plays the file again from its start after 30 s
+	// (PLAYER_AUTO_ONLINE_SEND_PACKAGE_DELTA).
 	[Fact]
-	public void AutoCreatedBotLogsInAndReplaysTheCheckedModeFile()
+	public void AutoCreatedBotLogsInAndReplaysTheCheckedModeFileEveryDelta()
 	{
 		ISFSObject move = new SFSObject();
 		move.PutInt("x", 4);
@@ -24,7 +26,7 @@ public class GarsaTroAutoTests : GarsaTroTest
 		Click(firstMode);
 		Click(firstMode);
 		Click(PanelPart<UICheckbox>(panel, "autoCreate"));
-		EngineLoop.RunFrames(600);
+		EngineLoop.RunFrames(150, 0.1f);
 
 		Assert.Equal(1, GarsaTroManager.Instance.PlayerCount());
 		Assert.Equal("UC:1/1", PanelPart<UILabel>(panel, "onlineUserCount").text);
@@ -32,6 +34,11 @@ public class GarsaTroAutoTests : GarsaTroTest
 		List<ExtensionCall> sent = login.ExtensionRequests;
 		Assert.Equal(new[] { "Cs_Garsatro_Hello", "Cs_Garsatro_Move" }, sent.ConvertAll(c => c.Command));
 		Assert.Equal(4, sent[1].Parameters.GetInt("x"));
+
+		EngineLoop.RunFrames(300, 0.1f);
+
+		Assert.Equal(new[] { "Cs_Garsatro_Hello", "Cs_Garsatro_Move", "Cs_Garsatro_Hello", "Cs_Garsatro_Move" },
+			login.ExtensionRequests.ConvertAll(c => c.Command));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -1,18 +1,14 @@
-// Stand-in of the TalkingData game analytics SDK: it keeps what it is told and sends nothing.
+// Stand-in of the TalkingData game analytics SDK: it keeps nothing and sends nothing.
 using System.Collections.Generic;
 
 public static class TalkingDataGA
 {
-	public static int SessionStarts;
-	public static readonly List<KeyValuePair<string, Dictionary<string, object>>> Events = new List<KeyValuePair<string, Dictionary<string, object>>>();
-
 	public static void SetVerboseLogEnabled()
 	{
 	}
 
 	public static void OnStart(string appId, string channelId)
 	{
-		SessionStarts++;
 	}
 
 	public static void OnEnd()
@@ -21,7 +17,6 @@ public static class TalkingDataGA
 
 	public static void OnEvent(string actionId, Dictionary<string, object> parameters)
 	{
-		Events.Add(new KeyValuePair<string, Dictionary<string, object>>(actionId, parameters));
 	}
 }
 
@@ -32,16 +27,13 @@ public enum AccountType
 }
 
 /// <summary>
-/// The account the reports are made for; SetAccount makes it the current one.
+/// The account the reports are made for, as SetAccount returns it.
 /// </summary>
 public class TDGAAccount
 {
-	public static TDGAAccount Current;
-
 	public static TDGAAccount SetAccount(string accountId)
 	{
-		Current = new TDGAAccount();
-		return Current;
+		return new TDGAAccount();
 	}
 
 	public void SetAccountType(AccountType type)

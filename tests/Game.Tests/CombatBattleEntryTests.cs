@@ -17,6 +17,7 @@ public class CombatBattleEntryTests : CombatTest
 	public override void Dispose()
 	{
 		SlgManager.IsInNewRaid = false;
+		SlgManager.ClearBattleMark();
 		base.Dispose();
 	}
 
@@ -67,15 +68,21 @@ public class CombatBattleEntryTests : CombatTest
 		Assert.Empty(TroopInfo.GetEnemyTroopData().m_ArmyUnitMap);
 	}
 
-	public enum Kind { Normal, NewRaid, FirstBattle }
+	public enum Kind { Normal, NewRaid, FirstBattle, ExtraEnemy, BossRush }
 
+	// Boss rush row 9401 names BattleSence 7301; the extra-enemy battle has row 3.
 	[Theory]
 	[InlineData(Kind.Normal, "CombatField")]
 	[InlineData(Kind.NewRaid, "RaidField")]
 	[InlineData(Kind.FirstBattle, "GreenDragonField")]
+	[InlineData(Kind.ExtraEnemy, "ExtraEnemyField")]
+	[InlineData(Kind.BossRush, "CombatField")]
 	public void TheBattleSceneIsNamedByTheMapTemplateOrTheKindOfBattle(Kind kind, string scene)
 	{
 		SlgManager.IsInNewRaid = kind == Kind.NewRaid;
+		SlgManager.isExtraBattle = kind == Kind.ExtraEnemy;
+		SlgManager.isBossRushBattle = kind == Kind.BossRush;
+		SlgManager.selBossRushId = 9401;
 		if (kind == Kind.FirstBattle)
 		{
 			LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.FirstBattle;
@@ -83,5 +90,13 @@ public class CombatBattleEntryTests : CombatTest
 
 		Assert.Equal(scene, WeatherManager.Inst.GetBattleSceneNameBeforeLoadScene(CombatTemplate, WeatherUtil.DayOrNight.Day));
 		Assert.Equal(scene + "Night", WeatherManager.Inst.GetBattleSceneNameBeforeLoadScene(CombatTemplate, WeatherUtil.DayOrNight.Night));
+	}
+
+	// A template the data lacks is logged and read as template 1: the desert map scene, the combat field.
+	[Fact]
+	public void AnUnknownTemplateTakesTheScenesOfTemplateOne()
+	{
+		Assert.Equal("CombatField", WeatherManager.Inst.GetBattleSceneNameBeforeLoadScene(9999, WeatherUtil.DayOrNight.Day));
+		Assert.Equal("SlgDesertDay", WeatherManager.Inst.GetSlgSceneNameBeforeLoadScene(9999, WeatherUtil.DayOrNight.Day));
 	}
 }

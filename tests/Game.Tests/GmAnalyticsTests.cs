@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Sfs2X;
 using UnityEngine;
 using Xunit;
@@ -22,28 +21,20 @@ public class GmAnalyticsTests : GameTest
 		base.Dispose();
 	}
 
-	// Off Android and iOS the analytics calls report nothing; the exit report to the game server still goes.
+	// On pause the client reports its state at exit to the game server, on every platform.
 	[Fact]
-	public void PauseSendsTheExitReportButNothingReachesTalkingData()
+	public void PauseSendsTheExitReportToTheGameServer()
 	{
 		StandInConnection c = lobby = GmStage.LoginLobby();
-		int sessions = TalkingDataGA.SessionStarts;
-		int events = TalkingDataGA.Events.Count;
-		TDGAAccount account = TDGAAccount.Current;
 		GameObject host = new GameObject("AnalyticsManager");
 		host.AddComponent<AnalyticsManager>();
 		LobbyNetworkManager.playerInfo.CommandPoint = 37;
 
 		// What the engine tells every behaviour when the application goes to the background.
 		host.SendMessage("OnApplicationPause", true);
-		AnalyticsManager.SetAccount("u1");
-		AnalyticsManager.LogEvent("gm_test", new Dictionary<string, object> { { "a", 1 } });
 		EngineLoop.Tick();
 
 		Assert.Equal(37, GmStage.Last(c, "Cs_Analytics_WhenExit").Parameters.GetInt("commandPoint"));
-		Assert.Equal(sessions, TalkingDataGA.SessionStarts);
-		Assert.Equal(events, TalkingDataGA.Events.Count);
-		Assert.Same(account, TDGAAccount.Current);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

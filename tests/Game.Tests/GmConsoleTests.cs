@@ -27,7 +27,7 @@ public class GmConsoleTests : GmScreenTest
 		c.QueueExtensionResponse("Sc_GM_Login_Ok", new SFSObject());
 		Assert.True(RunUntil(() => gm.Main.activeSelf));
 		Assert.False(gm.PushScanner.activeSelf);
-		Assert.Contains(Global.GetString(101002), GmStage.Alerts());
+		Assert.Contains(Global.GetString(101002), StartupStage.Alerts());
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -70,7 +70,7 @@ public class GmConsoleTests : GmScreenTest
 		Assert.True(RunUntil(() => !c.IsOpen));
 		Assert.True(gm.Login.activeSelf);
 		Assert.False(gm.Main.activeSelf);
-		Assert.Contains(Global.GetString(101001), GmStage.Alerts());
+		Assert.Contains(Global.GetString(101001), StartupStage.Alerts());
 	}
 
 	[Fact]
@@ -82,7 +82,7 @@ public class GmConsoleTests : GmScreenTest
 		gm.LoginInputUserName.text = "gm";
 		GmStage.Press(gm, "OnPressLogin");
 		Assert.True(RunUntil(() => gm.Login.activeSelf));
-		Assert.Contains(Global.GetString(101003), GmStage.Alerts());
+		Assert.Contains(Global.GetString(101003), StartupStage.Alerts());
 		Assert.Equal(before, StandInServer.Connections.Count);
 
 		DebugController.Inst.IsLocalServer = true;
@@ -110,7 +110,7 @@ public class GmConsoleTests : GmScreenTest
 		if (sentHours < 0)
 		{
 			Assert.Null(ban);
-			Assert.Contains(Global.GetString(101016), GmStage.Alerts());
+			Assert.Contains(Global.GetString(101016), StartupStage.Alerts());
 			return;
 		}
 		Assert.Equal("cheater", ban.Parameters.GetUtfString("nickname"));
@@ -128,7 +128,7 @@ public class GmConsoleTests : GmScreenTest
 		StandInConnection c = LogIn();
 		c.QueueExtensionResponse("Sc_GM_Send_Gift_Response", Reply("invalidName", invalidName));
 		string expected = Global.GetString(messageId) + suffix;
-		Assert.True(RunUntil(() => GmStage.Alerts().Contains(expected)));
+		Assert.True(RunUntil(() => StartupStage.Alerts().Contains(expected)));
 	}
 
 	[Fact]
@@ -158,7 +158,7 @@ public class GmConsoleTests : GmScreenTest
 		EngineLoop.Tick();
 
 		Assert.Null(GmStage.Last(c, "Cs_GM_Start_Event"));
-		Assert.Contains(Global.GetString(101016), GmStage.Alerts());
+		Assert.Contains(Global.GetString(101016), StartupStage.Alerts());
 	}
 
 	private void EnterEvent(int year)

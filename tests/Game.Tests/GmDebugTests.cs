@@ -24,11 +24,11 @@ public class GmDebugTests : GameTest
 		GameObject host = new GameObject("DebugUI");
 		host.SetActive(false);
 		DebugUI debugUi = host.AddComponent<DebugUI>();
-		debugUi.function = GmStage.Child(host, "Function");
-		UIButtonMessage levelUp = GmStage.Child<UIButtonMessage>(debugUi.function, "LevelUp");
+		debugUi.function = Child(host, "Function");
+		UIButtonMessage levelUp = Child(debugUi.function, "LevelUp").AddComponent<UIButtonMessage>();
 		levelUp.functionName = "LevelUp";
 		levelUp.strParam = "1";
-		UIButtonMessage resource = GmStage.Child<UIButtonMessage>(debugUi.function, "AddResource");
+		UIButtonMessage resource = Child(debugUi.function, "AddResource").AddComponent<UIButtonMessage>();
 		resource.functionName = "AddResource";
 		resource.strParam = "1";
 		host.SetActive(true);

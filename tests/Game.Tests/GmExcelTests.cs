@@ -79,7 +79,7 @@ public class GmExcelTests : GmScreenTest
 		Assert.Equal(Global.GetString(102201), sheet.SheetName);
 		Assert.Equal(new[] { "Time", "Nickname", "Store", "Product Id", "Invoice Number", "HC Num", "Money" }, Row(sheet, 0));
 		Assert.Equal(new[] { "2014-02-25 13:30:00", "alice", "GooglePlay", "yesmylord13", "GPA.1234", "300", "5500" }, Row(sheet, 1));
-		Assert.Contains(Global.GetString(101028), GmStage.Alerts());
+		Assert.Contains(Global.GetString(101028), StartupStage.Alerts());
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

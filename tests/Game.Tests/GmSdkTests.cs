@@ -41,13 +41,13 @@ public class GmSdkTests : GameTest
 		GameObject root = new GameObject("UiGameLogo");
 		root.SetActive(false);
 		UiGameLogo logo = root.AddComponent<UiGameLogo>();
-		logo.ServerNameLabel = GmStage.Child<UILabel>(root, "ServerName");
-		logo.MainPlayButton = GmStage.Child(root, "Play");
-		logo.MainPlayButtonNaver = GmStage.Child(root, "PlayNaver");
-		logo.Waiting = GmStage.Child(root, "Waiting");
-		logo.WaitingTip = GmStage.Child<UILabel>(logo.Waiting, "Tip");
-		logo.WaitingTimeOut = GmStage.Child<UILabel>(logo.Waiting, "TimeOut");
-		logo.WaitingIcon = GmStage.Child(logo.Waiting, "Icon");
+		logo.ServerNameLabel = Child(root, "ServerName").AddComponent<UILabel>();
+		logo.MainPlayButton = Child(root, "Play");
+		logo.MainPlayButtonNaver = Child(root, "PlayNaver");
+		logo.Waiting = Child(root, "Waiting");
+		logo.WaitingTip = Child(logo.Waiting, "Tip").AddComponent<UILabel>();
+		logo.WaitingTimeOut = Child(logo.Waiting, "TimeOut").AddComponent<UILabel>();
+		logo.WaitingIcon = Child(logo.Waiting, "Icon");
 		UiGameLogo.Active = logo;
 		return logo;
 	}
@@ -68,7 +68,7 @@ public class GmSdkTests : GameTest
 		PlayerSetting.LoadPlayerLjAccount(ref account);
 		Assert.Equal(7, platform);
 		Assert.Equal("uid7|cuid7|lj", account);
-		Assert.Contains(Global.GetString(585), GmStage.Alerts());
+		Assert.Contains(Global.GetString(585), StartupStage.Alerts());
 
 		Assert.True(RunUntil(() => StandInServer.Connections.Count > before && StandInServer.LastConnection.Login != null));
 		lobby = StandInServer.LastConnection;
@@ -103,7 +103,7 @@ public class GmSdkTests : GameTest
 
 		// What the Java side hands over after its own sign-in.
 		sdk.SendMessage("onLoginSuccess", "{\"productcode\":\"p\",\"channelid\":\"1\",\"channellabel\":\"lj\",\"channeluid\":\"c1\",\"username\":\"n\",\"uid\":\"u1\",\"token\":\"t\"}");
-		Assert.True(RunUntil(() => GmStage.Alerts().Contains(Global.GetString(22065)), 10));
+		Assert.True(RunUntil(() => StartupStage.Alerts().Contains(Global.GetString(22065)), 10));
 
 		int platform = 0;
 		PlayerSetting.LoadPlayerSelectLoginPlatform(ref platform);

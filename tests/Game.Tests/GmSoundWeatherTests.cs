@@ -38,9 +38,9 @@ public class GmSoundWeatherTests : GameTest
 		GameObject host = new GameObject("SoundManager");
 		host.SetActive(false);
 		SoundManager sound = host.AddComponent<SoundManager>();
-		sound.backgroundMusicList = GmStage.Child<SoundClipList>(host, "Music");
+		sound.backgroundMusicList = Child(host, "Music").AddComponent<SoundClipList>();
 		sound.backgroundMusicList.soundList = new[] { Clip("Login") };
-		sound.soundClipList = GmStage.Child<SoundClipList>(host, "Effects");
+		sound.soundClipList = Child(host, "Effects").AddComponent<SoundClipList>();
 		sound.soundClipList.soundList = new[] { Clip("Click") };
 		host.SetActive(true);
 		EngineLoop.Tick();

@@ -8,42 +8,26 @@ using UnityEngine;
 /// </summary>
 static class GmStage
 {
-	/// <summary>A child object of parent (a root object when parent is null).</summary>
-	public static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.parent = parent.transform;
-		}
-		return go;
-	}
-
-	public static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
 	/// <summary>
 	/// The global UI manager with its alert prefab (two alert labels and the battle-points part). Its Update
 	/// is switched off: it polls the warning dialog, whose prefab these tests do not build.
 	/// </summary>
 	public static UIGlobalManager BuildUiGlobalManager()
 	{
-		GameObject alert = Child(null, "Alert");
-		GameObject camera = Child(alert, "Camera");
-		GameObject anchor = Child(camera, "Anchor");
-		Child<UILabel>(anchor, "Label0");
-		Child<UILabel>(anchor, "Label1");
-		GameObject points = Child(camera, "Anchor_BattlePts");
+		GameObject alert = new GameObject("Alert");
+		GameObject camera = GameTest.Child(alert, "Camera");
+		GameObject anchor = GameTest.Child(camera, "Anchor");
+		GameTest.Child(anchor, "Label0").AddComponent<UILabel>();
+		GameTest.Child(anchor, "Label1").AddComponent<UILabel>();
+		GameObject points = GameTest.Child(camera, "Anchor_BattlePts");
 		points.AddComponent<WalnutUiStructure>();
-		Child(points, "addObj");
+		GameTest.Child(points, "addObj");
 
-		GameObject host = Child(null, "UIManager");
+		GameObject host = new GameObject("UIManager");
 		host.SetActive(false);
 		UIGlobalManager manager = host.AddComponent<UIGlobalManager>();
 		manager.m_alertPrefab = alert;
-		manager.m_nvnBoardCastPrefab = Child(null, "NvnBoardCast");
+		manager.m_nvnBoardCastPrefab = new GameObject("NvnBoardCast");
 		UIGlobalManager.Active = null;
 		host.SetActive(true);
 		manager.enabled = false;
@@ -59,80 +43,80 @@ static class GmStage
 	public static UiGm BuildUiGm()
 	{
 		BuildUiGlobalManager();
-		GameObject root = Child(null, "UiGm");
+		GameObject root = new GameObject("UiGm");
 		root.SetActive(false);
 		UiGm gm = root.AddComponent<UiGm>();
 
-		gm.Login = Child(root, "Login");
-		gm.LoginWaiting = Child(gm.Login, "Waiting");
-		gm.LoginInput = Child(gm.Login, "Input");
-		gm.LoginFail = Child(gm.Login, "Fail");
-		gm.LoginInputPopupList = Child<UIPopupList>(gm.LoginInput, "Server");
-		gm.LoginInputUserName = Child<UIInput>(gm.LoginInput, "UserName");
-		gm.LoginInputPassword = Child<UIInput>(gm.LoginInput, "Password");
-		gm.Main = Child(root, "Main");
-		gm.Push = Child(root, "Push");
+		gm.Login = GameTest.Child(root, "Login");
+		gm.LoginWaiting = GameTest.Child(gm.Login, "Waiting");
+		gm.LoginInput = GameTest.Child(gm.Login, "Input");
+		gm.LoginFail = GameTest.Child(gm.Login, "Fail");
+		gm.LoginInputPopupList = GameTest.Child(gm.LoginInput, "Server").AddComponent<UIPopupList>();
+		gm.LoginInputUserName = GameTest.Child(gm.LoginInput, "UserName").AddComponent<UIInput>();
+		gm.LoginInputPassword = GameTest.Child(gm.LoginInput, "Password").AddComponent<UIInput>();
+		gm.Main = GameTest.Child(root, "Main");
+		gm.Push = GameTest.Child(root, "Push");
 
-		gm.PushScanner = Child(root, "PushScanner");
-		gm.PushScannerStartScan = Child(gm.PushScanner, "StartScan");
-		gm.PushScannerScanning = Child(gm.PushScanner, "Scanning");
-		gm.PushScannerStartScanForce = Child<UICheckbox>(gm.PushScannerStartScan, "Force");
+		gm.PushScanner = GameTest.Child(root, "PushScanner");
+		gm.PushScannerStartScan = GameTest.Child(gm.PushScanner, "StartScan");
+		gm.PushScannerScanning = GameTest.Child(gm.PushScanner, "Scanning");
+		gm.PushScannerStartScanForce = GameTest.Child(gm.PushScannerStartScan, "Force").AddComponent<UICheckbox>();
 
-		gm.BanUser = Child(root, "BanUser");
-		gm.BanUserNickname = Child<UIInput>(gm.BanUser, "Nickname");
-		gm.BanUserReason = Child<UIInput>(gm.BanUser, "Reason");
-		gm.BanUserExpireDateDay = Child<UIInput>(gm.BanUser, "Day");
-		gm.BanUserExpireDateHour = Child<UIInput>(gm.BanUser, "Hour");
-		gm.BanUserLogin = Child<UICheckbox>(gm.BanUser, "Login");
-		gm.BanUserBroadcast = Child<UICheckbox>(gm.BanUser, "Broadcast");
+		gm.BanUser = GameTest.Child(root, "BanUser");
+		gm.BanUserNickname = GameTest.Child(gm.BanUser, "Nickname").AddComponent<UIInput>();
+		gm.BanUserReason = GameTest.Child(gm.BanUser, "Reason").AddComponent<UIInput>();
+		gm.BanUserExpireDateDay = GameTest.Child(gm.BanUser, "Day").AddComponent<UIInput>();
+		gm.BanUserExpireDateHour = GameTest.Child(gm.BanUser, "Hour").AddComponent<UIInput>();
+		gm.BanUserLogin = GameTest.Child(gm.BanUser, "Login").AddComponent<UICheckbox>();
+		gm.BanUserBroadcast = GameTest.Child(gm.BanUser, "Broadcast").AddComponent<UICheckbox>();
 
-		gm.Event = Child(root, "Event");
-		gm.EventPopupList = Child<UIPopupList>(gm.Event, "Type");
-		gm.EventId = Child<UIInput>(gm.Event, "Id");
-		gm.EventStartingDateYear = Child<UIInput>(gm.Event, "Year");
-		gm.EventStartingDateMonth = Child<UIInput>(gm.Event, "Month");
-		gm.EventStartingDateDay = Child<UIInput>(gm.Event, "Day");
-		gm.EventStartingDateHour = Child<UIInput>(gm.Event, "Hour");
-		gm.EventStartingDateMinute = Child<UIInput>(gm.Event, "Minute");
-		gm.EventLastTimeDay = Child<UIInput>(gm.Event, "LastDay");
-		gm.EventLastTimeHour = Child<UIInput>(gm.Event, "LastHour");
-		gm.EventLastTimeMinute = Child<UIInput>(gm.Event, "LastMinute");
+		gm.Event = GameTest.Child(root, "Event");
+		gm.EventPopupList = GameTest.Child(gm.Event, "Type").AddComponent<UIPopupList>();
+		gm.EventId = GameTest.Child(gm.Event, "Id").AddComponent<UIInput>();
+		gm.EventStartingDateYear = GameTest.Child(gm.Event, "Year").AddComponent<UIInput>();
+		gm.EventStartingDateMonth = GameTest.Child(gm.Event, "Month").AddComponent<UIInput>();
+		gm.EventStartingDateDay = GameTest.Child(gm.Event, "Day").AddComponent<UIInput>();
+		gm.EventStartingDateHour = GameTest.Child(gm.Event, "Hour").AddComponent<UIInput>();
+		gm.EventStartingDateMinute = GameTest.Child(gm.Event, "Minute").AddComponent<UIInput>();
+		gm.EventLastTimeDay = GameTest.Child(gm.Event, "LastDay").AddComponent<UIInput>();
+		gm.EventLastTimeHour = GameTest.Child(gm.Event, "LastHour").AddComponent<UIInput>();
+		gm.EventLastTimeMinute = GameTest.Child(gm.Event, "LastMinute").AddComponent<UIInput>();
 
-		gm.SendGift = Child(root, "SendGift");
+		gm.SendGift = GameTest.Child(root, "SendGift");
 
-		gm.PlayerStats = Child(root, "PlayerStats");
-		gm.PlayerStatsName = Child<UILabel>(gm.PlayerStats, "Name");
-		gm.PSLogTypeSection = Child(gm.PlayerStats, "LogTypeSection");
-		gm.PSLogTypeSectionGrid = Child<UIGrid>(gm.PSLogTypeSection, "Grid");
-		GameObject row = Child(gm.PSLogTypeSectionGrid.gameObject, "00");
+		gm.PlayerStats = GameTest.Child(root, "PlayerStats");
+		gm.PlayerStatsName = GameTest.Child(gm.PlayerStats, "Name").AddComponent<UILabel>();
+		gm.PSLogTypeSection = GameTest.Child(gm.PlayerStats, "LogTypeSection");
+		gm.PSLogTypeSectionGrid = GameTest.Child(gm.PSLogTypeSection, "Grid").AddComponent<UIGrid>();
+		GameObject row = GameTest.Child(gm.PSLogTypeSectionGrid.gameObject, "00");
 		row.AddComponent<UIButtonMessage>();
-		Child<UILabel>(row, "Label");
-		gm.PSLogTypeName = Child<UILabel>(gm.PlayerStats, "LogTypeName");
-		gm.PSLogSection = Child(gm.PlayerStats, "LogSection");
-		gm.PSTypeName = Child<UILabel>(gm.PlayerStats, "TypeName");
-		gm.PSStartDateYear = Child<UILabel>(gm.PlayerStats, "StartYear");
-		gm.PSStartDateMonth = Child<UILabel>(gm.PlayerStats, "StartMonth");
-		gm.PSStartDateDay = Child<UILabel>(gm.PlayerStats, "StartDay");
-		gm.PSStartDateHour = Child<UILabel>(gm.PlayerStats, "StartHour");
-		gm.PSStartDateMinute = Child<UILabel>(gm.PlayerStats, "StartMinute");
-		gm.PSEndDateYear = Child<UILabel>(gm.PlayerStats, "EndYear");
-		gm.PSEndDateMonth = Child<UILabel>(gm.PlayerStats, "EndMonth");
-		gm.PSEndDateDay = Child<UILabel>(gm.PlayerStats, "EndDay");
-		gm.PSEndDateHour = Child<UILabel>(gm.PlayerStats, "EndHour");
-		gm.PSEndDateMinute = Child<UILabel>(gm.PlayerStats, "EndMinute");
-		gm.PlayerStatsResult = Child(gm.PlayerStats, "Result");
-		GameObject statsPanel = Child<UIDraggablePanel>(gm.PlayerStatsResult, "Panel").gameObject;
-		gm.resultLabel = Child<UILabel>(Child(statsPanel, "Content"), "Label");
-		gm.psPageLabel = Child<UILabel>(gm.PlayerStatsResult, "Page");
+		GameTest.Child(row, "Label").AddComponent<UILabel>();
+		gm.PSLogTypeName = GameTest.Child(gm.PlayerStats, "LogTypeName").AddComponent<UILabel>();
+		gm.PSLogSection = GameTest.Child(gm.PlayerStats, "LogSection");
+		gm.PSTypeName = GameTest.Child(gm.PlayerStats, "TypeName").AddComponent<UILabel>();
+		gm.PSStartDateYear = GameTest.Child(gm.PlayerStats, "StartYear").AddComponent<UILabel>();
+		gm.PSStartDateMonth = GameTest.Child(gm.PlayerStats, "StartMonth").AddComponent<UILabel>();
+		gm.PSStartDateDay = GameTest.Child(gm.PlayerStats, "StartDay").AddComponent<UILabel>();
+		gm.PSStartDateHour = GameTest.Child(gm.PlayerStats, "StartHour").AddComponent<UILabel>();
+		gm.PSStartDateMinute = GameTest.Child(gm.PlayerStats, "StartMinute").AddComponent<UILabel>();
+		gm.PSEndDateYear = GameTest.Child(gm.PlayerStats, "EndYear").AddComponent<UILabel>();
+		gm.PSEndDateMonth = GameTest.Child(gm.PlayerStats, "EndMonth").AddComponent<UILabel>();
+		gm.PSEndDateDay = GameTest.Child(gm.PlayerStats, "EndDay").AddComponent<UILabel>();
+		gm.PSEndDateHour = GameTest.Child(gm.PlayerStats, "EndHour").AddComponent<UILabel>();
+		gm.PSEndDateMinute = GameTest.Child(gm.PlayerStats, "EndMinute").AddComponent<UILabel>();
+		gm.PlayerStatsResult = GameTest.Child(gm.PlayerStats, "Result");
+		GameObject statsPanel = GameTest.Child(gm.PlayerStatsResult, "Panel").AddComponent<UIDraggablePanel>().gameObject;
+		gm.resultLabel = GameTest.Child(GameTest.Child(statsPanel, "Content"), "Label").AddComponent<UILabel>();
+		gm.psPageLabel = GameTest.Child(gm.PlayerStatsResult, "Page").AddComponent<UILabel>();
 
-		gm.OrderInquiry = Child(root, "OrderInquiry");
-		gm.OrderInquiryName = Child<UILabel>(gm.OrderInquiry, "Name");
-		gm.OrderInquiryNumber = Child<UILabel>(gm.OrderInquiry, "Number");
-		gm.OIStoreSection = Child(gm.OrderInquiry, "StoreSection");
-		gm.OIStoreName = Child<UILabel>(gm.OrderInquiry, "StoreName");
-		gm.OrderInquiryResult = Child(gm.OrderInquiry, "Result");
-		GameObject orderPanel = Child<UIDraggablePanel>(gm.OrderInquiryResult, "Panel").gameObject;
-		gm.OrderInquiryResultLabel = Child<UILabel>(Child(orderPanel, "Content"), "Label");
+		gm.OrderInquiry = GameTest.Child(root, "OrderInquiry");
+		gm.OrderInquiryName = GameTest.Child(gm.OrderInquiry, "Name").AddComponent<UILabel>();
+		gm.OrderInquiryNumber = GameTest.Child(gm.OrderInquiry, "Number").AddComponent<UILabel>();
+		gm.OIStoreSection = GameTest.Child(gm.OrderInquiry, "StoreSection");
+		gm.OIStoreName = GameTest.Child(gm.OrderInquiry, "StoreName").AddComponent<UILabel>();
+		gm.OrderInquiryResult = GameTest.Child(gm.OrderInquiry, "Result");
+		GameObject orderPanel = GameTest.Child(gm.OrderInquiryResult, "Panel").AddComponent<UIDraggablePanel>().gameObject;
+		gm.OrderInquiryResultLabel = GameTest.Child(GameTest.Child(orderPanel, "Content"), "Label").AddComponent<UILabel>();
 
 		root.SetActive(true);
 		EngineLoop.Tick();
@@ -147,25 +131,11 @@ static class GmStage
 	/// </summary>
 	public static void Press(MonoBehaviour target, string function, string param = "")
 	{
-		UIButtonMessage button = Child<UIButtonMessage>(null, "Button " + function);
+		UIButtonMessage button = new GameObject("Button " + function).AddComponent<UIButtonMessage>();
 		button.target = target.gameObject;
 		button.functionName = function;
 		button.strParam = param;
 		button.OnClick();
-	}
-
-	/// <summary>The texts of the alerts on show.</summary>
-	public static List<string> Alerts()
-	{
-		List<string> texts = new List<string>();
-		foreach (UILabel label in UIGlobalManager.Active.GetComponentsInChildren<UILabel>(true))
-		{
-			if (label.gameObject.activeSelf && !string.IsNullOrEmpty(label.text))
-			{
-				texts.Add(label.text);
-			}
-		}
-		return texts;
 	}
 
 	/// <summary>

@@ -44,11 +44,13 @@ public class SocialFriendTests : SocialTest
 		Assert.False(FriendLogic.IsFriend("a"));
 	}
 
+	// A sender who is online also raises a reminder (Remind row of type 11).
 	[Fact]
 	public void ARequestFromAnotherPlayerIsKeptOncePerSenderAndSurvivesTheNextLogin()
 	{
+		AddRemindManager();
 		Reply("Sc_Friend_Invite", Obj("me", false, "online", false, "friendinfo", Friend("a", "Ann")));
-		Reply("Sc_Friend_Invite", Obj("me", false, "online", false, "friendinfo", Friend("b", "Bob")));
+		Reply("Sc_Friend_Invite", Obj("me", false, "online", true, "friendinfo", Friend("b", "Bob")));
 		Reply("Sc_Friend_Invite", Obj("me", false, "online", false, "friendinfo", Friend("a", "Ann")));
 		Assert.Equal(new[] { "a", "b" }, FriendLogic.friendRequests.m_messageList.ConvertAll(m => m.uuid));
 

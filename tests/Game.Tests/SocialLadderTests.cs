@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 // J41 Ladder
@@ -22,6 +23,7 @@ public class SocialLadderTests : SocialTest
 
 	public override void Dispose()
 	{
+		StartupStage.Forget();
 		UiLoading.LOAD_SCENE_NAME = savedLoadScene;
 		LobbyNetworkManager.playerMisc.TutorialProgress = savedStep;
 		SlgManager.Attacker = savedAttacker;
@@ -81,16 +83,22 @@ public class SocialLadderTests : SocialTest
 	}
 
 	[Fact]
-	public void AnAcceptedBattleSetsTheLadderTeamAgainstTheRival()
+	public void AnAcceptedBattleSetsTheLadderTeamAgainstTheRivalAndLoadsTheLadderScene()
 	{
 		NwSlgArmy enemy = new NwSlgArmy();
 		enemy.m_serverLadderData.FromSFSObject(Ladder("u7", "Rival", 7, 2));
 		SFSObject enemyArmy = (SFSObject)enemy.ToSFSObject();
 		enemyArmy.PutSFSObject("serverLadderData", Ladder("u7", "Rival", 7, 2));
 
-		// The client is still on the login scene, so GotoBattleSceneForLadder stops at its first check:
-		// the battle scene itself needs the scene's managers (DataManager, UIManager, UiLoading).
-		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
+		// The managers the start and UI scenes leave (sound with the battle music, global UI, chat, loading
+		// screen, UI and data managers), then the frame of their Start. The global UI's per-frame checks
+		// read the player's armies and resources, which this test does not build, so its Update stays off.
+		StartupStartScene.Build(false);
+		UIGlobalManager.Active.enabled = false;
+		SoundManager.Active.backgroundMusicList.soundList = new[] { new SoundClip { _name = "BattleBGM", Clip = new AudioClip { name = "BattleBGM" } } };
+		new GameObject("UIManager").AddComponent<UIManager>();
+		new GameObject("DataManager").AddComponent<DataManager>();
+		EngineLoop.Tick();
 		Reply("Sc_Ladder_Battle", Obj("result", (int)Global.LadderBattleStartResult.Ok, "playerLadder", PlayerLadder(30), "enemyArmy", enemyArmy));
 
 		Assert.True(SlgManager.isLadderBattle);
@@ -100,6 +108,7 @@ public class SocialLadderTests : SocialTest
 		Assert.Equal("Rival", SlgManager.BeAttacker.PlayerName);
 		Assert.True(SlgManager.BeAttacker.IsVirtualArmy);
 		Assert.Equal(30, LobbyNetworkManager.playerLadder.rank);
+		Assert.Equal("LadderField", UiLoading.LOAD_SCENE_NAME);
 	}
 
 	[Theory]

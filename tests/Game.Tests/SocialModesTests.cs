@@ -16,6 +16,8 @@ public class SocialModesTests : SocialTest
 	readonly bool savedBossRush = SlgManager.isBossRushBattle;
 	readonly int savedBossRushId = SlgManager.selBossRushId;
 	readonly bool savedTower = SlgManager.isAncientTowerBattle;
+	readonly bool savedExtraEnemy = SlgManager.isExtraBattle;
+	readonly int savedExtraEnemyId = SlgManager.selExtraEnemyId;
 
 	public SocialModesTests()
 	{
@@ -27,6 +29,8 @@ public class SocialModesTests : SocialTest
 		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
 		SlgManager.Attacker = null;
 		SlgManager.BeAttacker = null;
+		// The map holds only the army a test places (an earlier test's army update may have left others).
+		MapArmies().Clear();
 	}
 
 	public override void Dispose()
@@ -38,9 +42,16 @@ public class SocialModesTests : SocialTest
 		SlgManager.isBossRushBattle = savedBossRush;
 		SlgManager.selBossRushId = savedBossRushId;
 		SlgManager.isAncientTowerBattle = savedTower;
+		SlgManager.isExtraBattle = savedExtraEnemy;
+		SlgManager.selExtraEnemyId = savedExtraEnemyId;
 		// The army the map scene would have placed goes with it.
-		((List<NwSlgArmy>)typeof(SlgManager).GetField("m_pdList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(myArmy);
+		MapArmies().Remove(myArmy);
 		base.Dispose();
+	}
+
+	static List<NwSlgArmy> MapArmies()
+	{
+		return (List<NwSlgArmy>)typeof(SlgManager).GetField("m_pdList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
 	/// <summary>The player's army 2 on the map, as the SLG scene places it.</summary>
@@ -197,6 +208,26 @@ public class SocialModesTests : SocialTest
 
 		Reply("Sc_ExtraEnemy", Obj("array", Arr(Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Elite, 1))));
 		Assert.Equal(new[] { 6 }, EnabledEnemies());
+	}
+
+	// The enemy is of ExtraEnemyGroup row 1, whose model is unit 7201's.
+	[Fact]
+	public void AnAcceptedAttackFromTheEnemyListPutsTheMapArmyAgainstTheEnemy()
+	{
+		PlaceMyArmy();
+		SFSObject enemy = Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Soldier, 1);
+		enemy.PutInt("groupId", 1);
+
+		Reply("Sc_ExtraEnemy_Create_OK", Obj("IsOk", true, "cpOK", true, "uiAttack", true, "armyId", (byte)2, "enemyArmy", ServerArmy(9, 300),
+			"extraEnemyData", enemy, "myselfArmy", ServerArmy(2, 41)));
+
+		Assert.True(SlgManager.isExtraBattle);
+		Assert.Equal(6, SlgManager.selExtraEnemyId);
+		Assert.Same(myArmy, SlgManager.Attacker);
+		Assert.Equal(41, myArmy.m_unit_1.unitCount);
+		Assert.Equal(300, SlgManager.BeAttacker.m_unit_1.unitCount);
+		Assert.Equal(Global.FthOwnerType.Forces_0, SlgManager.BeAttacker.ArmyOwnerType);
+		Assert.True(SlgManager.BeAttacker.IsVirtualArmy);
 	}
 
 	[Fact]

@@ -17,7 +17,7 @@ public class SocialNvnTests : SocialTest
 		LogIn();
 		SetPlayer("me", "Me");
 		// The UI scene's remind manager: the world info reply tells it the login is done.
-		new GameObject("UIRemindManager").AddComponent<UIRemindManager>();
+		AddRemindManager();
 	}
 
 	public override void Dispose()
@@ -109,5 +109,18 @@ public class SocialNvnTests : SocialTest
 		{
 			Assert.Equal(2, nodes[6].owner_forceid);
 		}
+	}
+
+	// The judgement of a war, told over the chat channel (Remind row of type 1): "atlas,war,map,result,force
+	// values". Only a war the player fights in makes a line, and a won one asks for the world info again.
+	[Fact]
+	public void AJudgementOfAWarThePlayerIsNotInMakesNoLine()
+	{
+		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
+		int asked = SentCount("Cs_nvn_Gain_World_Info");
+
+		Reply("Sc_Chat_Msg", Obj("type", (int)NetworkChatMsg.ChatMsgType.NVN_JUDGEMENT_REMIND, "msg", "8,2,1203,1,5,9,2"));
+
+		Assert.Equal(asked, SentCount("Cs_nvn_Gain_World_Info"));
 	}
 }

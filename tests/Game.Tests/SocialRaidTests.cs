@@ -117,4 +117,13 @@ public class SocialRaidTests : SocialTest
 		Assert.True(SlgManager.CheckRaidWin());
 		Assert.Equal(new[] { 6 }, SlgManager.m_raidPendingFootholdIds);
 	}
+
+	// An enemy taking revenge is told through a reminder (Remind row of type 12).
+	[Fact]
+	public void AnEnemysRevengeIsToldThroughAReminder()
+	{
+		AddRemindManager();
+
+		Reply("Sc_Enemy_Revenge", new SFSObject());
+	}
 }

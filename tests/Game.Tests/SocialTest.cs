@@ -39,6 +39,15 @@ public abstract class SocialTest : GameTest
 		LogInDefaultAccount(DefaultId, "social");
 	}
 
+	/// <summary>
+	/// The UI scene's remind manager, through the OnLogin that the login snapshot (ProcessInitDataFromServer)
+	/// calls: it reads the Remind table's rows.
+	/// </summary>
+	protected static void AddRemindManager()
+	{
+		new GameObject("UIRemindManager").AddComponent<UIRemindManager>().OnLogin();
+	}
+
 	/// <summary>The stand-in server sends the reply; the client takes it in at its next frames.</summary>
 	protected static void Reply(string cmd, ISFSObject parameters)
 	{

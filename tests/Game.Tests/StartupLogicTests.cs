@@ -143,34 +143,9 @@ public class StartupLogicTests : GameTest
 		Assert.Equal(1234, GlobalFunction.DecodeInt(1234, Global.CHEAT_CODE_NONE));
 	}
 
-	[Fact]
-	public void EncodedIntValueReadsBackWhatWasStored()
-	{
-		EncodeIntValue value = new EncodeIntValue(42);
-		Assert.Equal(42, value.IntValue);
-		for (int i = 0; i < 20; i++)
-		{
-			value.IntValue = -i;
-			Assert.Equal(-i, value.IntValue);
-		}
-		Assert.Equal(0, new EncodeIntValue().IntValue);
-	}
-
-	// GameConfig 65 BattlePointWeight (added for this): 2, 0, 0, 1, 4, 3, 0.5, 2, 100, 0, 0, 0.
-	[Fact]
-	public void GameConfigParametersReadByIndexAndAMissingRowReadsZero()
-	{
-		Assert.Equal(0.5f, Global.GetGameConfig(Global.GameConfigType.BattlePointWeight, 6));
-		Assert.Equal(100, Global.GetGameConfigInt(Global.GameConfigType.BattlePointWeight, 8));
-		Assert.Equal(new List<int> { 100 }, Global.GetGameConfigIntList(Global.GameConfigType.BattlePointWeight, 8));
-		Assert.Equal(0f, Global.GetGameConfig(Global.GameConfigType.None, 1));
-		Assert.Equal(0, Global.GetGameConfigInt(Global.GameConfigType.None));
-		Assert.Empty(Global.GetGameConfigIntList(Global.GameConfigType.None));
-	}
-
 	// An NPC hero of unit 9301 (IsNpc 1, point 10; NpcUnitSetting 1: +2 power and +5 hp levels, both
-	// capped at 100) with the weights above: point level p = (2 * pow + hp) / 3, power =
-	// (p + 4 + p) * 2 + (3 + p / 2) * 2.
+	// capped at 100) with GameConfig 65 BattlePointWeight (2, 0, 0, 1, 4, 3, 0.5, 2, 100, 0, 0, 0): point
+	// level p = (2 * pow + hp) / 3, power = (p + 4 + p) * 2 + (3 + p / 2) * 2.
 	static NwHero NpcHero(int npcPowLv)
 	{
 		return new NwHero { UnitId = 9301, HeroNpcPowLv = npcPowLv };

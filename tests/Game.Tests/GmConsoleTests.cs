@@ -161,6 +161,99 @@ public class GmConsoleTests : GmScreenTest
 		Assert.Contains(Global.GetString(101016), GmStage.Alerts());
 	}
 
+	// The GM picks each push type by its text; the panel shown is that type's, and its send button sends it.
+	// The award broadcast checks its gift list first, which the shipped gift table has no rows for.
+	[Fact]
+	public void PushPickerShowsAndSendsTheChosenType()
+	{
+		StandInConnection c = LogIn();
+		gm.PushPopupList = Child(gm.Push, "Type").AddComponent<UIPopupList>();
+		GameObject[] panels =
+		{
+			gm.PushUnicastPush = Child(gm.Push, "Unicast"),
+			gm.PushTagPush = Child(gm.Push, "Tag"),
+			gm.PushBoradcastPush = Child(gm.Push, "Broadcast"),
+			gm.PushBoradcastPushWithAwards = Child(gm.Push, "BroadcastWithAwards"),
+		};
+		gm.PushUnicastContent = Label(gm.PushUnicastPush, "hello");
+		gm.PushUnicastNickname = Label(gm.PushUnicastPush, "bob");
+		gm.PushTagContent = Label(gm.PushTagPush, "hello");
+		gm.PushTagTag = Label(gm.PushTagPush, "vip");
+		gm.PushBroadcastContent = Label(gm.PushBoradcastPush, "hello");
+		string[] sends = { "SendUnicastPush", "SendTagPush", "SendBroadcastPush" };
+		GmStage.Press(gm, "ShowPush");
+
+		Assert.Equal(4, gm.PushPopupList.items.Distinct().Count());
+		for (int type = 3; type >= 0; type--)
+		{
+			gm.PushPopupList.selection = gm.PushPopupList.items[type];
+			Assert.Equal(new[] { type }, Enumerable.Range(0, 4).Where(i => panels[i].activeSelf));
+			if (type < 3)
+			{
+				GmStage.Press(gm, sends[type]);
+				EngineLoop.Tick();
+				Assert.Equal(type, GmStage.Last(c, "Cs_GM_Send_Push").Parameters.GetInt("type"));
+			}
+		}
+	}
+
+	// The GM picks each event type by its text: start sends that type, and stop sends only for the top-up type,
+	// the one the screen can stop. Slogan and top-up events check their gift lists first, which the shipped
+	// gift table has no rows for, so they alert instead of starting.
+	[Fact]
+	public void EventPickerStartsAndStopsTheChosenType()
+	{
+		StandInConnection c = LogIn();
+		gm.EventActivityName = Child(gm.Event, "Name").AddComponent<UIInput>();
+		gm.EventActivityDesc = Child(gm.Event, "Desc").AddComponent<UIInput>();
+		gm.EventRaidBoss = Child(gm.Event, "Boss").AddComponent<UIInput>();
+		gm.EventGiftList = Child(gm.Event, "Gifts").AddComponent<UIInput>();
+		gm.EventGiftList_1 = Child(gm.Event, "Gifts1").AddComponent<UIInput>();
+		EnterEvent(DateTime.Now.Year + 1);
+		gm.EventActivityName.text = "Spring";
+		gm.EventActivityDesc.text = "More loot";
+		gm.EventRaidBoss.text = "5";
+		gm.EventGiftList.text = "9";
+		gm.EventGiftList_1.text = "9";
+		// The picker's types in their order.
+		GmDefine.EventType[] listed =
+		{
+			GmDefine.EventType.Code, GmDefine.EventType.Slogen, GmDefine.EventType.Walnutriums, GmDefine.EventType.Resources,
+			GmDefine.EventType.KeepingOnline, GmDefine.EventType.RaidBoss, GmDefine.EventType.BossRush, GmDefine.EventType.HcNum1,
+			GmDefine.EventType.MoreExp, GmDefine.EventType.MoreTicket, GmDefine.EventType.MoreScore, GmDefine.EventType.ServerStop,
+		};
+
+		int topUp = Array.IndexOf(listed, GmDefine.EventType.HcNum1);
+
+		Assert.Equal(listed.Length, gm.EventPopupList.items.Distinct().Count());
+		for (int i = 0; i < listed.Length; i++)
+		{
+			gm.EventPopupList.selection = gm.EventPopupList.items[i];
+			int started = GmStage.Count(c, "Cs_GM_Start_Event");
+			GmStage.Press(gm, "StartEvent");
+			GmStage.Press(gm, "StopEvent");
+			EngineLoop.Tick();
+			if (listed[i] == GmDefine.EventType.Slogen || i == topUp)
+			{
+				Assert.Equal(started, GmStage.Count(c, "Cs_GM_Start_Event"));
+				Assert.Contains(Global.GetString(101012) + "9", StartupStage.Alerts());
+			}
+			else
+			{
+				Assert.Equal((int)listed[i], GmStage.Last(c, "Cs_GM_Start_Event").Parameters.GetInt("type"));
+			}
+			Assert.Equal(i < topUp ? 0 : 1, GmStage.Count(c, "Cs_GM_Stop_Event"));
+		}
+		Assert.Equal((int)GmDefine.EventType.HcNum1, GmStage.Last(c, "Cs_GM_Stop_Event").Parameters.GetInt("type"));
+	}
+
+	private static UILabel Label(GameObject panel, string text)
+	{
+		UILabel label = Child(panel, text).AddComponent<UILabel>();
+		label.text = text;
+		return label;
+	}
+
 	private void EnterEvent(int year)
 	{
 		GmStage.Press(gm, "ShowEvent");

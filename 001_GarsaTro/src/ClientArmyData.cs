@@ -2811,7 +2811,7 @@ public class ClientArmyData : MonoBehaviour
                     {
                         break;
                     }
-                    if ( IsPlaying( Global.ActionSlgMove ) || IsPlaying( Global.ActionMove ) || IsPlaying( Global.ActionWinSlg ) || !m_guider.m_actionManager.m_isPlaying )
+                    if ( IsPlaying( Global.ActionSlgMove ) || IsPlaying( Global.ActionMove ) || IsPlaying( Global.ActionWinSlg ) || !IsPlaying() )
                     {
                         loop1 = false;
                     }

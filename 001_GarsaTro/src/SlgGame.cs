@@ -3,10 +3,11 @@ using UnityEngine;
 using VelbeRio.Table;
 
 /// <summary>
-/// Controller of an SLG map scene (own territory, raid, PvE and NvN maps). It binds the client
-/// footholds and armies to SlgManager's data, keeps the selected army and foothold, the tutorial
-/// indicator, the path lines and their arrows and the entrance effects, and ticks the SLG
-/// simulation (SlgManager.Update) every frame while the game is not paused.
+/// Controller of an SLG map scene (own territory, raid, PvE and NvN maps). Its start loads the
+/// map of the current mode into SlgManager and binds the client footholds and armies to that
+/// data; it keeps the selected army and foothold, the tutorial indicator, the path lines and
+/// their arrows and the entrance effects, and ticks the SLG simulation (SlgManager.Update)
+/// every frame while the game is not paused.
 /// The path line prefab holds, for one link drawn from its origin along +z over one unit, line
 /// segments and "Child" groups that each hold one arrow (ClientArmyData walks this layout).
 /// </summary>
@@ -77,13 +78,26 @@ public class SlgGame : MonoBehaviour
 		E_TempLateId = GetMapTemplateId();
 		SlgManager.CUR_MAP_TEMPLET = E_TempLateId;
 
+		LoadMap();
 		BindFootholds();
 		CreatePathLines();
+		foreach (NwSlgArmy army in SlgManager.GetArmyList())
+		{
+			if (army.m_clientPlayer == null)
+			{
+				AddNewPlayerArmy(army);
+			}
+		}
+		if (SlgManager.IsInNVNMode())
+		{
+			SlgManager.InitNvNArmy();
+		}
 
 		NwFoothold cityFh = SlgManager.GetFhViaBuildingKind(DataTables.GameConst.CityBuildingKind);
 		if (cityFh != null)
 		{
 			E_cityFootholdId = cityFh.m_id;
+			LobbyNetworkManager.TerrCoreBuildId = cityFh.m_id;
 		}
 		isStart = true;
 	}
@@ -136,6 +150,50 @@ public class SlgGame : MonoBehaviour
 		}
 		Tab_Map tabMap = TableManager.GetMapByID(mapId);
 		return tabMap != null ? tabMap.MapTempletID : 0;
+	}
+
+	/// <summary>
+	/// Fills the map of the current mode, which every mode switch left empty: the footholds (the
+	/// own or the raided city, or the PvE/NvN map file), my armies and, in a raid, the defender's,
+	/// and the map event listener of the mode.
+	/// </summary>
+	void LoadMap()
+	{
+		Global.FthOwnerType myForces = Global.FthOwnerType.Forces_1;
+		if (SlgManager.IsInPvEMode() || SlgManager.IsInNVNMode())
+		{
+			myForces = (Global.FthOwnerType)SlgManager.PLAYER_FORCE_ID;
+			SlgManager.InitSingleMapData(SlgManager.IsInPvEMode() ? SlgManager.PVE_MAP_ID : SlgManager.NVN_MAP_ID);
+		}
+		else if (SlgManager.IsInRaidMode())
+		{
+			myForces = Global.FthOwnerType.Forces_2;
+			SlgManager.InitNetWorkMapData(LobbyNetworkManager.enemyPlayerCity.ToSFSArray());
+		}
+		else
+		{
+			SlgManager.InitNetWorkMapData(LobbyNetworkManager.playerCity.ToSFSArray());
+		}
+		SlgManager.SetMySelfForces(myForces);
+		SlgManager.InitNetWorkArmyData(LobbyNetworkManager.playerArmy.ToSFSArray(), SlgManager.GetMySelfName(), myForces);
+
+		if (SlgManager.IsInPvEMode())
+		{
+			MapFunctionLisener.RegisterPveLisener();
+		}
+		else if (SlgManager.IsInNVNMode())
+		{
+			MapFunctionLisener.RegisterNvnLisener();
+		}
+		else if (SlgManager.IsInRaidMode())
+		{
+			SlgManager.InitNetWorkArmyData(LobbyNetworkManager.enemyPlayerArmy.ToSFSArray(), LobbyNetworkManager.enemyPlayerInfo.GetNickName(), SlgManager.GetRaidEnemyForcesId());
+			MapFunctionLisener.RegisterRaidLisener();
+		}
+		else
+		{
+			MapFunctionLisener.RegisterSelfLisener();
+		}
 	}
 
 	#region footholds

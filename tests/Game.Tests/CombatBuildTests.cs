@@ -6,13 +6,17 @@ using Xunit;
 // J23 Node build operations
 public class CombatBuildTests : CombatTest
 {
+	// BuildingBase row 7103: the city (kind 1011).
+	const int City = 7103;
+
+	// The build screens send the city foothold, which the territory scene's start names, as the core.
 	[Fact]
 	public void RebuildIsSentAndTheServersReplyChangesTheFootholdAndResources()
 	{
 		Login();
-		SetCity(Foothold(3, 100));
+		EnterTerritory(Foothold(1, City), Foothold(3, 100));
 
-		LobbyNetworkManager.SendRebuildFoothold(3, 200, 1, 2, 4);
+		LobbyNetworkManager.SendRebuildFoothold(3, 200, LobbyNetworkManager.TerrCoreBuildId, 2, 4);
 
 		ISFSObject sent = SentOnce("Cs_City_Rebuild");
 		Assert.Equal((byte)3, sent.GetByte("fid"));
@@ -44,7 +48,7 @@ public class CombatBuildTests : CombatTest
 	public void BuildOperationsAreOnlySentOnTheOwnTerritory()
 	{
 		Login();
-		SetCity(Foothold(3, 100));
+		EnterTerritory(Foothold(3, 100));
 		SlgManager.SetSlgMode(SlgManager.SlgMode.Network_PVE_Mode);
 
 		LobbyNetworkManager.SendRebuildFoothold(3, 200, 1, 2, 4);
@@ -65,7 +69,7 @@ public class CombatBuildTests : CombatTest
 		ISFSObject off = Foothold(5, 100);
 		off.PutBool("oa", false);
 		off.PutBool("pa", false);
-		SetCity(off);
+		EnterTerritory(off);
 		NwFoothold city = LobbyNetworkManager.playerCity.GetFootholdInfoById(5);
 
 		LobbyNetworkManager.SendChangeFootholdOperate(5, true);
@@ -99,7 +103,7 @@ public class CombatBuildTests : CombatTest
 	public void LevelUpAndBreakOutRepliesSetTheNewBuildingOnCityAndMap()
 	{
 		Login();
-		SetCity(Foothold(3, 100), Foothold(4, 100));
+		EnterTerritory(Foothold(3, 100), Foothold(4, 100));
 		NwFoothold function = new NwFoothold();
 
 		SFSObject levelUp = new SFSObject();
@@ -127,10 +131,9 @@ public class CombatBuildTests : CombatTest
 	public void OccupierChangeSetsTheOwnerAndRecordsTheNodeOnce()
 	{
 		Login();
-		new GameObject("SlgGame").AddComponent<SlgGame>();
 		ISFSObject node = Foothold(6, 100, Global.FthOwnerType.Forces_2);
 		node.PutBool("oa", false);
-		SetCity(node);
+		EnterTerritory(node);
 		SlgManager.receivedExploreOccupyFhId.Clear();
 
 		SFSObject reply = new SFSObject();

@@ -33,8 +33,7 @@ public class CombatBuildingUpgradeTests : CombatTest
 	public void UpgradeStartFillsTheCommandSlotAndTakesTheCostTheServerNames()
 	{
 		Login();
-		new GameObject("SlgGame").AddComponent<SlgGame>();
-		SetCity(Foothold(3, 100));
+		EnterTerritory(Foothold(3, 100));
 		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0), Slot(1, Global.CommandSlotType.None, 0, 0));
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, 1000);
 
@@ -60,12 +59,12 @@ public class CombatBuildingUpgradeTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// The order finishes while the territory scene is still loading: its model waits for the scene.
 	[Fact]
 	public void AFinishedBuildingOrderSetsTheNewBuildingAndIsRememberedOnce()
 	{
 		Login();
-		new GameObject("SlgGame").AddComponent<SlgGame>();
-		SetCity(Foothold(3, 100));
+		GotoTerritory(new[] { Foothold(3, 100) });
 		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
 		NetworkCommandSlot.ToAddUpgradeModelIds.Clear();
 
@@ -121,7 +120,7 @@ public class CombatBuildingUpgradeTests : CombatTest
 	public void UnlockingALockedMineSetsItsBuildingAndMarksTheGoldMineNew()
 	{
 		Login();
-		SetCity(Foothold(9, DataTables.GameConst.LockedMineBuildingId));
+		EnterTerritory(Foothold(9, DataTables.GameConst.LockedMineBuildingId));
 
 		NetworkBuilding.SendTerritoryBuildingUnlock(9);
 		Assert.Equal(9, SentOnce("Cs_Building_Unlock").GetInt("fhId"));

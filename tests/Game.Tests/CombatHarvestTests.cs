@@ -26,7 +26,7 @@ public class CombatHarvestTests : CombatTest
 	public void GainingResourcesIsSentAndTheFunctionUpdateBringsTheNewAmounts()
 	{
 		Login();
-		SetCity(Foothold(3, NodeBuilding));
+		EnterTerritory(Foothold(3, NodeBuilding));
 
 		LobbyNetworkManager.SendGainRes(3, 0, 2);
 
@@ -57,7 +57,7 @@ public class CombatHarvestTests : CombatTest
 	public void ServerFunctionsTakeStartCountAndLifetimeFromTheirThreeParameters()
 	{
 		Login();
-		SetCity(Foothold(3, NodeBuilding));
+		EnterTerritory(Foothold(3, NodeBuilding));
 
 		SFSObject reply = new SFSObject();
 		reply.PutByte("fid", 3);

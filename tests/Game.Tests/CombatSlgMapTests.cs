@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -5,41 +6,115 @@ using Xunit;
 // J22 SLG map simulation
 public class CombatSlgMapTests : CombatTest
 {
+	// BuildingBase row 7103: the city (kind 1011). BuildingBase/BattleAttribute row 7101: a plain node.
 	// BuildingBase/BattleAttribute row 7102: a building whose own function (NodeFunction 7102) heals up to 5
 	// wounded of each unit of the owner's armies on the node every 10 s.
+	const int City = 7103;
+	const int Node = 7101;
 	const int Infirmary = 7102;
 	const int Melee = 7201;
 	const int HeroUnit = 7204;
 
-	static NwSlgArmy Place(NwSlgArmy army, string owner)
+	/// <summary>
+	/// The territory scene's objects that the map's moves and explores report to: the camera control, the mission
+	/// manager (no missions), a client foothold of each id, and the territory screen as its prefab is wired for the
+	/// newer city map (its UI camera, an explore icon for each icon type, the animated mission tip). The screen
+	/// stands disabled: its Start and Update drive the widgets that only the prefab holds.
+	/// </summary>
+	static void BuildTerritoryScene(params byte[] footholdIds)
 	{
-		SFSArray armies = new SFSArray();
-		armies.AddSFSObject(army.ToSFSObject());
-		SlgManager.InitNetWorkArmyData(armies, owner, army.ArmyOwnerType);
-		NwSlgArmy placed = SlgManager.FindArmyDataById(army.ArmyOwnerType, army.m_armyId);
-		placed.m_curFhId = army.m_curFhId;
-		// The army's model on the map.
-		ClientArmyData client = new GameObject("Army_" + army.m_armyId).AddComponent<ClientArmyData>();
-		client.playerData = placed;
-		placed.m_clientPlayer = client;
-		return placed;
+		GameObject camera = new GameObject("Main Camera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<SlgCameraControl>();
+		new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
+		GameObject map = new GameObject("FootholdList");
+		map.SetActive(false);
+		StrategySceneMap sceneMap = map.AddComponent<StrategySceneMap>();
+		foreach (byte id in footholdIds)
+		{
+			ClientFoothold cfh = Child(map, "foothold_" + id).AddComponent<ClientFoothold>();
+			cfh.data.m_id = id;
+			sceneMap.m_list.Add(cfh);
+		}
+		map.SetActive(true);
+
+		GameObject ui = new GameObject("UiSlgManager");
+		ui.SetActive(false);
+		UiSlgManager screen = ui.AddComponent<UiSlgManager>();
+		screen.isNewCity = true;
+		screen.uiCamera = ui.AddComponent<UICamera>();
+		screen.GameUIFhExploreIcons = new GameObject[8];
+		for (int i = 0; i < screen.GameUIFhExploreIcons.Length; i++)
+		{
+			screen.GameUIFhExploreIcons[i] = Child(ui, "ExploreIcon" + i);
+		}
+		screen.missionTipObj = Child(ui, "MissionTip");
+		screen.missionTipObj.AddComponent<Animation>();
+		screen.enabled = false;
+		ui.SetActive(true);
+	}
+
+	static NwSlgArmy Mine(int armyId)
+	{
+		return SlgManager.FindArmyDataById(Global.FthOwnerType.Forces_1, armyId);
+	}
+
+	[Fact]
+	public void TheTerritorySceneLoadsTheRepliedCityAndArmiesAndItsArmiesMoveAndExplore()
+	{
+		Login();
+		BuildTerritoryScene(1, 2, 3, 4);
+		EnterTerritory(new[] { Foothold(1, City, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1, 3, 4),
+			Foothold(3, Node, Global.FthOwnerType.Forces_1, 2), Foothold(4, Node, Global.FthOwnerType.Forces_1, 2) },
+			Army(1, 0, Melee, 20, 0, Hero(HeroUnit, 100)), Army(2, 0, Melee, 20, 0, Hero(HeroUnit, 100)));
+
+		Assert.Equal(new byte[] { 1, 2, 3, 4 }, SlgManager.GetFhData().ConvertAll(fh => fh.m_id));
+		Assert.All(SlgManager.GetFhData(), fh => Assert.NotNull(fh.GetOwner()));
+		List<NwSlgArmy> armies = SlgManager.FindMySelfArmy();
+		Assert.Equal(new byte[] { 1, 2 }, armies.ConvertAll(a => a.m_armyId));
+		Assert.All(armies, a => Assert.NotNull(a.m_clientPlayer));
+		Assert.Equal(1, LobbyNetworkManager.TerrCoreBuildId);
+
+		// An army put on the map moves on to a neighbouring foothold and reports the node it reached.
+		NwSlgArmy army = Mine(1);
+		SlgGame.Active.ProcessSelectArmy(1);
+		SlgGame.Active.DispathArmyByFhId(army, 2);
+		EngineLoop.RunFrames(5, 1f);
+		SlgGame.Active.DispatchArmy(3, true);
+		Assert.Equal(NwSlgArmy.State.MOVE, army.ArmyState);
+		EngineLoop.RunFrames(5, 1f);
+		Assert.Equal(new Vector3(30f, 0f, 0f), army.m_clientPlayer.transform.position);
+		ISFSObject node = Sent("Cs_Army_Update_NodeId")[^1];
+		Assert.Equal(new byte[] { 1, 3 }, new[] { node.GetByte("armyId"), node.GetByte("nodeId") });
+		Assert.Equal(3, LobbyNetworkManager.playerArmy.GetArmy(1).m_NodeId);
+
+		// The explore icon of its foothold sends the army exploring; the explore is asked of the server.
+		Assert.True(SlgManager.FindFhDataById(3).GetOwner().ActiveExploreButtonClick());
+		Assert.Equal(NwSlgArmy.State.EXPLORE, army.ArmyState);
+		EngineLoop.RunFrames(3, 1f);
+		Assert.Single(Sent("Cs_Explore_fh"));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]
 	public void TheMapSceneTicksTheBuildingsThatHealTheOwnersWounded()
 	{
-		new GameObject("DataTables").AddComponent<DataTables>();
-		SetCity(Foothold(3, Infirmary));
-		NwSlgArmy mine = Place(Army(1, 3, Melee, 20, 20, Hero(HeroUnit, 100)), "me");
-		NwSlgArmy enemy = Place(Army(2, 3, Melee, 20, 20, Hero(HeroUnit, 100), Global.FthOwnerType.Forces_2), "them");
-		new GameObject("SlgGame").AddComponent<SlgGame>();
+		Login();
+		BuildTerritoryScene(3, 4);
+		EnterTerritory(new[] { Foothold(3, Infirmary), Foothold(4, Infirmary, Global.FthOwnerType.Forces_2) },
+			Army(1, 0, Melee, 20, 20, Hero(HeroUnit, 100)), Army(2, 0, Melee, 20, 20, Hero(HeroUnit, 100)));
+		SlgGame.Active.DispathArmyByFhId(Mine(1), 3);
+		SlgGame.Active.DispathArmyByFhId(Mine(2), 4);
 
-		EngineLoop.RunFrames(25, 1f);
+		EngineLoop.RunFrames(15, 1f);
+		// The server answers the heartbeat that the client sends after 10 quiet seconds.
+		Reply("Sc_Check_Connectivity", new SFSObject());
+		EngineLoop.RunFrames(10, 1f);
 
-		Assert.Equal(30, mine.m_unit_1.unitCount);
-		Assert.Equal(10, mine.m_unit_1.hurtCount);
-		Assert.Equal(5, mine.m_clientPlayer.RESUME_HURT_NUM);
-		Assert.Equal(20, enemy.m_unit_1.hurtCount);
+		Assert.Equal(30, Mine(1).m_unit_1.unitCount);
+		Assert.Equal(10, Mine(1).m_unit_1.hurtCount);
+		Assert.Equal(5, Mine(1).m_clientPlayer.RESUME_HURT_NUM);
+		Assert.Equal(20, Mine(2).m_unit_1.hurtCount);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -47,14 +122,16 @@ public class CombatSlgMapTests : CombatTest
 	[Fact]
 	public void NothingIsHealedWhileTheMapIsPausedAndTheMissedPeriodsCountOnResume()
 	{
-		new GameObject("DataTables").AddComponent<DataTables>();
-		SetCity(Foothold(3, Infirmary));
-		NwSlgArmy mine = Place(Army(1, 3, Melee, 20, 20, Hero(HeroUnit, 100)), "me");
-		new GameObject("SlgGame").AddComponent<SlgGame>();
-		EngineLoop.Tick(0f);
+		Login();
+		BuildTerritoryScene(3);
+		EnterTerritory(new[] { Foothold(3, Infirmary) }, Army(1, 0, Melee, 20, 20, Hero(HeroUnit, 100)));
+		NwSlgArmy mine = Mine(1);
+		SlgGame.Active.DispathArmyByFhId(mine, 3);
 		SlgManager.Pause();
 
-		EngineLoop.RunFrames(25, 1f);
+		EngineLoop.RunFrames(15, 1f);
+		Reply("Sc_Check_Connectivity", new SFSObject());
+		EngineLoop.RunFrames(10, 1f);
 		Assert.Equal(20, mine.m_unit_1.hurtCount);
 
 		SlgManager.Resume();

@@ -19,6 +19,7 @@ public abstract class CombatTest : GameTest
 		LeaveMap();
 		SlgManager.Attacker = null;
 		SlgManager.BeAttacker = null;
+		LobbyNetworkManager.TerrCoreBuildId = 0;
 		UiLoading.LOAD_SCENE_NAME = string.Empty;
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
 		// A player with no lord level, currency or template until a test gives them.
@@ -105,8 +106,9 @@ public abstract class CombatTest : GameTest
 		return Assert.Single(Sent(cmd));
 	}
 
-	/// <summary>A foothold record as the server sends it (NwFoothold.ToSFSObject keys).</summary>
-	protected static ISFSObject Foothold(int id, int buildId, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1)
+	/// <summary>A foothold record as the server sends it (NwFoothold.ToSFSObject keys): at x = 10 times its id,
+	/// linked to those footholds.</summary>
+	protected static ISFSObject Foothold(int id, int buildId, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1, params byte[] links)
 	{
 		NwFoothold fh = new NwFoothold();
 		fh.m_id = (byte)id;
@@ -114,21 +116,89 @@ public abstract class CombatTest : GameTest
 		fh.m_currentOwnerType = owner;
 		fh.m_defaultBuildId = buildId;
 		fh.m_currentBuildId = buildId;
+		fh.m_pX = 10f * id;
+		fh.m_linkFT.AddRange(links);
 		return fh.ToSFSObject();
 	}
 
-	/// <summary>The player's city and the SLG map hold the same footholds, as on the own territory.</summary>
-	protected static void SetCity(params ISFSObject[] footholds)
+	/// <summary>
+	/// The player's state as Sc_Goto_Terr brings it (the keys ProcessInitDataFromServer reads): a finished
+	/// tutorial, territory template 2, that city and those armies.
+	/// </summary>
+	static SFSObject Territory(ISFSObject[] city, NwSlgArmy[] armies)
 	{
-		SFSArray city = new SFSArray();
-		SFSArray map = new SFSArray();
-		foreach (ISFSObject fh in footholds)
+		SFSObject dt = new SFSObject();
+		dt.PutLong("time", 1700000000L);
+		dt.PutSFSArray("serverActivity", new SFSArray());
+		SFSObject info = new SFSObject();
+		info.PutUtfString("nickName", "Aldric");
+		info.PutInt("templateId", 2);
+		info.PutInt("commandPoint", 5);
+		dt.PutSFSObject("playerInfo", info);
+		dt.PutSFSObject("playerRes", Res(0));
+		dt.PutSFSArray("playerCity", Arr(city));
+		dt.PutSFSArray("playerArmyTroop", new SFSArray());
+		SFSArray armyArray = new SFSArray();
+		foreach (NwSlgArmy army in armies)
 		{
-			city.AddSFSObject(fh);
-			map.AddSFSObject(fh);
+			armyArray.AddSFSObject(army.ToSFSObject());
 		}
-		LobbyNetworkManager.playerCity.FromSFSArray(city);
-		SlgManager.InitNetWorkMapData(map);
+		dt.PutSFSArray("playerArmy", armyArray);
+		SFSObject recode = new SFSObject();
+		recode.PutUtfString("dyndata", string.Empty);
+		recode.PutUtfString("activityDyndata", string.Empty);
+		recode.PutUtfString("activityDyn2data", string.Empty);
+		dt.PutSFSObject("playerGameRecode", recode);
+		SFSObject privilege = new SFSObject();
+		privilege.PutUtfString("privilegedata", string.Empty);
+		dt.PutSFSObject("playerPrivilege", privilege);
+		SFSObject misc = new SFSObject();
+		misc.PutInt("tutorialProgress", (int)Tutorial.TutorialStep.TutorialFinished);
+		foreach (string key in new[] { "allData", "gainData", "selectData", "funTutorial", "tipsState", "gachaEventId", "gachaPreGetIndex", "gachaGetIndex" })
+		{
+			misc.PutIntArray(key, new int[0]);
+		}
+		misc.PutUtfString("ShopCd", string.Empty);
+		misc.PutUtfString("buildEquipItem", string.Empty);
+		dt.PutSFSObject("playerMisc", misc);
+		SFSObject ban = new SFSObject();
+		ban.PutUtfString("banLoginReadson", string.Empty);
+		ban.PutUtfString("banGlobalChatReason", string.Empty);
+		dt.PutSFSObject("playerBanInfo", ban);
+		dt.PutSFSArray("playerGiftPackage", new SFSArray());
+		dt.PutSFSArray("playerCommandSlot", new SFSArray());
+		dt.PutSFSArray("playerHero", new SFSArray());
+		SFSObject tower = new SFSObject();
+		tower.PutIntArray("failHeroList", new int[0]);
+		tower.PutSFSArray("enemyArray", new SFSArray());
+		dt.PutSFSObject("playerAncientTower", tower);
+		dt.PutFloatArray("rsStarData", new float[0]);
+		return dt;
+	}
+
+	/// <summary>
+	/// The server's Sc_Goto_Terr reply with that city and those armies. Its scene switch needs the loading screen,
+	/// which only a scene supplies: the handler stops there, after the records are filled and the mode is set.
+	/// </summary>
+	protected static void GotoTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
+	{
+		BuildWaitingOverlay();
+		Reply("Sc_Goto_Terr", Territory(city, armies));
+		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
+		EngineLoop.Exceptions.Clear();
+	}
+
+	/// <summary>The territory entry, then the start of its map scene's SlgGame, which loads the map.</summary>
+	protected static void EnterTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
+	{
+		GotoTerritory(city, armies);
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		EngineLoop.Tick();
+	}
+
+	protected static void EnterTerritory(params ISFSObject[] city)
+	{
+		EnterTerritory(city, new NwSlgArmy[0]);
 	}
 
 	/// <summary>A hero record as the server sends it (NwHero.ToSFSObject keys) of that unit.</summary>

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 // J9 Map node data
-// Map 9301 -> MapTemplet 9301 -> MapInfo 9301 "StartupMap" -> Table/public/mapInfo/StartupMap.txt (3 nodes).
-public class StartupMapTests : GameTest
+// Map 9301 -> MapTemplet 9301 (the desert scene) -> MapInfo 9301 "StartupMap" -> Table/public/mapInfo/StartupMap.txt
+// (3 nodes).
+public class StartupMapTests : CombatTest
 {
 	const int MapId = 9301;
 	const int Atlas = 9301;
@@ -15,22 +17,40 @@ public class StartupMapTests : GameTest
 		SlgManager.NVN_MAP_ATLARS = 0;
 		SlgManager.NVN_MAP_WARINDEX = 0;
 		NetworkNVN.serverNvnInfo.ClearServerNvnInfo();
-		SlgManager.InitNetWorkMapData(new SFSArray());
 		base.Dispose();
 	}
 
 	static NwFoothold Node(int id)
 	{
-		return SlgManager.GetFootholdList().Find(fh => fh.m_id == id);
+		return SlgManager.FindFhDataById(id);
+	}
+
+	/// <summary>
+	/// The server's reply that switches to a map, then the start of the map scene's SlgGame, which loads the map.
+	/// The switch needs the loading screen, which only a scene supplies: the handler stops there.
+	/// </summary>
+	static void EnterMap(string cmd, ISFSObject reply)
+	{
+		Reply(cmd, reply);
+		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
+		EngineLoop.Exceptions.Clear();
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		EngineLoop.Tick();
 	}
 
 	[Fact]
 	public void MapNodesAreReadFromTheMapInfoFileTheTablesName()
 	{
-		SlgManager.IS_NVN_MAP = false;
+		Login();
+		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 3, 7201, 20, 0, Hero(7204)), Army(2, 0, 7201, 20, 0, Hero(7204)));
 
-		SlgManager.InitSingleMapData(MapId);
+		SFSObject entry = new SFSObject();
+		entry.PutBool("IsOk", true);
+		entry.PutInt("mapid", MapId);
+		entry.PutInt("atlasId", 11);
+		EnterMap("Sc_Pve_Entry_Map", entry);
 
+		Assert.True(SlgManager.IsInPvEMode());
 		List<NwFoothold> nodes = SlgManager.GetFootholdList();
 		Assert.Equal(new byte[] { 1, 2, 3 }, nodes.ConvertAll(fh => fh.m_id));
 		NwFoothold first = Node(1);
@@ -46,26 +66,39 @@ public class StartupMapTests : GameTest
 		Assert.Equal(new[] { 10.5f, 0f, -4.25f, 0f, 90f, 0f }, new[] { second.m_pX, second.m_pY, second.m_pZ, second.m_rX, second.m_rY, second.m_rZ });
 		Assert.Equal(new byte[] { 1 }, second.m_linkFT);
 		Assert.False(Node(3).m_pathActive);
+		// My armies come onto the map on the force the entry gave.
+		Assert.Equal(Global.FthOwnerType.Forces_1, SlgManager.GetMyForcesId());
+		Assert.Equal(new byte[] { 1, 2 }, SlgManager.FindMySelfArmy().ConvertAll(a => a.m_armyId));
+		Assert.All(SlgManager.FindMySelfArmy(), a => Assert.NotNull(a.m_clientPlayer));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// An NvN war in its exploring state (2) is played on the PvE scene of its map.
 	[Fact]
 	public void NvnMapTakesTheCurrentOwnersTheServerReported()
 	{
+		Login();
 		NetworkNVN.serverNvnInfo.AddServerNvnInfo(new NwServerNvnInfo { m_mapatlas = Atlas });
 		SFSArray owners = new SFSArray();
 		owners.AddSFSObject(NodeInfo(2, 4));
 		owners.AddSFSObject(NodeInfo(3, 0));
-		Assert.True(NetworkNVN.serverNvnInfo.UpdateServerNvnNodeInfo(Atlas, 1, owners));
-		SlgManager.IS_NVN_MAP = true;
-		SlgManager.NVN_MAP_ATLARS = Atlas;
-		SlgManager.NVN_MAP_WARINDEX = 1;
+		SFSObject entry = new SFSObject();
+		entry.PutBool("IsOK", true);
+		entry.PutInt("atlarsId", Atlas);
+		entry.PutInt("froceId", 3);
+		entry.PutInt("warIndex", 1);
+		entry.PutInt("state", 2);
+		entry.PutInt("mapId", MapId);
+		entry.PutSFSArray("nodeInfo", owners);
 
-		SlgManager.InitSingleMapData(MapId);
+		EnterMap("Sc_nvn_Goto_Battle_Ok", entry);
 
 		Assert.Equal(Global.FthOwnerType.Forces_1, Node(1).m_currentOwnerType);
 		Assert.Equal(Global.FthOwnerType.Forces_4, Node(2).m_currentOwnerType);
 		Assert.Equal(Global.FthOwnerType.Forces_0, Node(3).m_currentOwnerType);
 		Assert.Equal(Global.FthOwnerType.Forces_3, Node(3).m_defaultOwnerType);
+		Assert.Equal(Global.FthOwnerType.Forces_3, SlgManager.GetMyForcesId());
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	static ISFSObject NodeInfo(int node, int force)

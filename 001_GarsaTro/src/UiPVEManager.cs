@@ -555,7 +555,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     void OpenAllyManager()
     {
-        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.AllyManager, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UI_ARMYGROUP, true, true);
     }
 
     /// <summary>
@@ -694,7 +694,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     private void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive((int)UIInfo.Inside_HeroGeneral_Person, false, true);
+        UIManager.Active.SetUIActive((int)UIInfo.UI_HERO_GENERAL, false, true);
     }
 
     private void OpenItemShop()

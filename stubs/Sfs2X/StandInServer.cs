@@ -8,7 +8,7 @@ using Sfs2X.Requests;
 namespace Sfs2X
 {
 	/// <summary>
-	/// What the clients talk to instead of a socket. It accepts connections to loopback hosts only,
+	/// What the clients talk to instead of a socket. It accepts connections to 127.0.0.1 and localhost only,
 	/// answers every login with LOGIN (the user name as sent) unless a run asked it to refuse the next one, and
 	/// records every extension request. It computes no game replies: a run or a test queues them with
 	/// QueueExtensionResponse, and the client raises them as EXTENSION_RESPONSE at its next

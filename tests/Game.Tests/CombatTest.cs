@@ -85,10 +85,10 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>The requests with that command the server received, oldest first (the client sends its queue
-	/// at its next frame, which runs first).</summary>
+	/// at its next fixed step, which the frames run first).</summary>
 	protected static List<ISFSObject> Sent(string cmd)
 	{
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 		List<ISFSObject> list = new List<ISFSObject>();
 		foreach (ExtensionCall call in StandInServer.ExtensionRequests)
 		{

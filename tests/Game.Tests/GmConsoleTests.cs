@@ -104,7 +104,7 @@ public class GmConsoleTests : GmScreenTest
 		gm.BanUserLogin.isChecked = true;
 		gm.BanUserBroadcast.isChecked = false;
 		GmStage.Press(gm, "OnBanUser");
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 
 		ExtensionCall ban = GmStage.Last(c, "Cs_GM_Ban_User");
 		if (sentHours < 0)
@@ -138,7 +138,7 @@ public class GmConsoleTests : GmScreenTest
 		int year = DateTime.Now.Year + 1;
 		EnterEvent(year);
 		GmStage.Press(gm, "StartEvent");
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 
 		ISFSObject sent = GmStage.Last(c, "Cs_GM_Start_Event").Parameters;
 		int start = (int)(new DateTime(year, 3, 15, 10, 30, 0) - new DateTime(1970, 1, 1)).TotalSeconds;
@@ -155,14 +155,13 @@ public class GmConsoleTests : GmScreenTest
 		StandInConnection c = LogIn();
 		EnterEvent(2000);
 		GmStage.Press(gm, "StartEvent");
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 
 		Assert.Null(GmStage.Last(c, "Cs_GM_Start_Event"));
 		Assert.Contains(Global.GetString(101016), StartupStage.Alerts());
 	}
 
 	// The GM picks each push type by its text; the panel shown is that type's, and its send button sends it.
-	// The award broadcast checks its gift list first, which the shipped gift table has no rows for.
 	[Fact]
 	public void PushPickerShowsAndSendsTheChosenType()
 	{
@@ -180,7 +179,12 @@ public class GmConsoleTests : GmScreenTest
 		gm.PushTagContent = Label(gm.PushTagPush, "hello");
 		gm.PushTagTag = Label(gm.PushTagPush, "vip");
 		gm.PushBroadcastContent = Label(gm.PushBoradcastPush, "hello");
-		string[] sends = { "SendUnicastPush", "SendTagPush", "SendBroadcastPush" };
+		gm.PushBroadcastWithAwardsContent = Label(gm.PushBoradcastPushWithAwards, "hello");
+		gm.PushBroadcastWithAwardsTitle = Label(gm.PushBoradcastPushWithAwards, "title");
+		gm.PushBroadcastWithAwardsDesc = Label(gm.PushBoradcastPushWithAwards, "desc");
+		gm.PushBroadcastWithAwardsAwards = Label(gm.PushBoradcastPushWithAwards, "9");
+		gm.PushBroadcastWithAwardsHour = Label(gm.PushBoradcastPushWithAwards, "24");
+		string[] sends = { "SendUnicastPush", "SendTagPush", "SendBroadcastPush", "SendBroadcastPushWithAwards" };
 		GmStage.Press(gm, "ShowPush");
 
 		Assert.Equal(4, gm.PushPopupList.items.Distinct().Count());
@@ -188,18 +192,15 @@ public class GmConsoleTests : GmScreenTest
 		{
 			gm.PushPopupList.selection = gm.PushPopupList.items[type];
 			Assert.Equal(new[] { type }, Enumerable.Range(0, 4).Where(i => panels[i].activeSelf));
-			if (type < 3)
-			{
-				GmStage.Press(gm, sends[type]);
-				EngineLoop.Tick();
-				Assert.Equal(type, GmStage.Last(c, "Cs_GM_Send_Push").Parameters.GetInt("type"));
-			}
+			GmStage.Press(gm, sends[type]);
+			EngineLoop.RunFrames(2);
+			Assert.Equal(type, GmStage.Last(c, "Cs_GM_Send_Push").Parameters.GetInt("type"));
+			GmStage.Press(gm, "ShowPush");
 		}
 	}
 
 	// The GM picks each event type by its text: start sends that type, and stop sends only for the top-up type,
-	// the one the screen can stop. Slogan and top-up events check their gift lists first, which the shipped
-	// gift table has no rows for, so they alert instead of starting.
+	// the one the screen can stop.
 	[Fact]
 	public void EventPickerStartsAndStopsTheChosenType()
 	{
@@ -207,14 +208,31 @@ public class GmConsoleTests : GmScreenTest
 		gm.EventActivityName = Child(gm.Event, "Name").AddComponent<UIInput>();
 		gm.EventActivityDesc = Child(gm.Event, "Desc").AddComponent<UIInput>();
 		gm.EventRaidBoss = Child(gm.Event, "Boss").AddComponent<UIInput>();
-		gm.EventGiftList = Child(gm.Event, "Gifts").AddComponent<UIInput>();
-		gm.EventGiftList_1 = Child(gm.Event, "Gifts1").AddComponent<UIInput>();
+		UIInput[] texts =
+		{
+			gm.EventActivityName, gm.EventActivityDesc, gm.EventSlogen = Child(gm.Event, "Slogan").AddComponent<UIInput>(),
+			gm.EventGiftTitle = Child(gm.Event, "Title").AddComponent<UIInput>(), gm.EventGiftDesc = Child(gm.Event, "GiftDesc").AddComponent<UIInput>(),
+			gm.EventGiftTitle_1 = Child(gm.Event, "Title1").AddComponent<UIInput>(), gm.EventGiftDesc_1 = Child(gm.Event, "Desc1").AddComponent<UIInput>(),
+			gm.EventGiftTitle_2 = Child(gm.Event, "Title2").AddComponent<UIInput>(), gm.EventGiftDesc_2 = Child(gm.Event, "Desc2").AddComponent<UIInput>(),
+			gm.EventGiftTitle_3 = Child(gm.Event, "Title3").AddComponent<UIInput>(), gm.EventGiftDesc_3 = Child(gm.Event, "Desc3").AddComponent<UIInput>(),
+			gm.EventGiftTitle_4 = Child(gm.Event, "Title4").AddComponent<UIInput>(), gm.EventGiftDesc_4 = Child(gm.Event, "Desc4").AddComponent<UIInput>(),
+		};
+		UIInput[] gifts =
+		{
+			gm.EventGiftList = Child(gm.Event, "Gifts").AddComponent<UIInput>(), gm.EventGiftList_1 = Child(gm.Event, "Gifts1").AddComponent<UIInput>(),
+			gm.EventGiftList_2 = Child(gm.Event, "Gifts2").AddComponent<UIInput>(), gm.EventGiftList_3 = Child(gm.Event, "Gifts3").AddComponent<UIInput>(),
+			gm.EventGiftList_4 = Child(gm.Event, "Gifts4").AddComponent<UIInput>(),
+		};
 		EnterEvent(DateTime.Now.Year + 1);
-		gm.EventActivityName.text = "Spring";
-		gm.EventActivityDesc.text = "More loot";
+		foreach (UIInput text in texts)
+		{
+			text.text = "Spring";
+		}
+		foreach (UIInput gift in gifts)
+		{
+			gift.text = "9";
+		}
 		gm.EventRaidBoss.text = "5";
-		gm.EventGiftList.text = "9";
-		gm.EventGiftList_1.text = "9";
 		// The picker's types in their order.
 		GmDefine.EventType[] listed =
 		{
@@ -232,16 +250,9 @@ public class GmConsoleTests : GmScreenTest
 			int started = GmStage.Count(c, "Cs_GM_Start_Event");
 			GmStage.Press(gm, "StartEvent");
 			GmStage.Press(gm, "StopEvent");
-			EngineLoop.Tick();
-			if (listed[i] == GmDefine.EventType.Slogen || i == topUp)
-			{
-				Assert.Equal(started, GmStage.Count(c, "Cs_GM_Start_Event"));
-				Assert.Contains(Global.GetString(101012) + "9", StartupStage.Alerts());
-			}
-			else
-			{
-				Assert.Equal((int)listed[i], GmStage.Last(c, "Cs_GM_Start_Event").Parameters.GetInt("type"));
-			}
+			EngineLoop.RunFrames(2);
+			Assert.Equal(started + 1, GmStage.Count(c, "Cs_GM_Start_Event"));
+			Assert.Equal((int)listed[i], GmStage.Last(c, "Cs_GM_Start_Event").Parameters.GetInt("type"));
 			Assert.Equal(i < topUp ? 0 : 1, GmStage.Count(c, "Cs_GM_Stop_Event"));
 		}
 		Assert.Equal((int)GmDefine.EventType.HcNum1, GmStage.Last(c, "Cs_GM_Stop_Event").Parameters.GetInt("type"));
@@ -284,7 +295,7 @@ public class GmConsoleTests : GmScreenTest
 		GmStage.Press(gm, "OnChoosePSLogType", logType.ToString());
 		GmStage.Press(gm, "OnChoosePSType", type.ToString());
 		GmStage.Press(gm, "OnGetPlayerStats");
-		EngineLoop.Tick();
+		EngineLoop.RunFrames(2);
 
 		List<ISFSObject> sent = c.ExtensionRequests.Where(r => r.Command == "Cs_GM_Player_Stats").Select(r => r.Parameters).ToList();
 		Assert.Equal(requests, sent.Count);

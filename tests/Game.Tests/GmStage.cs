@@ -36,9 +36,7 @@ static class GmStage
 
 	/// <summary>
 	/// The GM console screen with the panels and fields its login, push scanner, ban, event, player-stats and
-	/// order-inquiry views use, then one frame for its Start. Start asks for the server list, whose entry
-	/// address needs the Android channel label: off Android that throws, which the engine reports; the
-	/// report is checked and cleared here.
+	/// order-inquiry views use, then one frame for its Start, which asks the entry address for the server list.
 	/// </summary>
 	public static UiGm BuildUiGm()
 	{
@@ -120,8 +118,6 @@ static class GmStage
 
 		root.SetActive(true);
 		EngineLoop.Tick();
-		Xunit.Assert.All(EngineLoop.Exceptions, e => Xunit.Assert.IsType<System.NotSupportedException>(e));
-		EngineLoop.Exceptions.Clear();
 		return gm;
 	}
 
@@ -182,11 +178,14 @@ public abstract class GmScreenTest : GameTest
 {
 	private readonly bool localServer = DebugController.Inst.IsLocalServer;
 	private readonly Global.Language language = Global.CurrLanguage;
+	private readonly string entryAddress = Global.WWWEntryAdress;
 	protected readonly UiGm gm;
 
 	protected GmScreenTest()
 	{
 		DebugController.Inst.IsLocalServer = true;
+		// The entry address points at an empty folder of this machine: the console shows its fail view.
+		Global.WWWEntryAdress = new System.Uri(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gm-entry-" + System.Guid.NewGuid().ToString("N")) + "/").AbsoluteUri;
 		gm = GmStage.BuildUiGm();
 	}
 
@@ -197,6 +196,7 @@ public abstract class GmScreenTest : GameTest
 		NetworkGm.serverPort = 9933;
 		DebugController.Inst.IsLocalServer = localServer;
 		Global.CurrLanguage = language;
+		Global.WWWEntryAdress = entryAddress;
 		base.Dispose();
 	}
 

@@ -108,7 +108,7 @@ public abstract class CombatTest : GameTest
 
 	/// <summary>A foothold record as the server sends it (NwFoothold.ToSFSObject keys): at x = 10 times its id,
 	/// linked to those footholds.</summary>
-	protected static ISFSObject Foothold(int id, int buildId, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1, params byte[] links)
+	internal static ISFSObject Foothold(int id, int buildId, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1, params byte[] links)
 	{
 		NwFoothold fh = new NwFoothold();
 		fh.m_id = (byte)id;
@@ -180,7 +180,7 @@ public abstract class CombatTest : GameTest
 	/// The server's Sc_Goto_Terr reply with that city and those armies. Its scene switch needs the loading screen,
 	/// which only a scene supplies: the handler stops there, after the records are filled and the mode is set.
 	/// </summary>
-	protected static void GotoTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
+	internal static void GotoTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
 	{
 		BuildWaitingOverlay();
 		Reply("Sc_Goto_Terr", Territory(city, armies));
@@ -189,7 +189,7 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>The territory entry, then the start of its map scene's SlgGame, which loads the map.</summary>
-	protected static void EnterTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
+	internal static void EnterTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
 	{
 		GotoTerritory(city, armies);
 		new GameObject("SlgGame").AddComponent<SlgGame>();
@@ -202,7 +202,7 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>A hero record as the server sends it (NwHero.ToSFSObject keys) of that unit.</summary>
-	protected static ISFSObject Hero(int unitId, int leadShip = 0, int maxSp = 0)
+	internal static ISFSObject Hero(int unitId, int leadShip = 0, int maxSp = 0)
 	{
 		ISFSObject hero = new NwHero().ToSFSObject();
 		hero.PutInt("unitId", unitId);
@@ -212,7 +212,7 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>An army record as the server sends it (NwSlgArmy.ToSFSObject keys).</summary>
-	protected static NwSlgArmy Army(int armyId, int fhId, int unitId, int count, int hurt, ISFSObject hero, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1)
+	internal static NwSlgArmy Army(int armyId, int fhId, int unitId, int count, int hurt, ISFSObject hero, Global.FthOwnerType owner = Global.FthOwnerType.Forces_1)
 	{
 		NwSlgArmy army = new NwSlgArmy();
 		army.m_armyId = (byte)armyId;

@@ -10,7 +10,7 @@ public class SocialModesTests : SocialTest
 {
 	readonly string savedLoadScene = UiLoading.LOAD_SCENE_NAME;
 	readonly Tutorial.TutorialStep savedStep = LobbyNetworkManager.playerMisc.TutorialProgress;
-	readonly NwSlgArmy myArmy = new NwSlgArmy();
+	NwSlgArmy myArmy;
 	readonly NwSlgArmy savedAttacker = SlgManager.Attacker;
 	readonly NwSlgArmy savedBeAttacker = SlgManager.BeAttacker;
 	readonly bool savedBossRush = SlgManager.isBossRushBattle;
@@ -44,8 +44,8 @@ public class SocialModesTests : SocialTest
 		SlgManager.isAncientTowerBattle = savedTower;
 		SlgManager.isExtraBattle = savedExtraEnemy;
 		SlgManager.selExtraEnemyId = savedExtraEnemyId;
-		// The army the map scene would have placed goes with it.
-		MapArmies().Remove(myArmy);
+		// The armies the territory's scene placed go with it.
+		MapArmies().Clear();
 		base.Dispose();
 	}
 
@@ -54,13 +54,13 @@ public class SocialModesTests : SocialTest
 		return (List<NwSlgArmy>)typeof(SlgManager).GetField("m_pdList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
-	/// <summary>The player's army 2 on the map, as the SLG scene places it.</summary>
+	/// <summary>The player's army 2 on the own territory's map, placed by the territory scene's start; the
+	/// client then stands on the login scene again.</summary>
 	void PlaceMyArmy()
 	{
-		myArmy.m_armyId = 2;
-		myArmy.ArmyOwnerType = SlgManager.GetMyForcesId();
-		myArmy.m_unit_1.unitCount = 50;
-		SlgManager.AddNewPlayerArmy(myArmy);
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(1, 7103) }, CombatTest.Army(2, 1, 0, 50, 0, CombatTest.Hero(0)));
+		myArmy = SlgManager.FindArmyDataById(SlgManager.GetMyForcesId(), 2);
+		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
 	}
 
 	static SFSObject ServerArmy(int armyId, int unitCount)

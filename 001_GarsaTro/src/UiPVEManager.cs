@@ -496,14 +496,7 @@ public class UiPVEManager : UiSlgBaseManager
 
     public void OnExplore(string param)
     {
-        // The explore icon of a foothold: my army on that foothold explores it when the command
-        // points allow.
-        int fhID = System.Int32.Parse(param);
-        NwSlgArmy army = SlgManager.FindMySelfArmyFirstInFh(fhID);
-        if (army != null && GlobalFunction.CheckCommandOK(Global.PVE_EXPLORE_COMMOND, true))
-        {
-            SlgManager.ChangeToExplore(army, SlgManager.FindFhDataById(fhID));
-        }
+        base.OnExplore(param);
     }
 
     void SetRightBtnsEnable(bool isEnable)

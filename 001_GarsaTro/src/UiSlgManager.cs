@@ -2264,18 +2264,6 @@ public class UiSlgManager : UiSlgBaseManager
         m_isNeedCheckExplodeAnswer = false;
         m_lastSendExplodeInterval = 0;
     }
-
-    public void OnExplore(string param)
-    {
-        // The explore icon of a foothold: my army on that foothold explores it when the command
-        // points allow.
-        int fhID = System.Int32.Parse(param);
-        NwSlgArmy army = SlgManager.FindMySelfArmyFirstInFh(fhID);
-        if (army != null && GlobalFunction.CheckCommandOK(Global.PVE_EXPLORE_COMMOND, true))
-        {
-            SlgManager.ChangeToExplore(army, SlgManager.FindFhDataById(fhID));
-        }
-    }
     #endregion
 
     #region botton right btn

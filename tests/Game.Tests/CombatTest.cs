@@ -122,57 +122,22 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>
-	/// The player's state as Sc_Goto_Terr brings it (the keys ProcessInitDataFromServer reads): a finished
-	/// tutorial, territory template 2, that city and those armies.
+	/// The player's state as Sc_Goto_Terr brings it (LoginTerritoryTests' snapshot): territory template 2 with
+	/// five command points, no resources or heroes, that city and those armies.
 	/// </summary>
 	static SFSObject Territory(ISFSObject[] city, NwSlgArmy[] armies)
 	{
-		SFSObject dt = new SFSObject();
-		dt.PutLong("time", 1700000000L);
-		dt.PutSFSArray("serverActivity", new SFSArray());
-		SFSObject info = new SFSObject();
-		info.PutUtfString("nickName", "Aldric");
-		info.PutInt("templateId", 2);
-		info.PutInt("commandPoint", 5);
-		dt.PutSFSObject("playerInfo", info);
+		SFSObject dt = LoginTerritoryTests.InitData("Aldric", 0);
+		dt.GetSFSObject("playerInfo").PutInt("commandPoint", 5);
 		dt.PutSFSObject("playerRes", Res(0));
 		dt.PutSFSArray("playerCity", Arr(city));
-		dt.PutSFSArray("playerArmyTroop", new SFSArray());
 		SFSArray armyArray = new SFSArray();
 		foreach (NwSlgArmy army in armies)
 		{
 			armyArray.AddSFSObject(army.ToSFSObject());
 		}
 		dt.PutSFSArray("playerArmy", armyArray);
-		SFSObject recode = new SFSObject();
-		recode.PutUtfString("dyndata", string.Empty);
-		recode.PutUtfString("activityDyndata", string.Empty);
-		recode.PutUtfString("activityDyn2data", string.Empty);
-		dt.PutSFSObject("playerGameRecode", recode);
-		SFSObject privilege = new SFSObject();
-		privilege.PutUtfString("privilegedata", string.Empty);
-		dt.PutSFSObject("playerPrivilege", privilege);
-		SFSObject misc = new SFSObject();
-		misc.PutInt("tutorialProgress", (int)Tutorial.TutorialStep.TutorialFinished);
-		foreach (string key in new[] { "allData", "gainData", "selectData", "funTutorial", "tipsState", "gachaEventId", "gachaPreGetIndex", "gachaGetIndex" })
-		{
-			misc.PutIntArray(key, new int[0]);
-		}
-		misc.PutUtfString("ShopCd", string.Empty);
-		misc.PutUtfString("buildEquipItem", string.Empty);
-		dt.PutSFSObject("playerMisc", misc);
-		SFSObject ban = new SFSObject();
-		ban.PutUtfString("banLoginReadson", string.Empty);
-		ban.PutUtfString("banGlobalChatReason", string.Empty);
-		dt.PutSFSObject("playerBanInfo", ban);
-		dt.PutSFSArray("playerGiftPackage", new SFSArray());
-		dt.PutSFSArray("playerCommandSlot", new SFSArray());
 		dt.PutSFSArray("playerHero", new SFSArray());
-		SFSObject tower = new SFSObject();
-		tower.PutIntArray("failHeroList", new int[0]);
-		tower.PutSFSArray("enemyArray", new SFSArray());
-		dt.PutSFSObject("playerAncientTower", tower);
-		dt.PutFloatArray("rsStarData", new float[0]);
 		return dt;
 	}
 

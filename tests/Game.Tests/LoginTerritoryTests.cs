@@ -11,7 +11,7 @@ public class LoginTerritoryTests : LoginTest
 	/// The player's whole state as Sc_Goto_Terr / Sc_Create_Terr_Ok bring it, with the keys
 	/// ProcessInitDataFromServer and the records' loaders read.
 	/// </summary>
-	static SFSObject InitData(string nick, int ladderRank)
+	internal static SFSObject InitData(string nick, int ladderRank)
 	{
 		SFSObject dt = new SFSObject();
 		dt.PutLong("time", 1700000000L);

@@ -86,14 +86,12 @@ public class UIPlayerMission : UIControl
 
 	public bool isShowing = false;
 
-    // The warnings were written for food, iron, stone, gold and gas; food and gas warn of the other
-    // capped resources, wood and soldiers.
     private Dictionary<int, int> resourceWarningDic = new Dictionary<int, int>()
     {
-        {(int)PlayerRes.RES_TYPE.WOOD, 4550},
-        {(int)PlayerRes.RES_TYPE.METAL, 4551},
-        {(int)PlayerRes.RES_TYPE.STONE, 4552},
-        {(int)PlayerRes.RES_TYPE.GOLD, 4553},
+        {(int)PlayerRes.RES_TYPE.GOLD, 4550},
+        {(int)PlayerRes.RES_TYPE.WOOD, 4551},
+        {(int)PlayerRes.RES_TYPE.METAL, 4552},
+        {(int)PlayerRes.RES_TYPE.EXP, 4553},
         {(int)PlayerRes.RES_TYPE.SOLDIER, 4554}
     };
 

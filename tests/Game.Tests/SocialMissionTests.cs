@@ -45,13 +45,13 @@ public class SocialMissionTests : SocialTest
 		return reward;
 	}
 
-	// Mission 9103 awards 200 stone; at lord level 38 stone is capped at 1000 (LordLvAttribute 38). With 900
-	// held, the claim button holds the claim back and the reminder warns of stone.
+	// Mission 9103 awards 200 wood; at lord level 38 wood is capped at 1000 (LordLvAttribute 38). With 900
+	// held, the claim button holds the claim back and the reminder warns of wood.
 	[Fact]
-	public void ClaimingAStoneAwardPastTheCapWarnsOfStone()
+	public void ClaimingAWoodAwardPastTheCapWarnsOfWood()
 	{
 		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "lordLv", 38));
-		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.STONE, 900);
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, 900);
 		Reply("Sc_Mission", Missions(new[] { 9103 }, new int[0], new int[0]));
 
 		GameObject go = new GameObject("PlayerMission");
@@ -93,7 +93,7 @@ public class SocialMissionTests : SocialTest
 		go.SendMessage("ReceiveMission");
 
 		Assert.True(screen.reminder.gameObject.activeSelf);
-		Assert.Equal(Global.GetString(4552), screen.reminder.reward1.num.text);
+		Assert.Equal("Enough wood", screen.reminder.reward1.num.text);
 		Assert.Equal(0, SentCount("Cs_Mission_Receive"));
 	}
 

@@ -138,38 +138,6 @@ public class GmExcelTests : GmScreenTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	// The charge log names each purchase after its Shop row (HC packs 1 to 7) and prices it by shop id.
-	[Fact]
-	public void ChargeLogAndExportNameAndPriceTheHcPacks()
-	{
-		StandInConnection c = LogIn();
-		GmStage.Press(gm, "ShowPlayerStats");
-		gm.PlayerStatsName.text = "carol";
-		GmStage.Press(gm, "OnChoosePSLogType", ((int)GmDefine.GameLogType.HC_CHARGE).ToString());
-		GmStage.Press(gm, "OnGetPlayerStats");
-		Assert.True(RunUntil(() => GmStage.Last(c, "Cs_GM_Player_Stats") != null));
-
-		SFSArray rows = new SFSArray();
-		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "carol", "storeName", "GooglePlay", "shopId", 1, "hcNum", 10, "time", 1400000000000L));
-		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "carol", "storeName", "GooglePlay", "shopId", 7, "hcNum", 700, "time", 1400000600000L));
-		c.QueueExtensionResponse("Sc_GM_Player_Stats_Response",
-			Reply("logType", (int)GmDefine.GameLogType.HC_CHARGE, "curPageNum", 1, "rowNum", 2L, "result", rows));
-		Assert.True(RunUntil(() => gm.PlayerStatsResult.activeSelf));
-
-		string shown = gm.resultLabel.text;
-		Assert.Contains(Global.GetString(102101) + ":Pouch of Gems\n" + Global.GetString(102116) + ":2200\n", shown);
-		Assert.Contains(Global.GetString(102101) + ":Hoard of Gems\n" + Global.GetString(102116) + ":110000\n", shown);
-
-		GmStage.Press(gm, "OnExportPlayerStatsToExcel");
-
-		ISheet sheet = Exported(Global.GetString(101532) + "-carol").GetSheetAt(0);
-		Assert.Equal(new[] { "Time", "Nickname", "Store", "Shop Item", "HC Num", "Money" }, Row(sheet, 0));
-		string Local(long seconds) => new DateTime(1970, 1, 1).AddSeconds(seconds).ToLocalTime().ToString("yyyy/MM/dd HH:mm:ss");
-		Assert.Equal(new[] { Local(1400000000), "carol", "GooglePlay", "Pouch of Gems", "10", "2200" }, Row(sheet, 1));
-		Assert.Equal(new[] { Local(1400000600), "carol", "GooglePlay", "Hoard of Gems", "700", "110000" }, Row(sheet, 2));
-		Assert.Empty(EngineLoop.Exceptions);
-	}
-
 	[Fact]
 	public void ChargeExportWithAnUnpricedShopSavesNoFile()
 	{

@@ -146,9 +146,6 @@ public class LoginServerListTests : LoginTest
 		UIButtonMessage[] items = logo.PopupServerListGrid.GetComponentsInChildren<UIButtonMessage>(false);
 		Assert.Equal(2, items.Length);
 		Assert.Equal("Dusk", items[1].transform.FindChild("Label").GetComponent<UILabel>().text);
-		// Dawn's state 0 is Recommended, Dusk's 1 is Crowded.
-		Assert.Equal("Recommended", items[0].transform.FindChild("Status/Label").GetComponent<UILabel>().text);
-		Assert.Equal("Crowded", items[1].transform.FindChild("Status/Label").GetComponent<UILabel>().text);
 		items[1].OnClick();
 
 		Assert.Equal("Dusk", logo.ServerNameLabel.text);

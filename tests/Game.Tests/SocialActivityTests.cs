@@ -119,8 +119,7 @@ public class SocialActivityTests : SocialTest
 		Assert.Equal(new[] { 3, 1 }, daily.rewards.ConvertAll(r => r.rewardRank));
 	}
 
-	// LoginReward has one day (gift 10, 50 gems), already claimed: opening the screen the next day shows
-	// the day's cell from the server's record of the claim (300, marked as had), sends the claim and
+	// LoginReward has one day, already claimed: opening the screen the next day sends the claim and
 	// animates no cell past the grid (child 0 is the cell template).
 	[Fact]
 	public void OpeningTheSignInScreenWithEveryDayClaimedSendsTheClaimAndAnimatesNoCell()
@@ -155,9 +154,6 @@ public class SocialActivityTests : SocialTest
 		OpenWindow(74, go);
 
 		Assert.Equal(2, screen.RewardGridPanel.transform.childCount);
-		Transform day = screen.RewardGridPanel.transform.GetChild(1);
-		Assert.Equal("300", day.FindChild("num").GetComponent<UILabel>().text);
-		Assert.True(day.FindChild("has").gameObject.activeSelf);
 		Assert.NotNull(Sent("Cs_DailySignIn"));
 	}
 

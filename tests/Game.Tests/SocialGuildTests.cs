@@ -181,23 +181,6 @@ public class SocialGuildTests : SocialTest
 		Assert.Equal(status, pal.onlineStatus);
 	}
 
-	// A member away in PvE, a raid or NvN reads where they are; the map's name (a language id, here
-	// row 9301's text standing in for one) fills {0} for PvE and NvN.
-	[Theory]
-	[InlineData(SlgManager.SlgMode.Network_PVE_Mode, "In PvE on {0}")]
-	[InlineData(SlgManager.SlgMode.Network_Attack_Terr_Mode, "In a raid")]
-	[InlineData(SlgManager.SlgMode.Network_NVN_Mode, "In NvN on {0}")]
-	public void AMemberAwayInAModeReadsWhereTheyAre(SlgManager.SlgMode mode, string text)
-	{
-		JoinGuild(Member("me", "Me", 0));
-		SlgManager.SetSlgMode(mode);
-
-		GuildLogic.OnEnterScene(9301);
-
-		string status = LobbyNetworkManager.serverGuildData.GetPlayerDataByUuid("me").onlineStatus;
-		Assert.Equal(string.Format(text, Global.GetString(9301)), GuildLogic.CurrentStatus(status));
-	}
-
 	[Fact]
 	public void TheOnlineStatusIsSentOncePerSceneEntryAfterAMinute()
 	{

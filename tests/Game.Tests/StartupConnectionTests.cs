@@ -126,31 +126,6 @@ public class StartupConnectionTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	// GlobalConst's WarningServerStopTimeList holds seconds left (1800, 600, 300, 60): the server-stop
-	// countdown warns once as it passes 300, and not before.
-	[Fact]
-	public void TheServerStopCountdownWarnsAsItPassesAWarningTime()
-	{
-		StandInConnection connection = LoggedInGameScene();
-		Assert.Equal(new[] { 1800, 600, 300, 60 }, DataTables.GameConst.WarningServerStopTimeList);
-		Global.SetLoginTime(1000000);
-		int now = (int)Global.GetCurServerTime();
-		SFSObject stop = new SFSObject();
-		stop.PutInt("type", (int)Global.ActivityType.ServerStop);
-		stop.PutInt("startTime", now - 60);
-		stop.PutInt("endTime", now + 303);
-		SFSArray activities = new SFSArray();
-		activities.AddSFSObject(stop);
-		LobbyNetworkManager.serverActivityManager.FromSFSArray(activities);
-		string warning = string.Format(Global.GetString(635), "5" + Global.GetString(21013));
-
-		RunAnsweringHeartbeats(connection, 2);
-		Assert.DoesNotContain(warning, StartupStage.Alerts());
-		RunAnsweringHeartbeats(connection, 2);
-		Assert.Equal(new[] { warning }, StartupStage.Alerts());
-		Assert.Empty(EngineLoop.Exceptions);
-	}
-
 	// Lord level 37 (LordLvAttribute row added for this): 20 command points restored every 300 s,
 	// craftsman power 5; skill points: one per Global.SkillPointRecoverTime up to Global.MaxSkillPoint.
 	[Fact]

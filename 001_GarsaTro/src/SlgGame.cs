@@ -4,8 +4,9 @@ using VelbeRio.Table;
 
 /// <summary>
 /// Controller of an SLG map scene (own territory, raid, PvE and NvN maps). Its start loads the
-/// map of the current mode into SlgManager and binds the client footholds and armies to that
-/// data; it keeps the selected army and foothold, the tutorial indicator, the path lines and
+/// map of the current mode into SlgManager, unless the mode holds it already (a return from a
+/// battle), and binds the client footholds and armies to that data and to the map screen's
+/// items; it keeps the selected army and foothold, the tutorial indicator, the path lines and
 /// their arrows and the entrance effects, and ticks the SLG simulation (SlgManager.Update)
 /// every frame while the game is not paused.
 /// The path line prefab holds, for one link drawn from its origin along +z over one unit, line
@@ -73,12 +74,17 @@ public class SlgGame : MonoBehaviour
 		{
 			m_SlgCameraControl = SlgCameraControl.Active;
 		}
+		// A return from a battle switches no mode, so the map that the mode holds stays.
+		bool isMapLoaded = SlgManager.IsInit();
 		SlgManager.Init();
 
 		E_TempLateId = GetMapTemplateId();
 		SlgManager.CUR_MAP_TEMPLET = E_TempLateId;
 
-		LoadMap();
+		if (!isMapLoaded)
+		{
+			LoadMap();
+		}
 		BindFootholds();
 		CreatePathLines();
 		foreach (NwSlgArmy army in SlgManager.GetArmyList())
@@ -86,6 +92,17 @@ public class SlgGame : MonoBehaviour
 			if (army.m_clientPlayer == null)
 			{
 				AddNewPlayerArmy(army);
+			}
+		}
+		if (!isMapLoaded)
+		{
+			// my armies stand on the node the map saved for them
+			foreach (NwSlgArmy army in SlgManager.FindMySelfArmy())
+			{
+				if (SlgManager.FindFhDataById(army.m_NodeId) != null)
+				{
+					DispathArmyByFhId(army, army.m_NodeId);
+				}
 			}
 		}
 		if (SlgManager.IsInNVNMode())
@@ -98,6 +115,12 @@ public class SlgGame : MonoBehaviour
 		{
 			E_cityFootholdId = cityFh.m_id;
 			LobbyNetworkManager.TerrCoreBuildId = cityFh.m_id;
+		}
+		SlgManager.InitExploreResData();
+		if (UiSlgBaseManager.Active)
+		{
+			// an explore left for a battle ends, and the screen shows the explore icons
+			SlgManager.InitExploreData();
 		}
 		isStart = true;
 	}
@@ -226,6 +249,7 @@ public class SlgGame : MonoBehaviour
 			{
 				cfh.data = fh;
 				fh.SetOwner(cfh);
+				AddUiItem(cfh);
 			}
 			else
 			{
@@ -263,7 +287,19 @@ public class SlgGame : MonoBehaviour
 		cfh.data = fh;
 		fh.SetOwner(cfh);
 		m_fhModelPath[fh.m_id] = modelPath;
+		AddUiItem(cfh);
 		return cfh;
+	}
+
+	/// <summary>
+	/// The map's screen, when there is one, gives the client foothold its name item.
+	/// </summary>
+	static void AddUiItem(ClientFoothold cfh)
+	{
+		if (UiSlgBaseManager.Active)
+		{
+			UiSlgBaseManager.Active.AddNewUiFootHoldItem(cfh);
+		}
 	}
 
 	public ClientFoothold FindFhWithID(int id)
@@ -940,6 +976,11 @@ public class SlgGame : MonoBehaviour
 		cArmy.playerData = army;
 		army.m_clientPlayer = cArmy;
 		cArmy.CreateMesh(false);
+		if (UiSlgBaseManager.Active)
+		{
+			cArmy.SetNguiItem(UiSlgBaseManager.Active.AddNewUiArmyItem(cArmy));
+			cArmy.SetUiBriefCombat(UiSlgBaseManager.Active.AddUiBriefCombat(cArmy));
+		}
 		NwFoothold fh = SlgManager.FindFhDataById(army.m_curFhId);
 		if (fh == null)
 		{

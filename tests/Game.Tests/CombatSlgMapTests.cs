@@ -17,13 +17,18 @@ public class CombatSlgMapTests : CombatTest
 
 	/// <summary>
 	/// The territory scene's objects that the map's moves and explores report to: the camera control, the mission
-	/// manager (no missions), a client foothold of each id, and the territory screen as its prefab is wired for the
-	/// newer city map (its UI camera, an explore icon for each icon type, the animated mission tip). The screen
-	/// stands disabled: its Start and Update drive the widgets that only the prefab holds.
+	/// manager (no missions), a client foothold of each id and the territory screen.
 	/// </summary>
 	static void BuildTerritoryScene(params byte[] footholdIds)
 	{
+		BuildTerritoryScreen();
+		BuildMapSceneObjects(footholdIds);
+	}
+
+	static void BuildMapSceneObjects(byte[] footholdIds)
+	{
 		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		camera.AddComponent<SlgCameraControl>();
 		new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
@@ -37,8 +42,20 @@ public class CombatSlgMapTests : CombatTest
 			sceneMap.m_list.Add(cfh);
 		}
 		map.SetActive(true);
+	}
 
+	/// <summary>
+	/// The territory screen as its prefab is wired for the newer city map (its UI camera, an explore icon for each
+	/// icon type, the animated mission tip, the resource explanation, and the item prefabs: the foothold name item,
+	/// the army item with its progress bar and the brief-combat widget with its bar), kept over scene loads as the
+	/// UI manager keeps it. It is the map's screen, as its InitUIData registers it when the UI manager opens it (that
+	/// needs the rest of its prefab), and it stands disabled: its Start and Update drive the widgets that only the
+	/// prefab holds.
+	/// </summary>
+	static void BuildTerritoryScreen()
+	{
 		GameObject ui = new GameObject("UiSlgManager");
+		Object.DontDestroyOnLoad(ui);
 		ui.SetActive(false);
 		UiSlgManager screen = ui.AddComponent<UiSlgManager>();
 		screen.isNewCity = true;
@@ -50,8 +67,24 @@ public class CombatSlgMapTests : CombatTest
 		}
 		screen.missionTipObj = Child(ui, "MissionTip");
 		screen.missionTipObj.AddComponent<Animation>();
+		screen.resExplanation = Child(ui, "ResExplanation");
+		screen.GameUIFootholdItem = Asset("FootholdItem");
+		Child(screen.GameUIFootholdItem, "Name").AddComponent<UILabel>();
+		screen.GameUIArmyItem = Asset("ArmyItem");
+		Child(screen.GameUIArmyItem, "Progress").AddComponent<UISlider>();
+		screen.GameUIBriefCombatItem = Asset("BriefCombat");
+		Child(screen.GameUIBriefCombatItem, "Bar").AddComponent<UISlider>();
+		UiSlgBaseManager.Active = screen;
 		screen.enabled = false;
 		ui.SetActive(true);
+	}
+
+	/// <summary>A prefab the screen names: an asset, so no scene load takes it.</summary>
+	static GameObject Asset(string name)
+	{
+		GameObject go = new GameObject(name);
+		Object.DontDestroyOnLoad(go);
+		return go;
 	}
 
 	static NwSlgArmy Mine(int armyId)
@@ -66,7 +99,7 @@ public class CombatSlgMapTests : CombatTest
 		BuildTerritoryScene(1, 2, 3, 4);
 		EnterTerritory(new[] { Foothold(1, City, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1, 3, 4),
 			Foothold(3, Node, Global.FthOwnerType.Forces_1, 2), Foothold(4, Node, Global.FthOwnerType.Forces_1, 2) },
-			Army(1, 0, Melee, 20, 0, Hero(HeroUnit, 100)), Army(2, 0, Melee, 20, 0, Hero(HeroUnit, 100)));
+			Army(1, 0, Melee, 20, 0, Hero(HeroUnit, 100)), Army(2, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
 
 		Assert.Equal(new byte[] { 1, 2, 3, 4 }, SlgManager.GetFhData().ConvertAll(fh => fh.m_id));
 		Assert.All(SlgManager.GetFhData(), fh => Assert.NotNull(fh.GetOwner()));
@@ -74,25 +107,95 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Equal(new byte[] { 1, 2 }, armies.ConvertAll(a => a.m_armyId));
 		Assert.All(armies, a => Assert.NotNull(a.m_clientPlayer));
 		Assert.Equal(1, LobbyNetworkManager.TerrCoreBuildId);
+		// Army 2 stands on the node the map saved for it; army 1 has none and waits off the map.
+		EngineLoop.RunFrames(2, 1f);
+		Assert.Equal(3, Mine(2).m_curFhId);
+		Assert.Equal(new Vector3(30f, 0f, 0f), Mine(2).m_clientPlayer.transform.position);
+		Assert.Equal(0, Mine(1).m_curFhId);
 
 		// An army put on the map moves on to a neighbouring foothold and reports the node it reached.
 		NwSlgArmy army = Mine(1);
 		SlgGame.Active.ProcessSelectArmy(1);
 		SlgGame.Active.DispathArmyByFhId(army, 2);
 		EngineLoop.RunFrames(5, 1f);
-		SlgGame.Active.DispatchArmy(3, true);
+		SlgGame.Active.DispatchArmy(4, true);
 		Assert.Equal(NwSlgArmy.State.MOVE, army.ArmyState);
 		EngineLoop.RunFrames(5, 1f);
-		Assert.Equal(new Vector3(30f, 0f, 0f), army.m_clientPlayer.transform.position);
+		Assert.Equal(new Vector3(40f, 0f, 0f), army.m_clientPlayer.transform.position);
 		ISFSObject node = Sent("Cs_Army_Update_NodeId")[^1];
-		Assert.Equal(new byte[] { 1, 3 }, new[] { node.GetByte("armyId"), node.GetByte("nodeId") });
-		Assert.Equal(3, LobbyNetworkManager.playerArmy.GetArmy(1).m_NodeId);
+		Assert.Equal(new byte[] { 1, 4 }, new[] { node.GetByte("armyId"), node.GetByte("nodeId") });
+		Assert.Equal(4, LobbyNetworkManager.playerArmy.GetArmy(1).m_NodeId);
 
 		// The explore icon of its foothold sends the army exploring; the explore is asked of the server.
-		Assert.True(SlgManager.FindFhDataById(3).GetOwner().ActiveExploreButtonClick());
+		Assert.True(SlgManager.FindFhDataById(4).GetOwner().ActiveExploreButtonClick());
 		Assert.Equal(NwSlgArmy.State.EXPLORE, army.ArmyState);
 		EngineLoop.RunFrames(3, 1f);
 		Assert.Single(Sent("Cs_Explore_fh"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// The map's start ends an explore that a battle left: the battle was not won, so the explore ends as failed.
+	[Fact]
+	public void AnExploreLeftForABattleEndsWhenTheMapStartsAgain()
+	{
+		Login();
+		BuildTerritoryScene(3);
+		EnterTerritory(new[] { Foothold(3, Node) }, Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
+		EngineLoop.RunFrames(2, 1f);
+		Assert.True(SlgManager.FindFhDataById(3).GetOwner().ActiveExploreButtonClick());
+		EngineLoop.RunFrames(3, 1f);
+		Assert.False(BuildFunctionClass.ExploreFinished);
+		BuildBattleStartObjects();
+
+		FightBossRush(1);
+		SwitchScene(SlgManager.SpawnerGotoSlgMap);
+		BuildMapSceneObjects(new byte[] { 3 });
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		EngineLoop.Tick();
+
+		Assert.True(BuildFunctionClass.ExploreFinished);
+		Assert.False(SlgManager.FindFhDataById(3).GetOwner().isExploring);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// A battle that the server skipped, on the map: my army's brief-combat bar runs out and the client reports the
+	// battle's end, its awards and my army's losses. The attack show before the brief battle plays on the battle
+	// node's art (effect 5100), which does not ship, so the test starts the brief battle as the screen's combat
+	// timer does after that show.
+	[Fact]
+	public void ASkippedBattleRunsTheBriefCombatBarAndReportsTheBattleEnd()
+	{
+		Login();
+		BuildTerritoryScene(3);
+		EnterTerritory(new[] { Foothold(3, Node) }, Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
+		EngineLoop.RunFrames(2, 1f);
+		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
+		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
+		// The controller of the last battle scene, which BattleScene.Active keeps and the report reads its time from.
+		new GameObject("BattleScene").AddComponent<BattleScene>();
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("IsOk", true);
+		reply.PutInt("fid", 3);
+		reply.PutByte("armyId", 1);
+		reply.PutSFSObject("enemyArmy", Army(9, 3, Melee, 10, 0, Hero(HeroUnit, 100), Global.FthOwnerType.Forces_2).ToSFSObject());
+		reply.PutSFSObject("myselfArmy", Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)).ToSFSObject());
+		reply.PutBool("skip", true);
+		reply.PutInt("myselfDead", 4);
+		reply.PutInt("enemyDead", 10);
+		reply.PutBool("win", true);
+		Reply("Sc_Build_Create_Sys_Army_Ok", reply);
+		Assert.Equal(NwSlgArmy.State.ATTACK_SHOW, Mine(1).ArmyState);
+		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
+		EngineLoop.RunFrames(5, 0.1f);
+		Assert.Empty(Sent("Cs_Battle_End_Awards"));
+		EngineLoop.RunFrames(10, 0.1f);
+
+		ISFSObject awards = SentOnce("Cs_Battle_End_Awards");
+		Assert.True(awards.GetBool("skip"));
+		Assert.Equal(3, awards.GetByte("fid"));
+		ISFSObject armyInfo = SentOnce("Cs_Army_Myself_Battle_End_Info");
+		Assert.Equal(1, armyInfo.GetByte("armyId"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

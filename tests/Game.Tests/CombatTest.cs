@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Sfs2X;
 using Sfs2X.Entities.Data;
@@ -49,7 +50,7 @@ public abstract class CombatTest : GameTest
 
 	/// <summary>The game's own clean-up when a map is left (footholds, armies, functions, statistics),
 	/// back to the own territory; it stops the sounds through the sound manager the game keeps.</summary>
-	static void LeaveMap()
+	internal static void LeaveMap()
 	{
 		if (!SoundManager.Active)
 		{
@@ -123,12 +124,13 @@ public abstract class CombatTest : GameTest
 
 	/// <summary>
 	/// The player's state as Sc_Goto_Terr brings it (LoginTerritoryTests' snapshot): territory template 2 with
-	/// five command points, no resources or heroes, that city and those armies.
+	/// a lord of level 10 with five command points, no resources or heroes, that city and those armies.
 	/// </summary>
 	static SFSObject Territory(ISFSObject[] city, NwSlgArmy[] armies)
 	{
 		SFSObject dt = LoginTerritoryTests.InitData("Aldric", 0);
 		dt.GetSFSObject("playerInfo").PutInt("commandPoint", 5);
+		dt.GetSFSObject("playerInfo").PutInt("lordLv", 10);
 		dt.PutSFSObject("playerRes", Res(0));
 		dt.PutSFSArray("playerCity", Arr(city));
 		SFSArray armyArray = new SFSArray();
@@ -159,6 +161,44 @@ public abstract class CombatTest : GameTest
 		GotoTerritory(city, armies);
 		new GameObject("SlgGame").AddComponent<SlgGame>();
 		EngineLoop.Tick();
+	}
+
+	/// <summary>
+	/// A scene switch of the game: it stops in GlobalFunction.LoadScene at the global dialogs and the loading screen,
+	/// which only the start scene supplies, so the engine then loads the scene the switch named, and the objects of
+	/// the scene left go with it.
+	/// </summary>
+	internal static void SwitchScene(Action gameSwitch)
+	{
+		Exception stopped = Record.Exception(gameSwitch) ?? Assert.Single(EngineLoop.Exceptions);
+		Assert.Contains("GlobalFunction.LoadScene", stopped.StackTrace);
+		EngineLoop.Exceptions.Clear();
+		Application.LoadLevel(UiLoading.LOAD_SCENE_NAME);
+	}
+
+	/// <summary>
+	/// The objects a battle's start reaches: the map scene's data hub, the UI manager that outlives scene loads, and
+	/// the battle music of the sound manager's prefab.
+	/// </summary>
+	internal static void BuildBattleStartObjects()
+	{
+		new GameObject("DataManager").AddComponent<DataManager>();
+		new GameObject("UIManager").AddComponent<UIManager>();
+		SoundManager.Active.backgroundMusicList.soundList = new[] { new SoundClip { _name = "BattleBGM", Clip = new AudioClip() } };
+	}
+
+	/// <summary>
+	/// The server's boss-rush reply that sends my army into the boss's battle, and the switch to the battle scene.
+	/// </summary>
+	internal static void FightBossRush(int armyId)
+	{
+		SFSObject boss = new SFSObject();
+		boss.PutBool("IsOk", true);
+		boss.PutInt("bossId", 9401);
+		boss.PutByte("armyId", (byte)armyId);
+		boss.PutSFSObject("enemyArmy", Army(9, 0, 7201, 50, 0, Hero(7204)).ToSFSObject());
+		boss.PutSFSObject("myselfArmy", Army(armyId, 0, 7201, 20, 0, Hero(7204)).ToSFSObject());
+		SwitchScene(() => Reply("Sc_BossRush_Battle", boss));
 	}
 
 	protected static void EnterTerritory(params ISFSObject[] city)

@@ -29,8 +29,8 @@ public class SocialModesTests : SocialTest
 		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
 		SlgManager.Attacker = null;
 		SlgManager.BeAttacker = null;
-		// The map holds only the army a test places (an earlier test's army update may have left others).
-		MapArmies().Clear();
+		// The map holds only the army a test places: the game's clean-up of an earlier test's map.
+		CombatTest.LeaveMap();
 	}
 
 	public override void Dispose()
@@ -44,14 +44,9 @@ public class SocialModesTests : SocialTest
 		SlgManager.isAncientTowerBattle = savedTower;
 		SlgManager.isExtraBattle = savedExtraEnemy;
 		SlgManager.selExtraEnemyId = savedExtraEnemyId;
-		// The armies the territory's scene placed go with it.
-		MapArmies().Clear();
+		// The territory's map and the armies its scene placed go with it.
+		CombatTest.LeaveMap();
 		base.Dispose();
-	}
-
-	static List<NwSlgArmy> MapArmies()
-	{
-		return (List<NwSlgArmy>)typeof(SlgManager).GetField("m_pdList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
 	/// <summary>The player's army 2 on the own territory's map, placed by the territory scene's start; the

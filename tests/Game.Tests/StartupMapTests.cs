@@ -17,6 +17,7 @@ public class StartupMapTests : CombatTest
 		SlgManager.NVN_MAP_ATLARS = 0;
 		SlgManager.NVN_MAP_WARINDEX = 0;
 		NetworkNVN.serverNvnInfo.ClearServerNvnInfo();
+		StartupStage.Forget();
 		base.Dispose();
 	}
 
@@ -70,6 +71,34 @@ public class StartupMapTests : CombatTest
 		Assert.Equal(Global.FthOwnerType.Forces_1, SlgManager.GetMyForcesId());
 		Assert.Equal(new byte[] { 1, 2 }, SlgManager.FindMySelfArmy().ConvertAll(a => a.m_armyId));
 		Assert.All(SlgManager.FindMySelfArmy(), a => Assert.NotNull(a.m_clientPlayer));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// A battle and the return from it switch no mode: the map that the mode holds stays, with the node taken before
+	// the battle, and each army once, with an object in the scene it returns to.
+	[Fact]
+	public void AReturnFromABattleKeepsTheMapAndEachArmyOnce()
+	{
+		Login();
+		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 0, 7201, 20, 0, Hero(7204)), Army(2, 0, 7201, 20, 0, Hero(7204)));
+		SFSObject entry = new SFSObject();
+		entry.PutBool("IsOk", true);
+		entry.PutInt("mapid", MapId);
+		entry.PutInt("atlasId", 11);
+		EnterMap("Sc_Pve_Entry_Map", entry);
+		SlgGame.Active.ChangeFootholdForce(2, (int)Global.FthOwnerType.Forces_1);
+		BuildBattleStartObjects();
+
+		FightBossRush(1);
+		SwitchScene(SlgManager.SpawnerGotoSlgMap);
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		EngineLoop.Tick();
+
+		Assert.True(SlgManager.IsInPvEMode());
+		Assert.Equal(Global.FthOwnerType.Forces_1, Node(2).m_currentOwnerType);
+		List<NwSlgArmy> armies = SlgManager.FindMySelfArmy();
+		Assert.Equal(new byte[] { 1, 2 }, armies.ConvertAll(a => a.m_armyId));
+		Assert.All(armies, a => Assert.True(a.m_clientPlayer != null));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -87,6 +87,15 @@ public class CombatSlgMapTests : CombatTest
 		return go;
 	}
 
+	/// <summary>The territory with a plain node 3, where my army 1 stands, saved there.</summary>
+	static void EnterWithMyArmyOnNode3()
+	{
+		Login();
+		BuildTerritoryScene(3);
+		EnterTerritory(new[] { Foothold(3, Node) }, Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
+		EngineLoop.RunFrames(2, 1f);
+	}
+
 	static NwSlgArmy Mine(int armyId)
 	{
 		return SlgManager.FindArmyDataById(Global.FthOwnerType.Forces_1, armyId);
@@ -138,10 +147,7 @@ public class CombatSlgMapTests : CombatTest
 	[Fact]
 	public void AnExploreLeftForABattleEndsWhenTheMapStartsAgain()
 	{
-		Login();
-		BuildTerritoryScene(3);
-		EnterTerritory(new[] { Foothold(3, Node) }, Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
-		EngineLoop.RunFrames(2, 1f);
+		EnterWithMyArmyOnNode3();
 		Assert.True(SlgManager.FindFhDataById(3).GetOwner().ActiveExploreButtonClick());
 		EngineLoop.RunFrames(3, 1f);
 		Assert.False(BuildFunctionClass.ExploreFinished);
@@ -165,10 +171,7 @@ public class CombatSlgMapTests : CombatTest
 	[Fact]
 	public void ASkippedBattleRunsTheBriefCombatBarAndReportsTheBattleEnd()
 	{
-		Login();
-		BuildTerritoryScene(3);
-		EnterTerritory(new[] { Foothold(3, Node) }, Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
-		EngineLoop.RunFrames(2, 1f);
+		EnterWithMyArmyOnNode3();
 		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
 		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
 		// The controller of the last battle scene, which BattleScene.Active keeps and the report reads its time from.

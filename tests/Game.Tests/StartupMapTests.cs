@@ -39,17 +39,23 @@ public class StartupMapTests : CombatTest
 		EngineLoop.Tick();
 	}
 
+	/// <summary>The server's accepted entry into the PvE map.</summary>
+	static SFSObject PveEntry()
+	{
+		SFSObject entry = new SFSObject();
+		entry.PutBool("IsOk", true);
+		entry.PutInt("mapid", MapId);
+		entry.PutInt("atlasId", 11);
+		return entry;
+	}
+
 	[Fact]
 	public void MapNodesAreReadFromTheMapInfoFileTheTablesName()
 	{
 		Login();
 		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 3, 7201, 20, 0, Hero(7204)), Army(2, 0, 7201, 20, 0, Hero(7204)));
 
-		SFSObject entry = new SFSObject();
-		entry.PutBool("IsOk", true);
-		entry.PutInt("mapid", MapId);
-		entry.PutInt("atlasId", 11);
-		EnterMap("Sc_Pve_Entry_Map", entry);
+		EnterMap("Sc_Pve_Entry_Map", PveEntry());
 
 		Assert.True(SlgManager.IsInPvEMode());
 		List<NwFoothold> nodes = SlgManager.GetFootholdList();
@@ -81,11 +87,7 @@ public class StartupMapTests : CombatTest
 	{
 		Login();
 		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 0, 7201, 20, 0, Hero(7204)), Army(2, 0, 7201, 20, 0, Hero(7204)));
-		SFSObject entry = new SFSObject();
-		entry.PutBool("IsOk", true);
-		entry.PutInt("mapid", MapId);
-		entry.PutInt("atlasId", 11);
-		EnterMap("Sc_Pve_Entry_Map", entry);
+		EnterMap("Sc_Pve_Entry_Map", PveEntry());
 		SlgGame.Active.ChangeFootholdForce(2, (int)Global.FthOwnerType.Forces_1);
 		BuildBattleStartObjects();
 

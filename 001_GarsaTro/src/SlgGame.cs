@@ -117,11 +117,7 @@ public class SlgGame : MonoBehaviour
 			LobbyNetworkManager.TerrCoreBuildId = cityFh.m_id;
 		}
 		SlgManager.InitExploreResData();
-		if (UiSlgBaseManager.Active)
-		{
-			// an explore left for a battle ends, and the screen shows the explore icons
-			SlgManager.InitExploreData();
-		}
+		SlgManager.InitExploreData();
 		isStart = true;
 	}
 

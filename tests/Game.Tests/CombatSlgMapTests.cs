@@ -21,7 +21,7 @@ public class CombatSlgMapTests : CombatTest
 	/// </summary>
 	static void BuildTerritoryScene(params byte[] footholdIds)
 	{
-		BuildTerritoryScreen();
+		BuildMapScreen<UiSlgManager>();
 		BuildMapSceneObjects(footholdIds);
 	}
 
@@ -42,49 +42,6 @@ public class CombatSlgMapTests : CombatTest
 			sceneMap.m_list.Add(cfh);
 		}
 		map.SetActive(true);
-	}
-
-	/// <summary>
-	/// The territory screen as its prefab is wired for the newer city map (its UI camera, an explore icon for each
-	/// icon type, the animated mission tip, the resource explanation, and the item prefabs: the foothold name item,
-	/// the army item with its progress bar and the brief-combat widget with its bar), kept over scene loads as the
-	/// UI manager keeps it. It is the map's screen, as its InitUIData registers it when the UI manager opens it (that
-	/// needs the rest of its prefab), and it stands disabled: its Start and Update drive the widgets that only the
-	/// prefab holds.
-	/// </summary>
-	static void BuildTerritoryScreen()
-	{
-		GameObject ui = new GameObject("UiSlgManager");
-		Object.DontDestroyOnLoad(ui);
-		ui.SetActive(false);
-		UiSlgManager screen = ui.AddComponent<UiSlgManager>();
-		screen.isNewCity = true;
-		screen.uiCamera = ui.AddComponent<UICamera>();
-		screen.GameUIFhExploreIcons = new GameObject[8];
-		for (int i = 0; i < screen.GameUIFhExploreIcons.Length; i++)
-		{
-			screen.GameUIFhExploreIcons[i] = Child(ui, "ExploreIcon" + i);
-		}
-		screen.missionTipObj = Child(ui, "MissionTip");
-		screen.missionTipObj.AddComponent<Animation>();
-		screen.resExplanation = Child(ui, "ResExplanation");
-		screen.GameUIFootholdItem = Asset("FootholdItem");
-		Child(screen.GameUIFootholdItem, "Name").AddComponent<UILabel>();
-		screen.GameUIArmyItem = Asset("ArmyItem");
-		Child(screen.GameUIArmyItem, "Progress").AddComponent<UISlider>();
-		screen.GameUIBriefCombatItem = Asset("BriefCombat");
-		Child(screen.GameUIBriefCombatItem, "Bar").AddComponent<UISlider>();
-		UiSlgBaseManager.Active = screen;
-		screen.enabled = false;
-		ui.SetActive(true);
-	}
-
-	/// <summary>A prefab the screen names: an asset, so no scene load takes it.</summary>
-	static GameObject Asset(string name)
-	{
-		GameObject go = new GameObject(name);
-		Object.DontDestroyOnLoad(go);
-		return go;
 	}
 
 	/// <summary>The territory with a plain node 3, where my army 1 stands, saved there.</summary>

@@ -155,12 +155,83 @@ public abstract class CombatTest : GameTest
 		EngineLoop.Exceptions.Clear();
 	}
 
-	/// <summary>The territory entry, then the start of its map scene's SlgGame, which loads the map.</summary>
+	/// <summary>
+	/// The territory entry, then the start of its map scene's SlgGame, which loads the map, with the territory
+	/// screen that the UI manager keeps.
+	/// </summary>
 	internal static void EnterTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
 	{
 		GotoTerritory(city, armies);
+		if (!UiSlgManager.Active)
+		{
+			BuildMapScreen<UiSlgManager>();
+		}
 		new GameObject("SlgGame").AddComponent<SlgGame>();
 		EngineLoop.Tick();
+	}
+
+	/// <summary>
+	/// The map screen (the territory's for the newer city map, or the PvE maps') as its prefab is wired: its explore
+	/// icon for each icon type, the army change button; the territory's UI camera, animated mission tip, resource
+	/// explanation, resource bar, lord level, order count, hero and troop reminders and portal button; and the item
+	/// prefabs: the foothold name item, the army item with its progress bar and the brief-combat widget with its bar.
+	/// It is kept over scene loads as the UI manager keeps it. It is the map's
+	/// screen, as its InitUIData registers it when the UI manager opens it (that needs the rest of its prefab), and it
+	/// stands disabled: its Start and Update drive the widgets that only the prefab holds.
+	/// </summary>
+	internal static T BuildMapScreen<T>() where T : UiSlgBaseManager
+	{
+		GameObject ui = new GameObject(typeof(T).Name);
+		UnityEngine.Object.DontDestroyOnLoad(ui);
+		ui.SetActive(false);
+		T screen = ui.AddComponent<T>();
+		UiSlgManager territory = screen as UiSlgManager;
+		if (territory != null)
+		{
+			territory.isNewCity = true;
+			territory.uiCamera = ui.AddComponent<UICamera>();
+			territory.missionTipObj = Child(ui, "MissionTip");
+			territory.missionTipObj.AddComponent<Animation>();
+			territory.resExplanation = Child(ui, "ResExplanation");
+			territory.GoldRes = Child(ui, "GoldRes").AddComponent<UILabel>();
+			territory.MetalRes = Child(ui, "MetalRes").AddComponent<UILabel>();
+			territory.HcRes = Child(ui, "HcRes").AddComponent<UILabel>();
+			territory.RandRes = Child(ui, "LordExpRes").AddComponent<UILabel>();
+			territory.lordlvLabel = Child(ui, "LordLevel").AddComponent<UILabel>();
+			territory.GoldMaxRes = Child(ui, "GoldMaxRes");
+			territory.MetalMaxRes = Child(ui, "MetalMaxRes");
+			territory.portalEffect = Child(ui, "PortalEffect");
+			territory.portalButton = Child(ui, "PortalButton");
+			territory.OrderNumLabel = Child(ui, "OrderNum").AddComponent<UILabel>();
+			territory.troopReminder = Child(ui, "TroopReminder");
+			Child(territory.troopReminder, "Label").AddComponent<UILabel>();
+			territory.heroReminder = Child(ui, "HeroReminder");
+			Child(territory.heroReminder, "Label").AddComponent<UILabel>();
+		}
+		screen.GameUIFhExploreIcons = new GameObject[8];
+		for (int i = 0; i < screen.GameUIFhExploreIcons.Length; i++)
+		{
+			screen.GameUIFhExploreIcons[i] = Child(ui, "ExploreIcon" + i);
+		}
+		screen.changeHeroBtn = Child(ui, "ChangeHero");
+		screen.GameUIFootholdItem = Asset("FootholdItem");
+		Child(screen.GameUIFootholdItem, "Name").AddComponent<UILabel>();
+		screen.GameUIArmyItem = Asset("ArmyItem");
+		Child(screen.GameUIArmyItem, "Progress").AddComponent<UISlider>();
+		screen.GameUIBriefCombatItem = Asset("BriefCombat");
+		Child(screen.GameUIBriefCombatItem, "Bar").AddComponent<UISlider>();
+		UiSlgBaseManager.Active = screen;
+		screen.enabled = false;
+		ui.SetActive(true);
+		return screen;
+	}
+
+	/// <summary>A prefab the screen names: an asset, so no scene load takes it.</summary>
+	internal static GameObject Asset(string name)
+	{
+		GameObject go = new GameObject(name);
+		UnityEngine.Object.DontDestroyOnLoad(go);
+		return go;
 	}
 
 	/// <summary>

@@ -27,14 +27,16 @@ public class StartupMapTests : CombatTest
 	}
 
 	/// <summary>
-	/// The server's reply that switches to a map, then the start of the map scene's SlgGame, which loads the map.
-	/// The switch needs the loading screen, which only a scene supplies: the handler stops there.
+	/// The server's reply that switches to a map, then the start of the map scene's SlgGame, which loads the map,
+	/// with the PvE maps' screen. The switch needs the loading screen, which only a scene supplies: the handler
+	/// stops there.
 	/// </summary>
 	static void EnterMap(string cmd, ISFSObject reply)
 	{
 		Reply(cmd, reply);
 		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
 		EngineLoop.Exceptions.Clear();
+		BuildMapScreen<UiPVEManager>();
 		new GameObject("SlgGame").AddComponent<SlgGame>();
 		EngineLoop.Tick();
 	}

@@ -94,9 +94,9 @@ public class SlgGame : MonoBehaviour
 				AddNewPlayerArmy(army);
 			}
 		}
-		if (!isMapLoaded)
+		if (!isMapLoaded && SlgManager.IsInSelfMode())
 		{
-			// my armies stand on the node the map saved for them
+			// my armies stand on the node the territory saved for them
 			foreach (NwSlgArmy army in SlgManager.FindMySelfArmy())
 			{
 				if (SlgManager.FindFhDataById(army.m_NodeId) != null)

@@ -802,6 +802,11 @@ public partial class SlgManager : MonoBehaviour
             // Removing from a dictionary while enumerating it is allowed here only because the
             // method returns right after, before the enumerator moves on.
             pveResDic.Remove(key);
+            // no tip shows outside PvE: the next drop plays at once
+            if (!IsInPvEMode())
+            {
+                DoNextResEffect();
+            }
             return;
         }
     
@@ -812,6 +817,10 @@ public partial class SlgManager : MonoBehaviour
                 UiPVEManager.Active.ShowExploreResultTips(UiPVEManager.EXPLORE_RESULT_TYPE.GAIN_ITEM, key, pveItemDic[key]);
             }
             pveItemDic.Remove(key);
+            if (!IsInPvEMode())
+            {
+                DoNextResEffect();
+            }
             return;
         }
         
@@ -824,6 +833,10 @@ public partial class SlgManager : MonoBehaviour
             // Same pattern as above: the list is changed and the loop is left at once, so the
             // enumerator never advances past the change.
             pveEquipList.Remove(equip);
+            if (!IsInPvEMode())
+            {
+                DoNextResEffect();
+            }
             return;
         }
     }

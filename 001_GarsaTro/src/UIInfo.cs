@@ -9,7 +9,7 @@ public static class UIInfo
 	public const int PopupMsgManager = 202;
 	public const int UIBillboard = 203;
 	public const int PlayerBookMenu = 204;
-	public const int NVNForceManager = 205;
+	public const int NVNForceManager = 23;
 	public const int PlayerGetItemTopBan = 206;
 	public const int PlayerLordUp = 207;
 	public const int UIWorldMap = UIFeature_World_Map_UI;
@@ -110,7 +110,7 @@ public static class UIInfo
 	public const int NONE = 303;
 	public const int MainScene = 304;
 	public const int UI_AssistTool = 305;
-	public const int UI_Building_Upgrade = 306;
+	public const int UI_Building_Upgrade = 59;
 	public const int COMBAT = 307;
 	public const int Ally = AllyManager;
 	public const int Troop = FU_TROOPCONTROL;

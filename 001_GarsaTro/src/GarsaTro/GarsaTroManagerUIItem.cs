@@ -76,7 +76,7 @@ namespace GarsaTro
             uIPopupListFunctionList.selection = uIPopupListFunctionList.items[ 0];
         }
         
-        void _DoFunction( string arg)
+        void _DoFunction()
         {
             DoFunction( uIPopupListFunctionList.selection);
         }

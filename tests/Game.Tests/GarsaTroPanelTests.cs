@@ -49,6 +49,27 @@ public class GarsaTroPanelTests : GarsaTroTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// A bot row's own function button runs the function its picker shows on that bot.
+	[Fact]
+	public void ABotRowsFunctionButtonRunsTheChosenFunctionOnItsBot()
+	{
+		GameObject panel = BuildPanel();
+		EngineLoop.Tick();
+		Click(PanelPart<UIButtonMessage>(panel, "doFunction"));
+		EngineLoop.Tick();
+		WalnutUiStructure function = PanelPart<UIGrid>(panel, "playerGrid").transform.GetChild(0)
+			.GetComponent<WalnutUiStructure>().GetObj<WalnutUiStructure>("function");
+		int connections = StandInServer.Connections.Count;
+
+		function.GetObj<UIPopupList>("functionList").selection = "Connect";
+		Click(function.GetObj<UIButtonMessage>("doFunction"));
+		EngineLoop.RunFrames(2);
+
+		Assert.Equal(connections + 1, StandInServer.Connections.Count);
+		Assert.True(StandInServer.LastConnection.IsOpen);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Fact]
 	public void AddPlayerWithACountThatIsNotANumberAddsNoBot()
 	{

@@ -4,12 +4,16 @@ using UnityEngine;
 using Xunit;
 
 // J9 Map node data
-// Map 9301 -> MapTemplet 9301 (the desert scene) -> MapInfo 9301 "StartupMap" -> Table/public/mapInfo/StartupMap.txt
+// PvE: atlas 11 -> Map 7401 -> MapTemplet 7301 (SLGSence 7401) -> MapInfo 7401 "GreenwoodPass" ->
+// Table/public/mapInfo/GreenwoodPass.txt (3 nodes in a line: my force's entrance 1 (Location 7401), the enemy's 2 and 3).
+// NvN: Map 9301 -> MapTemplet 9301 (the desert scene) -> MapInfo 9301 "StartupMap" -> Table/public/mapInfo/StartupMap.txt
 // (3 nodes).
 public class StartupMapTests : CombatTest
 {
 	const int MapId = 9301;
 	const int Atlas = 9301;
+	const int PveMap = 7401;
+	const int PveAtlas = 11;
 
 	public override void Dispose()
 	{
@@ -46,8 +50,8 @@ public class StartupMapTests : CombatTest
 	{
 		SFSObject entry = new SFSObject();
 		entry.PutBool("IsOk", true);
-		entry.PutInt("mapid", MapId);
-		entry.PutInt("atlasId", 11);
+		entry.PutInt("mapid", PveMap);
+		entry.PutInt("atlasId", PveAtlas);
 		return entry;
 	}
 
@@ -64,21 +68,23 @@ public class StartupMapTests : CombatTest
 		Assert.Equal(new byte[] { 1, 2, 3 }, nodes.ConvertAll(fh => fh.m_id));
 		NwFoothold first = Node(1);
 		Assert.Equal(Global.FthOwnerType.Forces_1, first.m_defaultOwnerType);
-		Assert.Equal(101, first.m_defaultBuildId);
-		Assert.Equal(102, first.m_currentBuildId);
-		Assert.Equal(new byte[] { 2, 3 }, first.m_linkFT);
+		Assert.Equal(7401, first.m_currentBuildId);
+		Assert.Equal(new byte[] { 2 }, first.m_linkFT);
 		NwFoothold second = Node(2);
-		Assert.Equal(Global.FthOwnerType.Forces_0, second.m_defaultOwnerType);
 		Assert.Equal(Global.FthOwnerType.Forces_2, second.m_currentOwnerType);
-		Assert.False(second.m_operatActive);
-		Assert.True(second.m_pathActive);
-		Assert.Equal(new[] { 10.5f, 0f, -4.25f, 0f, 90f, 0f }, new[] { second.m_pX, second.m_pY, second.m_pZ, second.m_rX, second.m_rY, second.m_rZ });
-		Assert.Equal(new byte[] { 1 }, second.m_linkFT);
-		Assert.False(Node(3).m_pathActive);
-		// My armies come onto the map on the force the entry gave.
+		Assert.Equal(7402, second.m_defaultBuildId);
+		Assert.True(second.m_operatActive && second.m_pathActive);
+		Assert.Equal(new[] { 20f, 0f, 0f, 0f, 0f, 0f }, new[] { second.m_pX, second.m_pY, second.m_pZ, second.m_rX, second.m_rY, second.m_rZ });
+		Assert.Equal(new byte[] { 1, 3 }, second.m_linkFT);
+		// The entrance of my force is the node whose location says so.
+		Assert.Same(first, SlgManager.GetEntranceFh(Global.FthOwnerType.Forces_1));
+		// My armies come onto the map on the force the entry gave, on no node: the territory node that army 1 was
+		// saved on is not the PvE map's node 3 of that id.
 		Assert.Equal(Global.FthOwnerType.Forces_1, SlgManager.GetMyForcesId());
 		Assert.Equal(new byte[] { 1, 2 }, SlgManager.FindMySelfArmy().ConvertAll(a => a.m_armyId));
 		Assert.All(SlgManager.FindMySelfArmy(), a => Assert.NotNull(a.m_clientPlayer));
+		Assert.All(SlgManager.FindMySelfArmy(), a => Assert.Equal(0, a.m_curFhId));
+		Assert.Empty(SlgManager.FindArmyListInFh(3));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -10,6 +10,8 @@ public class SocialNvnTests : SocialTest
 	readonly int savedWar = SlgManager.NVN_MAP_WARINDEX;
 	readonly int savedTutorial = LobbyNetworkManager.playerMisc.nvnTutorProgress;
 	readonly ServerNvnInfo savedWars = NetworkNVN.serverNvnInfo;
+	readonly int savedEquipSize = LobbyNetworkManager.playerMisc.equipSize;
+	readonly List<int> savedDone = new List<int>(PlayerAchievement.Inst.done);
 
 	public SocialNvnTests()
 	{
@@ -26,6 +28,10 @@ public class SocialNvnTests : SocialTest
 		SlgManager.NVN_MAP_WARINDEX = savedWar;
 		LobbyNetworkManager.playerMisc.nvnTutorProgress = savedTutorial;
 		NetworkNVN.serverNvnInfo = savedWars;
+		LobbyNetworkManager.playerMisc.equipSize = savedEquipSize;
+		PlayerAchievement.Inst.done.Clear();
+		PlayerAchievement.Inst.done.AddRange(savedDone);
+		StartupStage.Forget();
 		base.Dispose();
 	}
 
@@ -63,14 +69,121 @@ public class SocialNvnTests : SocialTest
 		}
 	}
 
-	[Fact]
-	public void ChoosingAFactionAndContributingUseTheServersKeys()
+	/// <summary>
+	/// The world map as its prefab is wired, with its atlases: the PvE atlas 11 and the world war atlas 9301 with the
+	/// war item (its war, explore and lock buttons, which open the atlas; its names and timers). It stands disabled:
+	/// its Update drives the PvE panels that only the prefab holds. Beside it the force picker that the UI manager
+	/// holds as window 23, as its prefab is wired: four force boxes in a grid, which choose their force, and the
+	/// map, force and reward panels.
+	/// </summary>
+	static MapAtlas BuildWorldMap(out UINvNForceManager picker)
 	{
-		NetworkNVN.SendNvnSelectForce(3, 2, 1);
+		GameObject pickerUi = new GameObject("UINvNForceManager");
+		pickerUi.SetActive(false);
+		picker = pickerUi.AddComponent<UINvNForceManager>();
+		GameObject boxes = Child(pickerUi, "Forces");
+		boxes.AddComponent<UIGrid>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject box = Child(boxes, "Force" + i);
+			box.AddComponent<UICheckbox>();
+			UIButtonMessage choose = box.AddComponent<UIButtonMessage>();
+			choose.target = pickerUi;
+			choose.functionName = "OnChooseForce";
+			foreach (string sprite in new[] { "Icon", "Disable", "Checkmark" })
+			{
+				Child(box, sprite).AddComponent<UISprite>();
+			}
+			picker.checkBox.Add(box);
+		}
+		picker.ForceCheckBox1 = picker.checkBox[0];
+		picker.endTime = Child(pickerUi, "EndTime").AddComponent<UILabel>();
+		picker.defaultPanel = Child(pickerUi, "Default");
+		picker.mapName = Child(picker.defaultPanel, "MapName").AddComponent<UILabel>();
+		picker.mapInfo = Child(picker.defaultPanel, "MapInfo").AddComponent<UILabel>();
+		picker.forceInfoPanel = Child(pickerUi, "ForceInfo");
+		picker.LabelInfo = Child(picker.forceInfoPanel, "LabelInfo");
+		picker.LabelInfo.AddComponent<TweenAlpha>();
+		picker.forceName = Child(picker.forceInfoPanel, "Name").AddComponent<UILabel>();
+		picker.forceExplanation = Child(picker.forceInfoPanel, "Explanation").AddComponent<UILabel>();
+		picker.forceIcon = Child(picker.forceInfoPanel, "Icon").AddComponent<UISprite>();
+		picker.forceValue = Child(picker.forceInfoPanel, "Value").AddComponent<UILabel>();
+		picker.forceActivityRate = Child(picker.forceInfoPanel, "ActivityRate").AddComponent<UILabel>();
+		picker.nvnForceProgress = Child(picker.forceInfoPanel, "Progress").AddComponent<UISlider>();
+		picker.forceContributeItemGrid = Child(Child(picker.forceInfoPanel, "Rewards"), "Grid").AddComponent<UIGrid>();
+		picker.UITeach1 = Child(pickerUi, "Teach1");
+		picker.UITeach2 = Child(pickerUi, "Teach2");
+		picker.UITeach3 = Child(pickerUi, "Teach3");
+		picker.BattleBtn = Child(pickerUi, "Battle");
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = UIInfo.NVNForceManager;
+		group.rootObjList.Add(pickerUi);
+		manager.m_groupList.Add(group);
+
+		GameObject ui = new GameObject("UIWorldMapManager");
+		ui.SetActive(false);
+		UIWorldMapManager world = ui.AddComponent<UIWorldMapManager>();
+		world.nvnInfo = Child(ui, "NvnInfo");
+		world.pve1stInfo = Child(ui, "Pve1stInfo");
+		world.QuitButton = Child(ui, "Quit");
+		world.BattlePrepare = Child(ui, "BattlePrepare");
+		world.m_Nvn_Item = new GameObject("NvnItem");
+		world.m_Nvn_Item.AddComponent<WalnutUiStructure>();
+		foreach (string button in new[] { "War_Obj", "Explore_Obj", "Lock_Obj" })
+		{
+			UIButtonMessage open = Child(world.m_Nvn_Item, button).AddComponent<UIButtonMessage>();
+			open.target = ui;
+			open.functionName = "OnSelectMapAtlas";
+		}
+		Child(world.m_Nvn_Item, "DisableObj");
+		Child(Child(world.m_Nvn_Item, "Status_Enable"), "Arrow");
+		foreach (string label in new[] { "Nvn_Name", "EnableName", "DisableName", "WaitTime", "War_Time", "Explore_Time" })
+		{
+			Child(world.m_Nvn_Item, label).AddComponent<UILabel>().gameObject.AddComponent<TweenColor>();
+		}
+		foreach (int id in new[] { 11, 9301 })
+		{
+			MapAtlas atlas = Child(ui, "Atlas" + id).AddComponent<MapAtlas>();
+			atlas.id = id;
+			world.m_mapAtlasList.Add(atlas);
+		}
+		ui.SetActive(true);
+		world.enabled = false;
+		return world.m_mapAtlasList[1];
+	}
+
+	// The world war atlas 9301 shows its war once the player holds the achievement that unlocks NvN; its war button
+	// opens the force picker (window 23), where a force is chosen and joined, and the picker's close button closes it.
+	[Fact]
+	public void ChoosingAFactionInThePickerAndContributingUseTheServersKeys()
+	{
+		// A player past the NvN tutorial with room in the equipment bag; the global dialogs and the waiting overlay
+		// that the join shows.
+		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
+		LobbyNetworkManager.playerMisc.equipSize = 10;
+		StartupStage.GlobalUi();
+		BuildWaitingOverlay();
+		UINvNForceManager picker;
+		MapAtlas atlas = BuildWorldMap(out picker);
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
+		// A war that began a minute ago.
+		SFSObject war = Atlas(9301, 9301, 1);
+		war.PutInt("fightT", (int)Global.GetCurServerTime() - 60);
+		Reply("Sc_nvn_Gain_World_Info", Obj("worldInfo", Arr(war)));
+		Assert.Equal(MapAtlas.ATLAS_STATE.WAR, atlas.state);
+
+		atlas.wus.GetObj<UIButtonMessage>("War_Obj").OnClick();
+		Assert.True(picker.gameObject.activeSelf);
+		picker.checkBox[1].GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal("Sun Order", picker.forceName.text);
+		picker.OnSelForce();
 		ISFSObject select = Sent("Cs_nvn_Select_Force");
-		Assert.Equal(3, select.GetInt("atlarsId"));
+		Assert.Equal(9301, select.GetInt("atlarsId"));
 		Assert.Equal(2, select.GetInt("froceId"));
 		Assert.Equal(1, select.GetInt("warIndex"));
+		picker.OnBtnClose();
+		Assert.False(picker.gameObject.activeSelf);
 
 		NetworkNVN.SendNvnContributeAward(3, 1, 55, 4);
 		ISFSObject contribute = Sent("Cs_nvn_Contribute_Award");

@@ -111,4 +111,120 @@ public class ItemsCurrencyTests : ItemsTestBase
 		Assert.Equal(2592000, LobbyNetworkManager.playerMonthCard.endTime);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
+
+	/// <summary>A path of parts under a root, made where missing; the last one gets the component.</summary>
+	static GameObject Part(GameObject root, string path)
+	{
+		GameObject at = root;
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = at.transform.Find(name);
+			at = found != null ? found.gameObject : Child(at, name);
+		}
+		return at;
+	}
+
+	static string WarningText(string path)
+	{
+		return UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/" + path).GetComponent<UILabel>().text;
+	}
+
+	// Command points short: the gem offer names the missing points (ResourcesSetting 8) and prices them at the
+	// exchange rate (7 points at 2 a gem: 4 gems).
+	[Fact]
+	public void ACommandPointShortageOffersTheMissingPointsForGems()
+	{
+		ManagersInScene();
+		StartupStage.GlobalUi();
+		// The warning prefab's gem-buy parts: the balance, the resource list and the buy button's label and icon.
+		GameObject dialog = UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning").gameObject;
+		Part(dialog, "My_HC/Label").AddComponent<UILabel>();
+		Part(dialog, "Quick_Buy/Label");
+		GameObject list = Part(dialog, "Quick_Buy/List");
+		list.AddComponent<UIGrid>();
+		list.AddComponent<WalnutUiStructure>();
+		foreach (string res in new[] { "gold", "wood", "metal", "exp", "soldier", "cp" })
+		{
+			Part(list, res + "/Label_Short_Info").AddComponent<UILabel>();
+		}
+		Part(dialog, "Grid_Buttons/Button_Buy/anchor/Label_OK").AddComponent<UILabel>();
+		Part(dialog, "Grid_Buttons/Button_Buy/anchor/Icon").AddComponent<UISprite>();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 500), ("lordLv", 1), ("commandPoint", 5)));
+
+		Assert.False(GlobalFunction.CheckCommandOK(12));
+		EngineLoop.RunFrames(2);
+
+		Assert.True(StartupStage.DialogShows("Quick_Buy"));
+		Assert.EndsWith("\n7 " + Global.GetString(9318), WarningText("Label_Content"));
+		Assert.Equal("4", WarningText("Grid_Buttons/Button_Buy/anchor/Label_OK"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>The metal collect screen (window 76) as its prefab wires it: the buttons, the VIP label and price,
+	/// the warning, and the slot list with its slot item.</summary>
+	static UIExchangeMetal BuildCollectScreen()
+	{
+		GameObject go = new GameObject("ExchangeMetal");
+		go.SetActive(false);
+		UIExchangeMetal screen = go.AddComponent<UIExchangeMetal>();
+		go.AddComponent<WalnutUiStructure>();
+		foreach (string button in new[] { "freeBtnE", "freeBtnD", "vipBtnE", "vipBtnD" })
+		{
+			Child(go, button);
+		}
+		foreach (string label in new[] { "vipLabE", "vipLabD", "hcCost" })
+		{
+			Child(go, label).AddComponent<UILabel>();
+		}
+		GameObject warning = Child(go, "warning");
+		warning.AddComponent<WalnutUiStructure>();
+		Child(warning, "vip");
+		Child(warning, "limit");
+		Child(go, "grid").AddComponent<UIGrid>();
+		GameObject slot = Child(go, "item");
+		slot.AddComponent<WalnutUiStructure>();
+		foreach (string part in new[] { "Activity", "Default", "doneD", "out", "incoming" })
+		{
+			Child(slot, part);
+		}
+		Child(slot, "doneE").AddComponent<Animation>();
+		foreach (string label in new[] { "timeLabE", "timeLabD", "freeNumE", "freeNumD", "vipLabE", "vipLabD", "vipNumE", "vipNumD" })
+		{
+			Child(slot, label).AddComponent<UILabel>();
+		}
+		slot.SetActive(false);
+		return screen;
+	}
+
+	// At 13:00 the collect screen lists the hour slots of GameConfig 89 with the second (12-16) open, shows a VIP 1
+	// player the VIP 2 paid collect (NewVip 2: 20 gems for twice the lord level's 100 metal), and the free
+	// collect claims the open slot.
+	[Fact]
+	public void TheCollectScreenOpensTheSlotOfTheHourAndTheFreeCollectClaimsIt()
+	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("lordLv", 1)));
+		LobbyNetworkManager.playerPrivilege.FromSFSObject(Obj(("vipLevel", 1)));
+		LobbyNetworkManager.playerDailySignIn.FromSFSObject(Obj(("rewards", ""), ("vipCollectTime", 0), ("vipCollectRewards", new int[0])));
+		Global.SetLoginTime(86400 * 3 + 13 * 3600);
+		UIExchangeMetal screen = BuildCollectScreen();
+
+		OpenWindow(76, screen.gameObject);
+
+		List<WalnutUiStructure> slots = new List<WalnutUiStructure>();
+		foreach (Transform slot in screen.transform.FindChild("grid"))
+		{
+			slots.Add(slot.GetComponent<WalnutUiStructure>());
+		}
+		Assert.Equal(new[] { "08:00 - 12:00", "12:00 - 16:00", "16:00 - 20:00", "20:00 - 24:00" }, slots.ConvertAll(s => s.GetObj<UILabel>("timeLabE").text));
+		Assert.Equal(new[] { false, true, false, false }, slots.ConvertAll(s => s.GetObj<GameObject>("Activity").activeSelf));
+		Assert.Equal("20", screen.GetComponent<WalnutUiStructure>().GetObj<UILabel>("hcCost").text);
+		Assert.Equal("200", slots[1].GetObj<UILabel>("vipNumE").text);
+
+		screen.gameObject.SendMessage("OnFreeClick");
+
+		ISFSObject sent = SentOnce("Cs_Vip_Collect");
+		Assert.Equal(1, sent.GetInt("selectIndex"));
+		Assert.Equal(0, sent.GetInt("selectType"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

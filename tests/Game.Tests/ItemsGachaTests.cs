@@ -1,3 +1,4 @@
+using Sfs2X;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -85,6 +86,104 @@ public class ItemsGachaTests : ItemsTestBase
 
 		Reply("Sc_Chest_Gacha_CdTime", Obj(("playerGacha", Gacha(5, 7200))));
 		Assert.Equal(7200, LobbyNetworkManager.playerGacha.GetChests1CdEndTime());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>A chest's pay panel as the prefab wires it: the time, the single and ten prices and their icons, the single button.</summary>
+	static GameObject PayPanel(GameObject screen, string name)
+	{
+		GameObject pay = Child(screen, name);
+		pay.AddComponent<WalnutUiStructure>();
+		foreach (string label in new[] { "lbTime", "lbOneCost", "lbTenCost" })
+		{
+			Child(pay, label).AddComponent<UILabel>();
+		}
+		Child(pay, "spOneCost").AddComponent<UISprite>();
+		Child(pay, "spTenCost").AddComponent<UISprite>();
+		Child(pay, "objNormal");
+		Child(pay, "objFree");
+		Child(pay, "msgOne").AddComponent<UIButtonMessage>();
+		return pay;
+	}
+
+	/// <summary>The chest screen (window 48) as its prefab wires it: balances, the three chests' info, free, show,
+	/// normal and pay parts, the reward panel's parts and the tutorial arrows.</summary>
+	static UIChestGacha BuildChestScreen()
+	{
+		GameObject go = new GameObject("ChestGacha");
+		go.SetActive(false);
+		UIChestGacha screen = go.AddComponent<UIChestGacha>();
+		screen.LbHC = Child(go, "HC").AddComponent<UILabel>();
+		screen.LbGold = Child(go, "Gold").AddComponent<UILabel>();
+		screen.LbExchange = Child(go, "Exchange").AddComponent<UILabel>();
+		screen.LbChest1Info = Child(go, "Info1").AddComponent<UILabel>();
+		screen.LbChest2Info = Child(go, "Info2").AddComponent<UILabel>();
+		screen.LbChest3Info = Child(go, "Info3").AddComponent<UILabel>();
+		screen.ObjFreeChest1 = Child(go, "Free1");
+		screen.ObjFreeChest2 = Child(go, "Free2");
+		screen.ObjFreeChest3 = Child(go, "Free3");
+		screen.ObjShowChest1 = Child(go, "Show1");
+		screen.ObjShowChest2 = Child(go, "Show2");
+		screen.ObjShowChest3 = Child(go, "Show3");
+		screen.ObjNormal1 = Child(go, "Normal1");
+		screen.ObjNormal2 = Child(go, "Normal2");
+		screen.ObjNormal3 = Child(go, "Normal3");
+		screen.ObjPay1 = PayPanel(go, "Pay1");
+		screen.ObjPay2 = PayPanel(go, "Pay2");
+		screen.ObjPay3 = PayPanel(go, "Pay3");
+		screen.ObjReward = Child(go, "Reward");
+		screen.ObjReward.AddComponent<WalnutUiStructure>();
+		foreach (string part in new[] { "objChest", "objChest1", "objChest2", "objChest3", "objBoom", "objBoom1", "objBoom2", "objBoom3",
+			"objShow", "objEffect", "objEffect2", "objGrid1", "objGrid2", "objUI", "iconGold", "iconExchange", "iconHc", "iconTenGold",
+			"iconTenExchange", "iconTenHc" })
+		{
+			Child(screen.ObjReward, part);
+		}
+		screen.ObjWarning = Child(go, "Warning");
+		screen.chest1ShowBtnArrow = Child(go, "ShowArrow");
+		screen.chest1TenBtnArrow = Child(go, "TenArrow");
+		screen.confirmResultBtnArrow = Child(go, "ConfirmArrow");
+		return screen;
+	}
+
+	static string[] Prices(GameObject pay)
+	{
+		WalnutUiStructure parts = pay.GetComponent<WalnutUiStructure>();
+		return new[] { parts.GetObj<UILabel>("lbOneCost").text, parts.GetObj<UILabel>("lbTenCost").text };
+	}
+
+	// Each chest's button opens its pay panel priced by its GachaSetting row: bronze in gold (the lord level's
+	// reward coins), silver in chest keys, gold in gems with the ten-pull rate (GameConfig 85); a gold ten-pull
+	// is then asked for.
+	[Fact]
+	public void EachChestShowsItsPricesAndAGoldTenPullIsSent()
+	{
+		BuildWaitingOverlay();
+		StartupStage.GlobalUi();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 3000), ("lordLv", 1)));
+		PlayerMisc misc = new PlayerMisc();
+		misc.equipSize = 20;
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
+		LobbyNetworkManager.playerGacha.FromSFSObject(Gacha(0, 0));
+		UIChestGacha screen = BuildChestScreen();
+		OpenWindow(48, screen.gameObject);
+		// The screen asks for the cooldowns as it opens; only what the buttons send is looked at.
+		EngineLoop.RunFrames(2);
+		StandInServer.Reset();
+
+		foreach (string chest in new[] { "1", "2", "3" })
+		{
+			screen.gameObject.SendMessage("OnClickChest", chest);
+		}
+
+		Assert.Equal(new[] { "100", "1000" }, Prices(screen.ObjPay1));
+		Assert.Equal(new[] { "1", "10" }, Prices(screen.ObjPay2));
+		Assert.Equal(new[] { "300", "2700" }, Prices(screen.ObjPay3));
+
+		screen.gameObject.SendMessage("ClickGacha3", Global.ChestGachaBuyType.Ten.ToString());
+		ISFSObject sent = SentOnce("Cs_Chest_Gacha");
+		Assert.Equal((int)Global.ChestGachaType.Gold, sent.GetInt("gachaType"));
+		Assert.Equal((int)Global.ChestGachaBuyType.Ten, sent.GetInt("gachaBuyType"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

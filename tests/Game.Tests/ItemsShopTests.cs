@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,44 @@ public class ItemsShopTests : ItemsTestBase
 
 		Assert.Equal(3201, SentOnce("Cs_Free_Shop_Package").GetInt("id"));
 		Assert.Empty(Sent("Cs_Buy_Shop_Package"));
+	}
+
+	// The gem tile lists the gem packs on sale (Shop 1-7) in their order, each with the gems of its shop item and
+	// the price that GameConfig 100 gives for it.
+	[Fact]
+	public void TheGemTileListsTheGemPacksWithTheirGemsAndPrice()
+	{
+		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
+		StartWith(0);
+		UiShop shop = BuildShop();
+		OpenWindow(28, shop.gameObject);
+
+		shop.CategoryPanelItems[(int)UiShop.Category.HardCurrency].GetComponent<UIButtonMessage>().OnClick();
+		EngineLoop.RunFrames(4);
+
+		List<WalnutUiStructure> cards = ShownCards(shop);
+		Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7" }, cards.ConvertAll(c => c.GetObj<UIButtonMessage>("ButtonBuy").strParam.Split('|')[0]));
+		Assert.Equal(Global.GetString(4902), cards[1].GetObj<UILabel>("PackageName").text);
+		Assert.Equal("x 55", cards[1].GetObj<UILabel>("PackageItemNum").text);
+		Assert.Equal(Global.GetString(304) + " 5", cards[1].GetObj<UILabel>("PackageCostNumberMoney").text);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// A new player has two order slots: the third costs GameConfig 80's price for two slots.
+	[Fact]
+	public void BuyingAnOrderSlotSendsTheSlotCountAndItsPrice()
+	{
+		StartupStage.GlobalUi();
+		StartWith(100);
+		LobbyNetworkManager.playerCommandSlot.FromSFSArray(Arr(Obj(("slotIndex", 0)), Obj(("slotIndex", 1))));
+		UiOrder order = new GameObject("Order").AddComponent<UiOrder>();
+
+		order.OnBuyCommondSolt();
+
+		ISFSObject sent = SentOnce("Cs_Vip_Buy_Order");
+		Assert.Equal(2, sent.GetInt("curSize"));
+		Assert.Equal(50, sent.GetInt("hcCostNum"));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	static ISFSObject Gift(string id)

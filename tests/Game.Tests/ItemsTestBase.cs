@@ -24,10 +24,13 @@ public abstract class ItemsTestBase : GameTest
 		EngineLoop.Tick();
 		LogInDefaultAccount(DefaultId, DefaultPassword);
 		StandInServer.Reset();
+		// A player with no armies until a test gives them (the global UI sums their power every frame).
+		LobbyNetworkManager.playerArmy.FromSFSArray(new SFSArray());
 	}
 
 	public override void Dispose()
 	{
+		UIManager.Active = null;
 		SlgManager.SetSlgMode(savedMode);
 		DebugController.Inst.IsLocalServer = savedLocalServer;
 		base.Dispose();
@@ -100,5 +103,95 @@ public abstract class ItemsTestBase : GameTest
 		PlayerMisc misc = new PlayerMisc();
 		misc.chargeCount = chargeCount;
 		return misc.ToSFSObject();
+	}
+
+	/// <summary>The screen opened as UIManager opens a window id: the manager holds it as that id's group.</summary>
+	protected static void OpenWindow(int id, GameObject screen)
+	{
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = id;
+		group.rootObjList.Add(screen);
+		manager.m_groupList.Add(group);
+		manager.SetUIActive(id, false, true);
+	}
+
+	/// <summary>
+	/// The shop screen (window 28) as its prefab wires it: the category, package and resource panels, and the
+	/// package card with the parts a gem pack fills (tags, price, name, count, icons, buy button).
+	/// </summary>
+	protected static UiShop BuildShop()
+	{
+		GameObject go = new GameObject("Shop");
+		go.SetActive(false);
+		UiShop shop = go.AddComponent<UiShop>();
+		shop.Title = Child(go, "Title").AddComponent<UILabel>();
+		shop.ButtonClose = Child(go, "Close");
+		shop.ButtonBack = Child(go, "Back");
+		shop.CategoryPanel = Child(go, "Categories");
+		// The gem tile, whose button the shop points at itself when gem packs are on sale.
+		shop.CategoryPanelItems = new GameObject[(int)UiShop.Category.HardCurrency + 1];
+		GameObject gemTile = shop.CategoryPanelItems[(int)UiShop.Category.HardCurrency] = Child(shop.CategoryPanel, "Gems");
+		gemTile.AddComponent<UIButtonMessage>().target = go;
+		gemTile.AddComponent<WalnutUiStructure>();
+		shop.HCCategoryPanel = Child(go, "HCCategories");
+		shop.MyCardOnlineCategoryPanel = Child(go, "MyCard");
+		shop.PackagePanel = Child(go, "Packages");
+		shop.PackagePanelList = Child(shop.PackagePanel, "List");
+		GameObject camera = Child(shop.PackagePanelList, "Camera");
+		camera.AddComponent<Camera>();
+		shop.PackagePanelDraggableCamera = camera.AddComponent<UIDraggableCamera>();
+		shop.PackagePanelGrid = Child(shop.PackagePanelList, "Grid");
+		shop.PackagePanelGrid.AddComponent<UIGrid>();
+		shop.PackagePanelDraggableCamera.rootForBounds = shop.PackagePanelGrid.transform;
+		GameObject card = shop.PackagePanelItem = Child(shop.PackagePanelGrid, "Package");
+		card.AddComponent<UIButtonMessage>();
+		card.AddComponent<WalnutUiStructure>();
+		Child(card, "Tutorial");
+		foreach (string part in new[] { "PackageInfo1", "PackageInfo3" })
+		{
+			Child(card, part).AddComponent<TweenAlpha>();
+		}
+		foreach (string part in new[] { "PackageInfo2", "Free", "Ex", "exChangeBg", "LabelFirstCharge", "LabelOff", "LabelHot", "Special",
+			"PackageCostNumberObj", "PackageCostNumberMoneyObj", "Info", "HightLightMark" })
+		{
+			Child(card, part);
+		}
+		foreach (string label in new[] { "LabelExtra", "LabelExtraDouble", "CdTotal", "CdCountDown", "cpLimit", "PackageCostNumberMoney",
+			"PackageCostNumber", "PackageName", "PackageDescription", "PackageItemNum", "OffItemNumber", "ItemSoldOut", "PackageShortInfo" })
+		{
+			Child(card, label).AddComponent<UILabel>();
+		}
+		Child(card, "ButtonBuy").AddComponent<UIButtonMessage>().target = go;
+		Child(card, "PackageIcon").AddComponent<UISprite>();
+		foreach (string icons in new[] { "Icon", "ShiningBg" })
+		{
+			GameObject holder = Child(card, icons);
+			holder.AddComponent<WalnutUiStructure>();
+			Child(holder, UiShop.ItemType.HardCurrency.ToString());
+		}
+		Child(card, "PackageInfo3Grid").AddComponent<UIGrid>();
+		shop.noItemGirl = Child(go, "Girl");
+		GameObject bar = Child(go, "ResourceBar");
+		bar.AddComponent<UIDraggablePanel>();
+		shop.ResourceViewerGrid = Child(bar, "Grid");
+		shop.ResourceViewerGrid.AddComponent<UIGrid>();
+		shop.Dialog = Child(go, "Dialog");
+		shop.rewardBtn = Child(go, "Reward");
+		return shop;
+	}
+
+	/// <summary>The cards the shop's package panel shows, in their order.</summary>
+	protected static List<WalnutUiStructure> ShownCards(UiShop shop)
+	{
+		List<WalnutUiStructure> cards = new List<WalnutUiStructure>();
+		foreach (Transform card in shop.PackagePanelGrid.transform)
+		{
+			if (card.gameObject.activeSelf)
+			{
+				cards.Add(card.GetComponent<WalnutUiStructure>());
+			}
+		}
+		return cards;
 	}
 }

@@ -132,10 +132,11 @@ public class ItemsCurrencyTests : ItemsTestBase
 	// Command points short: the gem offer names the missing points (ResourcesSetting 8) and prices them at the
 	// exchange rate (7 points at 2 a gem: 4 gems).
 	[Fact]
-	public void ACommandPointShortageOffersTheMissingPointsForGems()
+	public void ACommandPointShortageOffersTheMissingPointsForGemsAndBuysThem()
 	{
 		ManagersInScene();
 		StartupStage.GlobalUi();
+		BuildWaitingOverlay();
 		// The warning prefab's gem-buy parts: the balance, the resource list and the buy button's label and icon.
 		GameObject dialog = UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning").gameObject;
 		Part(dialog, "My_HC/Label").AddComponent<UILabel>();
@@ -157,6 +158,11 @@ public class ItemsCurrencyTests : ItemsTestBase
 		Assert.True(StartupStage.DialogShows("Quick_Buy"));
 		Assert.EndsWith("\n7 " + Global.GetString(9318), WarningText("Label_Content"));
 		Assert.Equal("4", WarningText("Grid_Buttons/Button_Buy/anchor/Label_OK"));
+		// Buying them is within today's allowance (GameConfig 88): the exchange is asked of the server.
+		StartupStage.Press("Grid_Buttons/Button_Buy");
+		ISFSObject buy = SentOnce("Cs_HCExchange");
+		Assert.Equal(new[] { 8 }, buy.GetIntArray("id"));
+		Assert.Equal(new[] { 7 }, buy.GetIntArray("num"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

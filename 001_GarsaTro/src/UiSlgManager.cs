@@ -1464,6 +1464,7 @@ public class UiSlgManager : UiSlgBaseManager
             if (m_cfh != null)
             {
                 SlgGame.Active.m_SlgCameraControl.FocusPos(m_cfh.transform.position);
+                UiSlgBuildManager.Active.OpenUI(m_cfh, UiSlgBuildManager.State.BreakOut, param);
             }
         }
     }
@@ -1474,8 +1475,8 @@ public class UiSlgManager : UiSlgBaseManager
         {
             if (m_cfh != null)
             {
-                // The new city opens the upgrade UI directly. The old city only fires the tutorial
-                // event and focuses the camera.
+                // The new city opens the upgrade UI directly. The old city opens the build operator
+                // below.
                 UIManager.Active.SetUIActive((int)m_cfh.data.m_id, 0, 59, false, true);
             }
         }
@@ -1490,6 +1491,7 @@ public class UiSlgManager : UiSlgBaseManager
                 if (m_cfh != null)
                 {
                     SlgGame.Active.m_SlgCameraControl.FocusPos(m_cfh.transform.position);
+                    UiSlgBuildManager.Active.OpenUI(m_cfh, UiSlgBuildManager.State.Upgrade);
                 }
             }
         }
@@ -1508,6 +1510,7 @@ public class UiSlgManager : UiSlgBaseManager
             if (m_cfh != null)
             {
                 SlgGame.Active.m_SlgCameraControl.FocusPos(m_cfh.transform.position);
+                UiSlgBuildManager.Active.OpenUI(m_cfh, UiSlgBuildManager.State.Build, param);
             }
         }
     }

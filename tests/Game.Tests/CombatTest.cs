@@ -123,12 +123,13 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>
-	/// The player's state as Sc_Goto_Terr brings it (LoginTerritoryTests' snapshot): territory template 2 with
-	/// a lord of level 10 with five command points, no resources or heroes, that city and those armies.
+	/// The player's state as Sc_Goto_Terr brings it (LoginTerritoryTests' snapshot): a territory of that template
+	/// with a lord of level 10 with five command points, no resources or heroes, that city and those armies.
 	/// </summary>
-	static SFSObject Territory(ISFSObject[] city, NwSlgArmy[] armies)
+	static SFSObject Territory(int template, ISFSObject[] city, NwSlgArmy[] armies)
 	{
 		SFSObject dt = LoginTerritoryTests.InitData("Aldric", 0);
+		dt.GetSFSObject("playerInfo").PutInt("templateId", template);
 		dt.GetSFSObject("playerInfo").PutInt("commandPoint", 5);
 		dt.GetSFSObject("playerInfo").PutInt("lordLv", 10);
 		dt.PutSFSObject("playerRes", Res(0));
@@ -149,22 +150,46 @@ public abstract class CombatTest : GameTest
 	/// </summary>
 	internal static void GotoTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
 	{
+		GotoTerritory(2, city, armies);
+	}
+
+	/// <summary>The same, for a territory of that template: 2 is the newer city map, 1 the old city.</summary>
+	internal static void GotoTerritory(int template, ISFSObject[] city, params NwSlgArmy[] armies)
+	{
 		BuildWaitingOverlay();
-		Reply("Sc_Goto_Terr", Territory(city, armies));
+		Reply("Sc_Goto_Terr", Territory(template, city, armies));
 		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
 		EngineLoop.Exceptions.Clear();
 	}
 
 	/// <summary>
 	/// The territory entry, then the start of its map scene's SlgGame, which loads the map, with the territory
-	/// screen that the UI manager keeps.
+	/// screen that the UI manager keeps and the scene's camera control and mission manager (no missions), which the
+	/// placing of my armies reports to.
 	/// </summary>
 	internal static void EnterTerritory(ISFSObject[] city, params NwSlgArmy[] armies)
 	{
-		GotoTerritory(city, armies);
+		EnterTerritory(2, city, armies);
+	}
+
+	/// <summary>The same, for a territory of that template: 2 is the newer city map, 1 the old city.</summary>
+	internal static void EnterTerritory(int template, ISFSObject[] city, params NwSlgArmy[] armies)
+	{
+		GotoTerritory(template, city, armies);
 		if (!UiSlgManager.Active)
 		{
-			BuildMapScreen<UiSlgManager>();
+			BuildMapScreen<UiSlgManager>(SlgManager.IsNewCityMap());
+		}
+		if (!SlgCameraControl.Active)
+		{
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			camera.AddComponent<SlgCameraControl>();
+		}
+		if (!SlgMissionManager.Active)
+		{
+			new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
 		}
 		new GameObject("SlgGame").AddComponent<SlgGame>();
 		EngineLoop.Tick();
@@ -174,12 +199,14 @@ public abstract class CombatTest : GameTest
 	/// The map screen (the territory's for the newer city map, or the PvE maps') as its prefab is wired: its explore
 	/// icon for each icon type, the army change button; the territory's UI camera, animated mission tip, resource
 	/// explanation, resource bar, lord level, order count, hero and troop reminders and portal button; and the item
-	/// prefabs: the foothold name item, the army item with its progress bar and the brief-combat widget with its bar.
+	/// prefabs: the foothold name item, the army item with its progress bar and the brief-combat widget with its bar;
+	/// the territory's build bar (its building info, buttons, level and name), function buttons, online bonus tip and
+	/// the old city's army list with its one army slot.
 	/// It is kept over scene loads as the UI manager keeps it. It is the map's
 	/// screen, as its InitUIData registers it when the UI manager opens it (that needs the rest of its prefab), and it
 	/// stands disabled: its Start and Update drive the widgets that only the prefab holds.
 	/// </summary>
-	internal static T BuildMapScreen<T>() where T : UiSlgBaseManager
+	internal static T BuildMapScreen<T>(bool newCity = true) where T : UiSlgBaseManager
 	{
 		GameObject ui = new GameObject(typeof(T).Name);
 		UnityEngine.Object.DontDestroyOnLoad(ui);
@@ -188,7 +215,7 @@ public abstract class CombatTest : GameTest
 		UiSlgManager territory = screen as UiSlgManager;
 		if (territory != null)
 		{
-			territory.isNewCity = true;
+			territory.isNewCity = newCity;
 			territory.uiCamera = ui.AddComponent<UICamera>();
 			territory.missionTipObj = Child(ui, "MissionTip");
 			territory.missionTipObj.AddComponent<Animation>();
@@ -207,6 +234,32 @@ public abstract class CombatTest : GameTest
 			Child(territory.troopReminder, "Label").AddComponent<UILabel>();
 			territory.heroReminder = Child(ui, "HeroReminder");
 			Child(territory.heroReminder, "Label").AddComponent<UILabel>();
+			territory.BuildTipsUiObj = Child(ui, "BuildTips");
+			territory.BuildTipsUiObj.AddComponent<Animation>();
+			territory.BuildTipsUiObj.SetActive(false);
+			territory.BuildButtonUiObj = Child(ui, "BuildButtons");
+			territory.BuildButtonGrid = territory.BuildButtonUiObj.AddComponent<UIGrid>();
+			territory.BuildButton_Use = BuildBarButton(territory.BuildButtonUiObj, "Use");
+			territory.BuildButton_Enter = BuildBarButton(territory.BuildButtonUiObj, "Enter");
+			territory.BuildButton_Rebuild = BuildBarButton(territory.BuildButtonUiObj, "Rebuild");
+			territory.BuildButton_Upgrad = BuildBarButton(territory.BuildButtonUiObj, "Upgrade");
+			territory.BuildButton_BreakOut = BuildBarButton(territory.BuildButtonUiObj, "BreakOut");
+			territory.BuildButton_SpeedUp = BuildBarButton(territory.BuildButtonUiObj, "SpeedUp");
+			territory.BuildButton_SpeedUpPrice = Child(territory.BuildButton_SpeedUp, "Price").AddComponent<UILabel>();
+			territory.BuildButton_BigInfo = BuildBarButton(territory.BuildButtonUiObj, "Info");
+			territory.BuildLevelBG = Child(territory.BuildButtonUiObj, "LevelBG");
+			territory.BuildLevel = Child(territory.BuildLevelBG, "Level").AddComponent<UILabel>();
+			territory.BuildName = Child(territory.BuildButtonUiObj, "Name").AddComponent<UILabel>();
+			territory.FunctionButtonUiObj = Child(ui, "FunctionButtons");
+			territory.onlineTips = Child(ui, "OnlineTips");
+			territory.ArmyListUiObj = Child(ui, "ArmyList");
+			territory.ArmyListUiObj.AddComponent<UIGrid>();
+			GameObject slot = Child(territory.ArmyListUiObj, "Army1");
+			foreach (string part in new[] { "Default", "Selected", "Lead", "Locked" })
+			{
+				Child(slot, part);
+			}
+			territory.UIArmyList = new List<UICheckbox> { slot.AddComponent<UICheckbox>() };
 		}
 		screen.GameUIFhExploreIcons = new GameObject[8];
 		for (int i = 0; i < screen.GameUIFhExploreIcons.Length; i++)
@@ -224,6 +277,21 @@ public abstract class CombatTest : GameTest
 		screen.enabled = false;
 		ui.SetActive(true);
 		return screen;
+	}
+
+	/// <summary>A button of the territory's build bar: its collider, background (with its bounce), label, new marker
+	/// and effect.</summary>
+	static GameObject BuildBarButton(GameObject bar, string name)
+	{
+		GameObject button = Child(bar, name);
+		button.AddComponent<BoxCollider>();
+		GameObject background = Child(button, "Background");
+		background.AddComponent<UISprite>();
+		background.AddComponent<Animation>();
+		Child(button, "Label").AddComponent<UILabel>();
+		Child(button, "Label_NEW");
+		Child(button, "Effect");
+		return button;
 	}
 
 	/// <summary>A prefab the screen names: an asset, so no scene load takes it.</summary>

@@ -5,6 +5,52 @@ using Xunit;
 // J24 Building upgrade, command slots, unlocks
 public class CombatBuildingUpgradeTests : CombatTest
 {
+	// BuildingBase row 7103: the city (kind 1011, level 1); 7102: the infirmary, which levels up to 7105 for
+	// 100 gold once the city is level 1.
+	const int City = 7103;
+	const int Infirmary = 7102;
+
+	/// <summary>
+	/// The building upgrade screen, the UI manager's window, as its prefab is wired: the locked and upgrade
+	/// views, the model anchor, name, level, icon and introduction, the city and normal displays, the enabled
+	/// and disabled requirements with their level, duration, price and button, the assistant skill button and
+	/// the tutorial arrow. The UI manager loads it active, so its Awake publishes it, and keeps it hidden.
+	/// </summary>
+	static UiBuildingUpgrade BuildUpgradeScreen()
+	{
+		GameObject root = new GameObject("BuildingUpgrade");
+		UiBuildingUpgrade screen = root.AddComponent<UiBuildingUpgrade>();
+		screen.BuildingLockInfo = Child(root, "Lock");
+		screen.Upgrade = Child(root, "Upgrade");
+		screen.UpgradeBuildingPoint = Child(screen.Upgrade, "Model");
+		screen.UpgradeBuildingName = Child(screen.Upgrade, "Name").AddComponent<UILabel>();
+		screen.UpgradeBuildingLevel = Child(screen.Upgrade, "Level").AddComponent<UILabel>();
+		screen.UpgradeBuildingNextLevel = Child(screen.Upgrade, "NextLevel").AddComponent<UILabel>();
+		screen.UpgradeBuildingIcon = Child(screen.Upgrade, "Icon").AddComponent<UISprite>();
+		screen.UpgradeBuildingIntro = Child(screen.Upgrade, "Intro").AddComponent<UILabel>();
+		screen.normalDisplay = Child(screen.Upgrade, "Normal");
+		screen.cityDisplay = Child(screen.Upgrade, "City");
+		screen.UpgradeRequirementsEnable = Child(screen.Upgrade, "Enable");
+		screen.UpgradeRequirementsEnableLevel = Child(Child(screen.UpgradeRequirementsEnable, "Level"), "Label").AddComponent<UILabel>();
+		screen.UpgradeRequirementsEnableDuration = Child(screen.UpgradeRequirementsEnable, "Duration").AddComponent<UILabel>();
+		screen.UpgradeRequirementsEnablePrice = Child(screen.UpgradeRequirementsEnable, "Price").AddComponent<UILabel>();
+		screen.UpgradeRequirementsEnableButton = Child(screen.UpgradeRequirementsEnable, "Button").AddComponent<UIButtonMessage>();
+		screen.UpgradeRequirementsDisable = Child(screen.Upgrade, "Disable");
+		screen.UpgradeRequirementsDisableLevel = Child(Child(screen.UpgradeRequirementsDisable, "Level"), "Label").AddComponent<UILabel>();
+		screen.UpgradeRequirementsDisableDuration = Child(screen.UpgradeRequirementsDisable, "Duration").AddComponent<UILabel>();
+		screen.UpgradeRequirementsDisablePrice = Child(screen.UpgradeRequirementsDisable, "Price").AddComponent<UILabel>();
+		screen.Button_AssistantSkill = Child(screen.Upgrade, "AssistantSkill");
+		screen.upgradBtnArrow = Child(screen.Upgrade, "Arrow");
+		root.SetActive(false);
+
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = UIInfo.UI_Building_Upgrade;
+		group.rootObjList.Add(root);
+		manager.m_groupList.Add(group);
+		return screen;
+	}
+
 	static ISFSObject Slot(int index, Global.CommandSlotType type, int isUse, int param1)
 	{
 		SFSObject slot = new SFSObject();
@@ -29,18 +75,26 @@ public class CombatBuildingUpgradeTests : CombatTest
 		LobbyNetworkManager.playerCommandSlot.FromSFSArray(array);
 	}
 
+	// The new city's upgrade button opens the upgrade screen (window 59) with the level-up's price; the server's
+	// start closes it by its name.
 	[Fact]
 	public void UpgradeStartFillsTheCommandSlotAndTakesTheCostTheServerNames()
 	{
 		Login();
-		EnterTerritory(Foothold(3, 100));
+		EnterTerritory(Foothold(1, City), Foothold(3, Infirmary));
+		UiBuildingUpgrade screen = BuildUpgradeScreen();
 		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0), Slot(1, Global.CommandSlotType.None, 0, 0));
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, 1000);
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
 
-		NetworkBuilding.SendStartBuildingUpgrade(101, 3, 1);
+		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(3));
+		UiSlgManager.Active.OnButtonLevelUp();
+		Assert.True(UIManager.Active.IsUiActive(UIInfo.UI_Building_Upgrade));
+		Assert.Equal("100", screen.UpgradeRequirementsEnablePrice.text);
+		NetworkBuilding.SendStartBuildingUpgrade(Infirmary, 3, 1);
 
 		ISFSObject sent = SentOnce("Cs_Build_Start");
-		Assert.Equal((short)101, sent.GetShort("id"));
+		Assert.Equal((short)Infirmary, sent.GetShort("id"));
 		Assert.Equal(3, sent.GetInt("fid"));
 		Assert.Equal(1, sent.GetInt("cid"));
 
@@ -56,6 +110,7 @@ public class CombatBuildingUpgradeTests : CombatTest
 		Assert.Same(slot, LobbyNetworkManager.playerCommandSlot.GetInUsedBuildingCommandSlot(3));
 		Assert.Equal(0, LobbyNetworkManager.playerCommandSlot.GetCommandSlotByIndex(0).isUse);
 		Assert.Equal(700, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.WOOD));
+		Assert.False(UIManager.Active.IsUiActive(UIInfo.UI_Building_Upgrade));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -201,7 +201,7 @@ public abstract class CombatTest : GameTest
 	/// explanation, resource bar, lord level, order count, hero and troop reminders and portal button; and the item
 	/// prefabs: the foothold name item, the army item with its progress bar and the brief-combat widget with its bar;
 	/// the territory's build bar (its building info, buttons, level and name), function buttons, online bonus tip and
-	/// the old city's army list with its one army slot.
+	/// the old city's army list with its one army slot, and the building order's progress bar prefab.
 	/// It is kept over scene loads as the UI manager keeps it. It is the map's
 	/// screen, as its InitUIData registers it when the UI manager opens it (that needs the rest of its prefab), and it
 	/// stands disabled: its Start and Update drive the widgets that only the prefab holds.
@@ -260,6 +260,10 @@ public abstract class CombatTest : GameTest
 				Child(slot, part);
 			}
 			territory.UIArmyList = new List<UICheckbox> { slot.AddComponent<UICheckbox>() };
+			territory.BuildProgress = Asset("BuildProgress");
+			GameObject progress = Child(territory.BuildProgress, "Normal");
+			Child(Child(progress, "Label"), "Time").AddComponent<UILabel>();
+			Child(Child(progress, "TimeBar"), "ProgressBar").AddComponent<UISlider>();
 		}
 		screen.GameUIFhExploreIcons = new GameObject[8];
 		for (int i = 0; i < screen.GameUIFhExploreIcons.Length; i++)

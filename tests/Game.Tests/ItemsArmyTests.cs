@@ -5,7 +5,7 @@ using Xunit;
 // J28 Army and troops
 public class ItemsArmyTests : ItemsTestBase
 {
-	// Unit_Attribute rows added for these tests: 2801 (save id 2810) and 2802 (save id 2820).
+	// Unit_Attribute rows added for these tests: 2801 (save id 28) and 2802 (save id 2820).
 	static ISFSObject Troop(byte id, byte enable, short unitAttributeId, int relic = 0, int relicCount = 0)
 	{
 		return Obj(("id", id), ("en", enable), ("trid", (short)3), ("uaid", unitAttributeId),
@@ -110,7 +110,7 @@ public class ItemsArmyTests : ItemsTestBase
 
 		Assert.Equal(1, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(2).m_enable);
 		Assert.True(TroopMarkedNew(2820));
-		Assert.False(TroopMarkedNew(2810));
+		Assert.False(TroopMarkedNew(28));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

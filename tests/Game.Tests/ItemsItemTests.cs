@@ -47,7 +47,7 @@ public class ItemsItemTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	// The troop screens list troop 2810's skills and relics from ItemLogic's maps (ItemBook 3101, 3102).
+	// The troop screens list troop 28's skills and relics from ItemLogic's maps (ItemBook 3101, 3102).
 	[Fact]
 	public void ItemInfoFillsEveryPartOfTheItems()
 	{
@@ -66,8 +66,8 @@ public class ItemsItemTests : ItemsTestBase
 		Assert.Equal(12, items.GetMaterialNumByID(3170));
 		Assert.Equal(0, items.GetEffectTimeByModelId(3180));
 		Assert.Equal(2, items.lottery.lottery_job_count);
-		Assert.Equal(new[] { 3131, 3132 }, ItemLogic.m_jobSkillMap[2810].m_skillList.ConvertAll(s => s.id));
-		Assert.Equal(new[] { 3141 }, ItemLogic.m_jobSacristyMap[2810].m_relickList.ConvertAll(r => r.id));
+		Assert.Equal(new[] { 3131, 3132 }, ItemLogic.m_jobSkillMap[28].m_skillList.ConvertAll(s => s.id));
+		Assert.Equal(new[] { 3141 }, ItemLogic.m_jobSacristyMap[28].m_relickList.ConvertAll(r => r.id));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
@@ -91,8 +91,8 @@ public class ItemsItemTests : ItemsTestBase
 		Assert.Equal(new[] { 3142 }, items.GetSacristy());
 		Assert.Equal(0, items.GetSacristyCount(3141));
 		Assert.Equal(2, items.lottery.lottery_job_count);
-		Assert.False(ItemLogic.m_jobSkillMap.ContainsKey(2810));
-		Assert.False(ItemLogic.m_jobSacristyMap.ContainsKey(2810));
+		Assert.False(ItemLogic.m_jobSkillMap.ContainsKey(28));
+		Assert.False(ItemLogic.m_jobSacristyMap.ContainsKey(28));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

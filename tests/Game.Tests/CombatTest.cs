@@ -272,6 +272,17 @@ public abstract class CombatTest : GameTest
 		{
 			screen.GameUIFhExploreIcons[i] = Child(ui, "ExploreIcon" + i);
 		}
+		// The explore count over a foothold: a slider for another force's count and one for mine, and the clear effect.
+		screen.GameUIFhExploreItem = Asset("ExploreItem");
+		foreach (string slider in new[] { "Slider_1", "Slider_2" })
+		{
+			GameObject bar = Child(screen.GameUIFhExploreItem, slider);
+			bar.AddComponent<UISlider>();
+			bar.AddComponent<Animation>();
+			Child(bar, "Label_Complete").AddComponent<UILabel>();
+			Child(bar, "sparkle");
+		}
+		Child(screen.GameUIFhExploreItem, "Clear");
 		screen.changeHeroBtn = Child(ui, "ChangeHero");
 		screen.GameUIFootholdItem = Asset("FootholdItem");
 		Child(screen.GameUIFootholdItem, "Name").AddComponent<UILabel>();

@@ -17,10 +17,11 @@ public class CombatSlgMapTests : CombatTest
 
 	/// <summary>
 	/// The territory scene's objects that the map's moves and explores report to: the camera control, the mission
-	/// manager (no missions), a client foothold of each id and the territory screen.
+	/// manager (no missions), a client foothold of each id and the territory screen with the UI manager.
 	/// </summary>
 	static void BuildTerritoryScene(params byte[] footholdIds)
 	{
+		new GameObject("UIManager").AddComponent<UIManager>();
 		BuildMapScreen<UiSlgManager>();
 		BuildMapSceneObjects(footholdIds);
 	}
@@ -98,6 +99,48 @@ public class CombatSlgMapTests : CombatTest
 		EngineLoop.RunFrames(3, 1f);
 		Assert.Single(Sent("Cs_Explore_fh"));
 		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// An explore on the own territory: the node's location (7108) names its explore, whose event is a drop (7109); the
+	// server's drop plays as its effects, no tip shows outside PvE, so the drops run on to the end, the explore ends
+	// and the army moves again.
+	[Fact]
+	public void ATerritoryExploreEndsAfterItsDropsAndFreesTheArmy()
+	{
+		Login();
+		BuildTerritoryScene(1, 2, 3);
+		EnterTerritory(new[] { Foothold(1, City, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1, 3),
+			Foothold(3, Node, Global.FthOwnerType.Forces_1, 2) }, Army(1, 2, Melee, 20, 0, Hero(HeroUnit, 100)));
+		// The global dialogs and the waiting overlay that the drop request shows; their per-frame checks stay off.
+		StartupStage.GlobalUi().enabled = false;
+		BuildWaitingOverlay();
+		EngineLoop.RunFrames(2, 1f);
+		Assert.True(SlgManager.FindFhDataById(2).GetOwner().ActiveExploreButtonClick());
+		EngineLoop.RunFrames(3, 1f);
+		Assert.Single(Sent("Cs_Explore_fh"));
+
+		SFSObject explored = new SFSObject();
+		explored.PutBool("IsOk", true);
+		Reply("Sc_Pve_Explore_fh", explored);
+		Assert.Equal(7109, SentOnce("Cs_Gain_Drop").GetInt("funid"));
+		SFSObject drop = new SFSObject();
+		drop.PutBool("IsOk", true);
+		drop.PutInt("tableId", 7109);
+		drop.PutInt("fId", 2);
+		drop.PutIntArray("resId", new[] { 1, 3 });
+		drop.PutIntArray("resNum", new[] { 100, 50 });
+		drop.PutIntArray("itemId", new int[0]);
+		drop.PutIntArray("itemNum", new int[0]);
+		Reply("Sc_Gain_Drop_Finshed", drop);
+		EngineLoop.RunFrames(5, 1f);
+
+		Assert.True(BuildFunctionClass.ExploreFinished);
+		Assert.False(SlgManager.FindFhDataById(2).GetOwner().isExploring);
+		SlgGame.Active.ProcessSelectArmy(1);
+		SlgGame.Active.DispatchArmy(3, true);
+		Assert.Equal(NwSlgArmy.State.MOVE, Mine(1).ArmyState);
+		// The explore count's fill waits for its appear clip, which is art the placeholder item does not hold.
+		Assert.All(EngineLoop.Exceptions, e => Assert.Contains("ClientFoothold.UpdateExploreBar", e.StackTrace));
 	}
 
 	// The map's start ends an explore that a battle left: the battle was not won, so the explore ends as failed.

@@ -180,8 +180,8 @@ public class UiSlgBuildManager : MonoBehaviour
         m_state = state;
     }
     /// <summary>
-    /// Does nothing when cfh is null or state is None. The operator's window is opened (no other window
-    /// closes and its InitUIData is not called) before the panel is filled, and the state is stored last.
+    /// Does nothing when cfh is null or state is None. The operator menu is hidden before the panel
+    /// opens, and the state is stored last.
     /// </summary>
     public void OpenUI(ClientFoothold cfh, State state, string param = "")
     {

@@ -40,8 +40,6 @@ public abstract class CombatTest : GameTest
 			DebugController.Inst.IsLocalServer = s_wasLocalServer;
 		}
 		LeaveMap();
-		// The next test's player has none of these armies (their heroes are not in its snapshot).
-		LobbyNetworkManager.playerArmy.FromSFSArray(new SFSArray());
 		SlgManager.Attacker = null;
 		SlgManager.BeAttacker = null;
 		UiLoading.LOAD_SCENE_NAME = string.Empty;

@@ -18,6 +18,8 @@ public abstract class SocialTest : GameTest
 	protected SocialTest()
 	{
 		LobbyNetworkManager.serverActivityManager = new ServerActivityManager();
+		// A player with no armies until a test gives them (the global UI sums their power every frame).
+		LobbyNetworkManager.playerArmy.FromSFSArray(new SFSArray());
 		Application.LoadLevel(Global.LoginScene);
 		new GameObject("DataTables").AddComponent<DataTables>();
 	}

@@ -103,11 +103,7 @@ public class CombatBuildTests : CombatTest
 		op.DragCamera = Child(op.BuildPreListObj, "DragCamera").AddComponent<UIDraggableCamera>();
 		root.SetActive(false);
 
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = UIInfo.BUILDOPERATER;
-		group.rootObjList.Add(root);
-		manager.m_groupList.Add(group);
+		HoldWindow(UIInfo.BUILDOPERATER, root);
 		return op;
 	}
 

@@ -43,11 +43,7 @@ public class CombatBuildingUpgradeTests : CombatTest
 		screen.upgradBtnArrow = Child(screen.Upgrade, "Arrow");
 		root.SetActive(false);
 
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = UIInfo.UI_Building_Upgrade;
-		group.rootObjList.Add(root);
-		manager.m_groupList.Add(group);
+		HoldWindow(UIInfo.UI_Building_Upgrade, root);
 		return screen;
 	}
 

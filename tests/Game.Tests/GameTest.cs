@@ -43,6 +43,23 @@ public abstract class GameTest : IDisposable
 		return go;
 	}
 
+	/// <summary>A window as the UI manager holds it: the root of that id's group, loaded and kept hidden.</summary>
+	internal static UIManager HoldWindow(int id, GameObject root)
+	{
+		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = id;
+		group.rootObjList.Add(root);
+		manager.m_groupList.Add(group);
+		return manager;
+	}
+
+	/// <summary>The screen opened as UIManager opens a window id: the manager holds it as that id's group.</summary>
+	protected static void OpenWindow(int id, GameObject screen)
+	{
+		HoldWindow(id, screen).SetUIActive(id, false, true);
+	}
+
 	/// <summary>The lobby client, pointed at the stand-in server through the game's local-server setting.</summary>
 	internal static void PointLobbyAtStandIn()
 	{

@@ -105,17 +105,6 @@ public abstract class ItemsTestBase : GameTest
 		return misc.ToSFSObject();
 	}
 
-	/// <summary>The screen opened as UIManager opens a window id: the manager holds it as that id's group.</summary>
-	protected static void OpenWindow(int id, GameObject screen)
-	{
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = id;
-		group.rootObjList.Add(screen);
-		manager.m_groupList.Add(group);
-		manager.SetUIActive(id, false, true);
-	}
-
 	/// <summary>
 	/// The shop screen (window 28) as its prefab wires it: the category, package and resource panels, and the
 	/// package card with the parts a gem pack fills (tags, price, name, count, icons, buy button).

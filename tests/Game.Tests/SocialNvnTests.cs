@@ -115,11 +115,7 @@ public class SocialNvnTests : SocialTest
 		picker.UITeach2 = Child(pickerUi, "Teach2");
 		picker.UITeach3 = Child(pickerUi, "Teach3");
 		picker.BattleBtn = Child(pickerUi, "Battle");
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = UIInfo.NVNForceManager;
-		group.rootObjList.Add(pickerUi);
-		manager.m_groupList.Add(group);
+		HoldWindow(UIInfo.NVNForceManager, pickerUi);
 
 		GameObject ui = new GameObject("UIWorldMapManager");
 		ui.SetActive(false);

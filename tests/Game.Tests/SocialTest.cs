@@ -42,17 +42,6 @@ public abstract class SocialTest : GameTest
 		LogInDefaultAccount(DefaultId, "social");
 	}
 
-	/// <summary>The screen opened as UIManager opens a window id: the manager holds it as that id's group.</summary>
-	protected static void OpenWindow(int id, GameObject screen)
-	{
-		UIManager manager = new GameObject("UIManager").AddComponent<UIManager>();
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = id;
-		group.rootObjList.Add(screen);
-		manager.m_groupList.Add(group);
-		manager.SetUIActive(id, false, true);
-	}
-
 	/// <summary>
 	/// The UI scene's remind manager, through the OnLogin that the login snapshot (ProcessInitDataFromServer)
 	/// calls: it reads the Remind table's rows.

@@ -1,8 +1,8 @@
 /// <summary>
 /// Ids of the UIManager screen groups that the code opens and closes by name (SetUIActive, CloseUI,
 /// GetUIObjList). A window the code also opens by a literal id has that id; the other values are chosen
-/// (nothing in the code gives them); names the code uses for one window share its value, and each other
-/// name has its own, apart from the literal ids the code passes.
+/// (nothing in the code gives them) apart from the literal ids the code passes; names the code uses for
+/// one window share its value, and each other name has its own.
 /// </summary>
 public static class UIInfo
 {

@@ -7,8 +7,8 @@ using VelbeRio.Table;
 /// map of the current mode into SlgManager, unless the mode holds it already (a return from a
 /// battle), and binds the client footholds and armies to that data and to the map screen's
 /// items; it keeps the selected army and foothold, the tutorial indicator, the path lines and
-/// their arrows and the entrance effects, and ticks the SLG simulation (SlgManager.Update)
-/// every frame while the game is not paused.
+/// their arrows and the entrance effects, ticks the SLG simulation (SlgManager.Update)
+/// every frame while the game is not paused, and takes the taps on the map.
 /// The path line prefab holds, for one link drawn from its origin along +z over one unit, line
 /// segments and "Child" groups that each hold one arrow (ClientArmyData walks this layout).
 /// </summary>
@@ -62,6 +62,7 @@ public class SlgGame : MonoBehaviour
 	private bool m_raidEnded = false;
 	private bool m_raidCountdownStarted = false;
 	private float m_nvnUpdateTimer = -1f;
+	private Vector2 m_tapPoint = Global.InvalidPosition;
 
 	void Awake()
 	{
@@ -140,6 +141,44 @@ public class SlgGame : MonoBehaviour
 			if (m_nvnUpdateTimer < 0f)
 			{
 				CheckUpdateNvN();
+			}
+		}
+		UpdateTap();
+	}
+
+	/// <summary>
+	/// A tap on the map, a press and release at one point (the camera drags on any move between them), off
+	/// the screens, while the UI manager lets operations through and the map runs: my army is selected; a
+	/// foothold takes the selected army unless it has routed, or else is selected.
+	/// </summary>
+	void UpdateTap()
+	{
+		if (GameInput.OnPressed(0))
+		{
+			m_tapPoint = GameInput.GetMousePoint(0);
+		}
+		if (!GameInput.OnReleased(0) || GameInput.GetMousePoint(0) != m_tapPoint || GlobalFunction.IsInNguiArea() || SlgManager.IsPaused
+			|| (GlobalFunction.GetUIManager() && GlobalFunction.GetUIManager().IgnoreOperation))
+		{
+			return;
+		}
+		RaycastHit hit;
+		Ray ray = m_SlgCameraControl.camera.ScreenPointToRay(m_tapPoint);
+		if (Physics.Raycast(ray, out hit, float.PositiveInfinity, (1 << Global.LAYER_FOOT_HOLD) | (1 << Global.LAYER_PLAYER)))
+		{
+			ClientArmyData cArmy = hit.collider.GetComponent<ClientArmyData>();
+			ClientFoothold cfh = hit.collider.GetComponent<ClientFoothold>();
+			if (cArmy != null && cArmy.IsMySelf())
+			{
+				ProcessSelectArmy(cArmy.playerData.m_armyId);
+			}
+			else if (cfh != null && SlgManager.m_selectArmy != null && !SlgManager.m_selectArmy.IsInRout())
+			{
+				DispatchArmy(cfh.data.m_id, true);
+			}
+			else
+			{
+				SelectClientFootHold(cfh);
 			}
 		}
 	}

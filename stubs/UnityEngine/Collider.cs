@@ -1,8 +1,8 @@
 // Part of the stand-in of the Unity engine.
 namespace UnityEngine
 {
-	/// <summary>A shape for hits and contacts: whether it is on, and the box round it. The stand-in's
-	/// Physics hits nothing, so these are only read back.</summary>
+	/// <summary>A shape for hits and contacts: whether it is on, and the box round it, which the stand-in's
+	/// Physics.Raycast hits.</summary>
 	public class Collider : Component
 	{
 		public bool enabled = true;

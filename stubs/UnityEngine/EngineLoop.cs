@@ -61,16 +61,17 @@ namespace UnityEngine
 
 		// ---- Frames ----
 
-		// One frame: time advances by deltaTime (scaled by Time.timeScale), pending level loads finish, then
-		// Start (for new behaviours), as many fixed steps (FixedUpdate, with Time.deltaTime the fixed step) as
-		// the elapsed game time holds, coroutine steps, Invoke timers, Update, LateUpdate, the destroys and
-		// level loads asked for meanwhile, and the coroutines waiting for the end of the frame.
+		// One frame: time advances by deltaTime (scaled by Time.timeScale), the mouse takes its next state, pending
+		// level loads finish, then Start (for new behaviours), as many fixed steps (FixedUpdate, with Time.deltaTime
+		// the fixed step) as the elapsed game time holds, coroutine steps, Invoke timers, Update, LateUpdate, the
+		// destroys and level loads asked for meanwhile, and the coroutines waiting for the end of the frame.
 		public static void Tick(float deltaTime = 1f / 60f)
 		{
 			s_InFrame = true;
 			try
 			{
 				Time.Advance(deltaTime);
+				Input.NextFrame();
 				CompleteAsyncLoads();
 				RunStarts();
 				RunFixedSteps();
@@ -114,7 +115,8 @@ namespace UnityEngine
 				Tick(deltaTime);
 		}
 
-		// Destroys every object, clears PlayerPrefs, sets the time back to 0 and forgets the loaded level.
+		// Destroys every object, clears PlayerPrefs and the queued clicks, sets the time back to 0 and forgets the
+		// loaded level.
 		public static void Reset()
 		{
 			s_InFrame = false;
@@ -131,6 +133,7 @@ namespace UnityEngine
 			s_PendingLoad = null;
 			s_FixedTimeLeft = 0;
 			PlayerPrefs.DeleteAll();
+			Input.Reset();
 			Time.Reset();
 			Resources.ClearCache();
 			s_LoadedLevelName = "";

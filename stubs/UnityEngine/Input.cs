@@ -1,5 +1,6 @@
 // Part of the stand-in of the Unity engine.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -29,12 +30,40 @@ namespace UnityEngine
 		public TouchPhase phase { get; }
 	}
 
-	// Input of a player with no keyboard, mouse or touch screen: nothing is ever pressed or touched.
+	// Input of a player with a mouse and no keyboard or touch screen: the mouse clicks that a run or a test queues
+	// (QueueClick) are pressed, each at its screen point for one frame and released the next, one after another;
+	// nothing else is ever pressed or touched.
 	public static class Input
 	{
+		static readonly Queue<Vector3> s_Clicks = new Queue<Vector3>();
+		static Vector3 s_MousePosition;
+		static bool s_Down;
+		static bool s_Up;
+
+		public static void QueueClick(Vector3 screenPoint)
+		{
+			s_Clicks.Enqueue(screenPoint);
+		}
+
+		// At the start of each frame: a pressed button comes up, or else the next queued click presses it.
+		internal static void NextFrame()
+		{
+			s_Up = s_Down;
+			s_Down = !s_Up && s_Clicks.Count > 0;
+			if (s_Down)
+				s_MousePosition = s_Clicks.Dequeue();
+		}
+
+		internal static void Reset()
+		{
+			s_Clicks.Clear();
+			s_MousePosition = Vector3.zero;
+			s_Down = s_Up = false;
+		}
+
 		public static bool anyKey
 		{
-			get { return false; }
+			get { return s_Down; }
 		}
 
 		public static int touchCount
@@ -44,7 +73,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition
 		{
-			get { return new Vector3(0f, 0f, 0f); }
+			get { return s_MousePosition; }
 		}
 
 		public static Touch GetTouch(int index)
@@ -69,17 +98,17 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button)
 		{
-			return false;
+			return button == 0 && s_Down;
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && s_Down;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return false;
+			return button == 0 && s_Up;
 		}
 
 		public static float GetAxis(string axisName)

@@ -143,6 +143,51 @@ public class CombatSlgMapTests : CombatTest
 		Assert.All(EngineLoop.Exceptions, e => Assert.Contains("ClientFoothold.UpdateExploreBar", e.StackTrace));
 	}
 
+	/// <summary>A tap of the pointer on the screen point of that world point, seen by the scene camera.</summary>
+	static void Tap(Vector3 world)
+	{
+		Input.QueueClick(SlgCameraControl.Active.camera.WorldToScreenPoint(world));
+		EngineLoop.RunFrames(2);
+	}
+
+	// The scene camera looks down on the map, where the footholds and my army have box colliders on their layers, as
+	// their art has. A tap on a foothold with no army selected opens its build bar; a tap on my army selects it, and a
+	// tap on a linked foothold then sends it there.
+	[Fact]
+	public void TapsOnTheMapOpenAFootholdsBuildBarAndSendMyArmy()
+	{
+		Login();
+		BuildTerritoryScene(1, 2);
+		EnterTerritory(new[] { Foothold(1, Node, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1) },
+			Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)));
+		EngineLoop.RunFrames(2, 1f);
+		// The move marker that a selected army puts over the other footholds, from the screen's prefab.
+		UiSlgManager.Active.moveTrigger = Asset("MoveTrigger");
+		Child(UiSlgManager.Active.moveTrigger, "MoveTrigger").AddComponent<Animation>();
+		SlgCameraControl.Active.transform.position = new Vector3(15f, 50f, 0f);
+		SlgCameraControl.Active.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		foreach (ClientFoothold cfh in SlgGame.Active.FindFhList())
+		{
+			cfh.gameObject.layer = Global.LAYER_FOOT_HOLD;
+			cfh.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 0.2f, 4f);
+		}
+		GameObject army = Mine(1).m_clientPlayer.gameObject;
+		army.layer = Global.LAYER_PLAYER;
+		army.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+		ClientFoothold node2 = SlgGame.Active.FindFhWithID(2);
+
+		Tap(node2.transform.position);
+		Assert.Same(node2, UiSlgManager.Active.CFH);
+
+		Tap(army.transform.position);
+		Assert.Same(Mine(1), SlgManager.m_selectArmy);
+		Tap(node2.transform.position);
+		EngineLoop.RunFrames(5, 1f);
+		ISFSObject node = SentOnce("Cs_Army_Update_NodeId");
+		Assert.Equal(new byte[] { 1, 2 }, new[] { node.GetByte("armyId"), node.GetByte("nodeId") });
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// The map's start ends an explore that a battle left: the battle was not won, so the explore ends as failed.
 	[Fact]
 	public void AnExploreLeftForABattleEndsWhenTheMapStartsAgain()

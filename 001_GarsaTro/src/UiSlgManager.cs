@@ -456,9 +456,10 @@ public class UiSlgManager : UiSlgBaseManager
 
     public static bool CheckGotoWorldMap()
     {
-        if (gotoWorldMap)
+        if (gotoWorldMap || SlgManager.Is_NeedOpenWorldMap)
         {
             gotoWorldMap = false;
+            SlgManager.Is_NeedOpenWorldMap = false;
 
             NwFoothold PortalBuild = null;
             foreach (var pair in SlgManager.GetFhData())
@@ -475,7 +476,7 @@ public class UiSlgManager : UiSlgBaseManager
 
             SlgCameraControl.Active.DisableCamera();
             // Opens the portal building's UI right after entering the scene when a world-map jump
-            // was requested. The flag is cleared first, so this happens only once.
+            // was requested. The flags are cleared first, so this happens only once.
             GlobalFunction.GetUIManager().SetUIActive(PortalBuild.m_id, 0, 9, true, true);
             return true;
         }

@@ -112,6 +112,43 @@ public class StartupMapTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// Back from a PvE map with the tutorial finished, the territory screen's start opens the world map (window 9) on
+	// the portal (BuildingBase row 7107, kind 1031) instead of the territory.
+	[Fact]
+	public void BackFromAPveMapTheTerritoryScreenOpensTheWorldMapThroughThePortal()
+	{
+		Login();
+		GotoTerritory(new[] { Foothold(3, 7101), Foothold(5, 7107) });
+		EnterMap("Sc_Pve_Entry_Map", PveEntry());
+		SwitchScene(() => ((UiPVEManager)UiSlgBaseManager.Active).OnRestore(string.Empty));
+		UiSlgManager territory = BuildMapScreen<UiSlgManager>();
+		// The parts of its prefab that its start resets: the tutorial arrows, the raid and crash-battle panels and the
+		// bottom-left frame.
+		territory.HeroBtnTutorial = Child(territory.gameObject, "HeroBtnTutorial");
+		territory.upgradBtnArrow = Child(territory.gameObject, "UpgradeArrow");
+		territory.recruitBtnArrow = Child(territory.gameObject, "RecruitArrow");
+		territory.battleBtnArrow = Child(territory.gameObject, "BattleArrow");
+		territory.m_raidCombatObject = Child(territory.gameObject, "RaidCombat");
+		territory.UICrashBattle = Child(territory.gameObject, "CrashBattle");
+		territory.LBFrameAnim = Child(territory.gameObject, "LBFrame");
+		territory.LBFrameAnim.AddComponent<Animation>();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<SlgCameraControl>();
+		new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		EngineLoop.Tick();
+		GameObject worldMap = new GameObject("WorldMap");
+		worldMap.SetActive(false);
+		HoldWindow(9, worldMap);
+
+		territory.InitUIData(0, 0);
+
+		Assert.True(worldMap.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// An NvN war in its exploring state (2) is played on the PvE scene of its map.
 	[Fact]
 	public void NvnMapTakesTheCurrentOwnersTheServerReported()

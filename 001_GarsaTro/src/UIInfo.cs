@@ -100,7 +100,7 @@ public static class UIInfo
 	public const int UIFeature_BossRush = 292;
 	public const int UIFeature_Leeherboard = Slg_Ladder;
 	public const int UIFeature_Mission = 294;
-	public const int UIFeature_World_Map_UI = 295;
+	public const int UIFeature_World_Map_UI = 9;
 	public const int UIBASE_RAID_RESULT = 296;
 	public const int UIBASE_SLG_BASE = 297;
 	public const int UIBASE_SLG_BASE_NEW = 298;

@@ -16,6 +16,7 @@ public class SocialActivityTests : SocialTest
 	public override void Dispose()
 	{
 		LobbyNetworkManager.playerMisc.firstCharge = savedFirstCharge;
+		CombatTest.LeaveMap();
 		base.Dispose();
 	}
 
@@ -100,6 +101,27 @@ public class SocialActivityTests : SocialTest
 
 		Assert.Equal(new[] { "Ann" }, BillboardFameInfo.billboardFameInfo.ConvertAll(f => f.name));
 		Assert.Equal(3, BillboardFameInfo.billboardFameInfo[0].vipLevel);
+	}
+
+	// On the own territory with a portal (BuildingBase row 7107, kind 1031) and an army not routed, the billboard's NvN
+	// battle button opens the world map (window 9) on the portal.
+	[Fact]
+	public void TheBillboardsNvnButtonOpensTheWorldMap()
+	{
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(5, 7107) }, CombatTest.Army(1, 0, 0, 50, 0, CombatTest.Hero(0)));
+		new GameObject("UIWorldMapManager").AddComponent<UIWorldMapManager>().enabled = false;
+		GameObject worldMap = new GameObject("WorldMap");
+		worldMap.SetActive(false);
+		HoldWindow(9, worldMap);
+		GameObject board = new GameObject("Billboard");
+		board.AddComponent<UIBillboard>();
+		UIButtonMessage battle = Child(board, "NvnBattle").AddComponent<UIButtonMessage>();
+		battle.target = board;
+		battle.functionName = "GotoWorldMap";
+
+		battle.OnClick();
+
+		Assert.True(worldMap.activeSelf);
 	}
 
 	[Fact]

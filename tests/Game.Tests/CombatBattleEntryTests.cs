@@ -1,4 +1,6 @@
+using Sfs2X.Entities.Data;
 using UnityEngine;
+using VelbeRio.Table;
 using Xunit;
 
 // J16 Enter a battle
@@ -66,6 +68,29 @@ public class CombatBattleEntryTests : CombatTest
 		Assert.Equal(120f, myself.heroDataList[1].m_spMax);
 		Assert.Equal(60, myself.heroDataList[1].m_soldier);
 		Assert.Empty(TroopInfo.GetEnemyTroopData().m_ArmyUnitMap);
+	}
+
+	// A new player's territory entry starts the first battle: my army 1 against the tutorial's enemy hero, unit
+	// 30000, an NPC hero that fights (the battle is won by beating it), with its portrait.
+	[Fact]
+	public void TheFirstBattleIsFoughtAgainstTheTutorialsEnemyHero()
+	{
+		Login();
+		BuildWaitingOverlay();
+		BuildBattleStartObjects();
+		SFSObject dt = LoginTerritoryTests.InitData("Aldric", 0);
+		dt.GetSFSObject("playerMisc").PutInt("tutorialProgress", (int)Tutorial.TutorialStep.FirstBattle);
+		dt.PutSFSArray("playerArmy", Arr(Army(1, 4, Melee, 20, 0, Hero(HeroUnit)).ToSFSObject()));
+
+		SwitchScene(() => Reply("Sc_Goto_Terr", dt));
+
+		Assert.Equal("GreenDragonField", UiLoading.LOAD_SCENE_NAME);
+		Assert.Equal(1, SlgManager.Attacker.m_armyId);
+		NwHero enemy = SlgManager.BeAttacker.m_newHero;
+		Assert.Equal(30000, enemy.UnitId);
+		Assert.True(enemy.HeroNeedFight);
+		Assert.Equal(TableManager.GetUnitAttributeByID(30000).LeaderPortrait, TroopInfo.GetEnemyTroopData().heroData.m_headIcon);
+		Assert.NotNull(TableManager.GetIconByID(enemy.PortraitId));
 	}
 
 	public enum Kind { Normal, NewRaid, FirstBattle, ExtraEnemy, BossRush }

@@ -15,6 +15,8 @@ public class CombatDamageTests : CombatTest
 	const int AttackPercentAbs = 7303;
 	const int ReduceRangeDefence = 7304;
 	const int God = 7305;
+	// Skill 8101 of the first battle's enemy hero (unit 30000).
+	const int EnemyHeroArrow = 8101;
 
 	public CombatDamageTests()
 	{
@@ -98,6 +100,49 @@ public class CombatDamageTests : CombatTest
 
 		Assert.Equal(3f, go.transform.position.z, 3);
 		Assert.Equal(0f, go.transform.position.x, 3);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// The first battle's enemy hero (unit 30000, NPC level 10: attack 200) has skill 8101 through its NpcUnitSetting
+	// 8101. The skill shoots missile 8101 as it starts at an enemy within 10; the arrow flies 0.5 s at 12 and bursts,
+	// dealing 100 + 50% of the attack to the enemies within 1.5. When the cast ends the skill cools down for 5 s.
+	[Fact]
+	public void TheEnemyHerosSkillShootsAnArrowThatBurstsOnItsTargetAndThenCoolsDown()
+	{
+		// The arrow's effect prefab, as the art carries it: a rigidbody and the bullet.
+		GameObject arrow = (GameObject)Resources.Load("Effect/Skill/EnemyHeroArrow");
+		arrow.AddComponent<Rigidbody>();
+		arrow.AddComponent<Bullet>();
+		// My soldier stands 6 ahead; its frame update would make its HP bar from the battle HUD's prefab (UI art).
+		Actor soldier = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		soldier.Position = new Vector3(0f, 0f, 6f);
+		soldier.enabled = false;
+		// The enemy hero as Spawner.CreateHeroUnit makes it from its prefab: the actor with its managers, then its hero.
+		NwSlgArmy enemy = new NwSlgArmy();
+		enemy.InitTutorialEnemyBoss();
+		Actor hero = Spawn(Melee, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+		GameObject actions = new GameObject("ActionManager");
+		actions.AddComponent<ActionManager>();
+		hero.m_actionManagerPrefab = actions;
+		hero.CreateManagers();
+		hero.m_unitAttributId = enemy.m_newHero.UnitId;
+		hero.m_isHero = true;
+		hero.InitHeroActorData(enemy.m_newHero);
+		// The battle scene records both sides as it starts.
+		EngineLoop.Tick();
+
+		Assert.Equal(SkillManager.UseSkillResult.SKILL_USE_OK, hero.UseSkill(EnemyHeroArrow, null));
+		EngineLoop.RunFrames(15);
+		Assert.NotNull(GameObject.Find("EnemyHeroArrow(Clone)"));
+		Assert.Equal(1000f, soldier.HP);
+		EngineLoop.RunFrames(15);
+
+		Assert.Equal(800f, soldier.HP, 3);
+		Assert.Equal(SkillManager.UseSkillResult.SKILL_CD, hero.UseSkill(EnemyHeroArrow, null));
+		EngineLoop.RunFrames(60);
+		Assert.Null(GameObject.Find("EnemyHeroArrow(Clone)"));
+		EngineLoop.RunFrames(240);
+		Assert.Equal(SkillManager.UseSkillResult.SKILL_USE_OK, hero.UseSkill(EnemyHeroArrow, null));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

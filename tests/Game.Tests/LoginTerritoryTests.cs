@@ -210,8 +210,8 @@ public class LoginTerritoryTests : LoginTest
 	}
 
 	/// <summary>
-	/// The create screen as the SelectTerritory scene has it: the name input and its label, the tip, an empty hero
-	/// list (heroes are picked through SelectHero, as the hero buttons send it).
+	/// The create screen as the SelectTerritory scene has it: the name input and its label, the tip, the hero list with
+	/// hero 7's button, its check mark and icon (heroes are picked through SelectHero, as the hero buttons send it).
 	/// </summary>
 	static UiGameCreateTerrainManager BuildCreateScreen()
 	{
@@ -224,6 +224,10 @@ public class LoginTerritoryTests : LoginTest
 		screen.InputNameTips = Child(go, "InputTips").AddComponent<UILabel>();
 		screen.SelectHeroIcon = Child(go, "HeroIcon").AddComponent<UISprite>();
 		screen.HeroList = Child(go, "HeroList").transform;
+		GameObject hero = Child(screen.HeroList.gameObject, "Hero7");
+		hero.AddComponent<UIButtonMessage>().strParam = "7";
+		Child(Child(hero, "Checkmark"), "Checkmark").AddComponent<UISprite>();
+		Child(hero, "Icon").AddComponent<UISprite>();
 		go.SetActive(true);
 		EngineLoop.Tick();
 		return screen;
@@ -236,6 +240,8 @@ public class LoginTerritoryTests : LoginTest
 		UiGameCreateTerrainManager screen = BuildCreateScreen();
 		string offered = screen.InputNameObj.text;
 		Assert.NotEqual("", offered);
+		Tab_Icon icon = TableManager.GetIconByID(TableManager.GetHeroAttributeByID(7).Icon);
+		Assert.Equal(icon.IconPath, screen.HeroList.FindChild("Hero7/Icon").GetComponent<UISprite>().spriteName);
 
 		screen.SendMessage("SelectHero", "7");
 		screen.SendMessage("PressCreate");

@@ -98,11 +98,15 @@ public class GmExcelTests : GmScreenTest
 			"detailInfo", "{\"commondNum\":5}", "time", 1400000000123L));
 		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "bob", "hcCost", 80, "opType", (int)GmDefine.GameLogHcCostOpType.GachaExtractCost,
 			"detailInfo", "{}", "time", 1400000600000L));
+		// Troop 28 raised from its level 1 unit to its level 2 unit (Unit_Attribute 2801, 2802), named by their rows.
+		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "bob", "hcCost", 30, "opType", (int)GmDefine.GameLogHcCostOpType.ArmyLevelUp,
+			"detailInfo", "{\"curUnitId\":2801,\"targetUnitId\":2802}", "time", 1400001200000L));
 		c.QueueExtensionResponse("Sc_GM_Player_Stats_Response",
 			Reply("logType", (int)GmDefine.GameLogType.HC_CONSUME, "curPageNum", 1, "rowNum", 61L, "result", rows));
 		Assert.True(RunUntil(() => gm.PlayerStatsResult.activeSelf));
 		// 61 rows at 30 a page.
 		Assert.Equal("1/3", gm.psPageLabel.text);
+		Assert.Contains(Global.GetString(102111) + ":" + Global.GetString(8202) + "," + Global.GetString(102113) + ":1->2", gm.resultLabel.text);
 
 		GmStage.Press(gm, "OnExportPlayerStatsToExcel");
 
@@ -117,7 +121,9 @@ public class GmExcelTests : GmScreenTest
 		Assert.Equal(new[] { Local(1400000000), "bob", Global.GetString(101667), "50", "5" }, Row(command, 1));
 		ISheet gacha = book.GetSheet(Global.GetString(101660));
 		Assert.Equal(new[] { Local(1400000600), "bob", Global.GetString(101660), "80" }, Row(gacha, 1));
-		Assert.Equal(2, Enumerable.Range(0, book.NumberOfSheets).Count(i => book.GetSheetAt(i).PhysicalNumberOfRows > 0));
+		ISheet levelUp = book.GetSheet(Global.GetString(101663));
+		Assert.Equal(new[] { Local(1400001200), "bob", Global.GetString(101663), "30", Global.GetString(8202), "1", "2" }, Row(levelUp, 1));
+		Assert.Equal(3, Enumerable.Range(0, book.NumberOfSheets).Count(i => book.GetSheetAt(i).PhysicalNumberOfRows > 0));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -5,7 +5,7 @@ using Xunit;
 // J28 Army and troops
 public class ItemsArmyTests : ItemsTestBase
 {
-	// Unit_Attribute rows added for these tests: 2801 (save id 28) and 2802 (save id 2820).
+	// Troop 28's units: 2801 (level 1) and 2802 (level 2); troop 21's unit 7201.
 	static ISFSObject Troop(byte id, byte enable, short unitAttributeId, int relic = 0, int relicCount = 0)
 	{
 		return Obj(("id", id), ("en", enable), ("trid", (short)3), ("uaid", unitAttributeId),
@@ -90,10 +90,10 @@ public class ItemsArmyTests : ItemsTestBase
 	{
 		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 500)));
 
-		NetworkShop.SendVipBuyHeroOrArmy(2, 2820);
+		NetworkShop.SendVipBuyHeroOrArmy(2, 21);
 		ISFSObject sent = SentOnce("Cs_Vip_Buy_HeroOrArmy");
 		Assert.Equal(2, sent.GetInt("modeId"));
-		Assert.Equal(2820, sent.GetInt("dbSaveId"));
+		Assert.Equal(21, sent.GetInt("dbSaveId"));
 
 		Reply("Sc_Vip_Buy_HeroOrArmy_Finished", Obj(("IsOk", true), ("pInfo", Obj(("hc", 350)))));
 
@@ -104,12 +104,12 @@ public class ItemsArmyTests : ItemsTestBase
 	[Fact]
 	public void UnlockReplacesTheTroopsAndMarksOnlyNewlyEnabledOnesNew()
 	{
-		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801), Troop(2, 0, 2802)));
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801), Troop(2, 0, 7201)));
 
-		Reply("Sc_Army_Troop_Unlock", Obj(("armytroop", Arr(Troop(1, 1, 2801), Troop(2, 1, 2802)))));
+		Reply("Sc_Army_Troop_Unlock", Obj(("armytroop", Arr(Troop(1, 1, 2801), Troop(2, 1, 7201)))));
 
 		Assert.Equal(1, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(2).m_enable);
-		Assert.True(TroopMarkedNew(2820));
+		Assert.True(TroopMarkedNew(21));
 		Assert.False(TroopMarkedNew(28));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
@@ -132,10 +132,10 @@ public class ItemsArmyTests : ItemsTestBase
 	public void RelicCountUpdateSetsTroopAndItemCountsAndQueuesTheBrokenPopupOnce()
 	{
 		UIPopupMsgManager popup = new GameObject("PopupMsgManager").AddComponent<UIPopupMsgManager>();
-		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801, 501, 2), Troop(2, 1, 2802, 502, 3)));
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801, 501, 2), Troop(2, 1, 7201, 502, 3)));
 
 		Reply("S_c_Army_Troop_SacristyCount_Update", Obj(
-			("armytroops", Arr(Troop(1, 1, 2801, 501, 0), Troop(2, 1, 2802, 502, 1))),
+			("armytroops", Arr(Troop(1, 1, 2801, 501, 0), Troop(2, 1, 7201, 502, 1))),
 			("sacristycount", Obj(("sacristycount", Arr(Obj(("itemId", 502), ("itemCount", 1))))))));
 
 		Assert.Equal(0, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(1).itemSacristyCount);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -29,14 +30,117 @@ public class ItemsHeroTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	[Fact]
-	public void LimitChangeCarriesHeroAttributeAndItem()
+	/// <summary>
+	/// The hero attribute-limit screen (window Hero_Limit_Attr_Panel) as its prefab wires it: the gold, stone and hero
+	/// header, the four attribute rows (value, cap, button, max mark, anchor), the preview and detail panels, the stone
+	/// box and the evolve buttons.
+	/// </summary>
+	static UIHeroLimitAttribute BuildLimitScreen()
 	{
-		NetworkHero.SendHeroChangeAttrLimit(2910, Global.HeroAttribute.MaxSp, 88);
+		GameObject go = new GameObject("HeroLimitAttribute");
+		go.SetActive(false);
+		UIHeroLimitAttribute screen = go.AddComponent<UIHeroLimitAttribute>();
+		screen.Lab_GoldNum = Child(go, "Gold").AddComponent<UILabel>();
+		screen.Spr_LimitItemIcon = Child(go, "StoneIcon").AddComponent<UISprite>();
+		screen.Lab_LimitItemNum = Child(go, "StoneNum").AddComponent<UILabel>();
+		screen.Spr_HeroIcon = Child(go, "HeroIcon").AddComponent<UISprite>();
+		screen.Lab_HeroName = Child(go, "HeroName").AddComponent<UILabel>();
+		screen.Preview_Content = Child(go, "Preview");
+		screen.Preview_Titel = Child(screen.Preview_Content, "Title");
+		screen.Preview_Succes = Child(screen.Preview_Content, "Success");
+		screen.Preview_Falied = Child(screen.Preview_Content, "Failed");
+		screen.Preview_Effect1 = Child(screen.Preview_Content, "Effect1");
+		screen.Preview_Effect2 = Child(screen.Preview_Content, "Effect2");
+		screen.Preview_DisableAllBox = Child(screen.Preview_Content, "DisableAllBox");
+		screen.Lab_AttrUpNum = Child(screen.Preview_Content, "UpNum").AddComponent<UILabel>();
+		screen.Lab_AttrUpSuccessRate = Child(screen.Preview_Content, "SuccessRate").AddComponent<UILabel>();
+		screen.Lab_EvolveGoldCostNum = Child(screen.Preview_Content, "GoldCost").AddComponent<UILabel>();
+		screen.Detail_Content = Child(go, "Detail");
+		screen.Detail_Content.AddComponent<Animation>();
+		screen.Detail_Btn = Child(go, "DetailButton");
+		screen.Detail_NormalTitle = Child(screen.Detail_Content, "NormalTitle");
+		screen.Detail_MaxTitle = Child(screen.Detail_Content, "MaxTitle");
+		screen.AnchorList = new List<GameObject>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject row = Child(go, "Attribute" + i);
+			screen.attrLimitIsMax.Add(false);
+			screen.attrLimitLabNum.Add(Child(row, "Num").AddComponent<UILabel>());
+			screen.attrLimitLabMax.Add(Child(row, "Max").AddComponent<UILabel>());
+			screen.attrLimitBtn.Add(Child(row, "Button"));
+			screen.attrLimitBtn[i].AddComponent<UICheckbox>();
+			screen.attrLimitMax.Add(Child(row, "MaxMark"));
+			screen.AnchorList.Add(Child(row, "Anchor"));
+			screen.AnchorList[i].AddComponent<Animation>();
+		}
+		screen.LimitItemCheckBox = Child(go, "StoneBox");
+		screen.LimitItemCheckBox.AddComponent<UICheckbox>();
+		screen.LimitItemBuy = Child(go, "StoneBuy");
+		screen.UpgradeUnlockBtn = Child(go, "Evolve");
+		screen.UpgradeLockBtn = Child(go, "EvolveLocked");
+		Child(screen.UpgradeLockBtn, "Label").AddComponent<UILabel>();
+		screen.tutorial1 = Child(go, "Tutorial1");
+		screen.tutorial2 = Child(go, "Tutorial2");
+		screen.tutorial3 = Child(go, "Tutorial3");
+		return screen;
+	}
+
+	// Hero 2910 at level 5 (Unit_Attribute 2902) has its attribute limits open (DB_Hero_Save 2910); the screen selects
+	// the first attribute under its cap (GameConfig 76), prices its next point (heroLimitPowerCost 1), and the evolve
+	// button sends that attribute without a stone.
+	[Fact]
+	public void TheEvolveButtonSendsTheSelectedAttribute()
+	{
+		PlayerMisc misc = new PlayerMisc();
+		misc.funTutorialState.Add((int)FeatureTutorial.Type.HeroAttributeUpgrade);
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject(), true);
+		LobbyNetworkManager.playerHero.FromSFSArray(Arr(Hero(2910, 2902)));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
+		UIHeroLimitAttribute screen = BuildLimitScreen();
+		HoldWindow(UIInfo.Hero_Limit_Attr_Panel, screen.gameObject).SetUIActive(0, 2910, UIInfo.Hero_Limit_Attr_Panel, false, true);
+
+		Assert.True(screen.UpgradeUnlockBtn.activeSelf);
+		Assert.Equal(" ( Max 3% )", screen.attrLimitLabMax[0].text);
+		Assert.Equal("100", screen.Lab_EvolveGoldCostNum.text);
+		screen.OnClickEvolve();
 
 		ISFSObject sent = SentOnce("Cs_Hero_Limit_Change");
 		Assert.Equal(2910, sent.GetInt("heroDbSaveID"));
-		Assert.Equal((int)Global.HeroAttribute.MaxSp, sent.GetInt("attrType"));
-		Assert.Equal(88, sent.GetInt("attrItemId"));
+		Assert.Equal((int)Global.HeroAttribute.Battle_Attack, sent.GetInt("attrType"));
+		Assert.Equal(0, sent.GetInt("attrItemId"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// A level 3 lord may hold two heroes, so the hero slot is offered at GameConfig 14's price; its buy asks the
+	// server when the gems cover it and otherwise opens the gem shop (window 36).
+	[Theory]
+	[InlineData(100, true)]
+	[InlineData(60, false)]
+	public void TheHeroSlotCostsItsGemsAndIsBoughtOnlyWithThem(int hc, bool bought)
+	{
+		ManagersInScene();
+		StartupStage.GlobalUi();
+		BuildWaitingOverlay();
+		// The warning prefab's gem-buy parts: the balance and the buy button's label and icon.
+		Transform dialog = UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning");
+		Child(dialog.FindChild("My_HC").gameObject, "Label").AddComponent<UILabel>();
+		GameObject anchor = Child(dialog.FindChild("Grid_Buttons/Button_Buy").gameObject, "anchor");
+		Child(anchor, "Label_OK").AddComponent<UILabel>();
+		Child(anchor, "Icon").AddComponent<UISprite>();
+		GameObject gemShop = new GameObject("GemShop");
+		gemShop.SetActive(false);
+		HoldWindow(36, gemShop);
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", hc), ("lordLv", 3)));
+		LobbyNetworkManager.playerMisc.FromSFSObject(Misc());
+
+		UIGlobalManager.Active.BuyHeroSlot();
+		EngineLoop.RunFrames(2);
+
+		Assert.True(StartupStage.DialogShows("Hero"));
+		Assert.Equal("100", anchor.transform.FindChild("Label_OK").GetComponent<UILabel>().text);
+		StartupStage.Press("Grid_Buttons/Button_Buy");
+		Assert.Equal(bought ? 1 : 0, Sent(GameMessageDefine.CMD_Client_C_S_HCExchange_HeroSlot).Count);
+		Assert.Equal(!bought, gemShop.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -1380,7 +1380,7 @@ public class UiShop : UIControl
 						CheckHcOffActivity(ref isHCOff, ref hcExtraNum, m_showPackages[i]);
 					}
                     packageItemNum.text = "x " + GlobalFunction.GetShopPackageNum(m_showPackages[i]).ToString();
-                    // strParam is built as "id|count|shortInfo|icon|resIcon|off|hot".
+                    // strParam is built as "id|count|shortInfo|icon|off|hot|resIcon".
                     // TryBuyPackage reads only the first field, but the whole string is passed on
                     // to the shop warning dialog.
                     uiButtonMessageBuy.strParam += "|" + packageItemNum.text;
@@ -1445,9 +1445,9 @@ public class UiShop : UIControl
                 }
                 uiButtonMessageBuy.strParam += "|" + shortInfo;
                 uiButtonMessageBuy.strParam += "|" + m_showPackages[i].Icon;
-                uiButtonMessageBuy.strParam += "|" + resIcon;
                 uiButtonMessageBuy.strParam += "|" + m_showPackages[i].Off;
                 uiButtonMessageBuy.strParam += "|" + m_showPackages[i].Hot;
+                uiButtonMessageBuy.strParam += "|" + resIcon;
                 GameObject info = wus.GetObj<GameObject>("Info");
                 info.SetActive(false);
                 //1.5星动画调整

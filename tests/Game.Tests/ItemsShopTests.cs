@@ -6,7 +6,7 @@ using Xunit;
 // J32 Shop, gifts, codes
 public class ItemsShopTests : ItemsTestBase
 {
-	// Shop and ShopItem rows 3201 added for these tests (one hard-currency item).
+	// Shop 3201: a hot package of one hard-currency item (ShopItem 3201, no gem price).
 	static ISFSObject ShopBuy(bool ok)
 	{
 		PlayerRes res = new PlayerRes();
@@ -27,14 +27,60 @@ public class ItemsShopTests : ItemsTestBase
 		LobbyNetworkManager.playerMonthCard.FromSFSObject(Obj(("endTime", 0)));
 	}
 
+	/// <summary>
+	/// The shop (window 28) opened on a package as a link to it opens it, the gem shop (window 36) held beside it.
+	/// </summary>
+	static UiShop OpenShopAt(int packageId, GameObject gemShop)
+	{
+		UiShop shop = BuildShop();
+		UIManager manager = HoldWindow(28, shop.gameObject);
+		UIManager.UIGroup gems = new UIManager.UIGroup();
+		gems.id = 36;
+		gems.rootObjList.Add(gemShop);
+		manager.m_groupList.Add(gems);
+		manager.SetUIActive(packageId, 1, 28, false, true);
+		EngineLoop.RunFrames(4);
+		return shop;
+	}
+
+	static GameObject ClosedGemShop()
+	{
+		GameObject gemShop = new GameObject("GemShop");
+		gemShop.SetActive(false);
+		return gemShop;
+	}
+
+	// The hot tab lists the package; its buy asks for a confirm that names it, and the confirm buys it.
 	[Fact]
 	public void APackageIsBoughtAndTheReplyAppliesEveryPlayerPart()
 	{
 		BuildWaitingOverlay();
 		ManagersInScene();
+		StartupStage.GlobalUi();
+		// The warning prefab's purchase confirm: the package's text, icon, tags, resource icon, count and short info.
+		Transform confirm = UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/Shop_Confirm");
+		Child(confirm.gameObject, "Label").AddComponent<UILabel>();
+		GameObject info = Child(confirm.gameObject, "Item_Info1");
+		Child(info, "Item_Icon").AddComponent<UISprite>();
+		GameObject tags = Child(info, "SalesTag");
+		foreach (string tag in new[] { "BG_Special", "Label_Off", "Label_Hot" })
+		{
+			Child(tags, tag);
+		}
+		GameObject resIcon = Child(info, "Resource_Icon");
+		resIcon.AddComponent<WalnutUiStructure>();
+		Child(resIcon, UiShop.ItemType.HardCurrency.ToString());
+		Child(info, "Resource_BG").AddComponent<WalnutUiStructure>();
+		Child(info, "Label_Num").AddComponent<UILabel>();
+		Child(info, "Label_Short_Info").AddComponent<UILabel>();
 		StartWith(100);
+		UiShop shop = OpenShopAt(3201, ClosedGemShop());
 
-		NetworkShop.SendBuyShopPackage(3201);
+		Assert.Single(ShownCards(shop)).GetObj<UIButtonMessage>("ButtonBuy").OnClick();
+		EngineLoop.RunFrames(2);
+		Assert.True(StartupStage.DialogShows("Shop_Confirm"));
+		Assert.Equal(Global.GetString(8209), confirm.FindChild("Label").GetComponent<UILabel>().text);
+		StartupStage.Press("Grid_Buttons/Button_1OK");
 		ISFSObject sent = SentOnce("Cs_Buy_Shop_Package");
 		Assert.Equal(3201, sent.GetInt("id"));
 		Assert.False(sent.ContainsKey("IapPlateForm"));
@@ -50,6 +96,29 @@ public class ItemsShopTests : ItemsTestBase
 		Assert.Equal(9, PlayerItem.Inst.GetMaterialNumByID(3170));
 		Assert.Equal(123456, LobbyNetworkManager.playerMonthCard.endTime);
 		EngineLoop.RunFrames(30);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Short of a package's gem price (Shop 8201: a day's shield for ShopItem 8201's 50 gems), its buy opens the gem
+	// shop instead of the purchase confirm.
+	[Fact]
+	public void APackageShortOfItsGemsOpensTheGemShop()
+	{
+		ManagersInScene();
+		StartupStage.GlobalUi();
+		StartWith(20);
+		GameObject gemShop = ClosedGemShop();
+		UiShop shop = OpenShopAt(8201, gemShop);
+
+		WalnutUiStructure card = Assert.Single(ShownCards(shop));
+		Assert.Equal(Global.GetString(8210), card.GetObj<UILabel>("PackageName").text);
+		Assert.Equal("50", card.GetObj<UILabel>("PackageCostNumber").text);
+		card.GetObj<UIButtonMessage>("ButtonBuy").OnClick();
+		EngineLoop.RunFrames(2);
+
+		Assert.True(gemShop.activeSelf);
+		Assert.False(StartupStage.DialogShows("Shop_Confirm"));
+		Assert.Empty(Sent("Cs_Buy_Shop_Package"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

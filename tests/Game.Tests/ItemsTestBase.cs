@@ -79,7 +79,7 @@ public abstract class ItemsTestBase : GameTest
 		return o;
 	}
 
-	/// <summary>A hero as the server sends it in "playerHero" (DB_Hero_Save rows 2910, 2920; Unit_Attribute 2901 is level 1, 2902 level 5).</summary>
+	/// <summary>A hero as the server sends it in "playerHero" (DB_Hero_Save rows 2910, 2920; Unit_Attribute 2901 is level 1, 2902 level 5, both of job 29).</summary>
 	protected static ISFSObject Hero(int dbSaveId, int unitId, string equipMap = "")
 	{
 		return Obj(("heroDbSaveId", dbSaveId), ("unitId", unitId), ("initialSkillMap", ""), ("bookSkillMap", ""), ("equipMap", equipMap));
@@ -107,7 +107,8 @@ public abstract class ItemsTestBase : GameTest
 
 	/// <summary>
 	/// The shop screen (window 28) as its prefab wires it: the category, package and resource panels, and the
-	/// package card with the parts a gem pack fills (tags, price, name, count, icons, buy button).
+	/// package card with the parts a gem or shield pack fills (tags, price, name, count, icons, buy button, colliders),
+	/// and the result dialog.
 	/// </summary>
 	protected static UiShop BuildShop()
 	{
@@ -135,6 +136,7 @@ public abstract class ItemsTestBase : GameTest
 		shop.PackagePanelDraggableCamera.rootForBounds = shop.PackagePanelGrid.transform;
 		GameObject card = shop.PackagePanelItem = Child(shop.PackagePanelGrid, "Package");
 		card.AddComponent<UIButtonMessage>();
+		card.AddComponent<BoxCollider>();
 		card.AddComponent<WalnutUiStructure>();
 		Child(card, "Tutorial");
 		foreach (string part in new[] { "PackageInfo1", "PackageInfo3" })
@@ -151,13 +153,16 @@ public abstract class ItemsTestBase : GameTest
 		{
 			Child(card, label).AddComponent<UILabel>();
 		}
-		Child(card, "ButtonBuy").AddComponent<UIButtonMessage>().target = go;
+		GameObject buy = Child(card, "ButtonBuy");
+		buy.AddComponent<UIButtonMessage>().target = go;
+		buy.AddComponent<BoxCollider>();
 		Child(card, "PackageIcon").AddComponent<UISprite>();
 		foreach (string icons in new[] { "Icon", "ShiningBg" })
 		{
 			GameObject holder = Child(card, icons);
 			holder.AddComponent<WalnutUiStructure>();
 			Child(holder, UiShop.ItemType.HardCurrency.ToString());
+			Child(holder, UiShop.ItemType.Shield.ToString());
 		}
 		Child(card, "PackageInfo3Grid").AddComponent<UIGrid>();
 		shop.noItemGirl = Child(go, "Girl");
@@ -166,6 +171,13 @@ public abstract class ItemsTestBase : GameTest
 		shop.ResourceViewerGrid = Child(bar, "Grid");
 		shop.ResourceViewerGrid.AddComponent<UIGrid>();
 		shop.Dialog = Child(go, "Dialog");
+		// The result dialog of a gem pack bought.
+		shop.DialogHcBuy = Child(shop.Dialog, "HcBuy");
+		shop.DialogGift = Child(shop.Dialog, "Gift");
+		shop.DialogMyCard = Child(shop.Dialog, "MyCard");
+		shop.DialogSuccess = Child(shop.DialogHcBuy, "Success");
+		shop.DialogSuccessNumberLabel = Child(shop.DialogSuccess, "Number").AddComponent<UILabel>();
+		shop.DialogFailure = Child(shop.DialogHcBuy, "Failure");
 		shop.rewardBtn = Child(go, "Reward");
 		return shop;
 	}

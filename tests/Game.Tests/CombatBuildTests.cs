@@ -117,9 +117,10 @@ public class CombatBuildTests : CombatTest
 		ISFSObject infirmary = Foothold(3, Infirmary);
 		infirmary.PutInt("dbid", Node);
 		EnterTerritory(1, new[] { Foothold(1, City), Foothold(2, Node), infirmary });
+		// The builder time, overdue since the login snapshot, fills a point a frame to the lord level's (10) craftsman power.
+		EngineLoop.RunFrames(5);
 		UiSlgBuildManager op = BuildOperator();
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
-		LobbyNetworkManager.playerMisc.m_craftsmanPower = 60;
 		UiSlgManager bar = UiSlgManager.Active;
 
 		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(2));

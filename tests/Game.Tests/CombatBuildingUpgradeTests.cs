@@ -6,7 +6,7 @@ using Xunit;
 public class CombatBuildingUpgradeTests : CombatTest
 {
 	// BuildingBase row 7103: the city (kind 1011, level 1); 7102: the infirmary, which levels up to 7105 for
-	// 100 gold once the city is level 1.
+	// 100 gold once the city is level 1. A finished level-up's marker is the placeholder SlgRes/SlgResMode/UI_RES/upgrade.
 	const int City = 7103;
 	const int Infirmary = 7102;
 
@@ -72,9 +72,9 @@ public class CombatBuildingUpgradeTests : CombatTest
 	}
 
 	// The new city's upgrade button opens the upgrade screen (window 59) with the level-up's price; the server's
-	// start closes it by its name.
+	// start closes it by its name. The order's finish sets the new building and puts the upgrade marker over the foothold.
 	[Fact]
-	public void UpgradeStartFillsTheCommandSlotAndTakesTheCostTheServerNames()
+	public void UpgradeStartFillsTheCommandSlotAndItsFinishMarksTheUpgradedFoothold()
 	{
 		Login();
 		EnterTerritory(Foothold(1, City), Foothold(3, Infirmary));
@@ -107,7 +107,22 @@ public class CombatBuildingUpgradeTests : CombatTest
 		Assert.Equal(0, LobbyNetworkManager.playerCommandSlot.GetCommandSlotByIndex(0).isUse);
 		Assert.Equal(700, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.WOOD));
 		Assert.False(UIManager.Active.IsUiActive(UIInfo.UI_Building_Upgrade));
+
+		SFSObject finish = new SFSObject();
+		finish.PutBool("isOK", true);
+		finish.PutSFSArray("playerCommandSlot", new SFSArray());
+		finish.PutSFSObject("commandSlot", Slot(1, Global.CommandSlotType.BuildLevelUp, 0, 3));
+		finish.PutInt("fid", 3);
+		finish.PutInt("bid", 7105);
+		finish.PutSFSObject("fhf", new NwFoothold().ToFunctionSFSObject());
+		Reply("Sc_Command_Slot", finish);
+
+		ClientFoothold upgraded = SlgGame.Active.FindFhWithID(3);
+		Assert.Equal(7105, upgraded.data.m_currentBuildId);
+		Assert.NotNull(upgraded.GetUpgradeModel());
+		Assert.Equal("3", SlgGame.Active.GetUpgradeModelIdsString());
 		Assert.Empty(EngineLoop.Exceptions);
+		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
 	}
 
 	// The order finishes while the territory scene is still loading: its model waits for the scene.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -7,6 +8,7 @@ public class CombatPveTests : CombatTest
 {
 	// Map row 7401: lord level 10, transfer level 2 and flag 1, player condition "lord level at least 15".
 	const int PveMap = 7401;
+	const int PveAtlas = 11;
 
 	[Fact]
 	public void EnteringAMapIsAskedForAndARefusalKeepsThePlayerWhereHeIs()
@@ -45,5 +47,194 @@ public class CombatPveTests : CombatTest
 		LobbyNetworkManager.playerInfo.FromSFSObject(info);
 
 		Assert.Equal(open, WorldMapManager.CheckMap(PveMap, heroLevel, transferLevel, transferFlag));
+	}
+
+	/// <summary>The objects at those '/' paths below root, their missing parts made; the last one made is returned.</summary>
+	static GameObject At(GameObject root, params string[] paths)
+	{
+		GameObject at = root;
+		foreach (string path in paths)
+		{
+			at = root;
+			foreach (string name in path.Split('/'))
+			{
+				Transform found = at.transform.FindChild(name);
+				at = found != null ? found.gameObject : Child(at, name);
+			}
+		}
+		return at;
+	}
+
+	/// <summary>The same, each with a T.</summary>
+	static void Add<T>(GameObject root, params string[] paths) where T : Component
+	{
+		foreach (string path in paths)
+		{
+			At(root, path).AddComponent<T>();
+		}
+	}
+
+	/// <summary>A troop record as the server sends it (NwArmyTroop keys): enabled, of that save id and unit.</summary>
+	static ISFSObject Troop(byte dbSaveId, short unitId)
+	{
+		SFSObject troop = new SFSObject();
+		troop.PutByte("id", dbSaveId);
+		troop.PutByte("en", 1);
+		troop.PutShort("uaid", unitId);
+		return troop;
+	}
+
+	/// <summary>
+	/// The PvE maps' screen as its prefab is wired (the map screen's items, see BuildMapScreen): the army list with its
+	/// one army slot, the hero panel, the resource bar with its pulsing icons, the command points, the explore buttons,
+	/// the explore-over banner, the drop tip and the result messages.
+	/// </summary>
+	static UiPVEManager BuildPveScreen()
+	{
+		UiPVEManager screen = BuildMapScreen<UiPVEManager>(false);
+		GameObject ui = screen.gameObject;
+		screen.ArmyListUiObj = Child(ui, "ArmyList");
+		screen.ArmyListUiObj.AddComponent<UIGrid>();
+		GameObject slot = Child(screen.ArmyListUiObj, "Army1");
+		slot.AddComponent<BoxCollider>();
+		At(slot, "Default/Rout", "Default/Disable/Label_Recruit", "Default/Arrow", "Selected/Disable", "Lead", "Locked");
+		Add<TweenScale>(slot, "Default");
+		string info = "Selected/Army_Info/";
+		Add<UIGrid>(slot, info + "Grid");
+		foreach (string i in new[] { "1", "2" })
+		{
+			string panel = info + "Grid/Panel_" + i + "/";
+			At(slot, panel + "Hero" + i + " Flag BG Normal", panel + "Hero" + i + " Flag BG Injuried");
+			Add<UILabel>(slot, panel + "Num_" + i, panel + "Injuried Num_" + i);
+			Add<UISprite>(slot, panel + "Icon_" + i);
+		}
+		Add<UILabel>(slot, "Default/Recovery/Recovery_label", info + "Label_Hero_Name");
+		Add<UISprite>(slot, "Selected/Protrait/Icon_Hero", "Default/Icon_Hero_Normal");
+		screen.UIArmyList = new List<UICheckbox> { slot.AddComponent<UICheckbox>() };
+		screen.LBFrameAnim = Child(ui, "LBFrameAnim");
+		screen.emptyHero = Child(ui, "EmptyHero");
+		screen.enableHero = At(ui, "Hero/Army/Label_NoArmy", "Hero/Recovery", "Hero");
+		Add<UIGrid>(screen.enableHero, "Army/Troop");
+		foreach (string troop in new[] { "Army/Troop/Troop_1/", "Army/Troop/Troop_2/" })
+		{
+			Add<UILabel>(screen.enableHero, troop + "num", troop + "level");
+			Add<UISprite>(screen.enableHero, troop + "portrait");
+		}
+		Add<UILabel>(screen.enableHero, "Recovery/Recovery_label");
+		screen.UIPortrait = Child(ui, "Portrait").AddComponent<UISprite>();
+		screen.GoldRes = Child(ui, "GoldRes").AddComponent<UILabel>();
+		screen.StoneRes = Child(ui, "StoneRes").AddComponent<UILabel>();
+		screen.WoodRes = Child(ui, "WoodRes").AddComponent<UILabel>();
+		screen.MetalRes = Child(ui, "MetalRes").AddComponent<UILabel>();
+		screen.HcRes = Child(ui, "HcRes").AddComponent<UILabel>();
+		Add<Animation>(ui, "GoldIcon", "StoneIcon", "WoodIcon", "MetalIcon", "HcIcon");
+		screen.m_goldIcon = At(ui, "GoldIcon");
+		screen.m_stoneIcon = At(ui, "StoneIcon");
+		screen.m_woodIcon = At(ui, "WoodIcon");
+		screen.m_metalIcon = At(ui, "MetalIcon");
+		screen.m_hcIcon = At(ui, "HcIcon");
+		screen.CommandPoint = Child(ui, "CommandPoint").AddComponent<UILabel>();
+		screen.CommandPointSlider = Child(ui, "CommandPointBar").AddComponent<UISlider>();
+		screen.ExploreProgressBtn = At(ui, "RightButtons/Progress");
+		screen.ExploreSupplyBtn = At(ui, "RightButtons/Supply");
+		screen.ExplorePackageBtn = At(ui, "RightButtons/Package");
+		Add<BoxCollider>(ui, "RightButtons/Progress", "RightButtons/Supply", "RightButtons/Package");
+		Add<Animation>(ui, "RightButtons");
+		screen.ExploreOver = Child(ui, "ExploreOver");
+		screen.ExploreOver.SetActive(false);
+		screen.m_resultPanel = Child(ui, "Result");
+		screen.m_gainRes = At(screen.m_resultPanel, "GainRes");
+		Add<UILabel>(screen.m_gainRes, "Label");
+		Add<UISprite>(screen.m_gainRes, "Sprite");
+		screen.m_gainItem = Child(screen.m_resultPanel, "GainItem");
+		screen.m_gainEquip = Child(screen.m_resultPanel, "GainEquip");
+		screen.winMsg = Child(ui, "Win");
+		screen.winMsg.SetActive(false);
+		screen.loseMsg = Child(ui, "Lose");
+		screen.loseMsg.SetActive(false);
+		return screen;
+	}
+
+	/// <summary>
+	/// The server's accepted entry into map 7401 under atlas 11, chosen on the world map, then the map scene: the UI manager, the
+	/// PvE screen (its frame update runs the drop tip's time), the camera control, the mission manager and SlgGame.
+	/// </summary>
+	static UiPVEManager EnterPveMap()
+	{
+		UIWorldMapManager world = new GameObject("UIWorldMapManager").AddComponent<UIWorldMapManager>();
+		world.enabled = false;
+		world.curMapAtlasID = PveAtlas;
+		SFSObject entry = new SFSObject();
+		entry.PutBool("IsOk", true);
+		entry.PutInt("mapid", PveMap);
+		entry.PutInt("atlasId", PveAtlas);
+		Reply("Sc_Pve_Entry_Map", entry);
+		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
+		EngineLoop.Exceptions.Clear();
+		new GameObject("UIManager").AddComponent<UIManager>();
+		UiPVEManager screen = BuildPveScreen();
+		screen.enabled = true;
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<SlgCameraControl>();
+		new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
+		new GameObject("SlgGame").AddComponent<SlgGame>();
+		EngineLoop.Tick();
+		return screen;
+	}
+
+	// Map 7401: my force's entrance 1 (Location 7401) and the enemy's nodes 2 and 3 (Locations 7402 and 7403), each explored
+	// once (NodeFunction 8301), whose map event (8301) is a drop (NodeFunction 8302). An enemy node explored to its limit
+	// becomes mine; with every node mine and explored the map is won and its finish sent for the atlas.
+	[Fact]
+	public void ExploringEachNodeGainsItsDropAndFinishesTheMap()
+	{
+		Login();
+		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 0, 7201, 20, 0, Hero(7204, 100)));
+		// The troop of the army's unit (save id 21), as the server's records bring it.
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(21, 7201)));
+		// The global dialogs and the waiting overlay that the drop request shows; their per-frame checks stay off.
+		StartupStage.GlobalUi().enabled = false;
+		BuildWaitingOverlay();
+		UiPVEManager screen = EnterPveMap();
+		NwSlgArmy army = SlgManager.FindArmyDataById(Global.FthOwnerType.Forces_1, 1);
+		SlgGame.Active.ProcessSelectArmy(1);
+		SlgGame.Active.DispathArmyByFhId(army, 1);
+		EngineLoop.RunFrames(5, 1f);
+
+		foreach (byte node in new byte[] { 2, 3 })
+		{
+			SlgGame.Active.DispatchArmy(node, true);
+			EngineLoop.RunFrames(5, 1f);
+			Assert.True(SlgManager.FindFhDataById(node).GetOwner().ActiveExploreButtonClick());
+			EngineLoop.RunFrames(3, 1f);
+			Assert.Equal(node - 1, Sent("Cs_Explore_fh").Count);
+			SFSObject explored = new SFSObject();
+			explored.PutBool("IsOk", true);
+			Reply("Sc_Pve_Explore_fh", explored);
+			ISFSObject gain = Sent("Cs_Gain_Drop")[^1];
+			Assert.Equal(new[] { 8302, node, 7301, PveAtlas }, new[] { gain.GetInt("funid"), gain.GetInt("fid"), gain.GetInt("temid"), gain.GetInt("atlarsId") });
+			SFSObject drop = new SFSObject();
+			drop.PutBool("IsOk", true);
+			drop.PutInt("tableId", 8302);
+			drop.PutInt("fId", node);
+			drop.PutIntArray("resId", new[] { (int)PlayerRes.RES_TYPE.GOLD });
+			drop.PutIntArray("resNum", new[] { 100 });
+			drop.PutIntArray("itemId", new int[0]);
+			drop.PutIntArray("itemNum", new int[0]);
+			Reply("Sc_Gain_Drop_Finshed", drop);
+			EngineLoop.RunFrames(5, 1f);
+			Assert.Equal(Global.FthOwnerType.Forces_1, SlgManager.FindFhDataById(node).m_currentOwnerType);
+		}
+
+		Assert.Equal(200, SlgManager.GetExploreChangedData().resList[PlayerRes.RES_TYPE.GOLD]);
+		ISFSObject finish = SentOnce("Cs_Pve_FinishOne");
+		Assert.True(finish.GetBool("win"));
+		Assert.Equal(PveAtlas, finish.GetInt("atlasId"));
+		Assert.True(screen.winMsg.activeSelf);
+		Assert.False(screen.loseMsg.activeSelf);
+		// The explore count's fill waits for its appear clip, which is art the placeholder item does not hold.
+		Assert.All(EngineLoop.Exceptions, e => Assert.Contains("ClientFoothold.UpdateExploreBar", e.StackTrace));
 	}
 }

@@ -151,19 +151,25 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(new[] { Global.GetString(25020) }, Texts(alerts));
 	}
 
+	// A dragon floor: its hero is unit 8401, whose troop row 31 is a dragon (unit save id 19), so the battle is
+	// loaded on the green dragon's field.
 	[Fact]
 	public void AnAcceptedTowerFightKeepsTheMapArmyAndTakesOnlyItsHeroSp()
 	{
-		PlaceMyArmy();
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(1, 7103) }, CombatTest.Army(2, 1, 0, 50, 0, CombatTest.Hero(0)));
+		myArmy = SlgManager.FindArmyDataById(SlgManager.GetMyForcesId(), 2);
+		CombatTest.BuildBattleStartObjects();
 		NetworkAncientTower.SendBattle(3, 2);
 		ISFSObject sent = Sent("Cs_AnceintTower_Battle");
 		Assert.Equal(3, sent.GetInt("floor"));
 		Assert.Equal(2, sent.GetInt("armyId"));
 		SFSObject server = ServerArmy(2, 41);
 		server.PutInt("heroSp", 77);
+		ISFSObject dragon = CombatTest.Army(9, 0, 0, 300, 3, CombatTest.Hero(8401)).ToSFSObject();
 
-		Reply("Sc_AnceintTower_Battle", Obj("IsOk", true, "armyId", (byte)2, "enemyArmy", ServerArmy(9, 300), "myselfArmy", server));
+		CombatTest.SwitchScene(() => Reply("Sc_AnceintTower_Battle", Obj("IsOk", true, "armyId", (byte)2, "enemyArmy", dragon, "myselfArmy", server)));
 
+		Assert.Equal("GreenDragonField", UiLoading.LOAD_SCENE_NAME);
 		Assert.True(SlgManager.isAncientTowerBattle);
 		Assert.Same(myArmy, SlgManager.Attacker);
 		Assert.Equal(41, myArmy.m_unit_1.unitCount);

@@ -74,7 +74,7 @@ public class SocialNvnTests : SocialTest
 	/// war item (its war, explore and lock buttons, which open the atlas; its names and timers). It stands disabled:
 	/// its Update drives the PvE panels that only the prefab holds. Beside it the force picker that the UI manager
 	/// holds as window 23, as its prefab is wired: four force boxes in a grid, which choose their force, and the
-	/// map, force and reward panels.
+	/// map, force and reward panels, the reward grid with its one item cell (icon, backgrounds, rank frame).
 	/// </summary>
 	static MapAtlas BuildWorldMap(out UINvNForceManager picker)
 	{
@@ -111,6 +111,12 @@ public class SocialNvnTests : SocialTest
 		picker.forceActivityRate = Child(picker.forceInfoPanel, "ActivityRate").AddComponent<UILabel>();
 		picker.nvnForceProgress = Child(picker.forceInfoPanel, "Progress").AddComponent<UISlider>();
 		picker.forceContributeItemGrid = Child(Child(picker.forceInfoPanel, "Rewards"), "Grid").AddComponent<UIGrid>();
+		GameObject cell = Child(picker.forceContributeItemGrid.gameObject, "Item");
+		cell.AddComponent<UIButtonMessage>();
+		Child(cell, "Item_Icon").AddComponent<UISprite>();
+		Child(cell, "BG_0");
+		Child(cell, "BG_1");
+		Child(Child(cell, "BG_Scale"), "Equip_Frame").AddComponent<UISprite>();
 		picker.UITeach1 = Child(pickerUi, "Teach1");
 		picker.UITeach2 = Child(pickerUi, "Teach2");
 		picker.UITeach3 = Child(pickerUi, "Teach3");
@@ -173,6 +179,10 @@ public class SocialNvnTests : SocialTest
 		Assert.True(picker.gameObject.activeSelf);
 		picker.checkBox[1].GetComponent<UIButtonMessage>().OnClick();
 		Assert.Equal("Sun Order", picker.forceName.text);
+		// The force's contribution rewards (ForceShop 9601's shown goods): the chest key.
+		GameObject reward = picker.forceContributeItemGrid.transform.GetChild(0).gameObject;
+		Assert.True(reward.activeSelf);
+		Assert.Equal("1|9701|1|0", reward.GetComponent<UIButtonMessage>().strParam);
 		picker.OnSelForce();
 		ISFSObject select = Sent("Cs_nvn_Select_Force");
 		Assert.Equal(9301, select.GetInt("atlarsId"));

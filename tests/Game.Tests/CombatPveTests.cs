@@ -174,13 +174,7 @@ public class CombatPveTests : CombatTest
 		new GameObject("UIManager").AddComponent<UIManager>();
 		UiPVEManager screen = BuildPveScreen();
 		screen.enabled = true;
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.AddComponent<SlgCameraControl>();
-		new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
-		new GameObject("SlgGame").AddComponent<SlgGame>();
-		EngineLoop.Tick();
+		StartMapScene();
 		return screen;
 	}
 

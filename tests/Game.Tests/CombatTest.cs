@@ -180,6 +180,12 @@ public abstract class CombatTest : GameTest
 		{
 			BuildMapScreen<UiSlgManager>(SlgManager.IsNewCityMap());
 		}
+		StartMapScene();
+	}
+
+	/// <summary>The map scene's camera control and mission manager, unless they stand, then its SlgGame's start.</summary>
+	internal static void StartMapScene()
+	{
 		if (!SlgCameraControl.Active)
 		{
 			GameObject camera = new GameObject("Main Camera");

@@ -132,13 +132,7 @@ public class StartupMapTests : CombatTest
 		territory.UICrashBattle = Child(territory.gameObject, "CrashBattle");
 		territory.LBFrameAnim = Child(territory.gameObject, "LBFrame");
 		territory.LBFrameAnim.AddComponent<Animation>();
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.AddComponent<SlgCameraControl>();
-		new GameObject("SlgMissionManager").AddComponent<SlgMissionManager>();
-		new GameObject("SlgGame").AddComponent<SlgGame>();
-		EngineLoop.Tick();
+		StartMapScene();
 		GameObject worldMap = new GameObject("WorldMap");
 		worldMap.SetActive(false);
 		HoldWindow(9, worldMap);

@@ -6,7 +6,7 @@ using Xunit;
 // J32 Shop, gifts, codes
 public class ItemsShopTests : ItemsTestBase
 {
-	// Shop 3201: a hot package of one hard-currency item (ShopItem 3201, no gem price).
+	// Shop 3201: a hot package of one item (ShopItem 3201, a 300-day shield for 80 gems).
 	static ISFSObject ShopBuy(bool ok)
 	{
 		PlayerRes res = new PlayerRes();
@@ -50,7 +50,8 @@ public class ItemsShopTests : ItemsTestBase
 		return gemShop;
 	}
 
-	// The hot tab lists the package; its buy asks for a confirm that names it, and the confirm buys it.
+	// The hot tab lists the package with its gem price and count; its buy checks the gems (short of them, it opens the gem
+	// shop), then asks for a confirm that names it, and the confirm buys it.
 	[Fact]
 	public void APackageIsBoughtAndTheReplyAppliesEveryPlayerPart()
 	{
@@ -69,14 +70,23 @@ public class ItemsShopTests : ItemsTestBase
 		}
 		GameObject resIcon = Child(info, "Resource_Icon");
 		resIcon.AddComponent<WalnutUiStructure>();
-		Child(resIcon, UiShop.ItemType.HardCurrency.ToString());
+		Child(resIcon, UiShop.ItemType.Shield.ToString());
 		Child(info, "Resource_BG").AddComponent<WalnutUiStructure>();
 		Child(info, "Label_Num").AddComponent<UILabel>();
 		Child(info, "Label_Short_Info").AddComponent<UILabel>();
-		StartWith(100);
-		UiShop shop = OpenShopAt(3201, ClosedGemShop());
+		StartWith(79);
+		GameObject gemShop = ClosedGemShop();
+		UiShop shop = OpenShopAt(3201, gemShop);
 
-		Assert.Single(ShownCards(shop)).GetObj<UIButtonMessage>("ButtonBuy").OnClick();
+		WalnutUiStructure card = Assert.Single(ShownCards(shop));
+		Assert.Equal("80", card.GetObj<UILabel>("PackageCostNumber").text);
+		Assert.Equal(string.Format(Global.GetString(4809), 300), card.GetObj<UILabel>("PackageItemNum").text);
+		card.GetObj<UIButtonMessage>("ButtonBuy").OnClick();
+		EngineLoop.RunFrames(2);
+		Assert.True(gemShop.activeSelf);
+		Assert.False(StartupStage.DialogShows("Shop_Confirm"));
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 100)));
+		card.GetObj<UIButtonMessage>("ButtonBuy").OnClick();
 		EngineLoop.RunFrames(2);
 		Assert.True(StartupStage.DialogShows("Shop_Confirm"));
 		Assert.Equal(Global.GetString(8209), confirm.FindChild("Label").GetComponent<UILabel>().text);

@@ -179,10 +179,11 @@ public class SocialNvnTests : SocialTest
 		Assert.True(picker.gameObject.activeSelf);
 		picker.checkBox[1].GetComponent<UIButtonMessage>().OnClick();
 		Assert.Equal("Sun Order", picker.forceName.text);
-		// The force's contribution rewards (ForceShop 9601's shown goods): the chest key.
+		// The force's contribution rewards (ForceShop 9601's shown goods): the chest key, with its icon (Icon 2127).
 		GameObject reward = picker.forceContributeItemGrid.transform.GetChild(0).gameObject;
 		Assert.True(reward.activeSelf);
 		Assert.Equal("1|9701|1|0", reward.GetComponent<UIButtonMessage>().strParam);
+		Assert.Equal("Icon_ChestKey", reward.transform.FindChild("Item_Icon").GetComponent<UISprite>().spriteName);
 		picker.OnSelForce();
 		ISFSObject select = Sent("Cs_nvn_Select_Force");
 		Assert.Equal(9301, select.GetInt("atlarsId"));

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 // J43 Raid (PvP plunder)
@@ -8,6 +9,7 @@ public class SocialRaidTests : SocialTest
 	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();
 	readonly List<int> savedPending = SlgManager.m_raidPendingFootholdIds;
 	readonly bool savedCityLoot = SlgManager.m_cityLoot;
+	readonly float savedEnterTime = SlgManager.m_enterTime;
 
 	public SocialRaidTests()
 	{
@@ -21,6 +23,8 @@ public class SocialRaidTests : SocialTest
 		SlgManager.SetSlgMode(savedMode);
 		SlgManager.m_raidPendingFootholdIds = savedPending;
 		SlgManager.m_cityLoot = savedCityLoot;
+		SlgManager.m_enterTime = savedEnterTime;
+		SlgManager.IsInNewRaid = false;
 		base.Dispose();
 	}
 
@@ -73,12 +77,52 @@ public class SocialRaidTests : SocialTest
 		Assert.Equal(1, RaidHistoryLogic.m_raidHistoryDatas.RaidHistoryDataList[2].isrevenge);
 	}
 
+	/// <summary>
+	/// The raid screen as its prefab is wired for a found target and the battle order: the views, the search result's
+	/// countdown, each side's name, grid and army item (its marks, power, troops and grid), the attack buttons, the
+	/// enemy info button and the raid clock.
+	/// </summary>
+	static UiRaidSearch BuildRaidScreen()
+	{
+		GameObject ui = new GameObject("UiRaidSearch");
+		UiRaidSearch screen = ui.AddComponent<UiRaidSearch>();
+		screen.SearchDialog = Child(ui, "SearchDialog");
+		screen.SearchResult = Child(ui, "SearchResult");
+		screen.LabelCountdown = Child(screen.SearchResult, "Countdown").AddComponent<UILabel>();
+		screen.BattleOrder = Child(ui, "BattleOrder");
+		screen.ResultOrder = Child(ui, "ResultOrder");
+		screen.OrderMyselfName = Child(ui, "MyselfName").AddComponent<UILabel>();
+		screen.OrderEnemyName = Child(ui, "EnemyName").AddComponent<UILabel>();
+		screen.OrderMyselfGrid = Child(ui, "MyselfGrid").AddComponent<UIGrid>();
+		screen.OrderEnemyGrid = Child(ui, "EnemyGrid").AddComponent<UIGrid>();
+		screen.OrderMyselfHero = Child(ui, "MyselfHero");
+		screen.OrderMyselfHero.AddComponent<WalnutUiStructure>();
+		foreach (string part in new[] { "defeated", "selectedbg", "unselectedbg", "tutorial", "team1", "team2" })
+		{
+			Child(screen.OrderMyselfHero, part);
+		}
+		Child(screen.OrderMyselfHero, "power").AddComponent<UILabel>();
+		Child(screen.OrderMyselfHero, "soldGrid").AddComponent<UIGrid>();
+		screen.OrderEnemyHero = Child(ui, "EnemyHero");
+		screen.OrderAttack = Child(ui, "Attack");
+		screen.OrderAttackDisable = Child(ui, "AttackDisable");
+		screen.playerInfoBtn = Child(ui, "PlayerInfo");
+		screen.m_watchLabel = Child(ui, "Watch").AddComponent<UILabel>();
+		screen.m_watchLabel.gameObject.AddComponent<TweenColor>();
+		return screen;
+	}
+
+	// The server's start of the revenge shows the battle order, and the raid's clock (GameConfig 72: 10 minutes) runs:
+	// its first frames do not end the raid.
 	[Fact]
 	public void StartingARevengeMarksThatRaidRevengedAndSeen()
 	{
 		Reply("Sc_Raid_History", Obj("raidhistory", Arr(History("u2", 300, 1), History("u2", 200, 1))));
 		LobbyNetworkManager.enemyPlayerInfo.FromSFSObject(Obj("uuid", "u2", "nickName", "Rival"));
 		UiRaidSearch.revengeDate = 200;
+		// My one army (hero 7204), which the battle order lists, and the raid screen the search left open.
+		LobbyNetworkManager.playerArmy.FromSFSArray(Arr(CombatTest.Army(1, 0, 0, 0, 0, CombatTest.Hero(7204)).ToSFSObject()));
+		UiRaidSearch screen = BuildRaidScreen();
 
 		LobbyNetworkManager.SendRaidStart(true);
 
@@ -87,6 +131,11 @@ public class SocialRaidTests : SocialTest
 		Assert.Equal(new[] { 0, 1 }, all.ConvertAll(d => d.isrevenge));
 		Assert.Equal(new[] { 1, 0 }, all.ConvertAll(d => d.isnew));
 		Assert.Equal(new[] { 300 }, RaidHistoryLogic.m_newRaidHistoryDatas.RaidHistoryDataList.ConvertAll(d => d.raidTime));
+
+		Reply("Sc_Raid_Start", Obj("code", (int)Global.RaidStartCode.OK));
+		Assert.True(screen.BattleOrder.activeSelf);
+		Assert.Null(Sent("Cs_Raid_End"));
+		Assert.Equal("09 : 59", screen.m_watchLabel.text);
 	}
 
 	[Fact]

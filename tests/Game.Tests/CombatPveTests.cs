@@ -85,9 +85,9 @@ public class CombatPveTests : CombatTest
 	}
 
 	/// <summary>
-	/// The PvE maps' screen as its prefab is wired (the map screen's items, see BuildMapScreen): the army list with its
-	/// one army slot, the hero panel, the resource bar with its pulsing icons, the command points, the explore buttons,
-	/// the explore-over banner, the drop tip and the result messages.
+	/// The PvE maps' screen as its prefab is wired (the map screen's items, see BuildMapScreen): the army list (its
+	/// collider) with its one army slot, the hero panel, the resource bar with its pulsing icons, the command points,
+	/// the explore buttons, the explore-over banner, the drop tip and the result messages.
 	/// </summary>
 	static UiPVEManager BuildPveScreen()
 	{
@@ -95,6 +95,7 @@ public class CombatPveTests : CombatTest
 		GameObject ui = screen.gameObject;
 		screen.ArmyListUiObj = Child(ui, "ArmyList");
 		screen.ArmyListUiObj.AddComponent<UIGrid>();
+		screen.ArmyListUiObj.AddComponent<BoxCollider>();
 		GameObject slot = Child(screen.ArmyListUiObj, "Army1");
 		slot.AddComponent<BoxCollider>();
 		At(slot, "Default/Rout", "Default/Disable/Label_Recruit", "Default/Arrow", "Selected/Disable", "Lead", "Locked");
@@ -230,5 +231,36 @@ public class CombatPveTests : CombatTest
 		Assert.False(screen.loseMsg.activeSelf);
 		// The explore count's fill waits for its appear clip, which is art the placeholder item does not hold.
 		Assert.All(EngineLoop.Exceptions, e => Assert.Contains("ClientFoothold.UpdateExploreBar", e.StackTrace));
+	}
+
+	// An army with injured troops, sent on from the entrance, goes back by its slot's back button (the injured army's
+	// one, as the prefab wires it): the slot plays the short recovery effect and the army leaves the map, idle.
+	[Fact]
+	public void AnInjuredArmyGoesBackToBaseByItsSlotsBackButton()
+	{
+		Login();
+		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 0, 7201, 20, 5, Hero(7204, 100)));
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(21, 7201)));
+		StartupStage.GlobalUi().enabled = false;
+		UiPVEManager screen = EnterPveMap();
+		GameObject slot = screen.UIArmyList[0].gameObject;
+		UIButtonMessage back = At(slot, "Selected/BackOrder_Special").AddComponent<UIButtonMessage>();
+		back.target = screen.gameObject;
+		back.functionName = "ArmyBackToBase";
+		NwSlgArmy army = SlgManager.FindArmyDataById(Global.FthOwnerType.Forces_1, 1);
+		SlgGame.Active.ProcessSelectArmy(1);
+		SlgGame.Active.DispathArmyByFhId(army, 1);
+		EngineLoop.RunFrames(5, 1f);
+		SlgGame.Active.DispatchArmy(2, true);
+		EngineLoop.RunFrames(5, 1f);
+		Assert.Equal(2, army.m_curFhId);
+
+		back.OnClick();
+		EngineLoop.RunFrames(10, 1f);
+
+		Assert.NotNull(slot.transform.FindChild("UI_Injuried_Recover_Short(Clone)"));
+		Assert.Equal(0, army.m_curFhId);
+		Assert.Equal(NwSlgArmy.State.IDLE, army.ArmyState);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

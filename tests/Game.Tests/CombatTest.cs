@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -396,7 +397,7 @@ public abstract class CombatTest : GameTest
 	/// with its info panel, and the spawner. The spawner's Start (which also publishes it) builds the whole
 	/// battle from prefabs, so it stands here unstarted and is published as its Start would.
 	/// </summary>
-	protected static Spawner BuildBattleScene()
+	internal static Spawner BuildBattleScene()
 	{
 		new GameObject("DataTables").AddComponent<DataTables>();
 		new GameObject("DataManager").AddComponent<DataManager>();
@@ -406,6 +407,33 @@ public abstract class CombatTest : GameTest
 		Spawner.Active = spawner.AddComponent<Spawner>();
 		TroopInfo.InitBattleSceneTroopData(null, null);
 		return Spawner.Active;
+	}
+
+	/// <summary>The actor prefab that the host holds at Actor/name (art: none ships), loaded as the engine loads a prefab
+	/// file of the data folder, which stands there only for that load, with the actor and the manager prefabs that the
+	/// art carries.</summary>
+	internal static void ActorArt(string name)
+	{
+		string file = Path.Combine(EngineLoop.DataFolder, "Resources", "Actor", name + ".prefab");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, "");
+		GameObject art = (GameObject)Resources.Load("Actor/" + name);
+		File.Delete(file);
+		Actor actor = art.AddComponent<Actor>();
+		actor.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
+		actor.m_movementManagerPrefab = Manager<MovementManager>("MovementManager");
+		actor.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
+		actor.m_aiManagerPrefab = Manager<AiManager>("AiManager");
+		actor.m_eventManagerPrefab = Manager<EventManager>("EventManager");
+		actor.m_hurtManagerPrefab = Manager<HurtManager>("HurtManager");
+	}
+
+	/// <summary>A manager prefab: an object with that manager.</summary>
+	static GameObject Manager<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<T>();
+		return go;
 	}
 
 	/// <summary>An actor as the spawner makes one: manager prefabs instantiated by CreateManagers, then

@@ -98,7 +98,8 @@ public class GmExcelTests : GmScreenTest
 			"detailInfo", "{\"commondNum\":5}", "time", 1400000000123L));
 		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "bob", "hcCost", 80, "opType", (int)GmDefine.GameLogHcCostOpType.GachaExtractCost,
 			"detailInfo", "{}", "time", 1400000600000L));
-		// Troop 28 raised from its level 1 unit to its level 2 unit (Unit_Attribute 2801, 2802), named by their rows.
+		// Troop 28 raised from its level 1 unit to its level 2 unit (Unit_Attribute 2801, 2802), named by their prefab
+		// row (ActorPrefab 8801), in its name colour on the screen.
 		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "bob", "hcCost", 30, "opType", (int)GmDefine.GameLogHcCostOpType.ArmyLevelUp,
 			"detailInfo", "{\"curUnitId\":2801,\"targetUnitId\":2802}", "time", 1400001200000L));
 		c.QueueExtensionResponse("Sc_GM_Player_Stats_Response",
@@ -106,7 +107,7 @@ public class GmExcelTests : GmScreenTest
 		Assert.True(RunUntil(() => gm.PlayerStatsResult.activeSelf));
 		// 61 rows at 30 a page.
 		Assert.Equal("1/3", gm.psPageLabel.text);
-		Assert.Contains(Global.GetString(102111) + ":" + Global.GetString(8202) + "," + Global.GetString(102113) + ":1->2", gm.resultLabel.text);
+		Assert.Contains(Global.GetString(102111) + ":[ffffff]" + Global.GetString(8202) + "[-]," + Global.GetString(102113) + ":1->2", gm.resultLabel.text);
 
 		GmStage.Press(gm, "OnExportPlayerStatsToExcel");
 

@@ -152,7 +152,7 @@ public class SocialModesTests : SocialTest
 	}
 
 	// A dragon floor: its hero is unit 8401, whose troop row 31 is a dragon (unit save id 19), so the battle is
-	// loaded on the green dragon's field.
+	// loaded on the green dragon's field, where the battle's spawner makes the dragon hero from its actor prefab.
 	[Fact]
 	public void AnAcceptedTowerFightKeepsTheMapArmyAndTakesOnlyItsHeroSp()
 	{
@@ -165,7 +165,10 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(2, sent.GetInt("armyId"));
 		SFSObject server = ServerArmy(2, 41);
 		server.PutInt("heroSp", 77);
-		ISFSObject dragon = CombatTest.Army(9, 0, 0, 300, 3, CombatTest.Hero(8401)).ToSFSObject();
+		// The dragon hero as the server sends it, with its unit's prefab.
+		ISFSObject dragonHero = CombatTest.Hero(8401);
+		dragonHero.PutInt("prefabId", VelbeRio.Table.TableManager.GetUnitAttributeByID(8401).Prefab);
+		ISFSObject dragon = CombatTest.Army(9, 0, 0, 300, 3, dragonHero).ToSFSObject();
 
 		CombatTest.SwitchScene(() => Reply("Sc_AnceintTower_Battle", Obj("IsOk", true, "armyId", (byte)2, "enemyArmy", dragon, "myselfArmy", server)));
 
@@ -175,6 +178,12 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(41, myArmy.m_unit_1.unitCount);
 		Assert.Equal(77, myArmy.m_heroSp.IntValue);
 		Assert.Equal(300, SlgManager.BeAttacker.m_unit_1.unitCount);
+
+		// The battle begins: the spawner makes the dragon hero from the prefab its ActorPrefab row names.
+		Spawner spawner = CombatTest.BuildBattleScene();
+		CombatTest.ActorArt("GreenDragon");
+		GameObject hero = spawner.CreateHeroUnit(new GameObject("EnemyHeroPos"), SlgManager.BeAttacker.m_newHero, Global.TAG_ENEMY, Global.LAYER_ENEMY, 0);
+		Assert.Equal("GreenDragon(Clone)", hero.name);
 	}
 
 	static SFSObject Enemy(int id, int valid, GameDefineGuild.ExtraEnemyStatus status, int createTime)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -231,5 +232,93 @@ public class CombatBuildingUpgradeTests : CombatTest
 		Assert.Equal(2, LobbyNetworkManager.playerCommandSlot.GetMaxCommandSlotNumber());
 		Assert.Equal(50, LobbyNetworkManager.playerInfo.GetHc());
 		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// BuildingBase row 8901: troop 28's barracks (kind 1021, level 1), whose use function opens the training screen,
+	// window 1, on troop 28 (class 20: its unit 2801 levels up to 2802 for 100 gold at any barracks level).
+	const int Barracks = 8901;
+
+	/// <summary>
+	/// The training screen, window 1, as its prefab is wired: its cameras, skill point, soul and short info labels,
+	/// feature panel and button, drag panel, the model anchors of troop class 20, the rank stars, and the attribute
+	/// panel whose train button has its enabled, locked and training views, max-level view and exp label.
+	/// </summary>
+	static UITrainControl BuildTrainingScreen()
+	{
+		GameObject root = new GameObject("TrainControl");
+		root.SetActive(false);
+		UITrainControl screen = root.AddComponent<UITrainControl>();
+		screen.camera2D = Child(root, "2DCamera").AddComponent<Camera>();
+		screen.cameraModel3D = Child(root, "ModelCamera").AddComponent<Camera>();
+		screen.cameraPreModel3D = Child(root, "PreModelCamera").AddComponent<Camera>();
+		screen.skillpointLabel = Child(root, "SkillPoint").AddComponent<UILabel>();
+		screen.soulNumLabel = Child(root, "SoulNum").AddComponent<UILabel>();
+		screen.shortInfo = Child(root, "ShortInfo").AddComponent<UILabel>();
+		screen.troopFeature = Child(root, "TroopFeature");
+		screen.featureBtn = Child(root, "FeatureButton");
+		screen.m_dragPanel = Child(root, "DragPanel");
+		foreach (List<UITrainControl.Anchor> anchors in new[] { screen.m_currModelAnchorList, screen.m_upgradeModelAnchorList })
+		{
+			anchors.Add(new UITrainControl.Anchor { classId = 20, modelAnchor = Child(root, "Anchor" + anchors.Count) });
+		}
+		GameObject stars = Child(root, "RankStars");
+		stars.AddComponent<UIGrid>();
+		screen.rankStars.Add(Child(stars, "Star").AddComponent<UISprite>());
+		GameObject panel = Child(Child(Child(root, "UI_Root"), "2D Camera"), "Character Attribute Panel ");
+		TriggerByData attributes = panel.AddComponent<TriggerByData>();
+		GameObject train = Child(panel, "Train");
+		Child(train, "Feature LvMAX");
+		GameObject enablePanel = Child(Child(train, "Button"), "Panel");
+		Child(Child(Child(enablePanel, "Enable"), "Duration"), "Label_Time").AddComponent<UILabel>();
+		Child(enablePanel, "Lock");
+		Child(Child(Child(enablePanel, "TrainnING"), "Progress"), "Label_Time").AddComponent<UILabel>();
+		attributes.m_trainButton.enablePanel = enablePanel;
+		attributes.m_trainButton.needExpObj = Child(train, "NeedExp");
+		attributes.m_trainButton.needExpObj.AddComponent<UILabel>();
+		HoldWindow(1, root);
+		return screen;
+	}
+
+	// With troop 28's barracks on the territory, its use button opens the training screen on the troop, up to where the
+	// screen places the troop's actor, which is art; its frame updates place it again, so it stands disabled. A troop
+	// level-up's reply refreshes the open screen, whose train button the barracks' level enables, and records the order's
+	// slot; the training show that follows stops at the actor again.
+	[Fact]
+	public void WithTheBarracksOnTheTerritoryATroopLevelUpsReplyRecordsItsSlotOnTheTrainingScreen()
+	{
+		Login();
+		EnterTerritory(Foothold(3, Barracks));
+		SFSObject troop = new SFSObject();
+		troop.PutByte("id", 28);
+		troop.PutByte("en", 1);
+		troop.PutShort("uaid", 2801);
+		SFSArray troops = new SFSArray();
+		troops.AddSFSObject(troop);
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(troops);
+		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
+		UITrainControl screen = BuildTrainingScreen();
+
+		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(3));
+		Assert.Contains("UITrainControl.RefreshOutput", Record.Exception(() => UiSlgManager.Active.OnButtonUse()).StackTrace);
+		Assert.True(screen.gameObject.activeInHierarchy);
+		Assert.Equal(2801, screen.GetAttributeData().Id);
+		screen.enabled = false;
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("isOK", true);
+		reply.PutInt("goldNum", 400);
+		ISFSObject order = Slot(0, Global.CommandSlotType.TroopLevelUp, 1, 0);
+		order.PutInt("id", 2801);
+		reply.PutSFSObject("commandSlot", order);
+		Reply("Sc_Army_Troop_LevelUpOk", reply);
+
+		Assert.Same(LobbyNetworkManager.playerCommandSlot.GetCommandSlotByIndex(0),
+			LobbyNetworkManager.playerCommandSlot.GetCommandSlotByParam(Global.CommandSlotType.TroopLevelUp, 2801, 0, 0, 0, string.Empty, string.Empty));
+		Assert.Equal(400, LobbyNetworkManager.playerRes.GetResNum(PlayerRes.RES_TYPE.GOLD));
+		TriggerByData.TrainButton button = screen.transform.FindChild("UI_Root/2D Camera/Character Attribute Panel ").GetComponent<TriggerByData>().m_trainButton;
+		Assert.True(button.enablePanel.transform.FindChild("Enable").gameObject.activeSelf);
+		Assert.Equal("100", button.needExpObj.GetComponent<UILabel>().text);
+		Assert.Contains("UITrainControl.RefreshCurAnimBG", Assert.Single(EngineLoop.Exceptions).StackTrace);
 	}
 }

@@ -26,6 +26,8 @@ public abstract class CombatTest : GameTest
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
 		// A player with no lord level, currency or template until a test gives them.
 		LobbyNetworkManager.playerInfo.FromSFSObject(new SFSObject());
+		// No troops until a test gives them (a battle unit takes its skills from its troop).
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(new SFSArray());
 	}
 
 	static bool s_loggedIn;

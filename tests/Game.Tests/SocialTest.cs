@@ -21,6 +21,8 @@ public abstract class SocialTest : GameTest
 		// A player with no armies until a test gives them (the global UI sums their power every frame).
 		LobbyNetworkManager.playerArmy.FromSFSArray(new SFSArray());
 		Application.LoadLevel(Global.LoginScene);
+		// No scene switch under way (the loading screen's start reads its target).
+		UiLoading.LOAD_SCENE_NAME = string.Empty;
 		new GameObject("DataTables").AddComponent<DataTables>();
 	}
 

@@ -6,7 +6,7 @@ using Xunit;
 // J32 Shop, gifts, codes
 public class ItemsShopTests : ItemsTestBase
 {
-	// Shop 3201: a hot package of one item (ShopItem 3201, a 300-day shield for 80 gems).
+	// Shop 3201: a hot package of one item (ShopItem 3201, a 3-day shield for 80 gems).
 	static ISFSObject ShopBuy(bool ok)
 	{
 		PlayerRes res = new PlayerRes();
@@ -80,7 +80,7 @@ public class ItemsShopTests : ItemsTestBase
 
 		WalnutUiStructure card = Assert.Single(ShownCards(shop));
 		Assert.Equal("80", card.GetObj<UILabel>("PackageCostNumber").text);
-		Assert.Equal(string.Format(Global.GetString(4809), 300), card.GetObj<UILabel>("PackageItemNum").text);
+		Assert.Equal(string.Format(Global.GetString(4809), 3), card.GetObj<UILabel>("PackageItemNum").text);
 		card.GetObj<UIButtonMessage>("ButtonBuy").OnClick();
 		EngineLoop.RunFrames(2);
 		Assert.True(gemShop.activeSelf);

@@ -118,7 +118,8 @@ public class ItemsEquipTests : ItemsTestBase
 
 	// The hero panel opens the screen on a hero's weapons; the bag lists the shipped sword, which the hero's job
 	// (Unit_Attribute 2902: job 29, EquipmentJobSetting 3001's JOB_29) can wear; choosing it and pressing wear sends
-	// the wear, and the server's reply shows it worn with the unwear button.
+	// the wear, and the server's reply shows it worn with the unwear button. The close button closes the window the
+	// hero panel opened.
 	[Fact]
 	public void TheWearButtonSendsTheChosenPieceAndTheReplyShowsItWorn()
 	{
@@ -148,6 +149,8 @@ public class ItemsEquipTests : ItemsTestBase
 		card = screen.Grid_Item.transform.FindChild("Item_eq-1").gameObject;
 		Assert.True(card.GetComponent<WalnutUiStructure>().GetObj<GameObject>("equip").activeSelf);
 		Assert.True(screen.Obj_Normal.GetComponent<WalnutUiStructure>().GetObj<GameObject>("btnUnEquip").activeSelf);
+		screen.gameObject.SendMessage("OnBtnClose");
+		Assert.False(screen.gameObject.activeSelf);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -87,7 +87,7 @@ public class ItemsHeroTests : ItemsTestBase
 
 	// Hero 2910 at level 5 (Unit_Attribute 2902) has its attribute limits open (DB_Hero_Save 2910); the screen selects
 	// the first attribute under its cap (GameConfig 76), prices its next point (heroLimitPowerCost 1), and the evolve
-	// button sends that attribute without a stone.
+	// button sends that attribute without a stone. The close button closes the window the hero panel opened.
 	[Fact]
 	public void TheEvolveButtonSendsTheSelectedAttribute()
 	{
@@ -108,6 +108,8 @@ public class ItemsHeroTests : ItemsTestBase
 		Assert.Equal(2910, sent.GetInt("heroDbSaveID"));
 		Assert.Equal((int)Global.HeroAttribute.Battle_Attack, sent.GetInt("attrType"));
 		Assert.Equal(0, sent.GetInt("attrItemId"));
+		screen.OnClose();
+		Assert.False(screen.gameObject.activeSelf);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

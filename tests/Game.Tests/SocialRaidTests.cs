@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 // J43 Raid (PvP plunder)
@@ -87,6 +88,50 @@ public class SocialRaidTests : SocialTest
 		Assert.Equal(new[] { 0, 1 }, all.ConvertAll(d => d.isrevenge));
 		Assert.Equal(new[] { 1, 0 }, all.ConvertAll(d => d.isnew));
 		Assert.Equal(new[] { 300 }, RaidHistoryLogic.m_newRaidHistoryDatas.RaidHistoryDataList.ConvertAll(d => d.raidTime));
+	}
+
+	/// <summary>The raid screen as the UI manager holds it (window ERT_SEARCH), with its prefab's search parts.</summary>
+	static UiRaidSearch HeldRaidScreen()
+	{
+		GameObject go = new GameObject("RaidSearch");
+		go.SetActive(false);
+		UiRaidSearch screen = go.AddComponent<UiRaidSearch>();
+		screen.raidAttackBtnArrow = Child(go, "AttackButtonArrow");
+		screen.raidAttackArrow = Child(go, "AttackArrow");
+		screen.ButtonAttackIndicate = Child(go, "AttackIndicate");
+		screen.SearchDialog = Child(go, "SearchDialog");
+		screen.Loading = Child(screen.SearchDialog, "Loading");
+		screen.Unaffordable = Child(screen.SearchDialog, "Unaffordable");
+		screen.GetNothing = Child(screen.SearchDialog, "GetNothing");
+		screen.Processing = Child(screen.SearchDialog, "Processing");
+		screen.ButtonCancel = Child(screen.SearchDialog, "Cancel");
+		screen.ButtonCancel.AddComponent<BoxCollider>();
+		screen.ResultOrder = Child(go, "ResultOrder");
+		screen.SearchResult = Child(screen.ResultOrder, "SearchResult");
+		screen.BattleOrder = Child(screen.ResultOrder, "BattleOrder");
+		HoldWindow(UIInfo.ERT_SEARCH, go);
+		return screen;
+	}
+
+	// A revenge from the raid history, with room in the equipment bag, opens the raid screen (window 7), which searches
+	// for that attacker; its Cancel closes the screen and cancels the search.
+	[Fact]
+	public void CancelClosesTheRaidScreenThatARevengeOpened()
+	{
+		PlayerMisc misc = new PlayerMisc();
+		misc.equipSize = 1;
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
+		LobbyNetworkManager.playerEquip.FromSFSObject(Obj("equipItemArray", Arr()));
+		Reply("Sc_Raid_History", Obj("raidhistory", Arr(History("u2", 300, 1))));
+		UiRaidSearch screen = HeldRaidScreen();
+
+		new GameObject("RaidHistory").AddComponent<UiRaidHistory>().StartRevenge("0");
+		Assert.True(screen.gameObject.activeSelf);
+		Assert.Equal("u2", Sent("Cs_Raid_Search").GetUtfString("uuid"));
+
+		screen.CloseSearchUI();
+		Assert.False(screen.gameObject.activeSelf);
+		Assert.Equal(1, SentCount("Cs_Cancel_Raid_Search"));
 	}
 
 	[Fact]

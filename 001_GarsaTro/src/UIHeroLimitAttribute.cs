@@ -513,9 +513,8 @@ public class UIHeroLimitAttribute : UIControl
         // limitInfo is fetched here but the cost and the chance below come only from
         // lastLimitInfo.
         Tab_HeroLimitPowerCost limitInfo = TableManager.GetHeroLimitPowerCostByID(nextValue);
-        // Cost and chance are read from the row of the current level, not the target level. A
-        // current value of 0 maps to row 1 because no row-0 lookup is made.
-        Tab_HeroLimitPowerCost lastLimitInfo = TableManager.GetHeroLimitPowerCostByID(curValue == 0 ? 1 : curValue);
+        // Cost and chance are read from the row the evolve checks, current + 1.
+        Tab_HeroLimitPowerCost lastLimitInfo = TableManager.GetHeroLimitPowerCostByID(curValue + 1);
 
         int upgradeValue = nextValue - curValue;
         int goldCost = lastLimitInfo.GetCostCionbyIndex(curSelectIndex);
@@ -641,8 +640,7 @@ public class UIHeroLimitAttribute : UIControl
         {
             NwHero hero = LobbyNetworkManager.playerHero.GetHeroByDbSaveId(curHeroDbSaveId);
 
-            // The cost row here is looked up at current + 1. RefeshPreviewUI looks it up at the
-            // current value, so the checked gold can differ from the gold shown.
+            // The cost row here is looked up at current + 1, as RefeshPreviewUI shows it.
             int curValue = GetHeroAttrValueByIndex(curSelectIndex, hero) + 1;
             Tab_HeroLimitPowerCost limitInfo = TableManager.GetHeroLimitPowerCostByID(curValue);
             int goldCost = limitInfo.GetCostCionbyIndex(curSelectIndex);

@@ -85,23 +85,26 @@ public class ItemsHeroTests : ItemsTestBase
 		return screen;
 	}
 
-	// Hero 2910 at level 5 (Unit_Attribute 2902) has its attribute limits open (DB_Hero_Save 2910); the screen selects
-	// the first attribute under its cap (GameConfig 76), prices its next point (heroLimitPowerCost 1), and the evolve
-	// button sends that attribute without a stone. The close button closes the window the hero panel opened.
+	// Hero 2910 at level 5 (Unit_Attribute 2902), one point up on attack, has its attribute limits open (DB_Hero_Save
+	// 2910); the screen selects the first attribute under its cap (GameConfig 76) and prices its next point at the row
+	// the evolve checks (heroLimitPowerCost 2): with just that gold the evolve button sends that attribute without a
+	// stone. The close button closes the window the hero panel opened.
 	[Fact]
 	public void TheEvolveButtonSendsTheSelectedAttribute()
 	{
 		PlayerMisc misc = new PlayerMisc();
 		misc.funTutorialState.Add((int)FeatureTutorial.Type.HeroAttributeUpgrade);
 		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject(), true);
-		LobbyNetworkManager.playerHero.FromSFSArray(Arr(Hero(2910, 2902)));
-		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
+		ISFSObject hero = Hero(2910, 2902);
+		hero.PutInt("finalPowerFix", 1);
+		LobbyNetworkManager.playerHero.FromSFSArray(Arr(hero));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 200);
 		UIHeroLimitAttribute screen = BuildLimitScreen();
 		HoldWindow(UIInfo.Hero_Limit_Attr_Panel, screen.gameObject).SetUIActive(0, 2910, UIInfo.Hero_Limit_Attr_Panel, false, true);
 
 		Assert.True(screen.UpgradeUnlockBtn.activeSelf);
 		Assert.Equal(" ( Max 3% )", screen.attrLimitLabMax[0].text);
-		Assert.Equal("100", screen.Lab_EvolveGoldCostNum.text);
+		Assert.Equal("200", screen.Lab_EvolveGoldCostNum.text);
 		screen.OnClickEvolve();
 
 		ISFSObject sent = SentOnce("Cs_Hero_Limit_Change");

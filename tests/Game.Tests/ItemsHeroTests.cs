@@ -86,9 +86,10 @@ public class ItemsHeroTests : ItemsTestBase
 	}
 
 	// Hero 2910 at level 5 (Unit_Attribute 2902), one point up on attack, has its attribute limits open (DB_Hero_Save
-	// 2910); the screen selects the first attribute under its cap (GameConfig 76) and prices its next point at the row
-	// the evolve checks (heroLimitPowerCost 2): with just that gold the evolve button sends that attribute without a
-	// stone. The close button closes the window the hero panel opened.
+	// 2910); the screen shows the gold, the limit stones (Item 62300) and the hero's portrait and name (ActorPrefab
+	// 8500), selects the first attribute under its cap (GameConfig 76) and prices its next point at the row the evolve
+	// checks (heroLimitPowerCost 2): with just that gold the evolve button sends that attribute without a stone. The
+	// close button closes the window the hero panel opened.
 	[Fact]
 	public void TheEvolveButtonSendsTheSelectedAttribute()
 	{
@@ -102,6 +103,11 @@ public class ItemsHeroTests : ItemsTestBase
 		UIHeroLimitAttribute screen = BuildLimitScreen();
 		HoldWindow(UIInfo.Hero_Limit_Attr_Panel, screen.gameObject).SetUIActive(0, 2910, UIInfo.Hero_Limit_Attr_Panel, false, true);
 
+		Assert.Equal("200", screen.Lab_GoldNum.text);
+		Assert.Equal("0", screen.Lab_LimitItemNum.text);
+		Assert.Equal("Icon_LimitStone", screen.Spr_LimitItemIcon.spriteName);
+		Assert.Equal("Icon_Warlord", screen.Spr_HeroIcon.spriteName);
+		Assert.Equal("[ffffff]Warlord[-]", screen.Lab_HeroName.text);
 		Assert.True(screen.UpgradeUnlockBtn.activeSelf);
 		Assert.Equal(" ( Max 3% )", screen.attrLimitLabMax[0].text);
 		Assert.Equal("200", screen.Lab_EvolveGoldCostNum.text);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using UnityEngine;
+using VelbeRio.Table;
 
 /// <summary>
 /// Base of the "items" tests (J28–J36): the lobby client logged in on the stand-in server as the game's
@@ -79,10 +80,13 @@ public abstract class ItemsTestBase : GameTest
 		return o;
 	}
 
-	/// <summary>A hero as the server sends it in "playerHero" (DB_Hero_Save rows 2910, 2920; Unit_Attribute 2901 is level 1, 2902 level 5, both of job 29).</summary>
+	/// <summary>A hero as the server sends it in "playerHero" (DB_Hero_Save rows 2910, 2920, whose portrait and prefab it
+	/// carries; Unit_Attribute 2901 is level 1, 2902 level 5, both of job 29).</summary>
 	protected static ISFSObject Hero(int dbSaveId, int unitId, string equipMap = "")
 	{
-		return Obj(("heroDbSaveId", dbSaveId), ("unitId", unitId), ("initialSkillMap", ""), ("bookSkillMap", ""), ("equipMap", equipMap));
+		Tab_DBHeroSave row = TableManager.GetDBHeroSaveByID(dbSaveId);
+		return Obj(("heroDbSaveId", dbSaveId), ("unitId", unitId), ("portraitId", row.Portrait), ("prefabId", row.Prefab),
+			("initialSkillMap", ""), ("bookSkillMap", ""), ("equipMap", equipMap));
 	}
 
 	/// <summary>The sound and analytics managers the scene carries (replies end with a sound and report to analytics).</summary>

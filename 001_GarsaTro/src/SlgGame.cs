@@ -120,6 +120,10 @@ public class SlgGame : MonoBehaviour
 		SlgManager.InitExploreResData();
 		SlgManager.InitExploreData();
 		isStart = true;
+		if (SlgMissionManager.Active)
+		{
+			SlgMissionManager.Active.MissionTriggerEvent(SlgMission.EventType.TUTORIAL_SCENE_START, LobbyNetworkManager.playerMisc.TutorialProgress);
+		}
 	}
 
 	void Update()
@@ -149,7 +153,8 @@ public class SlgGame : MonoBehaviour
 	/// <summary>
 	/// A tap on the map, a press and release at one point (the camera drags on any move between them), off
 	/// the screens, while the UI manager lets operations through and the map runs: my army is selected; a
-	/// foothold takes the selected army unless it has routed, or else is selected.
+	/// foothold takes the selected army unless it has routed, or else is selected. While a tutorial locks the
+	/// map, only its focus foothold takes a tap.
 	/// </summary>
 	void UpdateTap()
 	{
@@ -168,6 +173,10 @@ public class SlgGame : MonoBehaviour
 		{
 			ClientArmyData cArmy = hit.collider.GetComponent<ClientArmyData>();
 			ClientFoothold cfh = hit.collider.GetComponent<ClientFoothold>();
+			if (Tutorial.IgnoreOperation && (cfh == null || cfh.data.m_id != Tutorial.FocusOperationFootholdId))
+			{
+				return;
+			}
 			if (cArmy != null && cArmy.IsMySelf())
 			{
 				ProcessSelectArmy(cArmy.playerData.m_armyId);
@@ -504,21 +513,33 @@ public class SlgGame : MonoBehaviour
 			UiNVNManager.Active.CFH = cfh;
 		}
 		cfh.PlayPointAnimation();
+		if (SlgMissionManager.Active)
+		{
+			SlgMissionManager.Active.MissionTriggerEvent(SlgMission.EventType.TUTORIAL_NODE_SELECTED, (int)cfh.data.m_id);
+		}
 	}
 
 	public void CancelSelectFoothold()
 	{
+		ClientFoothold selected = null;
 		if (UiSlgManager.Active)
 		{
+			selected = UiSlgManager.Active.CFH;
 			UiSlgManager.Active.HideBuildUi();
 		}
 		if (UiPVEManager.Active)
 		{
+			selected = selected ?? UiPVEManager.Active.CFH;
 			UiPVEManager.Active.CFH = null;
 		}
 		if (UiNVNManager.Active)
 		{
+			selected = selected ?? UiNVNManager.Active.CFH;
 			UiNVNManager.Active.CFH = null;
+		}
+		if (selected != null && SlgMissionManager.Active)
+		{
+			SlgMissionManager.Active.MissionTriggerEvent(SlgMission.EventType.TUTORIAL_NODE_DESELECT, (int)selected.data.m_id);
 		}
 	}
 
@@ -1109,14 +1130,20 @@ public class SlgGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends the selected army to a foothold.
+	/// Sends the selected army to a foothold; the missions hear of the dispatch and of the node it leaves.
 	/// </summary>
 	public void DispatchArmy(int fhId, bool isNeedMessage)
 	{
 		NwFoothold fh = SlgManager.FindFhDataById(fhId);
-		if (SlgManager.m_selectArmy != null && fh != null)
+		NwSlgArmy army = SlgManager.m_selectArmy;
+		if (army != null && fh != null)
 		{
-			SlgManager.ProcessPlayerMove(SlgManager.m_selectArmy, fh, isNeedMessage);
+			int leftFhId = army.m_curFhId;
+			if (SlgManager.ProcessPlayerMove(army, fh, isNeedMessage) && SlgMissionManager.Active)
+			{
+				SlgMissionManager.Active.MissionTriggerEvent(SlgMission.EventType.TUTORIAL_ARMY_DISPATCH, LobbyNetworkManager.playerMisc.TutorialProgress);
+				SlgMissionManager.Active.MissionTriggerEvent(SlgMission.EventType.TUTORIAL_ARMY_LEAVE, leftFhId);
+			}
 		}
 	}
 

@@ -150,6 +150,25 @@ public class CombatSlgMapTests : CombatTest
 		EngineLoop.RunFrames(2);
 	}
 
+	/// <summary>The territory with linked plain nodes 1 and 2 and my army 1 on node 1, for a player at that tutorial
+	/// step, seen from above by the scene camera, where the footholds have box colliders on their layer, as their art
+	/// has.</summary>
+	static void EnterTwoTappableNodes(Tutorial.TutorialStep step = Tutorial.TutorialStep.TutorialFinished)
+	{
+		GotoTerritory(new[] { Foothold(1, Node, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1) },
+			Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)));
+		LobbyNetworkManager.playerMisc.TutorialProgress = step;
+		StartMapScene();
+		EngineLoop.RunFrames(2, 1f);
+		SlgCameraControl.Active.transform.position = new Vector3(15f, 50f, 0f);
+		SlgCameraControl.Active.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		foreach (ClientFoothold cfh in SlgGame.Active.FindFhList())
+		{
+			cfh.gameObject.layer = Global.LAYER_FOOT_HOLD;
+			cfh.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 0.2f, 4f);
+		}
+	}
+
 	// The scene camera looks down on the map, where the footholds and my army have box colliders on their layers, as
 	// their art has. A tap on a foothold with no army selected opens its build bar; a tap on my army selects it, and a
 	// tap on a linked foothold then sends it there.
@@ -158,19 +177,10 @@ public class CombatSlgMapTests : CombatTest
 	{
 		Login();
 		BuildTerritoryScene(1, 2);
-		EnterTerritory(new[] { Foothold(1, Node, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1) },
-			Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)));
-		EngineLoop.RunFrames(2, 1f);
+		EnterTwoTappableNodes();
 		// The move marker that a selected army puts over the other footholds, from the screen's prefab.
 		UiSlgManager.Active.moveTrigger = Asset("MoveTrigger");
 		Child(UiSlgManager.Active.moveTrigger, "MoveTrigger").AddComponent<Animation>();
-		SlgCameraControl.Active.transform.position = new Vector3(15f, 50f, 0f);
-		SlgCameraControl.Active.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		foreach (ClientFoothold cfh in SlgGame.Active.FindFhList())
-		{
-			cfh.gameObject.layer = Global.LAYER_FOOT_HOLD;
-			cfh.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 0.2f, 4f);
-		}
 		GameObject army = Mine(1).m_clientPlayer.gameObject;
 		army.layer = Global.LAYER_PLAYER;
 		army.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
@@ -185,6 +195,54 @@ public class CombatSlgMapTests : CombatTest
 		EngineLoop.RunFrames(5, 1f);
 		ISFSObject node = SentOnce("Cs_Army_Update_NodeId");
 		Assert.Equal(new byte[] { 1, 2 }, new[] { node.GetByte("armyId"), node.GetByte("nodeId") });
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>A mission of the scene, as its inspector wires one: on that event, that action.</summary>
+	static SlgMission Mission(SlgMission.EventType on, SlgMission.HandleType action)
+	{
+		SlgMission mission = new GameObject("Mission_" + on).AddComponent<SlgMission>();
+		mission.AddEvent();
+		mission.m_eventList[0].m_type = on;
+		mission.AddHandle();
+		mission.m_handleList[0].m_type = action;
+		SlgMissionManager.Active.m_missionList.Add(mission);
+		return mission;
+	}
+
+	// A scripted tutorial step of the map: when the scene starts a mission locks the map to node 1; a tap on node 1
+	// moves the lock to node 2, and a tap on node 2 moves the tutorial on. While the lock holds node 1, a tap on node 2
+	// opens nothing and the tutorial waits.
+	[Fact]
+	public void AMapMissionGoesOnWhenItsFootholdIsTappedAndTheTutorialLockLetsOnlyItsFootholdThrough()
+	{
+		Login();
+		BuildTerritoryScene(1, 2);
+		SlgMission start = Mission(SlgMission.EventType.TUTORIAL_SCENE_START, SlgMission.HandleType.TUTORIAL_SWITCH_OPERATION);
+		start.m_eventList[0].m_tutorialStep = Tutorial.TutorialStep.UpgradCity;
+		start.m_handleList[0].m_boolParam[0] = true;
+		start.m_handleList[0].m_intParam[0] = 1;
+		SlgMission toNode2 = Mission(SlgMission.EventType.TUTORIAL_NODE_SELECTED, SlgMission.HandleType.TUTORIAL_SWITCH_OPERATION);
+		toNode2.m_eventList[0].m_intParam[0] = 1;
+		toNode2.m_handleList[0].m_boolParam[0] = true;
+		toNode2.m_handleList[0].m_intParam[0] = 2;
+		SlgMission onNode2 = Mission(SlgMission.EventType.TUTORIAL_NODE_SELECTED, SlgMission.HandleType.TUTORIAL_UPDATE_PROGRESS);
+		onNode2.m_eventList[0].m_intParam[0] = 2;
+		onNode2.m_handleList[0].m_tutorialStep = Tutorial.TutorialStep.UpgradBarrack;
+		EnterTwoTappableNodes(Tutorial.TutorialStep.UpgradCity);
+		ClientFoothold node1 = SlgGame.Active.FindFhWithID(1);
+		ClientFoothold node2 = SlgGame.Active.FindFhWithID(2);
+
+		Tap(node2.transform.position);
+		Assert.Null(UiSlgManager.Active.CFH);
+		Assert.Equal(Tutorial.TutorialStep.UpgradCity, LobbyNetworkManager.playerMisc.TutorialProgress);
+
+		Tap(node1.transform.position);
+		Assert.Same(node1, UiSlgManager.Active.CFH);
+		Tap(node2.transform.position);
+		Assert.Same(node2, UiSlgManager.Active.CFH);
+		Assert.Equal(Tutorial.TutorialStep.UpgradBarrack, LobbyNetworkManager.playerMisc.TutorialProgress);
+		Assert.Equal((int)Tutorial.TutorialStep.UpgradBarrack, SentOnce("Cs_Tutorial").GetInt("tutorial"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

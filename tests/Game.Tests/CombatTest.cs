@@ -23,6 +23,7 @@ public abstract class CombatTest : GameTest
 		LobbyNetworkManager.TerrCoreBuildId = 0;
 		UiLoading.LOAD_SCENE_NAME = string.Empty;
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+		Tutorial.EnableOperation();
 		// A player with no lord level, currency or template until a test gives them.
 		LobbyNetworkManager.playerInfo.FromSFSObject(new SFSObject());
 	}

@@ -104,7 +104,7 @@ public class CombatDamageTests : CombatTest
 	}
 
 	// The first battle's enemy hero (unit 30000, NPC level 10: attack 200) has skill 8101 through its NpcUnitSetting
-	// 8101. The skill shoots missile 8101 as it starts at an enemy within 10; the arrow flies 0.5 s at 12 and bursts,
+	// 8101. The skill shoots missile 8101 as it starts at an enemy within 7.5; the arrow flies 0.5 s at 12 and bursts,
 	// dealing 100 + 50% of the attack to the enemies within 1.5. When the cast ends the skill cools down for 5 s.
 	[Fact]
 	public void TheEnemyHerosSkillShootsAnArrowThatBurstsOnItsTargetAndThenCoolsDown()

@@ -23,8 +23,9 @@ public abstract class CombatTest : GameTest
 		LobbyNetworkManager.TerrCoreBuildId = 0;
 		UiLoading.LOAD_SCENE_NAME = string.Empty;
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
-		// A player with no lord level, currency or template until a test gives them.
+		// A player with no lord level, currency or template until a test gives them, and no troop records.
 		LobbyNetworkManager.playerInfo.FromSFSObject(new SFSObject());
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(new SFSArray());
 	}
 
 	static bool s_loggedIn;

@@ -1,4 +1,6 @@
+using Sfs2X.Entities.Data;
 using UnityEngine;
+using VelbeRio.Table;
 using Xunit;
 
 // J18 Skills, buffs, bullets, hits
@@ -143,6 +145,87 @@ public class CombatDamageTests : CombatTest
 		Assert.Null(GameObject.Find("EnemyHeroArrow(Clone)"));
 		EngineLoop.RunFrames(240);
 		Assert.Equal(SkillManager.UseSkillResult.SKILL_USE_OK, hero.UseSkill(EnemyHeroArrow, null));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Troop 21's record as the server makes it from its save row at level 1: the row's auto skills and their levels.
+	static ISFSObject Troop21()
+	{
+		Tab_DBArmyTroopSave save = TableManager.GetDBArmyTroopSaveByID(21);
+		SFSObject troop = new SFSObject();
+		troop.PutByte("id", 21);
+		troop.PutByte("en", 1);
+		troop.PutShort("uaid", Melee);
+		troop.PutIntArray("autoskill", new[] { save.GetAutoSkillbyIndex(0), save.GetAutoSkillbyIndex(1), save.GetAutoSkillbyIndex(2) });
+		troop.PutIntArray("autoskillLv", new[] { save.GetAutoSkillLvbyIndex(0), save.GetAutoSkillLvbyIndex(1), save.GetAutoSkillLvbyIndex(2) });
+		troop.PutIntArray("autoskillItemId", new int[3]);
+		foreach (string none in new[] { "commondskillid", "commondskillLv", "passiveskillid", "passiveskillLv" })
+		{
+			troop.PutIntArray(none, new int[0]);
+		}
+		return troop;
+	}
+
+	// The first battle: my troop 21's soldiers (attack 400) around the tutorial's enemy hero (HP 5000). Each soldier
+	// strikes with the troop's auto skill, a plain melee hit of 100% attack on an enemy within 3, and the thirteenth
+	// blow fells the hero: the battle ends there, won.
+	[Fact]
+	public void MyTroopsOwnBlowsFellTheTutorialsEnemyHeroAndWinTheFirstBattle()
+	{
+		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.FirstBattle;
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop21()));
+		// The battle scene's result prefab and its battle process with its cameras (the end camera moves over the attack
+		// camera's control); the process stands disabled, its Start and Update drive the HUD that only the prefab holds.
+		GameObject resultPrefab = new GameObject("BattleResultPrefab");
+		resultPrefab.AddComponent<BattleResult>();
+		BattleScene.Active.battleResultPrefab = resultPrefab;
+		GameObject process = new GameObject("BattleProcess");
+		process.SetActive(false);
+		BattleProcess battle = process.AddComponent<BattleProcess>();
+		battle.StartCamera = Child(process, "StartCamera");
+		battle.AttackCamera = Child(process, "AttackCamera");
+		battle.AttackCamera.AddComponent<CameraControl>();
+		battle.enabled = false;
+		process.SetActive(true);
+		// The spawner's two units of mine and my hero, standing by; the enemy side's hero (Spawner.CreateHeroUnit).
+		NwSlgArmy enemy = new NwSlgArmy();
+		enemy.InitTutorialEnemyBoss();
+		Spawner.Active.enemyHero = enemy.m_newHero;
+		Spawner.Active.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
+		Spawner.Active.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
+		Spawner.Active.myselfHeroActor = new GameObject("MyHero").AddComponent<Actor>();
+		Spawner.Active.myselfHeroActor.enabled = false;
+		Actor hero = Spawn(Melee, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+		GameObject actions = new GameObject("ActionManager");
+		actions.AddComponent<ActionManager>();
+		hero.m_actionManagerPrefab = actions;
+		hero.m_hurtManagerPrefab = new GameObject("HurtManager");
+		hero.m_hurtManagerPrefab.AddComponent<HurtManager>();
+		hero.CreateManagers();
+		hero.m_unitAttributId = enemy.m_newHero.UnitId;
+		hero.m_isHero = true;
+		hero.InitHeroActorData(enemy.m_newHero);
+		// Thirteen soldiers within reach; their frame updates would make their HP bars from the HUD's prefab (UI art), so
+		// each strikes once, using its auto skill as its AI's skill state does.
+		Actor[] soldiers = new Actor[13];
+		for (int i = 0; i < soldiers.Length; i++)
+		{
+			soldiers[i] = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+			soldiers[i].Position = new Vector3(0.1f * i, 0f, 2f);
+			soldiers[i].enabled = false;
+		}
+		EngineLoop.Tick();
+
+		foreach (Actor soldier in soldiers)
+		{
+			Assert.False(BattleScene.Active.BattleHasEnded());
+			Assert.Equal(SkillManager.UseSkillResult.SKILL_USE_OK, soldier.UseSkill(soldier.m_AutoSkillIdList[0], null));
+		}
+
+		Assert.Equal(0f, hero.HP);
+		Assert.True(Spawner.Active.EnemyHeroIsDie);
+		Assert.Equal(BattleScene.EndType.Slaughter, BattleScene.Active.CurrentEndType);
+		Assert.True(BattleResult.Active.m_isWin);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -78,19 +78,29 @@ public class SocialRaidTests : SocialTest
 	}
 
 	/// <summary>
-	/// The raid screen as its prefab is wired for a found target and the battle order: the views, the search result's
-	/// countdown, each side's name, grid and army item (its marks, power, troops and grid), the attack buttons, the
-	/// enemy info button and the raid clock.
+	/// The raid screen as its prefab is wired: the search dialog with its states and Cancel, the attack arrows, the search
+	/// result's countdown, the battle order (each side's name, grid and army item with its marks, power and troops), the
+	/// attack buttons, the enemy info button and the raid clock; shown, or held hidden by the UI manager as ERT_SEARCH.
 	/// </summary>
-	static UiRaidSearch BuildRaidScreen()
+	static UiRaidSearch RaidScreen(bool held)
 	{
 		GameObject ui = new GameObject("UiRaidSearch");
+		ui.SetActive(false);
 		UiRaidSearch screen = ui.AddComponent<UiRaidSearch>();
+		screen.raidAttackBtnArrow = Child(ui, "AttackButtonArrow");
+		screen.raidAttackArrow = Child(ui, "AttackArrow");
+		screen.ButtonAttackIndicate = Child(ui, "AttackIndicate");
 		screen.SearchDialog = Child(ui, "SearchDialog");
-		screen.SearchResult = Child(ui, "SearchResult");
-		screen.LabelCountdown = Child(screen.SearchResult, "Countdown").AddComponent<UILabel>();
-		screen.BattleOrder = Child(ui, "BattleOrder");
+		screen.Loading = Child(screen.SearchDialog, "Loading");
+		screen.Unaffordable = Child(screen.SearchDialog, "Unaffordable");
+		screen.GetNothing = Child(screen.SearchDialog, "GetNothing");
+		screen.Processing = Child(screen.SearchDialog, "Processing");
+		screen.ButtonCancel = Child(screen.SearchDialog, "Cancel");
+		screen.ButtonCancel.AddComponent<BoxCollider>();
 		screen.ResultOrder = Child(ui, "ResultOrder");
+		screen.SearchResult = Child(screen.ResultOrder, "SearchResult");
+		screen.LabelCountdown = Child(screen.SearchResult, "Countdown").AddComponent<UILabel>();
+		screen.BattleOrder = Child(screen.ResultOrder, "BattleOrder");
 		screen.OrderMyselfName = Child(ui, "MyselfName").AddComponent<UILabel>();
 		screen.OrderEnemyName = Child(ui, "EnemyName").AddComponent<UILabel>();
 		screen.OrderMyselfGrid = Child(ui, "MyselfGrid").AddComponent<UIGrid>();
@@ -109,6 +119,14 @@ public class SocialRaidTests : SocialTest
 		screen.playerInfoBtn = Child(ui, "PlayerInfo");
 		screen.m_watchLabel = Child(ui, "Watch").AddComponent<UILabel>();
 		screen.m_watchLabel.gameObject.AddComponent<TweenColor>();
+		if (held)
+		{
+			HoldWindow(UIInfo.ERT_SEARCH, ui);
+		}
+		else
+		{
+			ui.SetActive(true);
+		}
 		return screen;
 	}
 
@@ -122,7 +140,7 @@ public class SocialRaidTests : SocialTest
 		UiRaidSearch.revengeDate = 200;
 		// My one army (hero 7204), which the battle order lists, and the raid screen the search left open.
 		LobbyNetworkManager.playerArmy.FromSFSArray(Arr(CombatTest.Army(1, 0, 0, 0, 0, CombatTest.Hero(7204)).ToSFSObject()));
-		UiRaidSearch screen = BuildRaidScreen();
+		UiRaidSearch screen = RaidScreen(false);
 
 		LobbyNetworkManager.SendRaidStart(true);
 
@@ -138,29 +156,6 @@ public class SocialRaidTests : SocialTest
 		Assert.Equal("09 : 59", screen.m_watchLabel.text);
 	}
 
-	/// <summary>The raid screen as the UI manager holds it (window ERT_SEARCH), with its prefab's search parts.</summary>
-	static UiRaidSearch HeldRaidScreen()
-	{
-		GameObject go = new GameObject("RaidSearch");
-		go.SetActive(false);
-		UiRaidSearch screen = go.AddComponent<UiRaidSearch>();
-		screen.raidAttackBtnArrow = Child(go, "AttackButtonArrow");
-		screen.raidAttackArrow = Child(go, "AttackArrow");
-		screen.ButtonAttackIndicate = Child(go, "AttackIndicate");
-		screen.SearchDialog = Child(go, "SearchDialog");
-		screen.Loading = Child(screen.SearchDialog, "Loading");
-		screen.Unaffordable = Child(screen.SearchDialog, "Unaffordable");
-		screen.GetNothing = Child(screen.SearchDialog, "GetNothing");
-		screen.Processing = Child(screen.SearchDialog, "Processing");
-		screen.ButtonCancel = Child(screen.SearchDialog, "Cancel");
-		screen.ButtonCancel.AddComponent<BoxCollider>();
-		screen.ResultOrder = Child(go, "ResultOrder");
-		screen.SearchResult = Child(screen.ResultOrder, "SearchResult");
-		screen.BattleOrder = Child(screen.ResultOrder, "BattleOrder");
-		HoldWindow(UIInfo.ERT_SEARCH, go);
-		return screen;
-	}
-
 	// A revenge from the raid history, with room in the equipment bag, opens the raid screen (window 7), which searches
 	// for that attacker; its Cancel closes the screen and cancels the search.
 	[Fact]
@@ -171,7 +166,7 @@ public class SocialRaidTests : SocialTest
 		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
 		LobbyNetworkManager.playerEquip.FromSFSObject(Obj("equipItemArray", Arr()));
 		Reply("Sc_Raid_History", Obj("raidhistory", Arr(History("u2", 300, 1))));
-		UiRaidSearch screen = HeldRaidScreen();
+		UiRaidSearch screen = RaidScreen(true);
 
 		new GameObject("RaidHistory").AddComponent<UiRaidHistory>().StartRevenge("0");
 		Assert.True(screen.gameObject.activeSelf);

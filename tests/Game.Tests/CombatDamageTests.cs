@@ -105,6 +105,21 @@ public class CombatDamageTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>The first battle's enemy hero (the army's, as the tutorial makes it) as Spawner.CreateHeroUnit makes it
+	/// from its prefab: the actor with its managers, then its hero.</summary>
+	static Actor TutorialEnemyHero(NwSlgArmy enemy)
+	{
+		enemy.InitTutorialEnemyBoss();
+		Actor hero = Spawn(Melee, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+		hero.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
+		hero.m_hurtManagerPrefab = Manager<HurtManager>("HurtManager");
+		hero.CreateManagers();
+		hero.m_unitAttributId = enemy.m_newHero.UnitId;
+		hero.m_isHero = true;
+		hero.InitHeroActorData(enemy.m_newHero);
+		return hero;
+	}
+
 	// The first battle's enemy hero (unit 30000, NPC level 10: attack 200) has skill 8101 through its NpcUnitSetting
 	// 8101. The skill shoots missile 8101 as it starts at an enemy within 7.5; the arrow flies 0.5 s at 12 and bursts,
 	// dealing 100 + 50% of the attack to the enemies within 1.5. When the cast ends the skill cools down for 5 s.
@@ -119,17 +134,7 @@ public class CombatDamageTests : CombatTest
 		Actor soldier = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
 		soldier.Position = new Vector3(0f, 0f, 6f);
 		soldier.enabled = false;
-		// The enemy hero as Spawner.CreateHeroUnit makes it from its prefab: the actor with its managers, then its hero.
-		NwSlgArmy enemy = new NwSlgArmy();
-		enemy.InitTutorialEnemyBoss();
-		Actor hero = Spawn(Melee, Global.TAG_ENEMY, Global.LAYER_ENEMY);
-		GameObject actions = new GameObject("ActionManager");
-		actions.AddComponent<ActionManager>();
-		hero.m_actionManagerPrefab = actions;
-		hero.CreateManagers();
-		hero.m_unitAttributId = enemy.m_newHero.UnitId;
-		hero.m_isHero = true;
-		hero.InitHeroActorData(enemy.m_newHero);
+		Actor hero = TutorialEnemyHero(new NwSlgArmy());
 		// The battle scene records both sides as it starts.
 		EngineLoop.Tick();
 
@@ -188,23 +193,13 @@ public class CombatDamageTests : CombatTest
 		battle.enabled = false;
 		process.SetActive(true);
 		// The spawner's two units of mine and my hero, standing by; the enemy side's hero (Spawner.CreateHeroUnit).
-		NwSlgArmy enemy = new NwSlgArmy();
-		enemy.InitTutorialEnemyBoss();
-		Spawner.Active.enemyHero = enemy.m_newHero;
 		Spawner.Active.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
 		Spawner.Active.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
 		Spawner.Active.myselfHeroActor = new GameObject("MyHero").AddComponent<Actor>();
 		Spawner.Active.myselfHeroActor.enabled = false;
-		Actor hero = Spawn(Melee, Global.TAG_ENEMY, Global.LAYER_ENEMY);
-		GameObject actions = new GameObject("ActionManager");
-		actions.AddComponent<ActionManager>();
-		hero.m_actionManagerPrefab = actions;
-		hero.m_hurtManagerPrefab = new GameObject("HurtManager");
-		hero.m_hurtManagerPrefab.AddComponent<HurtManager>();
-		hero.CreateManagers();
-		hero.m_unitAttributId = enemy.m_newHero.UnitId;
-		hero.m_isHero = true;
-		hero.InitHeroActorData(enemy.m_newHero);
+		NwSlgArmy enemy = new NwSlgArmy();
+		Actor hero = TutorialEnemyHero(enemy);
+		Spawner.Active.enemyHero = enemy.m_newHero;
 		// Thirteen soldiers within reach; their frame updates would make their HP bars from the HUD's prefab (UI art), so
 		// each strikes once, using its auto skill as its AI's skill state does.
 		Actor[] soldiers = new Actor[13];

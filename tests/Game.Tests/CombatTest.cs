@@ -432,7 +432,7 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>A manager prefab: an object with that manager.</summary>
-	static GameObject Manager<T>(string name) where T : Component
+	protected static GameObject Manager<T>(string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.AddComponent<T>();
@@ -443,10 +443,6 @@ public abstract class CombatTest : GameTest
 	/// the unit's table data.</summary>
 	protected static Actor Spawn(int unitId, string tag, int layer, GameObject aiManagerPrefab = null)
 	{
-		GameObject skillManager = new GameObject("SkillManager");
-		skillManager.AddComponent<SkillManager>();
-		GameObject eventManager = new GameObject("EventManager");
-		eventManager.AddComponent<EventManager>();
 		GameObject mesh = new GameObject("Mesh");
 		mesh.AddComponent<AnimationAndBindViewer>();
 
@@ -454,8 +450,8 @@ public abstract class CombatTest : GameTest
 		obj.tag = tag;
 		obj.layer = layer;
 		Actor actor = obj.AddComponent<Actor>();
-		actor.m_skillManagerPrefab = skillManager;
-		actor.m_eventManagerPrefab = eventManager;
+		actor.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
+		actor.m_eventManagerPrefab = Manager<EventManager>("EventManager");
 		actor.m_meshModePrefab = mesh;
 		actor.m_aiManagerPrefab = aiManagerPrefab;
 		actor.m_unitAttributId = unitId;

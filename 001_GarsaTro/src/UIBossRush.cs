@@ -430,7 +430,7 @@ public class UIBossRush : UIControl
             UIWorldMapManager.Active.specPveMapAtlasId = int.Parse(mapAtlasId);
             UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.PVE);
         }
-        GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.BASE_WORLDMAP, (int)UIManager.SceneID.Game, (int)UIManager.SceneID.Lobby, true, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)GlobalFunction.FindFirstPortal().m_id, (int)UIManager.SceneID.Game, (int)UIManager.SceneID.Lobby, true, true);
     }
 
     public void RefreshAttackPanel()

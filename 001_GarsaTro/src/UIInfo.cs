@@ -2,7 +2,8 @@
 /// Ids of the UIManager screen groups that the code opens and closes by name (SetUIActive, CloseUI,
 /// GetUIObjList). A window the code also opens or closes by a literal id has that id; the other values
 /// are chosen (nothing in the code gives them) apart from the literal ids the code passes; names the code
-/// uses for one window share its value, and each other name has its own.
+/// uses for one window share its value, and each other name has its own. The names passed in SetUIActive's
+/// foothold or list-index place (FU_GENERALPKG, SingleFight) take the literals the parallel calls pass there.
 /// </summary>
 public static class UIInfo
 {
@@ -38,7 +39,7 @@ public static class UIInfo
 	public const int UI_HERO_GENERAL = Inside_HeroGeneral_Person;
 	public const int UI_ITEM_SHOP = 70;
 	public const int UI_PLAYER_INIFORMATION = 232;
-	public const int UI_PVE = 233;
+	public const int UI_PVE = 11;
 	public const int UI_PVE_Quit = 234;
 	public const int UI_TYPE_SECOND = 28;
 	public const int UI_TYPE_THIRD = UIFeature_World_Map_UI;
@@ -82,10 +83,10 @@ public static class UIInfo
 	public const int UI_TRAIN_TROOP = 274;
 	public const int UI_UNIT_GENERAL = 54;
 	public const int AllyManager = 10;
-	public const int SingleFight = 277;
+	public const int SingleFight = 0;
 	public const int BASE_WORLDMAP = 278;
 	public const int FU_BOSSRUSH = UIFeature_BossRush;
-	public const int FU_GENERALPKG = 280;
+	public const int FU_GENERALPKG = 121;
 	public const int FU_ITEMSHOP = UI_ITEM_SHOP;
 	public const int FU_SHADE = EXPLORE_UI;
 	public const int FU_TROOPCONTROL = 6;

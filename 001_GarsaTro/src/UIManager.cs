@@ -29,10 +29,11 @@ public class UIManager : MonoBehaviour
         Max
     };
 
-    // Also passed to SetUIActive/CloseUI as screen ids, so their values follow UIInfo's.
-    public enum SceneID { Game = 318, Lobby, Update }
+    // Also passed to SetUIActive/CloseUI: GameType as a screen id, so its value follows UIInfo's; SceneID and
+    // ThreeCoinType where the parallel calls pass literals, so they take those literals.
+    public enum SceneID { Game = 0, Lobby = 9, Update = 28 }
     public enum GameType { TutorialActor = 321 }
-    public enum ThreeCoinType { Diamond = 322 }
+    public enum ThreeCoinType { Diamond = 1 }
 
 	[Serializable]
 	public class UIGroup

@@ -419,7 +419,7 @@ public class UiWorldActivity : UIControl
 
         SlgCameraControl.Active.DisableCamera();
         GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_TYPE_SECOND);
-        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_WORLD_MAP, (int)UIInfo.SingleFight, (int)UIInfo.UI_TYPE_THIRD, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)GlobalFunction.FindFirstPortal().m_id, (int)UIInfo.SingleFight, (int)UIInfo.UI_TYPE_THIRD, false, true);
     }
     #endregion
 

@@ -29,6 +29,7 @@ public class SocialNvnTests : SocialTest
 		LobbyNetworkManager.playerMisc.nvnTutorProgress = savedTutorial;
 		NetworkNVN.serverNvnInfo = savedWars;
 		LobbyNetworkManager.playerMisc.equipSize = savedEquipSize;
+		CombatTest.LeaveMap();
 		PlayerAchievement.Inst.done.Clear();
 		PlayerAchievement.Inst.done.AddRange(savedDone);
 		StartupStage.Forget();
@@ -71,10 +72,13 @@ public class SocialNvnTests : SocialTest
 
 	/// <summary>
 	/// The world map as its prefab is wired, with its atlases: the PvE atlas 11 and the world war atlas 9301 with the
-	/// war item (its war, explore and lock buttons, which open the atlas; its names and timers). It stands disabled:
-	/// its Update drives the PvE panels that only the prefab holds. Beside it the force picker that the UI manager
-	/// holds as window 23, as its prefab is wired: four force boxes in a grid, which choose their force, and the
-	/// map, force and reward panels, the reward grid with its one item cell (icon, backgrounds, rank frame).
+	/// war item (its war, explore and lock buttons, which open the atlas; its names and timers), and the parts its
+	/// opening sets up: the PvE item (its buttons, names, unlock labels and tutorial mark), the info and mission
+	/// panels, the raid cost, the mission reminder, the tutorial entries, the quit and close buttons, the recruit tip
+	/// and the UI camera. It stands disabled: its Update drives the PvE panels that only the prefab holds. Beside it
+	/// the force picker that the UI manager holds as window 23, as its prefab is wired: four force boxes in a grid,
+	/// which choose their force, and the map, force and reward panels, the reward grid with its one item cell (icon,
+	/// backgrounds, rank frame).
 	/// </summary>
 	static MapAtlas BuildWorldMap(out UINvNForceManager picker)
 	{
@@ -129,7 +133,33 @@ public class SocialNvnTests : SocialTest
 		world.nvnInfo = Child(ui, "NvnInfo");
 		world.pve1stInfo = Child(ui, "Pve1stInfo");
 		world.QuitButton = Child(ui, "Quit");
+		world.QuitButton.AddComponent<BoxCollider>();
 		world.BattlePrepare = Child(ui, "BattlePrepare");
+		world.PveCloseButton = Child(ui, "PveClose");
+		world.PveCloseButton.AddComponent<BoxCollider>();
+		world.pve2stInfo = Child(ui, "Pve2stInfo");
+		world.pve2stInfo.AddComponent<WalnutUiStructure>();
+		world.pve2stInfo.AddComponent<UiStateMemory>();
+		GameObject material = Child(world.pve2stInfo, "material");
+		material.AddComponent<WalnutUiStructure>();
+		Child(material, "panel");
+		world.raidResNum = Child(ui, "RaidResNum").AddComponent<UILabel>();
+		world.reminder = Child(ui, "Reminder").AddComponent<UIPlayerMissionReminder>();
+		world.tutorialEnter = Child(ui, "TutorialEnter");
+		world.tutorialEnter2 = Child(ui, "TutorialEnter2");
+		world.armyRecuitTips = Child(ui, "ArmyRecruitTips");
+		world.m_uiCamera = Child(ui, "Camera").AddComponent<Camera>();
+		world.m_Pve_Item = new GameObject("PveItem");
+		world.m_Pve_Item.AddComponent<WalnutUiStructure>();
+		Child(world.m_Pve_Item, "Enable_Obj").AddComponent<UIButtonMessage>();
+		Child(world.m_Pve_Item, "Disable_Obj").AddComponent<UIButtonMessage>();
+		Child(Child(world.m_Pve_Item, "Status_Enable"), "Tutorial_Map");
+		Child(world.m_Pve_Item, "Unlock_Obj");
+		Child(world.m_Pve_Item, "Unlock_Obj_Left");
+		foreach (string label in new[] { "Unlock_Lable", "Unlock_Lable_Left", "EnablePveName", "UnlockPveName" })
+		{
+			Child(world.m_Pve_Item, label).AddComponent<UILabel>();
+		}
 		world.m_Nvn_Item = new GameObject("NvnItem");
 		world.m_Nvn_Item.AddComponent<WalnutUiStructure>();
 		foreach (string button in new[] { "War_Obj", "Explore_Obj", "Lock_Obj" })
@@ -203,6 +233,34 @@ public class SocialNvnTests : SocialTest
 		Assert.True(finish.GetBool("isFinish"));
 		Assert.Equal(0, finish.GetInt("GainLv"));
 		Assert.Equal(1, finish.GetInt("itemCount"));
+	}
+
+	// On the own territory with a portal (BuildingBase row 7107, kind 1031) and NvN unlocked, the battle guide's NvN
+	// button opens the world map (window 9) on the portal's foothold, where it asks for the world info and shows the
+	// world war atlas 9301 waiting for it.
+	[Fact]
+	public void TheBattleGuidesNvnButtonOpensTheWorldMapOnThePortal()
+	{
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(5, 7107) }, CombatTest.Army(1, 0, 0, 50, 0, CombatTest.Hero(0)));
+		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
+		LobbyNetworkManager.playerMisc.equipSize = 10;
+		UINvNForceManager picker;
+		MapAtlas war = BuildWorldMap(out picker);
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
+		GameObject worldMap = UIWorldMapManager.Active.gameObject;
+		worldMap.SetActive(false);
+		HoldWindow(UIInfo.UIFeature_World_Map_UI, worldMap);
+		GameObject guide = new GameObject("UiBattleGuide");
+		guide.AddComponent<UiBattleGuide>();
+		UIButtonMessage nvn = Child(guide, "NvN").AddComponent<UIButtonMessage>();
+		nvn.target = guide;
+		nvn.functionName = "OnOpenNvN";
+
+		nvn.OnClick();
+
+		Assert.True(worldMap.activeSelf);
+		Assert.NotNull(Sent("Cs_nvn_Gain_World_Info"));
+		Assert.Equal(MapAtlas.ATLAS_STATE.WAITE_SERVER, war.state);
 	}
 
 	[Theory]

@@ -1562,8 +1562,8 @@ public class LobbyNetworkManager : MonoBehaviour
             }
 
             // ToString("0") rounds to the nearest whole second before parsing. Example: 12.6 s
-            // elapsed becomes 13.
-            int passTime = int.Parse((BattleScene.Active.TotalTime - BattleScene.Active.BattleRemainTime).ToString("0"));
+            // elapsed becomes 13. A skipped battle ran no battle scene, so its time is 0.
+            int passTime = skip ? 0 : int.Parse((BattleScene.Active.TotalTime - BattleScene.Active.BattleRemainTime).ToString("0"));
             parameter.PutInt("passTime", passTime);
 
             SendSfsMessage(GameMessageDefine.CMD_Client_C_S_Battle_End_Awards, parameter);

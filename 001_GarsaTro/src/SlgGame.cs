@@ -120,6 +120,11 @@ public class SlgGame : MonoBehaviour
 		SlgManager.InitExploreResData();
 		SlgManager.InitExploreData();
 		isStart = true;
+		if (SlgManager.IsInSelfMode())
+		{
+			// the territory starts the tutorial of the player's current step
+			Tutorial.CheckTutorialProgress();
+		}
 		if (SlgMissionManager.Active)
 		{
 			SlgMissionManager.Active.MissionTriggerEvent(SlgMission.EventType.TUTORIAL_SCENE_START, LobbyNetworkManager.playerMisc.TutorialProgress);

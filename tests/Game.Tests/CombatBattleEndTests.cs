@@ -118,6 +118,22 @@ public class CombatBattleEndTests : CombatTest
 		Assert.False(sent.ContainsKey("forceId"));
 	}
 
+	// A battle that the server skipped ran no battle scene, so its end is reported, with no time passed, also in a
+	// session where no battle scene has loaded yet: the awards and my army's losses.
+	[Fact]
+	public void ASkippedBattlesEndIsReportedWhenNoBattleSceneHasLoaded()
+	{
+		Login();
+		Assert.Null(BattleScene.Active);
+
+		LobbyNetworkManager.SendCatchBriefCombatResult();
+
+		ISFSObject awards = SentOnce("Cs_Battle_End_Awards");
+		Assert.True(awards.GetBool("skip"));
+		Assert.Equal(0, awards.GetInt("passTime"));
+		SentOnce("Cs_Army_Myself_Battle_End_Info");
+	}
+
 	[Fact]
 	public void TheFirstTutorialBattleRewardsLocallyWithoutAsking()
 	{

@@ -144,18 +144,18 @@ public class CombatSlgMapTests : CombatTest
 	}
 
 	/// <summary>A tap of the pointer on the screen point of that world point, seen by the scene camera.</summary>
-	static void Tap(Vector3 world)
+	internal static void Tap(Vector3 world)
 	{
 		Input.QueueClick(SlgCameraControl.Active.camera.WorldToScreenPoint(world));
 		EngineLoop.RunFrames(2);
 	}
 
-	/// <summary>The territory with linked plain nodes 1 and 2 and my army 1 on node 1, for a player at that tutorial
-	/// step, seen from above by the scene camera, where the footholds have box colliders on their layer, as their art
-	/// has.</summary>
-	static void EnterTwoTappableNodes(Tutorial.TutorialStep step = Tutorial.TutorialStep.TutorialFinished)
+	/// <summary>The territory with linked footholds 1 (a plain node, or that building) and 2 (a plain node) and my army 1
+	/// on foothold 1, for a player at that tutorial step, seen from above by the scene camera, where the footholds have
+	/// box colliders on their layer, as their art has.</summary>
+	internal static void EnterTwoTappableNodes(Tutorial.TutorialStep step = Tutorial.TutorialStep.TutorialFinished, int building1 = Node)
 	{
-		GotoTerritory(new[] { Foothold(1, Node, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1) },
+		GotoTerritory(new[] { Foothold(1, building1, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1) },
 			Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)));
 		LobbyNetworkManager.playerMisc.TutorialProgress = step;
 		StartMapScene();
@@ -219,7 +219,7 @@ public class CombatSlgMapTests : CombatTest
 		Login();
 		BuildTerritoryScene(1, 2);
 		SlgMission start = Mission(SlgMission.EventType.TUTORIAL_SCENE_START, SlgMission.HandleType.TUTORIAL_SWITCH_OPERATION);
-		start.m_eventList[0].m_tutorialStep = Tutorial.TutorialStep.UpgradCity;
+		start.m_eventList[0].m_tutorialStep = Tutorial.TutorialStep.FirstBattle;
 		start.m_handleList[0].m_boolParam[0] = true;
 		start.m_handleList[0].m_intParam[0] = 1;
 		SlgMission toNode2 = Mission(SlgMission.EventType.TUTORIAL_NODE_SELECTED, SlgMission.HandleType.TUTORIAL_SWITCH_OPERATION);
@@ -229,13 +229,13 @@ public class CombatSlgMapTests : CombatTest
 		SlgMission onNode2 = Mission(SlgMission.EventType.TUTORIAL_NODE_SELECTED, SlgMission.HandleType.TUTORIAL_UPDATE_PROGRESS);
 		onNode2.m_eventList[0].m_intParam[0] = 2;
 		onNode2.m_handleList[0].m_tutorialStep = Tutorial.TutorialStep.UpgradBarrack;
-		EnterTwoTappableNodes(Tutorial.TutorialStep.UpgradCity);
+		EnterTwoTappableNodes(Tutorial.TutorialStep.FirstBattle);
 		ClientFoothold node1 = SlgGame.Active.FindFhWithID(1);
 		ClientFoothold node2 = SlgGame.Active.FindFhWithID(2);
 
 		Tap(node2.transform.position);
 		Assert.Null(UiSlgManager.Active.CFH);
-		Assert.Equal(Tutorial.TutorialStep.UpgradCity, LobbyNetworkManager.playerMisc.TutorialProgress);
+		Assert.Equal(Tutorial.TutorialStep.FirstBattle, LobbyNetworkManager.playerMisc.TutorialProgress);
 
 		Tap(node1.transform.position);
 		Assert.Same(node1, UiSlgManager.Active.CFH);
@@ -277,8 +277,6 @@ public class CombatSlgMapTests : CombatTest
 		EnterWithMyArmyOnNode3();
 		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
 		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
-		// The controller of the last battle scene, which BattleScene.Active keeps and the report reads its time from.
-		new GameObject("BattleScene").AddComponent<BattleScene>();
 
 		SFSObject reply = new SFSObject();
 		reply.PutBool("IsOk", true);

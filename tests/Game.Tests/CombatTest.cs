@@ -49,6 +49,7 @@ public abstract class CombatTest : GameTest
 		UiLoading.LOAD_SCENE_NAME = string.Empty;
 		UiLoading.isLoadingUI = false;
 		Spawner.Active = null;
+		BattleScene.Active = null;
 		base.Dispose();
 	}
 

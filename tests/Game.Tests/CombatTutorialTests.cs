@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -11,6 +12,56 @@ public class CombatTutorialTests : CombatTest
 		FeatureTutorial.ClearData();
 		LobbyNetworkManager.playerMisc.funTutorialState.Clear();
 		base.Dispose();
+	}
+
+	// BuildingBase row 7103: the city (kind 1011).
+	const int City = 7103;
+
+	/// <summary>The city's model, SlgRes/Building/City, as its art is: an animation viewer with the head point
+	/// that the tutorial's foothold indicator stands by.</summary>
+	static void CityModelArt()
+	{
+		GameObject model = (GameObject)Resources.Load("SlgRes/Building/City");
+		model.AddComponent<AnimationAndBindViewer>().BoxAndPointList.Add(new BoxAndBindPoint
+			{ type = BoxAndBindPoint.TYPE.POINT, Name = Global.NodeHeadName, go = Child(model, Global.NodeHeadName) });
+	}
+
+	/// <summary>The tutorial arrow that the host holds at SlgRes/SlgResMode/UI_RES/UI_TutorialArrow (UI art: none
+	/// ships), loaded as the engine loads a prefab file of the data folder, which stands there only for that load,
+	/// with the arrow and the full-screen background collider that the art carries.</summary>
+	static void TutorialArrowArt()
+	{
+		string file = Path.Combine(EngineLoop.DataFolder, "Resources", "SlgRes", "SlgResMode", "UI_RES", "UI_TutorialArrow.prefab");
+		File.WriteAllText(file, "");
+		GameObject art = (GameObject)Resources.Load("SlgRes/SlgResMode/UI_RES/UI_TutorialArrow");
+		File.Delete(file);
+		art.AddComponent<UITutorialArrow>().m_BGCollider = art.AddComponent<BoxCollider>();
+	}
+
+	// The territory's start begins the tutorial of the player's step: at the city upgrade the map is locked to the
+	// city, so a tap on the other foothold opens nothing, and the city's tap opens its build bar, where the tutorial
+	// points at the upgrade button.
+	[Fact]
+	public void EnteringTheTerritoryAtTheCityUpgradeStepLocksTheMapToTheCity()
+	{
+		Login();
+		new GameObject("UIManager").AddComponent<UIManager>();
+		UiSlgManager screen = BuildMapScreen<UiSlgManager>();
+		// The upgrade button's tutorial arrow, as the screen's prefab wires it.
+		screen.upgradBtnArrow = Child(screen.gameObject, "UpgradeArrow");
+		CityModelArt();
+		TutorialArrowArt();
+		CombatSlgMapTests.EnterTwoTappableNodes(Tutorial.TutorialStep.UpgradCity, City);
+		ClientFoothold city = SlgGame.Active.FindFhWithID(1);
+
+		CombatSlgMapTests.Tap(SlgGame.Active.FindFhWithID(2).transform.position);
+		Assert.Null(screen.CFH);
+
+		CombatSlgMapTests.Tap(city.transform.position);
+		Assert.Same(city, screen.CFH);
+		Assert.True(screen.IsBuildUiActive());
+		Assert.True(screen.upgradBtnArrow.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]

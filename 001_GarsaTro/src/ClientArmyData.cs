@@ -1627,6 +1627,11 @@ public class ClientArmyData : MonoBehaviour
                 }
 
                 winMoveBackTimer = 0;
+                // The result show ends here: the lock ChangeToBattleResultShow set for it is released.
+                if (!IsNvNPlayer && !IsEEFPlayer && !SlgManager.IsInRaidMode())
+                {
+                    Tutorial.IgnoreOperation = false;
+                }
                 if (playerData.m_clientPlayer.isExtraEnemy)
                 {
                     SlgManager.ChangeToRefit(playerData, SlgManager.FindFhDataById(playerData.m_curFhId));

@@ -37,7 +37,7 @@ public class SlgGame : MonoBehaviour
 	public int E_cityFootholdId = 0;     // foothold of the city building
 	public int E_TempLateId = 0;         // map template of this map
 	public bool isStart = false;
-	public bool PostPerformanceFlag = false;   // a battle show ended; run the after-battle checks
+	public bool PostPerformanceFlag = false;   // a battle show ended; release its lock and run the after-battle checks
 
 	private const float NVN_UPDATE_DELAY = 1.0f;
 
@@ -136,6 +136,7 @@ public class SlgGame : MonoBehaviour
 		if (PostPerformanceFlag)
 		{
 			PostPerformanceFlag = false;
+			Tutorial.IgnoreOperation = false;
 			SlgManager.CheckArmyLoss();
 		}
 

@@ -17,6 +17,7 @@ namespace UnityEngine
 		public readonly AnimationClip clip;
 		public string name;
 		public WrapMode wrapMode;
+		readonly Animation m_Owner;
 
 		bool m_Enabled;
 		float m_Speed = 1f;
@@ -25,10 +26,14 @@ namespace UnityEngine
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
-		// the wrap mode in force: the state's own, else once
+		// the wrap mode in force: the state's own, else its Animation's, else once
 		WrapMode Wrap
 		{
-			get { return wrapMode != WrapMode.Default ? wrapMode : WrapMode.Once; }
+			get
+			{
+				if (wrapMode != WrapMode.Default) return wrapMode;
+				return m_Owner.wrapMode != WrapMode.Default ? m_Owner.wrapMode : WrapMode.Once;
+			}
 		}
 
 		// ends a once-played clip whose length has passed

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -150,13 +151,15 @@ public class CombatSlgMapTests : CombatTest
 		EngineLoop.RunFrames(2);
 	}
 
-	/// <summary>The territory with linked plain nodes 1 and 2 and my army 1 on node 1, for a player at that tutorial
-	/// step, seen from above by the scene camera, where the footholds have box colliders on their layer, as their art
-	/// has.</summary>
-	static void EnterTwoTappableNodes(Tutorial.TutorialStep step = Tutorial.TutorialStep.TutorialFinished)
+	/// <summary>The territory with linked plain nodes 1 and 2 and my army 1 on node 1, whose hero wears that actor prefab,
+	/// for a player at that tutorial step, seen from above by the scene camera, where the footholds have box colliders
+	/// on their layer, as their art has.</summary>
+	static void EnterTwoTappableNodes(Tutorial.TutorialStep step = Tutorial.TutorialStep.TutorialFinished, int heroPrefab = 0)
 	{
+		ISFSObject hero = Hero(HeroUnit, 100);
+		hero.PutInt("prefabId", heroPrefab);
 		GotoTerritory(new[] { Foothold(1, Node, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_1, 1) },
-			Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)));
+			Army(1, 1, Melee, 20, 0, hero));
 		LobbyNetworkManager.playerMisc.TutorialProgress = step;
 		StartMapScene();
 		EngineLoop.RunFrames(2, 1f);
@@ -302,6 +305,74 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Equal(3, awards.GetByte("fid"));
 		ISFSObject armyInfo = SentOnce("Cs_Army_Myself_Battle_End_Info");
 		Assert.Equal(1, armyInfo.GetByte("armyId"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>A prefab that the host holds at that path (art: none ships), loaded as the engine loads a prefab file of
+	/// the data folder, which stands there only for that load.</summary>
+	static GameObject HostArt(string path)
+	{
+		string file = Path.Combine(EngineLoop.DataFolder, "Resources", path + ".prefab");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, "");
+		GameObject art = (GameObject)Resources.Load(path);
+		File.Delete(file);
+		return art;
+	}
+
+	// A skipped battle on the territory that my army, selected as it was sent, wins against a system army: the result's
+	// end puts both armies into the result show, which locks the map. My army's rob clip ends, as the clip's event
+	// raises it on the model, and the army moves back; the show then ends, and a tap on another foothold sends my army
+	// there. The armies wear the combat hero's model (ActorPrefab 8802) and name item as their art carries them.
+	[Fact]
+	public void TheMapTakesTapsAgainOnceTheResultShowOfABriefBattleThatMyArmyWonEnds()
+	{
+		Login();
+		BuildTerritoryScene(1, 2);
+		GameObject model = HostArt("Art/Art_Captain");
+		model.AddComponent<AnimationAndBindViewer>();
+		GameObject manager = Manager<ActionManager>("ActionManager");
+		ActionData rob = new ActionData();
+		rob.Name = Global.ActionRobSlg;
+		rob.animationSequence.Add(Global.ActionRobSlg);
+		rob.animationSequenceSpeed.Add(1f);
+		manager.GetComponent<ActionManager>().ActionList.Add(rob);
+		model.AddComponent<ActionManagerGuider>().m_actionManagerPrefab = manager;
+		Child(HostArt("SlgRes/SlgResMode/UI_RES/UI_ArmyName"), "Label").AddComponent<UILabel>();
+		EnterTwoTappableNodes(Tutorial.TutorialStep.TutorialFinished, 8802);
+		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
+		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
+		new GameObject("BattleScene").AddComponent<BattleScene>();
+		GameObject army = Mine(1).m_clientPlayer.gameObject;
+		army.layer = Global.LAYER_PLAYER;
+		army.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+		Tap(army.transform.position);
+
+		SFSObject reply = new SFSObject();
+		reply.PutBool("IsOk", true);
+		reply.PutInt("fid", 1);
+		reply.PutByte("armyId", 1);
+		reply.PutSFSObject("enemyArmy", Army(9, 1, Melee, 10, 0, Hero(HeroUnit, 100), Global.FthOwnerType.Forces_2).ToSFSObject());
+		reply.PutSFSObject("myselfArmy", Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)).ToSFSObject());
+		reply.PutBool("skip", true);
+		reply.PutInt("myselfDead", 4);
+		reply.PutInt("enemyDead", 10);
+		reply.PutBool("win", true);
+		Reply("Sc_Build_Create_Sys_Army_Ok", reply);
+		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
+		EngineLoop.RunFrames(15, 0.1f);
+		// The result screen, whose pages are its prefab's art: the player has gone through them and taps the last one.
+		GameObject screen = new GameObject("UiBattleResult");
+		UiBattleResult result = screen.AddComponent<UiBattleResult>();
+		result.Reminder = Child(screen, "Reminder");
+		result.ResultState = UiBattleResult.State.Items;
+		screen.SendMessage("TapToContinue");
+		Assert.Equal(NwSlgArmy.State.BATTLE_RESULT_SHOW, Mine(1).ArmyState);
+
+		army.GetComponentInChildren<AnimationAndBindViewer>().SendMessage("AnimationOver");
+		EngineLoop.RunFrames(10, 0.1f);
+		Tap(SlgGame.Active.FindFhWithID(2).transform.position);
+		Assert.Equal(NwSlgArmy.State.MOVE, Mine(1).ArmyState);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -282,7 +282,8 @@ public class CombatBuildingUpgradeTests : CombatTest
 	// With troop 28's barracks on the territory, its use button opens the training screen on the troop, up to where the
 	// screen places the troop's actor, which is art; its frame updates place it again, so it stands disabled. A troop
 	// level-up's reply refreshes the open screen, whose train button the barracks' level enables, and records the order's
-	// slot; the training show that follows stops at the actor again.
+	// slot; the training show that follows stops at the actor again. Its use button reads "Train" (BuildingBase 8901's
+	// TEXTID_1).
 	[Fact]
 	public void WithTheBarracksOnTheTerritoryATroopLevelUpsReplyRecordsItsSlotOnTheTrainingScreen()
 	{
@@ -300,6 +301,7 @@ public class CombatBuildingUpgradeTests : CombatTest
 		UITrainControl screen = BuildTrainingScreen();
 
 		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(3));
+		Assert.Equal("Train", UiSlgManager.Active.BuildButton_Use.transform.FindChild("Label").GetComponent<UILabel>().text);
 		Assert.Contains("UITrainControl.RefreshOutput", Record.Exception(() => UiSlgManager.Active.OnButtonUse()).StackTrace);
 		Assert.True(screen.gameObject.activeInHierarchy);
 		Assert.Equal(2801, screen.GetAttributeData().Id);

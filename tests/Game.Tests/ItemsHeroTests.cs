@@ -11,15 +11,86 @@ public class ItemsHeroTests : ItemsTestBase
 		return PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, dbSaveId.ToString());
 	}
 
+	/// <summary>
+	/// The hero exp screen (window Hero_Add_Exp_Panel) as its prefab wires it: the next-level hint, the hero header,
+	/// the exp bars and count, the attribute panel, the three potion slots (icon, count held, exp, count to use, plus
+	/// and minus buttons) and the use button.
+	/// </summary>
+	static UIHeroExp BuildExpScreen()
+	{
+		GameObject go = new GameObject("HeroExp");
+		go.SetActive(false);
+		UIHeroExp screen = go.AddComponent<UIHeroExp>();
+		screen.nxtLvObj = Child(go, "NextLevel");
+		screen.nxtLvLabel = Child(screen.nxtLvObj, "Label").AddComponent<UILabel>();
+		screen.heroIcon = Child(go, "HeroIcon").AddComponent<UISprite>();
+		screen.heroName = Child(go, "HeroName").AddComponent<UILabel>();
+		screen.curLv = Child(go, "Level").AddComponent<UILabel>();
+		screen.addlv = Child(go, "AddLevel").AddComponent<UILabel>();
+		screen.expSlider = Child(go, "ExpBar").AddComponent<UISlider>();
+		screen.expAddSlider = Child(go, "ExpAddBar").AddComponent<UISlider>();
+		screen.expNum = Child(go, "Exp").AddComponent<UILabel>();
+		screen.attrCurLv = Child(go, "AttrLevel").AddComponent<UILabel>();
+		screen.attrUpLv = Child(go, "AttrUpLevel").AddComponent<UILabel>();
+		screen.attrAtk = Child(go, "Attack").AddComponent<UILabel>();
+		screen.attrHp = Child(go, "Hp").AddComponent<UILabel>();
+		screen.attrLeadShip = Child(go, "Leadship").AddComponent<UILabel>();
+		screen.attrSp = Child(go, "Sp").AddComponent<UILabel>();
+		screen.attrGrid = Child(go, "AttrGrid").AddComponent<UIGrid>();
+		screen.itemUsedNums = new List<int>();
+		screen.itemIcons = new List<UISprite>();
+		screen.itemNums = new List<UILabel>();
+		screen.itemExps = new List<UILabel>();
+		screen.itemAddNums = new List<UILabel>();
+		screen.itemPlusEnables = new List<GameObject>();
+		screen.itemPlusDisable = new List<GameObject>();
+		screen.itemMinusEnables = new List<GameObject>();
+		screen.itemMinusDisable = new List<GameObject>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject slot = Child(go, "Potion" + i);
+			screen.itemUsedNums.Add(0);
+			screen.itemIcons.Add(Child(slot, "Icon").AddComponent<UISprite>());
+			screen.itemNums.Add(Child(slot, "Num").AddComponent<UILabel>());
+			screen.itemExps.Add(Child(slot, "Exp").AddComponent<UILabel>());
+			screen.itemAddNums.Add(Child(slot, "AddNum").AddComponent<UILabel>());
+			screen.itemPlusEnables.Add(Child(slot, "Plus"));
+			screen.itemPlusDisable.Add(Child(slot, "PlusDisabled"));
+			screen.itemMinusEnables.Add(Child(slot, "Minus"));
+			screen.itemMinusDisable.Add(Child(slot, "MinusDisabled"));
+		}
+		screen.itemUseBtnEnable = Child(go, "Use");
+		screen.itemUseBtnDisable = Child(go, "UseDisabled");
+		screen.panelAnimation = go.AddComponent<Animation>();
+		return screen;
+	}
+
+	// A level 1 lord's hero 2910 at level 1 (Unit_Attribute 2901, 500 exp to level 5) holding two small exp potions:
+	// the exp screen lists GameConfig 77's potions (Item 62200, 100 exp, icon 35600), its plus counts one potion in
+	// and enables the use button, which sends the counts of the three slots.
 	[Fact]
 	public void ExpItemsAreSentAndTheHeroUpdateReplacesTheHeroesMarkingANewOneNew()
 	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("lordLv", 1)));
 		LobbyNetworkManager.playerHero.FromSFSArray(Arr(Hero(2910, 2901)));
+		Reply("Sc_Item_Material", Obj(("material", Arr(Obj(("itemId", Global.SmallExpItemId), ("itemCount", 2))))));
+		UIHeroExp screen = BuildExpScreen();
+		HoldWindow(UIInfo.Hero_Add_Exp_Panel, screen.gameObject).SetUIActive(0, 2910, UIInfo.Hero_Add_Exp_Panel, false, true);
 
-		NetworkHero.SendHeroUseExpItem(2910, new[] { 3, 0, 1 });
+		Assert.Equal("0/500", screen.expNum.text);
+		Assert.Equal("Icon_ExpPotionSmall", screen.itemIcons[0].spriteName);
+		Assert.Equal("2", screen.itemNums[0].text);
+		Assert.Equal("+100", screen.itemExps[0].text);
+		Assert.False(screen.itemUseBtnEnable.activeSelf);
+		screen.OnPlugUsedExpItem(0);
+		Assert.Equal("1", screen.itemAddNums[0].text);
+		Assert.Equal("100/500", screen.expNum.text);
+		Assert.True(screen.itemUseBtnEnable.activeSelf);
+
+		screen.gameObject.SendMessage("OnUseExpItem");
 		ISFSObject sent = SentOnce("Cs_Hero_UseExpItem");
 		Assert.Equal(2910, sent.GetInt("heroDbSaveID"));
-		Assert.Equal(new[] { 3, 0, 1 }, sent.GetIntArray("itemUseNum"));
+		Assert.Equal(new[] { 1, 0, 0 }, sent.GetIntArray("itemUseNum"));
 
 		Reply("Sc_PlayerHero_Update", Obj(("playerHero", Arr(Hero(2910, 2902), Hero(2920, 2901)))));
 
@@ -88,8 +159,9 @@ public class ItemsHeroTests : ItemsTestBase
 	// Hero 2910 at level 5 (Unit_Attribute 2902), one point up on attack, has its attribute limits open (DB_Hero_Save
 	// 2910); the screen shows the gold, the limit stones (Item 62300) and the hero's portrait and name (ActorPrefab
 	// 8500), selects the first attribute under its cap (GameConfig 76) and prices its next point at the row the evolve
-	// checks (heroLimitPowerCost 2): with just that gold the evolve button sends that attribute without a stone. The
-	// close button closes the window the hero panel opened.
+	// checks (heroLimitPowerCost 2): with just that gold the evolve button sends that attribute without a stone. With a
+	// stone held and ticked, the preview promises the stone's gain (+2). The close button closes the window the hero
+	// panel opened.
 	[Fact]
 	public void TheEvolveButtonSendsTheSelectedAttribute()
 	{
@@ -117,6 +189,10 @@ public class ItemsHeroTests : ItemsTestBase
 		Assert.Equal(2910, sent.GetInt("heroDbSaveID"));
 		Assert.Equal((int)Global.HeroAttribute.Battle_Attack, sent.GetInt("attrType"));
 		Assert.Equal(0, sent.GetInt("attrItemId"));
+		Reply("Sc_Item_Material", Obj(("material", Arr(Obj(("itemId", Global.LimitStoneItemId), ("itemCount", 1))))));
+		screen.LimitItemCheckBox.GetComponent<UICheckbox>().isChecked = true;
+		screen.OnClickUseItem();
+		Assert.Equal("2%", screen.Lab_AttrUpNum.text);
 		screen.OnClose();
 		Assert.False(screen.gameObject.activeSelf);
 		Assert.Empty(EngineLoop.Exceptions);

@@ -122,6 +122,96 @@ public class ItemsHeroTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>
+	/// The hero or army picker (window UI_SelectionHeroOrArmy) as its prefab wires it: the list with its animation,
+	/// the hero part whose grid holds the row template (two hidden leading children), and the race icon and hero cell
+	/// templates (icon, using, lock and new marks; the cell's button sends OnSwitchHero to the picker).
+	/// </summary>
+	static UISelectionHeroOrArmy BuildPicker()
+	{
+		GameObject go = new GameObject("SelectionHeroOrArmy");
+		go.SetActive(false);
+		UISelectionHeroOrArmy picker = go.AddComponent<UISelectionHeroOrArmy>();
+		picker.ListObj = Child(go, "List");
+		picker.ListObj.AddComponent<Animation>();
+		picker.HeroObj = Child(picker.ListObj, "Hero");
+		picker.ArmyObj = Child(picker.ListObj, "Army");
+		picker.HeroGrid = Child(picker.HeroObj, "Grid").AddComponent<UIGrid>();
+		picker.HeroLineGrid = Child(picker.HeroGrid.gameObject, "Line").AddComponent<UIGrid>();
+		Child(picker.HeroLineGrid.gameObject, "Background");
+		Child(picker.HeroLineGrid.gameObject, "Frame");
+		picker.HeroRaceIconTemplete = Child(go, "RaceIcon");
+		picker.HeroRaceIconTemplete.AddComponent<UISprite>();
+		GameObject cell = picker.HeroTemplete = Child(go, "HeroCell");
+		UIButtonMessage button = cell.AddComponent<UIButtonMessage>();
+		button.target = go;
+		button.functionName = "OnSwitchHero";
+		cell.AddComponent<WalnutUiStructure>();
+		foreach (string mark in new[] { "icon", "using", "lock" })
+		{
+			Child(cell, mark).AddComponent<UISprite>();
+		}
+		Child(cell, "new");
+		return picker;
+	}
+
+	// The limit screen's hero button opens the picker on its hero list: every DB_Hero_Save row sorted by RACE into
+	// five rows of three (races 20-24, the shipped heroes 2910 and 2920 in race 20 and 8702 in race 24), each row led
+	// by the icon of the Nth distinct PORTRAIT among the units of the player's troops, here the shipped troops 28,
+	// 216, 217, 218 and 21 in the order of their races (Icon 35820-35824). Heroes the player lacks are locked; the
+	// cell of hero 8702 switches the limit screen to it (Icon 8802, the name of unit 7204) and the picker closes.
+	[Fact]
+	public void ThePickerListsTheHeroesByRaceAndAHerosCellSwitchesToIt()
+	{
+		PlayerMisc misc = new PlayerMisc();
+		misc.funTutorialState.Add((int)FeatureTutorial.Type.HeroAttributeUpgrade);
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject(), true);
+		LobbyNetworkManager.playerHero.FromSFSArray(Arr(Hero(2910, 2902), Hero(8702, 7204)));
+		SFSArray troops = new SFSArray();
+		foreach (int id in new[] { 28, 216, 217, 218, 21 })
+		{
+			int unit = VelbeRio.Table.TableManager.GetDBArmyTroopSaveByID(id).UnitAttributeId;
+			troops.AddSFSObject(Obj(("id", (byte)id), ("en", (byte)1), ("uaid", (short)unit)));
+		}
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(troops);
+		UIHeroLimitAttribute screen = BuildLimitScreen();
+		UISelectionHeroOrArmy picker = BuildPicker();
+		UIManager manager = HoldWindow(UIInfo.Hero_Limit_Attr_Panel, screen.gameObject);
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = UIInfo.UI_SelectionHeroOrArmy;
+		group.rootObjList.Add(picker.gameObject);
+		manager.m_groupList.Add(group);
+		manager.SetUIActive(0, 2910, UIInfo.Hero_Limit_Attr_Panel, false, true);
+
+		screen.gameObject.SendMessage("OnSelectHero");
+
+		Assert.True(picker.HeroObj.activeSelf);
+		List<string> icons = new List<string>();
+		List<string> cells = new List<string>();
+		for (int row = 1; row <= 5; row++)
+		{
+			Transform line = picker.HeroGrid.transform.GetChild(row);
+			icons.Add(line.GetChild(2).GetComponent<UISprite>().spriteName);
+			for (int i = 3; i < 6; i++)
+			{
+				WalnutUiStructure hero = line.GetChild(i).GetComponent<WalnutUiStructure>();
+				cells.Add(hero.GetObj<UISprite>("icon").spriteName + " " + hero.GetComponent<UIButtonMessage>().strParam);
+			}
+		}
+		Assert.Equal(new[] { "Icon_Race20", "Icon_Race21", "Icon_Race22", "Icon_Race23", "Icon_Race24" }, icons);
+		Assert.Equal(new[] { "Icon_Warlord unlock|2910", "Icon_Hero2920 lock|2920", "Icon_Hero35801 lock|35801" }, cells.GetRange(0, 3));
+		Assert.Equal("Icon_Hero35810 lock|35810", cells[11]);
+		Assert.Equal(new[] { "Icon_Captain unlock|8702", "Icon_Hero35811 lock|35811", "Icon_Hero35812 lock|35812" }, cells.GetRange(12, 3));
+
+		picker.HeroGrid.transform.GetChild(5).GetChild(3).GetComponent<UIButtonMessage>().OnClick();
+
+		Assert.Equal("Icon_Captain", screen.Spr_HeroIcon.spriteName);
+		Assert.Equal("[ffffff]Captain[-]", screen.Lab_HeroName.text);
+		Assert.True(RunUntil(() => !picker.gameObject.activeSelf, 60));
+		Assert.True(screen.gameObject.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// A level 3 lord may hold two heroes, so the hero slot is offered at GameConfig 14's price; its buy asks the
 	// server when the gems cover it and otherwise opens the gem shop (window 36).
 	[Theory]

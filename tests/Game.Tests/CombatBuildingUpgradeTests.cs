@@ -14,8 +14,9 @@ public class CombatBuildingUpgradeTests : CombatTest
 	/// <summary>
 	/// The building upgrade screen, the UI manager's window, as its prefab is wired: the locked and upgrade
 	/// views, the model anchor, name, level, icon and introduction, the city and normal displays, the enabled
-	/// and disabled requirements with their level, duration, price and button, the assistant skill button and
-	/// the tutorial arrow. The UI manager loads it active, so its Awake publishes it, and keeps it hidden.
+	/// and disabled requirements with their level, duration, price and button (which starts the screen's upgrade),
+	/// the next level's grid with its numbers, skills and special part (new building, max level), the assistant
+	/// skill button and the tutorial arrow. The UI manager loads it active, so its Awake publishes it, and keeps it hidden.
 	/// </summary>
 	static UiBuildingUpgrade BuildUpgradeScreen()
 	{
@@ -40,6 +41,14 @@ public class CombatBuildingUpgradeTests : CombatTest
 		screen.UpgradeRequirementsDisableLevel = Child(Child(screen.UpgradeRequirementsDisable, "Level"), "Label").AddComponent<UILabel>();
 		screen.UpgradeRequirementsDisableDuration = Child(screen.UpgradeRequirementsDisable, "Duration").AddComponent<UILabel>();
 		screen.UpgradeRequirementsDisablePrice = Child(screen.UpgradeRequirementsDisable, "Price").AddComponent<UILabel>();
+		screen.UpgradeRequirementsEnableButton.target = root;
+		screen.UpgradeRequirementsEnableButton.functionName = "StartBuildingUpgrade";
+		screen.UpgradeNextLevelGrid = Child(Child(screen.Upgrade, "NextLevelInfo"), "Grid").AddComponent<UIGrid>();
+		screen.UpgradeNextLevelNumberGrid = Child(screen.UpgradeNextLevelGrid.gameObject, "Numbers").AddComponent<UIGrid>();
+		screen.UpgradeNextLevelSkill = Child(screen.UpgradeNextLevelGrid.gameObject, "Skill");
+		screen.UpgradeNextLevelSpecial = Child(screen.UpgradeNextLevelGrid.gameObject, "Special");
+		screen.UpgradeNextLevelSpecialNewBuilding = Child(screen.UpgradeNextLevelSpecial, "NewBuilding");
+		screen.UpgradeNextLevelSpecialMaxBuildingLevel = Child(screen.UpgradeNextLevelSpecial, "MaxLevel").AddComponent<UILabel>();
 		screen.Button_AssistantSkill = Child(screen.Upgrade, "AssistantSkill");
 		screen.upgradBtnArrow = Child(screen.Upgrade, "Arrow");
 		root.SetActive(false);
@@ -235,8 +244,34 @@ public class CombatBuildingUpgradeTests : CombatTest
 	}
 
 	// BuildingBase row 8901: troop 28's barracks (kind 1021, level 1), whose use function opens the training screen,
-	// window 1, on troop 28 (class 20: its unit 2801 levels up to 2802 for 100 gold at any barracks level).
+	// window 1, on troop 28 (class 20: its unit 2801 levels up to 2802 for 100 gold at any barracks level). It levels
+	// up to 8902 for 100 gold once the city is level 1.
 	const int Barracks = 8901;
+
+	// The barracks' bar offers its upgrade, which opens the upgrade screen with the level-up's price; the screen's
+	// button sends the level-up of the barracks' foothold.
+	[Fact]
+	public void TheBarracksBarOffersItsUpgradeWhoseButtonSendsIt()
+	{
+		Login();
+		EnterTerritory(Foothold(1, City), Foothold(3, Barracks));
+		UiBuildingUpgrade screen = BuildUpgradeScreen();
+		StartupStage.GlobalUi().enabled = false;
+		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
+
+		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(3));
+		Assert.True(UiSlgManager.Active.BuildButton_Upgrad.activeSelf);
+		UiSlgManager.Active.OnButtonLevelUp();
+		Assert.Equal("100", screen.UpgradeRequirementsEnablePrice.text);
+		screen.UpgradeRequirementsEnableButton.OnClick();
+
+		ISFSObject sent = SentOnce("Cs_Build_Start");
+		Assert.Equal((short)Barracks, sent.GetShort("id"));
+		Assert.Equal(3, sent.GetInt("fid"));
+		Assert.Equal(1, sent.GetInt("cid"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 
 	/// <summary>
 	/// The training screen, window 1, as its prefab is wired: its cameras, skill point, soul and short info labels,

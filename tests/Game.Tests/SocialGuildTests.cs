@@ -34,7 +34,7 @@ public class SocialGuildTests : SocialTest
 
 	static SFSObject Guild(params ISFSObject[] members)
 	{
-		return Obj("id", 7, "name", "Wolves", "status", (int)GameDefineGuild.GuildStatus.Normal, "isNormal", 1,
+		return Obj("id", 7, "name", "Wolves", "flag", "5|1|2", "status", (int)GameDefineGuild.GuildStatus.Normal, "isNormal", 1,
 			"playerDataList", Arr(members));
 	}
 
@@ -42,6 +42,58 @@ public class SocialGuildTests : SocialTest
 	{
 		Reply("Sc_g_UpdatePlayerGuildInfo", Obj("guilddata", Guild(members),
 			"playerGuild", Obj("guildStatus", (int)GameDefineGuild.PlayerGuildStatus.AlreadyHave, "guildId", 7, "guildName", "Wolves")));
+	}
+
+	/// <summary>
+	/// The guild screen's setting tab as its prefab is wired, each part in the field of its name: the flag, the guild's,
+	/// my and the leader's labels, my rank icon and rights row, the manager buttons in their grid, the temporary
+	/// countdown, the edit panel and the rank rights panel. The tab's own Awake publishes it.
+	/// </summary>
+	static UIGuildSetting BuildSettingTab()
+	{
+		GameObject root = new GameObject("Setting");
+		root.SetActive(false);
+		UIGuildSetting tab = root.AddComponent<UIGuildSetting>();
+		tab.flagBg = Child(root, "flagBg").AddComponent<UISprite>();
+		tab.flagIcon = Child(root, "flagIcon").AddComponent<UISprite>();
+		tab.rankIcon = Child(root, "rankIcon").AddComponent<UISprite>();
+		tab.buttonGrid = Child(root, "buttonGrid").AddComponent<UIGrid>();
+		tab.classRight = Child(root, "classRight").AddComponent<UIGuildClassRight>();
+		tab.myClassRight = Child(root, "myClassRight").AddComponent<UIGuildClassRightItem>();
+		tab.myClassRight.Right_Label = Child(tab.myClassRight.gameObject, "Right_Label").AddComponent<UILabel>();
+		foreach (string name in new[] { "id_Label_Number", "Label_Introduce", "Label_Name", "Member_Label_Number", "Rank_Label_Number",
+			"Score_Label_Number", "Label_Notification", "Label_MyName", "Lable_MyScore", "Label_ScoreRuleText_1", "Label_ScoreRuleText_2",
+			"Label_ScoreRuleText_3", "Label_ScoreRuleText_4", "Chairman_Label_Name", "Chairman_Label_Title", "Temporary_Label", "Temporary_Label_Clock" })
+		{
+			typeof(UIGuildSetting).GetField(name).SetValue(tab, Child(root, name).AddComponent<UILabel>());
+		}
+		foreach (string name in new[] { "quitButton", "dismissButton", "stopButton", "createButton", "editButton", "Temporary", "edit_Panel" })
+		{
+			typeof(UIGuildSetting).GetField(name).SetValue(tab, Child(root, name));
+		}
+		for (int i = 1; i <= 4; i++)
+		{
+			foreach (string state in new[] { "_Active", "_Default" })
+			{
+				typeof(UIGuildClassRightItem).GetField("Right_" + i + state).SetValue(tab.myClassRight, Child(tab.myClassRight.gameObject, "Right_" + i + state));
+			}
+		}
+		root.SetActive(true);
+		return tab;
+	}
+
+	// The guild screen's setting tab shows the guild's flag, 5|1|2: flag 5's icon in colour 2 (red) on colour 1 (white).
+	[Fact]
+	public void TheSettingTabShowsTheGuildsFlag()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		UIGuildSetting tab = BuildSettingTab();
+
+		tab.Init();
+
+		Assert.Equal("Guildicon_5", tab.flagIcon.spriteName);
+		Assert.Equal(Color.white, tab.flagBg.color);
+		Assert.Equal(Color.red, tab.flagIcon.color);
 	}
 
 	[Fact]

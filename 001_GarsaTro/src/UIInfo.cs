@@ -30,7 +30,6 @@ public static class UIInfo
 	public const int UI_BOSS_RUSH = UIFeature_BossRush;
 	public const int UI_ALLY = AllyManager;
 	public const int UI_BATTLE_CAMPAIGN = 223;
-	public const int UI_WORLD_MAP = BASE_WORLDMAP;
 	public const int BILLBOARD = UIBillboard;
 	public const int UI_BOSS_RUSH_BATTLE = 226;
 	public const int UPGRADE_CITY = UI_Building_Upgrade;
@@ -84,7 +83,6 @@ public static class UIInfo
 	public const int UI_UNIT_GENERAL = 54;
 	public const int AllyManager = 10;
 	public const int SingleFight = 0;
-	public const int BASE_WORLDMAP = 278;
 	public const int FU_BOSSRUSH = UIFeature_BossRush;
 	public const int FU_GENERALPKG = 121;
 	public const int FU_ITEMSHOP = UI_ITEM_SHOP;
@@ -107,7 +105,6 @@ public static class UIInfo
 	public const int UIBASE_SLG_BASE_NEW = 53;
 	public const int UIMain_ArmyWin = 299;
 	public const int UIMain_OrderMenu = 300;
-	public const int UIMain_Slg = BASE_WORLDMAP;
 	public const int BUILDOPERATER = BUILDING_OPERATE;
 	public const int NONE = 303;
 	public const int MainScene = 304;

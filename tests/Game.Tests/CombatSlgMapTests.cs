@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -306,18 +305,6 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	/// <summary>A prefab that the host holds at that path (art: none ships), loaded as the engine loads a prefab file of
-	/// the data folder, which stands there only for that load.</summary>
-	static GameObject HostArt(string path)
-	{
-		string file = Path.Combine(EngineLoop.DataFolder, "Resources", path + ".prefab");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, "");
-		GameObject art = (GameObject)Resources.Load(path);
-		File.Delete(file);
-		return art;
-	}
-
 	// A skipped battle on the territory that my army, selected as it was sent, wins against a system army: the result's
 	// end puts both armies into the result show, which locks the map. My army's rob clip ends, as the clip's event
 	// raises it on the model, and the army moves back; the show then ends, and a tap on another foothold sends my army
@@ -340,7 +327,6 @@ public class CombatSlgMapTests : CombatTest
 		EnterTwoTappableNodes(Tutorial.TutorialStep.TutorialFinished, heroPrefab: 8802);
 		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
 		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
-		new GameObject("BattleScene").AddComponent<BattleScene>();
 		GameObject army = Mine(1).m_clientPlayer.gameObject;
 		army.layer = Global.LAYER_PLAYER;
 		army.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);

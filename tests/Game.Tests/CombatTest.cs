@@ -413,17 +413,23 @@ public abstract class CombatTest : GameTest
 		return Spawner.Active;
 	}
 
-	/// <summary>The actor prefab that the host holds at Actor/name (art: none ships), loaded as the engine loads a prefab
-	/// file of the data folder, which stands there only for that load, with the actor and the manager prefabs that the
-	/// art carries.</summary>
-	internal static void ActorArt(string name)
+	/// <summary>A prefab that the host holds at that path (art: none ships), loaded as the engine loads a prefab file of
+	/// the data folder, which stands there only for that load.</summary>
+	internal static GameObject HostArt(string path)
 	{
-		string file = Path.Combine(EngineLoop.DataFolder, "Resources", "Actor", name + ".prefab");
+		string file = Path.Combine(EngineLoop.DataFolder, "Resources", path + ".prefab");
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
 		File.WriteAllText(file, "");
-		GameObject art = (GameObject)Resources.Load("Actor/" + name);
+		GameObject art = (GameObject)Resources.Load(path);
 		File.Delete(file);
-		Actor actor = art.AddComponent<Actor>();
+		return art;
+	}
+
+	/// <summary>The actor prefab that the host holds at Actor/name, with the actor and the manager prefabs that the art
+	/// carries.</summary>
+	internal static void ActorArt(string name)
+	{
+		Actor actor = HostArt("Actor/" + name).AddComponent<Actor>();
 		actor.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
 		actor.m_movementManagerPrefab = Manager<MovementManager>("MovementManager");
 		actor.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");

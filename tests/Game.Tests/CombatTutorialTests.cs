@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -26,15 +25,11 @@ public class CombatTutorialTests : CombatTest
 			{ type = BoxAndBindPoint.TYPE.POINT, Name = Global.NodeHeadName, go = Child(model, Global.NodeHeadName) });
 	}
 
-	/// <summary>The tutorial arrow that the host holds at SlgRes/SlgResMode/UI_RES/UI_TutorialArrow (UI art: none
-	/// ships), loaded as the engine loads a prefab file of the data folder, which stands there only for that load,
-	/// with the arrow and the full-screen background collider that the art carries.</summary>
+	/// <summary>The tutorial arrow that the host holds at SlgRes/SlgResMode/UI_RES/UI_TutorialArrow (UI art), with the
+	/// arrow and the full-screen background collider that the art carries.</summary>
 	static void TutorialArrowArt()
 	{
-		string file = Path.Combine(EngineLoop.DataFolder, "Resources", "SlgRes", "SlgResMode", "UI_RES", "UI_TutorialArrow.prefab");
-		File.WriteAllText(file, "");
-		GameObject art = (GameObject)Resources.Load("SlgRes/SlgResMode/UI_RES/UI_TutorialArrow");
-		File.Delete(file);
+		GameObject art = HostArt("SlgRes/SlgResMode/UI_RES/UI_TutorialArrow");
 		art.AddComponent<UITutorialArrow>().m_BGCollider = art.AddComponent<BoxCollider>();
 	}
 

@@ -269,6 +269,23 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>The server's reply to my army 1's attack on the system army on that foothold: a skipped battle that my
+	/// army wins.</summary>
+	static void SkippedBattleWon(int fid)
+	{
+		SFSObject reply = new SFSObject();
+		reply.PutBool("IsOk", true);
+		reply.PutInt("fid", fid);
+		reply.PutByte("armyId", 1);
+		reply.PutSFSObject("enemyArmy", Army(9, fid, Melee, 10, 0, Hero(HeroUnit, 100), Global.FthOwnerType.Forces_2).ToSFSObject());
+		reply.PutSFSObject("myselfArmy", Army(1, fid, Melee, 20, 0, Hero(HeroUnit, 100)).ToSFSObject());
+		reply.PutBool("skip", true);
+		reply.PutInt("myselfDead", 4);
+		reply.PutInt("enemyDead", 10);
+		reply.PutBool("win", true);
+		Reply("Sc_Build_Create_Sys_Army_Ok", reply);
+	}
+
 	// A battle that the server skipped, on the map: my army's brief-combat bar runs out and the client reports the
 	// battle's end, its awards and my army's losses. The attack show before the brief battle plays on the battle
 	// node's art (effect 5100), which does not ship, so the test starts the brief battle as the screen's combat
@@ -280,17 +297,7 @@ public class CombatSlgMapTests : CombatTest
 		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
 		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
 
-		SFSObject reply = new SFSObject();
-		reply.PutBool("IsOk", true);
-		reply.PutInt("fid", 3);
-		reply.PutByte("armyId", 1);
-		reply.PutSFSObject("enemyArmy", Army(9, 3, Melee, 10, 0, Hero(HeroUnit, 100), Global.FthOwnerType.Forces_2).ToSFSObject());
-		reply.PutSFSObject("myselfArmy", Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)).ToSFSObject());
-		reply.PutBool("skip", true);
-		reply.PutInt("myselfDead", 4);
-		reply.PutInt("enemyDead", 10);
-		reply.PutBool("win", true);
-		Reply("Sc_Build_Create_Sys_Army_Ok", reply);
+		SkippedBattleWon(3);
 		Assert.Equal(NwSlgArmy.State.ATTACK_SHOW, Mine(1).ArmyState);
 		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
 		EngineLoop.RunFrames(5, 0.1f);
@@ -332,17 +339,7 @@ public class CombatSlgMapTests : CombatTest
 		army.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
 		Tap(army.transform.position);
 
-		SFSObject reply = new SFSObject();
-		reply.PutBool("IsOk", true);
-		reply.PutInt("fid", 1);
-		reply.PutByte("armyId", 1);
-		reply.PutSFSObject("enemyArmy", Army(9, 1, Melee, 10, 0, Hero(HeroUnit, 100), Global.FthOwnerType.Forces_2).ToSFSObject());
-		reply.PutSFSObject("myselfArmy", Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)).ToSFSObject());
-		reply.PutBool("skip", true);
-		reply.PutInt("myselfDead", 4);
-		reply.PutInt("enemyDead", 10);
-		reply.PutBool("win", true);
-		Reply("Sc_Build_Create_Sys_Army_Ok", reply);
+		SkippedBattleWon(1);
 		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
 		EngineLoop.RunFrames(15, 0.1f);
 		// The result screen, whose pages are its prefab's art: the player has gone through them and taps the last one.

@@ -1660,12 +1660,11 @@ public class ClientArmyData : MonoBehaviour
 
                 if (SlgManager.IsInSelfMode() || SlgManager.IsInNVNMode())
                 {
-                    // hurtUnitStates is indexed by the selected army's 1-based id, not by this
-                    // army's id.
-                    if (playerData.PlayerName == SlgManager.GetMySelfName() && LobbyNetworkManager.hurtUnitStates[SlgManager.m_selectArmy.m_armyId - 1] == Global.HurtUnitState.Win)
+                    // hurtUnitStates is indexed by the 1-based id of the army that fought.
+                    if (playerData.PlayerName == SlgManager.GetMySelfName() && LobbyNetworkManager.hurtUnitStates[playerData.m_armyId - 1] == Global.HurtUnitState.Win)
                     {
                         UiSlgBaseManager.Active.ShowArmyAutoResumeEffect();
-                        LobbyNetworkManager.hurtUnitStates[SlgManager.m_selectArmy.m_armyId - 1] = Global.HurtUnitState.None;
+                        LobbyNetworkManager.hurtUnitStates[playerData.m_armyId - 1] = Global.HurtUnitState.None;
                     }
                 }
 

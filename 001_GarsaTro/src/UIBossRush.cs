@@ -338,9 +338,9 @@ public class UIBossRush : UIControl
                 {
                     if (UIWorldMapManager.GetMapAtlasState(ma.ID) == MapAtlas.ATLAS_STATE.EXPLORE)
                     {
-                        // The button carries the ButtonCondition value, not the atlas ID.
-                        // OnGotoWorldMap passes that value on as specPveMapAtlasId.
-                        go.transform.FindChild("Button").GetComponent<UIButtonMessage>().strParam = br.ButtonCondition.ToString();
+                        // The button carries the matched atlas's ID, which OnGotoWorldMap passes
+                        // on as specPveMapAtlasId.
+                        go.transform.FindChild("Button").GetComponent<UIButtonMessage>().strParam = ma.ID.ToString();
                         needGoto = true;
                         break;
                     }

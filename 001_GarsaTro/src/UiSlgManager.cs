@@ -447,6 +447,11 @@ public class UiSlgManager : UiSlgBaseManager
         UpdateExchange();
         //city boss rush
         SlgManager.CheckBossRushNew();
+        if (SlgManager.IsInSelfMode())
+        {
+            // the territory's screen starts the tutorial of the player's current step again
+            Tutorial.CheckTutorialProgress();
+        }
     }
 
     public void CheckShowOnlineBtn()

@@ -305,6 +305,44 @@ public abstract class CombatTest : GameTest
 		return screen;
 	}
 
+	/// <summary>The parts of the territory screen's prefab that its start resets: the tutorial arrows, the raid and
+	/// crash-battle panels and the bottom-left frame; with the whole start, its buttons, tips, reminders, the
+	/// bottom-left panels and the exchange button.</summary>
+	internal static void TerritoryScreenStartParts(UiSlgManager territory, bool wholeStart = false)
+	{
+		GameObject ui = territory.gameObject;
+		territory.HeroBtnTutorial = Child(ui, "HeroBtnTutorial");
+		territory.upgradBtnArrow = territory.upgradBtnArrow ?? Child(ui, "UpgradeArrow");
+		territory.recruitBtnArrow = Child(ui, "RecruitArrow");
+		territory.battleBtnArrow = Child(ui, "BattleArrow");
+		territory.m_raidCombatObject = Child(ui, "RaidCombat");
+		territory.UICrashBattle = Child(ui, "CrashBattle");
+		territory.LBFrameAnim = Child(ui, "LBFrame");
+		territory.LBFrameAnim.AddComponent<Animation>();
+		if (!wholeStart)
+		{
+			return;
+		}
+		territory.onlineInfo = Child(ui, "OnlineInfo");
+		territory.cityButton = Child(ui, "CityButton");
+		territory.achievementButton = Child(ui, "AchievementButton");
+		territory.shopButton = Child(ui, "ShopButton");
+		territory.armyRecuitTips = Child(ui, "ArmyRecruitTips");
+		territory.equipPackageTips = Child(ui, "EquipPackageTips");
+		territory.portalTip = Child(ui, "PortalTip");
+		territory.extraEnemyIcon = Child(ui, "ExtraEnemyIcon");
+		territory.extraEnemyRewardIcon = Child(ui, "ExtraEnemyRewardIcon");
+		territory.allyReminder = Child(ui, "AllyReminder");
+		territory.allyRewardReminder = Child(ui, "AllyRewardReminder");
+		territory.LeftNormal = Child(ui, "LeftNormal");
+		territory.LeftBattle = Child(ui, "LeftBattle");
+		territory.ExchangeObj = Child(ui, "Exchange");
+		territory.ExchangeObj.AddComponent<WalnutUiStructure>();
+		Child(territory.ExchangeObj, "reminder");
+		Child(territory.ExchangeObj, "bgIcon").AddComponent<UISprite>();
+		Child(territory.ExchangeObj, "bgFrame").AddComponent<UISprite>();
+	}
+
 	/// <summary>A button of the territory's build bar: its collider, background (with its bounce), label, new marker
 	/// and effect.</summary>
 	static GameObject BuildBarButton(GameObject bar, string name)

@@ -35,9 +35,13 @@ public class CombatTutorialTests : CombatTest
 
 	// The territory's start begins the tutorial of the player's step: at the city upgrade the map is locked to the
 	// city, so a tap on the other foothold opens nothing, and the city's tap opens its build bar, where the tutorial
-	// points at the upgrade button.
-	[Fact]
-	public void EnteringTheTerritoryAtTheCityUpgradeStepLocksTheMapToTheCity()
+	// points at the upgrade button. The territory screen's start, which clears the locks left from an earlier scene,
+	// may come after the map's start (as it does again after a battle's result or the world map): it begins the step
+	// again.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void EnteringTheTerritoryAtTheCityUpgradeStepLocksTheMapToTheCity(bool screenStartsAfterTheMap)
 	{
 		Login();
 		new GameObject("UIManager").AddComponent<UIManager>();
@@ -47,6 +51,11 @@ public class CombatTutorialTests : CombatTest
 		CityModelArt();
 		TutorialArrowArt();
 		CombatSlgMapTests.EnterTwoTappableNodes(Tutorial.TutorialStep.UpgradCity, City);
+		if (screenStartsAfterTheMap)
+		{
+			TerritoryScreenStartParts(screen, true);
+			screen.InitUIData(0, 0);
+		}
 		ClientFoothold city = SlgGame.Active.FindFhWithID(1);
 
 		CombatSlgMapTests.Tap(SlgGame.Active.FindFhWithID(2).transform.position);

@@ -122,16 +122,7 @@ public class StartupMapTests : CombatTest
 		EnterMap("Sc_Pve_Entry_Map", PveEntry());
 		SwitchScene(() => ((UiPVEManager)UiSlgBaseManager.Active).OnRestore(string.Empty));
 		UiSlgManager territory = BuildMapScreen<UiSlgManager>();
-		// The parts of its prefab that its start resets: the tutorial arrows, the raid and crash-battle panels and the
-		// bottom-left frame.
-		territory.HeroBtnTutorial = Child(territory.gameObject, "HeroBtnTutorial");
-		territory.upgradBtnArrow = Child(territory.gameObject, "UpgradeArrow");
-		territory.recruitBtnArrow = Child(territory.gameObject, "RecruitArrow");
-		territory.battleBtnArrow = Child(territory.gameObject, "BattleArrow");
-		territory.m_raidCombatObject = Child(territory.gameObject, "RaidCombat");
-		territory.UICrashBattle = Child(territory.gameObject, "CrashBattle");
-		territory.LBFrameAnim = Child(territory.gameObject, "LBFrame");
-		territory.LBFrameAnim.AddComponent<Animation>();
+		TerritoryScreenStartParts(territory);
 		StartMapScene();
 		GameObject worldMap = new GameObject("WorldMap");
 		worldMap.SetActive(false);

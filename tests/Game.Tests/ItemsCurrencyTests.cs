@@ -113,17 +113,6 @@ public class ItemsCurrencyTests : ItemsTestBase
 	}
 
 	/// <summary>A path of parts under a root, made where missing; the last one gets the component.</summary>
-	static GameObject Part(GameObject root, string path)
-	{
-		GameObject at = root;
-		foreach (string name in path.Split('/'))
-		{
-			Transform found = at.transform.Find(name);
-			at = found != null ? found.gameObject : Child(at, name);
-		}
-		return at;
-	}
-
 	static string WarningText(string path)
 	{
 		return UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/" + path).GetComponent<UILabel>().text;
@@ -137,19 +126,7 @@ public class ItemsCurrencyTests : ItemsTestBase
 		ManagersInScene();
 		StartupStage.GlobalUi();
 		BuildWaitingOverlay();
-		// The warning prefab's gem-buy parts: the balance, the resource list and the buy button's label and icon.
-		GameObject dialog = UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning").gameObject;
-		Part(dialog, "My_HC/Label").AddComponent<UILabel>();
-		Part(dialog, "Quick_Buy/Label");
-		GameObject list = Part(dialog, "Quick_Buy/List");
-		list.AddComponent<UIGrid>();
-		list.AddComponent<WalnutUiStructure>();
-		foreach (string res in new[] { "gold", "wood", "metal", "exp", "soldier", "cp" })
-		{
-			Part(list, res + "/Label_Short_Info").AddComponent<UILabel>();
-		}
-		Part(dialog, "Grid_Buttons/Button_Buy/anchor/Label_OK").AddComponent<UILabel>();
-		Part(dialog, "Grid_Buttons/Button_Buy/anchor/Icon").AddComponent<UISprite>();
+		StartupStage.GemBuyParts();
 		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 500), ("lordLv", 1), ("commandPoint", 5)));
 
 		Assert.False(GlobalFunction.CheckCommandOK(12));

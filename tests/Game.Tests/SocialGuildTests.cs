@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -10,6 +11,8 @@ public class SocialGuildTests : SocialTest
 	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();
 	readonly ServerGuildData savedGuild = LobbyNetworkManager.serverGuildData;
 	readonly PlayerGuild savedPlayerGuild = LobbyNetworkManager.playerGuild;
+	readonly PlayerCity savedCity = LobbyNetworkManager.playerCity;
+	readonly PlayerRes savedRes = LobbyNetworkManager.playerRes;
 
 	public SocialGuildTests()
 	{
@@ -24,6 +27,9 @@ public class SocialGuildTests : SocialTest
 		SlgManager.SetSlgMode(savedMode);
 		LobbyNetworkManager.serverGuildData = savedGuild;
 		LobbyNetworkManager.playerGuild = savedPlayerGuild;
+		LobbyNetworkManager.playerCity = savedCity;
+		LobbyNetworkManager.playerRes = savedRes;
+		StartupStage.Forget();
 		base.Dispose();
 	}
 
@@ -80,6 +86,151 @@ public class SocialGuildTests : SocialTest
 		}
 		root.SetActive(true);
 		return tab;
+	}
+
+	/// <summary>A button of the guild screen's prefab: it calls that handler of the screen.</summary>
+	static void Button(GameObject parent, string name, GameObject screen, string function)
+	{
+		UIButtonMessage button = Child(parent, name).AddComponent<UIButtonMessage>();
+		button.target = screen;
+		button.functionName = function;
+	}
+
+	/// <summary>
+	/// The guild window (40) as its prefab is wired: the no-guild panels (search, default, create) and the guild
+	/// tabs, each in its structure; the flag picker with its five flags and two colours; the badges. The create tab,
+	/// the flag button, the picker's confirm and the create panel's OK call the screen's handlers.
+	/// </summary>
+	static UIGuildManager BuildGuildScreen()
+	{
+		GameObject root = new GameObject("Guild");
+		root.SetActive(false);
+		UIGuildManager screen = root.AddComponent<UIGuildManager>();
+		screen.BgObj = Child(root, "Bg");
+		screen.PopMessageObj = Child(root, "PopMessage");
+		screen.Model_MainCity = Child(root, "Model_MainCity");
+		screen.newRecruitNum = Child(Child(root, "RecruitBadge"), "Num").AddComponent<UILabel>();
+		screen.newExtraEnemyNum = Child(Child(root, "EnemyBadge"), "Num").AddComponent<UILabel>();
+		screen.NormalObj = Child(root, "Normal");
+		screen.NormalObj.AddComponent<WalnutUiStructure>();
+		foreach (string panel in new[] { "Application", "Invite", "Broad", "publicBg" })
+		{
+			Child(screen.NormalObj, panel);
+		}
+		GameObject search = Child(screen.NormalObj, "Search");
+		search.AddComponent<WalnutUiStructure>();
+		Child(search, "seachInput").AddComponent<UILabel>();
+		Child(search, "pageNum").AddComponent<UILabel>();
+		Child(search, "GuildList").AddComponent<UIGrid>();
+		foreach (string part in new[] { "PageNext", "PagePrevious", "GuildItem", "NoneMessage", "GuildDetail" })
+		{
+			Child(search, part);
+		}
+		GameObject normalDefault = Child(screen.NormalObj, "Default");
+		normalDefault.AddComponent<WalnutUiStructure>();
+		Child(normalDefault, "NewObj");
+		Child(normalDefault, "NewLabel").AddComponent<UILabel>();
+		Child(normalDefault, "ConditionLabel").AddComponent<UILabel>();
+		Button(screen.NormalObj, "CreateTab", root, "OnChangeToNormalCreate");
+		GameObject create = Child(screen.NormalObj, "Create");
+		create.AddComponent<WalnutUiStructure>();
+		foreach (string label in new[] { "loadLv", "gold", "wood", "guildName", "guildDesc", "ConditionLabel" })
+		{
+			Child(create, label).AddComponent<UILabel>();
+		}
+		Child(create, "FlagBg").AddComponent<UISprite>();
+		Child(create, "FlagFg").AddComponent<UISprite>();
+		Button(create, "ButtonOk", root, "OnCreateTempGuild");
+		Button(create, "ButtonNo", root, "OnCreateTempGuildNo");
+		Button(create, "FlagButton", root, "OnShowFlagSetUI");
+		screen.FlagSetObj = Child(root, "FlagSet");
+		screen.FlagSetObj.AddComponent<WalnutUiStructure>();
+		Child(screen.FlagSetObj, "GuildName");
+		Child(screen.FlagSetObj, "GuildNameInput").AddComponent<UILabel>();
+		Child(screen.FlagSetObj, "FlagBg").AddComponent<UISprite>();
+		Child(screen.FlagSetObj, "FlagFg").AddComponent<UISprite>();
+		Button(screen.FlagSetObj, "ButtonConfirm", root, "OnConfirmFlagSelect");
+		screen.FlagList = new List<UICheckbox>();
+		for (int i = 1; i <= 5; i++)
+		{
+			screen.FlagList.Add(Child(screen.FlagSetObj, "Flag" + i).AddComponent<UICheckbox>());
+		}
+		screen.BgColorList = new List<UICheckbox> { Child(screen.FlagSetObj, "Bg1").AddComponent<UICheckbox>(), Child(screen.FlagSetObj, "Bg2").AddComponent<UICheckbox>() };
+		screen.FgColorList = new List<UICheckbox> { Child(screen.FlagSetObj, "Fg1").AddComponent<UICheckbox>(), Child(screen.FlagSetObj, "Fg2").AddComponent<UICheckbox>() };
+		screen.GuildObj = Child(root, "GuildPanels");
+		screen.GuildObj.AddComponent<WalnutUiStructure>();
+		foreach (string tab in new[] { "GuildMain", "GuildRank", "GuildRecruit", "GuildSetting", "Invite", "publicBg" })
+		{
+			Child(screen.GuildObj, tab);
+		}
+		GameObject checkGroup = Child(screen.GuildObj, "CheckGroup");
+		checkGroup.AddComponent<UIGrid>();
+		checkGroup.AddComponent<WalnutUiStructure>();
+		Child(checkGroup, "Boss");
+		Child(checkGroup, "Rank");
+		root.SetActive(true);
+		return screen;
+	}
+
+	static void Press(UIGuildManager screen, string button)
+	{
+		WalnutUiStructure.FindPart(screen.transform, button).GetComponent<UIButtonMessage>().OnClick();
+	}
+
+	/// <summary>
+	/// A player without a guild whose city (7106) is level 2, with that gold and wood, opens the guild window, takes
+	/// its create tab, picks the default flag in the flag picker, names the guild and presses OK.
+	/// </summary>
+	static UIGuildManager CreateGuildThroughTheScreen(int gold, int wood)
+	{
+		LobbyNetworkManager.playerCity = new PlayerCity();
+		LobbyNetworkManager.playerCity.FromSFSArray(Arr(CombatTest.Foothold(1, 7106)));
+		LobbyNetworkManager.playerRes = new PlayerRes();
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, gold);
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, wood);
+		StartupStage.GlobalUi();
+		StartupStage.GemBuyParts();
+		BuildWaitingOverlay();
+		UIGuildManager screen = BuildGuildScreen();
+		OpenWindow(40, screen.gameObject);
+
+		Press(screen, "CreateTab");
+		Press(screen, "FlagButton");
+		Press(screen, "ButtonConfirm");
+		WalnutUiStructure.FindPart(screen.transform, "guildName").GetComponent<UILabel>().text = "Wolves";
+		Press(screen, "ButtonOk");
+		return screen;
+	}
+
+	// GameConfig 27 sets what a guild costs: city level 2, 1000 gold and 1000 wood, which the create panel shows;
+	// a player who meets them creates the guild with the name and flag chosen (flag 5 in white and red).
+	[Fact]
+	public void CreatingAGuildOnTheCreatePanelSendsItsNameAndFlag()
+	{
+		UIGuildManager screen = CreateGuildThroughTheScreen(1000, 1000);
+
+		GameObject create = WalnutUiStructure.FindPart(screen.transform, "Create");
+		Assert.Equal(new[] { "2", "1000", "1000" }, new[] { "loadLv", "gold", "wood" }.Select(l => create.GetComponent<WalnutUiStructure>().GetObj<UILabel>(l).text));
+		Assert.True(WalnutUiStructure.FindPart(create.transform, "ButtonOk").activeSelf);
+		ISFSObject sent = Sent("Cs_g_CreateTemp");
+		Assert.Equal("Wolves", sent.GetUtfString("name"));
+		Assert.Equal("5|1|2", sent.GetUtfString("flag"));
+	}
+
+	// A lord of level 38 (gold cap 380000, LordLvAttribute 38) one gold short gets the offer to buy it for gems,
+	// not the storage-limit alert, and the guild is not asked for.
+	[Fact]
+	public void ALordShortOfGoldIsOfferedItForGemsInsteadOfCreating()
+	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "lordLv", 38));
+		// The scene's sound manager, which the dialog's opening sound reads.
+		StartupStage.Sound();
+
+		CreateGuildThroughTheScreen(999, 1000);
+
+		Assert.True(StartupStage.DialogShows("Quick_Buy"));
+		Assert.DoesNotContain(Global.GetString(317), StartupStage.Alerts());
+		Assert.Null(Sent("Cs_g_CreateTemp"));
 	}
 
 	// The guild screen's setting tab shows the guild's flag, 5|1|2: flag 5's icon in colour 2 (red) on colour 1 (white).

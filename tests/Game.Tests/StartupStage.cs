@@ -233,6 +233,26 @@ static class StartupStage
 		return ui;
 	}
 
+	/// <summary>
+	/// The warning prefab's gem-buy parts, in the dialog GlobalUi made: the balance, the resource list and the buy
+	/// button's label and icon.
+	/// </summary>
+	public static void GemBuyParts()
+	{
+		GameObject dialog = UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning").gameObject;
+		Path(dialog, "My_HC/Label").AddComponent<UILabel>();
+		Path(dialog, "Quick_Buy/Label");
+		GameObject list = Path(dialog, "Quick_Buy/List");
+		list.AddComponent<UIGrid>();
+		list.AddComponent<WalnutUiStructure>();
+		foreach (string res in new[] { "gold", "wood", "metal", "exp", "soldier", "cp" })
+		{
+			Path(list, res + "/Label_Short_Info").AddComponent<UILabel>();
+		}
+		Path(dialog, "Grid_Buttons/Button_Buy/anchor/Label_OK").AddComponent<UILabel>();
+		Path(dialog, "Grid_Buttons/Button_Buy/anchor/Icon").AddComponent<UISprite>();
+	}
+
 	static Transform WarningPart(string path)
 	{
 		return UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/" + path);

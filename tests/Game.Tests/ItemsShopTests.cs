@@ -132,6 +132,99 @@ public class ItemsShopTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// The ancient tower's command-point buy opens the shop on Shop 121, the building resources' command-point package
+	// (ShopItem 121: 20 points, one per gem), and hides the tower: a level-1 lord (20 points at most) holding 5, just
+	// restored, may buy 15 of them, for 15 gems.
+	[Fact]
+	public void TheTowerCommandPointBuyOpensTheShopOnTheCommandPointPackage()
+	{
+		StartWith(100);
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 100), ("lordLv", 1), ("commandPoint", 5),
+			("commandPointLastTime", (int)Global.GetCurServerTime())));
+		UiShop shop = BuildShop();
+		HoldWindow(28, shop.gameObject);
+		GameObject towerGo = new GameObject("AncientTower");
+		UIAncientTower tower = towerGo.AddComponent<UIAncientTower>();
+		tower.cameraUI = towerGo.AddComponent<Camera>();
+		// The tower's command-point widget: its count, restore time and buy button.
+		tower.commandObj = Child(towerGo, "Command");
+		tower.commandObj.AddComponent<WalnutUiStructure>();
+		Child(tower.commandObj, "timeObj");
+		Child(tower.commandObj, "timeLabel").AddComponent<UILabel>();
+		Child(tower.commandObj, "numLabel").AddComponent<UILabel>();
+		UIButtonMessage buy = Child(tower.commandObj, "buyObj").AddComponent<UIButtonMessage>();
+		buy.target = towerGo;
+		buy.functionName = "OnBuyCommand";
+		EngineLoop.RunFrames(1);
+
+		buy.OnClick();
+		EngineLoop.RunFrames(4);
+
+		Assert.False(tower.cameraUI.enabled);
+		WalnutUiStructure card = Assert.Single(ShownCards(shop));
+		Assert.Equal("121", card.GetObj<UIButtonMessage>("ButtonBuy").strParam.Split('|')[0]);
+		Assert.True(card.GetObj<GameObject>("HightLightMark").activeSelf);
+		Assert.Equal("Command Points", card.GetObj<UILabel>("PackageName").text);
+		Assert.Equal("x 15", card.GetObj<UILabel>("PackageItemNum").text);
+		Assert.Equal("15", card.GetObj<UILabel>("PackageCostNumber").text);
+		Assert.Equal("5", shop.ResourceViewer[(int)UiShop.ItemType.CommandPoint].GetComponentInChildren<UILabel>().text);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>
+	/// The item shop (window 70) as its prefab wires it: each widget field holds a child of its name, the labels with
+	/// their label, the potions' enabled buy buttons with their button message.
+	/// </summary>
+	static UIItemShop BuildItemShop()
+	{
+		GameObject go = new GameObject("ItemShop");
+		go.SetActive(false);
+		UIItemShop itemShop = go.AddComponent<UIItemShop>();
+		foreach (System.Reflection.FieldInfo field in typeof(UIItemShop).GetFields())
+		{
+			if (field.FieldType == typeof(GameObject))
+			{
+				field.SetValue(itemShop, Child(go, field.Name));
+			}
+			else if (field.FieldType == typeof(UILabel))
+			{
+				field.SetValue(itemShop, Child(go, field.Name).AddComponent<UILabel>());
+			}
+		}
+		foreach (GameObject buy in new[] { itemShop.HpSingleEnableBtnObj, itemShop.HpPackageEnableBtnObj,
+			itemShop.MpSingleEnableBtnObj, itemShop.MpPackageEnableBtnObj })
+		{
+			buy.AddComponent<UIButtonMessage>().target = go;
+		}
+		return itemShop;
+	}
+
+	// The item shop shows the potions (Items 62000 and 62100, 50 held at most) with the four gem offers of Shops 300-303:
+	// one potion for 5 gems, ten for 45. A player holding 45 health potions may buy one more but not ten.
+	[Fact]
+	public void TheItemShopShowsThePotionsAndTheirOffers()
+	{
+		StartWith(100);
+		PlayerItem.Inst.MaterialFromSFSObject(Obj(("material", Arr(Obj(("itemId", Global.HpPointItemId), ("itemCount", 45))))));
+		UIItemShop itemShop = BuildItemShop();
+
+		OpenWindow(70, itemShop.gameObject);
+		EngineLoop.RunFrames(2);
+
+		Assert.Equal("Health potion", itemShop.HpItemName.text);
+		Assert.Equal("Energy potion", itemShop.SpItemName.text);
+		Assert.Equal("45", itemShop.HpItemNum.text);
+		Assert.Equal(new[] { "+1", "5", "+10", "45" }, new[] { itemShop.HpSingleEnableDesc.text, itemShop.HpSingleEnablePrice.text,
+			itemShop.HpPackageDisableDesc.text, itemShop.HpPackageDisablePrice.text });
+		Assert.Equal(new[] { "+1", "5", "+10", "45" }, new[] { itemShop.MpSingleEnableDesc.text, itemShop.MpSingleEnablePrice.text,
+			itemShop.MpPackageEnableDesc.text, itemShop.MpPackageEnablePrice.text });
+		Assert.True(itemShop.HpSingleEnableBtnObj.activeSelf);
+		Assert.False(itemShop.HpPackageEnableBtnObj.activeSelf);
+		Assert.True(itemShop.MpPackageEnableBtnObj.activeSelf);
+		Assert.Equal("300", itemShop.HpSingleEnableBtnObj.GetComponent<UIButtonMessage>().strParam);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Fact]
 	public void ARefusedPurchaseHidesTheWaitingOverlayAndChangesNothing()
 	{

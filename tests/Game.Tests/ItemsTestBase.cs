@@ -111,7 +111,7 @@ public abstract class ItemsTestBase : GameTest
 
 	/// <summary>
 	/// The shop screen (window 28) as its prefab wires it: the category, package and resource panels, and the
-	/// package card with the parts a gem or shield pack fills (tags, price, name, count, icons, buy button, colliders),
+	/// package card with the parts a gem, shield or command-point pack fills (tags, price, name, count, icons, buy button, colliders),
 	/// and the result dialog.
 	/// </summary>
 	protected static UiShop BuildShop()
@@ -167,6 +167,7 @@ public abstract class ItemsTestBase : GameTest
 			holder.AddComponent<WalnutUiStructure>();
 			Child(holder, UiShop.ItemType.HardCurrency.ToString());
 			Child(holder, UiShop.ItemType.Shield.ToString());
+			Child(holder, UiShop.ItemType.CommandPoint.ToString());
 		}
 		Child(card, "PackageInfo3Grid").AddComponent<UIGrid>();
 		shop.noItemGirl = Child(go, "Girl");
@@ -174,6 +175,12 @@ public abstract class ItemsTestBase : GameTest
 		bar.AddComponent<UIDraggablePanel>();
 		shop.ResourceViewerGrid = Child(bar, "Grid");
 		shop.ResourceViewerGrid.AddComponent<UIGrid>();
+		// A viewer per item type with its count.
+		for (int i = 1; i < shop.ResourceViewer.Length; i++)
+		{
+			shop.ResourceViewer[i] = Child(shop.ResourceViewerGrid, ((UiShop.ItemType)i).ToString());
+			Child(shop.ResourceViewer[i], "Num").AddComponent<UILabel>();
+		}
 		shop.Dialog = Child(go, "Dialog");
 		// The result dialog of a gem pack bought.
 		shop.DialogHcBuy = Child(shop.Dialog, "HcBuy");

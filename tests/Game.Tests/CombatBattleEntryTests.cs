@@ -40,6 +40,7 @@ public class CombatBattleEntryTests : CombatTest
 		Assert.Equal(new[] { 0, 1 }, new System.Collections.Generic.List<int>(myself.m_ArmyUnitMap.Keys).ToArray());
 		Assert.Equal(Melee, myself.m_ArmyUnitMap[0].id);
 		Assert.Equal(Archer, myself.m_ArmyUnitMap[1].id);
+		Assert.NotNull(TableManager.GetIconByID(myself.m_ArmyUnitMap[1].headIcon));
 		Assert.Equal(100, myself.heroData.m_soldier);
 		Assert.Equal(150f, myself.heroData.m_spMax);
 		Assert.Equal(30f, myself.heroData.CurSp);
@@ -71,7 +72,8 @@ public class CombatBattleEntryTests : CombatTest
 	}
 
 	// A new player's territory entry starts the first battle: my army 1 against the tutorial's enemy hero, unit
-	// 30000, an NPC hero that fights (the battle is won by beating it), with its portrait.
+	// 30000, an NPC hero that fights (the battle is won by beating it), with its portrait and its troop record (the NPC
+	// heroes' DB_ArmyTroop_Save 9301), whose class, the knight, names its node in a fight on the map.
 	[Fact]
 	public void TheFirstBattleIsFoughtAgainstTheTutorialsEnemyHero()
 	{
@@ -91,6 +93,7 @@ public class CombatBattleEntryTests : CombatTest
 		Assert.True(enemy.HeroNeedFight);
 		Assert.Equal(TableManager.GetUnitAttributeByID(30000).LeaderPortrait, TroopInfo.GetEnemyTroopData().heroData.m_headIcon);
 		Assert.NotNull(TableManager.GetIconByID(enemy.PortraitId));
+		Assert.Equal((int)Global.TROOP_TYPE.KNIGHT, enemy.Race);
 	}
 
 	public enum Kind { Normal, NewRaid, FirstBattle, ExtraEnemy, BossRush }

@@ -153,14 +153,14 @@ public class CombatDamageTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	// Troop 21's record as the server makes it from its save row at level 1: the row's auto skills and their levels.
-	static ISFSObject Troop21()
+	// A troop's record as the server makes it from its save row at level 1: the row's unit, auto skills and their levels.
+	static ISFSObject Troop(int id)
 	{
-		Tab_DBArmyTroopSave save = TableManager.GetDBArmyTroopSaveByID(21);
+		Tab_DBArmyTroopSave save = TableManager.GetDBArmyTroopSaveByID(id);
 		SFSObject troop = new SFSObject();
-		troop.PutByte("id", 21);
+		troop.PutByte("id", (byte)id);
 		troop.PutByte("en", 1);
-		troop.PutShort("uaid", Melee);
+		troop.PutShort("uaid", (short)save.UnitAttributeId);
 		troop.PutIntArray("autoskill", new[] { save.GetAutoSkillbyIndex(0), save.GetAutoSkillbyIndex(1), save.GetAutoSkillbyIndex(2) });
 		troop.PutIntArray("autoskillLv", new[] { save.GetAutoSkillLvbyIndex(0), save.GetAutoSkillLvbyIndex(1), save.GetAutoSkillLvbyIndex(2) });
 		troop.PutIntArray("autoskillItemId", new int[3]);
@@ -178,7 +178,7 @@ public class CombatDamageTests : CombatTest
 	public void MyTroopsOwnBlowsFellTheTutorialsEnemyHeroAndWinTheFirstBattle()
 	{
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.FirstBattle;
-		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop21()));
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(21)));
 		// The battle scene's result prefab and its battle process with its cameras (the end camera moves over the attack
 		// camera's control); the process stands disabled, its Start and Update drive the HUD that only the prefab holds.
 		GameObject resultPrefab = new GameObject("BattleResultPrefab");
@@ -221,6 +221,36 @@ public class CombatDamageTests : CombatTest
 		Assert.True(Spawner.Active.EnemyHeroIsDie);
 		Assert.Equal(BattleScene.EndType.Slaughter, BattleScene.Active.CurrentEndType);
 		Assert.True(BattleResult.Active.m_isWin);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Troops 216-218 (races 21-23) fight as troop 21 does. An army of each takes its unit into the battle with its name
+	// and race icon, and the army screens name the unit by its prefab (ActorPrefab 7120, troop 21's melee soldiers');
+	// a soldier of it (attack 400, HP 1000, with its troop's JobCoefficient row) strikes the training target with the
+	// troop's auto skill, the plain melee hit: 100% of the attack, less the target's melee defence of 30%.
+	[Theory]
+	[InlineData(216, "Battle Mage")]
+	[InlineData(217, "Shadow Blade")]
+	[InlineData(218, "Gunlancer")]
+	public void TheRaceTroopsSoldiersStrikeWithTheTroopsAutoSkill(int troopId, string name)
+	{
+		int unitId = TableManager.GetDBArmyTroopSaveByID(troopId).UnitAttributeId;
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(troopId)));
+		TroopInfo.InitBattleSceneTroopData(Army(1, 4, unitId, 20, 0, Hero(7204)), null);
+		Unit unit = TroopInfo.GetMyselfTroopData().m_ArmyUnitMap[0];
+		Assert.Equal(name, Global.GetString(unit.name));
+		Assert.NotNull(TableManager.GetIconByID(unit.headIcon));
+		Assert.Equal("[ffffff]Swordsman[-]", GlobalFunction.GetMySelfUnitName(unitId));
+		Actor soldier = Spawn(unitId, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		soldier.enabled = false;
+		Actor target = Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY);
+		target.Position = new Vector3(0f, 0f, 2f);
+		target.enabled = false;
+		EngineLoop.Tick();
+
+		Assert.Equal(1000f, soldier.HP);
+		Assert.Equal(SkillManager.UseSkillResult.SKILL_USE_OK, soldier.UseSkill(soldier.m_AutoSkillIdList[0], null));
+		Assert.Equal(720f, target.HP, 3);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

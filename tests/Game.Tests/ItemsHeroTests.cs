@@ -67,7 +67,8 @@ public class ItemsHeroTests : ItemsTestBase
 
 	// A level 1 lord's hero 2910 at level 1 (Unit_Attribute 2901, 500 exp to level 5) holding two small exp potions:
 	// the exp screen lists GameConfig 77's potions (Item 62200, 100 exp, icon 35600), its plus counts one potion in
-	// and enables the use button, which sends the counts of the three slots.
+	// and enables the use button, which sends the counts of the three slots. The new hero 2920 that the reply brings
+	// is shown when the picker switches to it, named in the colour of its prefab (ActorPrefab 8500, as hero 2910).
 	[Fact]
 	public void ExpItemsAreSentAndTheHeroUpdateReplacesTheHeroesMarkingANewOneNew()
 	{
@@ -98,6 +99,9 @@ public class ItemsHeroTests : ItemsTestBase
 		Assert.Equal(5, LobbyNetworkManager.playerHero.GetHeroByDbSaveId(2910).GetHeroLevel());
 		Assert.True(HeroMarkedNew(2920));
 		Assert.False(HeroMarkedNew(2910));
+		screen.SwitchHero(2920);
+		Assert.Equal("[ffffff]Warlord[-]", screen.heroName.text);
+		Assert.Equal("Icon_Hero2920", screen.heroIcon.spriteName);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -24,6 +24,13 @@ namespace UnityEngine
 		float m_BaseTime;
 		float m_BaseClock;
 
+		internal AnimationState(Animation owner, AnimationClip clip, string name)
+		{
+			m_Owner = owner;
+			this.clip = clip;
+			this.name = name;
+		}
+
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
 		// the wrap mode in force: the state's own, else its Animation's, else once
@@ -107,6 +114,13 @@ namespace UnityEngine
 		public AnimationState this[string name]
 		{
 			get { return m_States.Find(s => s.name == name); }
+		}
+
+		/// <summary>Adds the clip under that name, as the art carries its clips.</summary>
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			m_States.RemoveAll(s => s.name == newName);
+			m_States.Add(new AnimationState(this, clip, newName));
 		}
 
 		public AnimationClip GetClip(string name)

@@ -12,6 +12,8 @@ public class CombatSlgMapTests : CombatTest
 	const int City = 7103;
 	const int Node = 7101;
 	const int Infirmary = 7102;
+	// BuildingBase row 7104: a camp, whose enter function (NodeFunction 7103) asks the server for a system army battle.
+	const int Camp = 7104;
 	const int Melee = 7201;
 	const int HeroUnit = 7204;
 
@@ -286,23 +288,68 @@ public class CombatSlgMapTests : CombatTest
 		Reply("Sc_Build_Create_Sys_Army_Ok", reply);
 	}
 
-	// A battle that the server skipped, on the map: my army's brief-combat bar runs out and the client reports the
-	// battle's end, its awards and my army's losses. The attack show before the brief battle plays on the battle
-	// node's art (effect 5100), which does not ship, so the test starts the brief battle as the screen's combat
-	// timer does after that show.
+	/// <summary>What a skipped battle's show reads of the territory screen's prefab: the brief-combat result and the
+	/// combat overlay with both sides' name labels and VIP badges; and the attack show's node (effect 5100) as its art
+	/// carries it on the shipped placeholder: the left and right slots with their backward clips, each with a hero's node
+	/// (LORD) and its animation, and the effects the show turns on.</summary>
+	static void BuildBriefBattleShow()
+	{
+		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
+		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
+		UiSlgManager.Active.m_raidCombatObject = Child(UiSlgManager.Active.gameObject, "RaidCombat");
+		GameObject combat = Child(UiSlgManager.Active.m_raidCombatObject, "Combat");
+		UiSlgManager.Active.LBFrameAnim = Child(UiSlgManager.Active.gameObject, "LBFrame");
+		UiSlgManager.Active.LBFrameAnim.SetActive(false);
+		foreach (string side in new[] { "A", "B" })
+		{
+			GameObject grid = Child(combat, "Grid_" + side);
+			grid.AddComponent<UIGrid>();
+			Child(grid, "2_Player" + side + "Label").AddComponent<UILabel>();
+			GameObject vip = Child(grid, "1_VIP_" + side);
+			Child(vip, "Crown");
+			Child(vip, "Player" + side + "VIP").AddComponent<UILabel>();
+		}
+		GameObject show = (GameObject)Resources.Load("Effect/SlgEffect/AttackShow");
+		foreach (string side in new[] { "Left", "Right" })
+		{
+			GameObject slot = Child(show, side);
+			slot.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, side + "_Backward");
+			Child(slot, "LORD").AddComponent<Animation>();
+		}
+		GameObject effect = Child(show, "Effect");
+		foreach (string name in new[] { "Visual", "Crash", "Smoke" })
+		{
+			Child(effect, name).SetActive(false);
+		}
+	}
+
+	/// <summary>Frames of the map with the territory screen's combat timers: the screen stands disabled (its frame
+	/// update drives the widgets that only its prefab holds), so its combat part runs as that update runs it.</summary>
+	static void RunMapFrames(int n, float deltaTime)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			EngineLoop.Tick(deltaTime);
+			UiSlgManager.Active.UpdateCombat();
+		}
+	}
+
+	// A battle that the server skipped, on the map: the screen's combat timer plays the attack show on the battle node
+	// (effect 5100) and then starts the brief battle; my army's brief-combat bar runs out and the client reports the
+	// battle's end, its awards and my army's losses.
 	[Fact]
 	public void ASkippedBattleRunsTheBriefCombatBarAndReportsTheBattleEnd()
 	{
 		EnterWithMyArmyOnNode3();
-		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
-		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
+		BuildBriefBattleShow();
 
 		SkippedBattleWon(3);
 		Assert.Equal(NwSlgArmy.State.ATTACK_SHOW, Mine(1).ArmyState);
-		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
-		EngineLoop.RunFrames(5, 0.1f);
+		RunMapFrames(5, 0.1f);
+		Assert.Equal("Left", Mine(1).m_clientPlayer.transform.parent.parent.name);
+		RunMapFrames(20, 0.1f);
 		Assert.Empty(Sent("Cs_Battle_End_Awards"));
-		EngineLoop.RunFrames(10, 0.1f);
+		RunMapFrames(15, 0.1f);
 
 		ISFSObject awards = SentOnce("Cs_Battle_End_Awards");
 		Assert.True(awards.GetBool("skip"));
@@ -312,25 +359,56 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>The armies' art for the result show: the combat hero's model (Art/Art_Captain) with its bind viewer and
+	/// action guider, whose action manager holds the rob and knock actions, and the army name item.</summary>
+	static void BuildResultShowArt()
+	{
+		GameObject model = HostArt("Art/Art_Captain");
+		model.AddComponent<AnimationAndBindViewer>();
+		GameObject manager = Manager<ActionManager>("ActionManager");
+		foreach (string name in new[] { Global.ActionRobSlg, Global.ActionKnockSlg })
+		{
+			ActionData action = new ActionData();
+			action.Name = name;
+			action.animationSequence.Add(name);
+			action.animationSequenceSpeed.Add(1f);
+			manager.GetComponent<ActionManager>().ActionList.Add(action);
+		}
+		model.AddComponent<ActionManagerGuider>().m_actionManagerPrefab = manager;
+		Child(HostArt("SlgRes/SlgResMode/UI_RES/UI_ArmyName"), "Label").AddComponent<UILabel>();
+	}
+
+	/// <summary>The end of that army's current action, as the clip's event raises it on the army's model.</summary>
+	static void EndAction(ClientArmyData army)
+	{
+		army.GetComponentInChildren<AnimationAndBindViewer>().SendMessage("AnimationOver");
+	}
+
+	/// <summary>The battle result screen, whose pages are its prefab's art: the player has gone through them and taps the
+	/// last one.</summary>
+	static void TapThroughBattleResult()
+	{
+		GameObject screen = new GameObject("UiBattleResult");
+		UiBattleResult result = screen.AddComponent<UiBattleResult>();
+		result.Reminder = Child(screen, "Reminder");
+		result.ResultState = UiBattleResult.State.Items;
+		screen.SendMessage("TapToContinue");
+	}
+
 	// A skipped battle on the territory that my army, selected as it was sent, wins against a system army: the result's
-	// end puts both armies into the result show, which locks the map. My army's rob clip ends, as the clip's event
-	// raises it on the model, and the army moves back; the show then ends, and a tap on another foothold sends my army
-	// there. The armies wear the combat hero's model (ActorPrefab 8802) and name item as their art carries them.
+	// end puts both armies into the result show, which locks the map. The beaten army's knock (EffectSequence 210) plays
+	// its knock action, and once that ends, as the clip's event raises it on the model, the army is removed. My army's
+	// rob clip ends and the army moves back; the show then ends, and a tap on another foothold sends my army there. The
+	// armies wear the combat hero's model (ActorPrefab 8802) and name item as their art carries them. The test starts
+	// the brief battle as the screen's combat timer starts it after the attack show: that show's combat overlay also
+	// locks the UI manager until the territory screen opens again after the result, and its opening needs the rest of
+	// the screen's prefab.
 	[Fact]
 	public void TheMapTakesTapsAgainOnceTheResultShowOfABriefBattleThatMyArmyWonEnds()
 	{
 		Login();
 		BuildTerritoryScene(1, 2);
-		GameObject model = HostArt("Art/Art_Captain");
-		model.AddComponent<AnimationAndBindViewer>();
-		GameObject manager = Manager<ActionManager>("ActionManager");
-		ActionData rob = new ActionData();
-		rob.Name = Global.ActionRobSlg;
-		rob.animationSequence.Add(Global.ActionRobSlg);
-		rob.animationSequenceSpeed.Add(1f);
-		manager.GetComponent<ActionManager>().ActionList.Add(rob);
-		model.AddComponent<ActionManagerGuider>().m_actionManagerPrefab = manager;
-		Child(HostArt("SlgRes/SlgResMode/UI_RES/UI_ArmyName"), "Label").AddComponent<UILabel>();
+		BuildResultShowArt();
 		EnterTwoTappableNodes(Tutorial.TutorialStep.TutorialFinished, heroPrefab: 8802);
 		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
 		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
@@ -342,18 +420,49 @@ public class CombatSlgMapTests : CombatTest
 		SkippedBattleWon(1);
 		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
 		EngineLoop.RunFrames(15, 0.1f);
-		// The result screen, whose pages are its prefab's art: the player has gone through them and taps the last one.
-		GameObject screen = new GameObject("UiBattleResult");
-		UiBattleResult result = screen.AddComponent<UiBattleResult>();
-		result.Reminder = Child(screen, "Reminder");
-		result.ResultState = UiBattleResult.State.Items;
-		screen.SendMessage("TapToContinue");
+		TapThroughBattleResult();
 		Assert.Equal(NwSlgArmy.State.BATTLE_RESULT_SHOW, Mine(1).ArmyState);
+		ClientArmyData beaten = Mine(1).m_Enemy.m_clientPlayer;
+		EngineLoop.Tick(0.1f);
+		EndAction(beaten);
+		EngineLoop.Tick(0.1f);
+		Assert.False(beaten);
 
-		army.GetComponentInChildren<AnimationAndBindViewer>().SendMessage("AnimationOver");
+		EndAction(Mine(1).m_clientPlayer);
 		EngineLoop.RunFrames(10, 0.1f);
 		Tap(SlgGame.Active.FindFhWithID(2).transform.position);
 		Assert.Equal(NwSlgArmy.State.MOVE, Mine(1).ArmyState);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// The camp's enter button with my army standing on the camp and no army picked sends that army into a system army
+	// battle; the server skips the battle and my army wins it. Once the brief battle's result is through and my army's
+	// rob clip ends, as the clip's event raises it on the model, my army moves back: the win state that the battle's end
+	// recorded for it is cleared and the army is back to refit.
+	[Fact]
+	public void ABriefBattleFromTheCampsEnterButtonWithNoArmyPickedEndsWithMyArmyBackToRefit()
+	{
+		Login();
+		BuildTerritoryScene(1, 2);
+		BuildResultShowArt();
+		EnterTwoTappableNodes(Tutorial.TutorialStep.TutorialFinished, Camp, 8802);
+		BuildBriefBattleShow();
+		// The global dialogs that hold the waiting overlay the request shows; their per-frame checks stay off.
+		StartupStage.GlobalUi().enabled = false;
+		Tap(SlgGame.Active.FindFhWithID(1).transform.position);
+		UiSlgManager.Active.OnButtonEntey();
+		Assert.Null(SlgManager.m_selectArmy);
+		Assert.Equal(1, SentOnce("Cs_Build_Create_Sys_Army").GetByte("armyId"));
+
+		SkippedBattleWon(1);
+		RunMapFrames(40, 0.1f);
+		Assert.Equal(Global.HurtUnitState.Win, LobbyNetworkManager.hurtUnitStates[0]);
+		TapThroughBattleResult();
+		EndAction(Mine(1).m_clientPlayer);
+		EngineLoop.RunFrames(10, 0.1f);
+
+		Assert.Equal(Global.HurtUnitState.None, LobbyNetworkManager.hurtUnitStates[0]);
+		Assert.Equal(NwSlgArmy.State.REFIT, Mine(1).ArmyState);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

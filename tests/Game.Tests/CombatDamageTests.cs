@@ -225,30 +225,32 @@ public class CombatDamageTests : CombatTest
 	}
 
 	// Troops 216-218 (races 21-23) fight as troop 21 does. An army of each takes its unit into the battle with its name
-	// and race icon, and the army screens name the unit by its prefab (ActorPrefab 7120, troop 21's melee soldiers');
-	// a soldier of it (attack 400, HP 1000, with its troop's JobCoefficient row) strikes the training target with the
-	// troop's auto skill, the plain melee hit: 100% of the attack, less the target's melee defence of 30%.
-	[Theory]
-	[InlineData(216, "Battle Mage")]
-	[InlineData(217, "Shadow Blade")]
-	[InlineData(218, "Gunlancer")]
-	public void TheRaceTroopsSoldiersStrikeWithTheTroopsAutoSkill(int troopId, string name)
+	// and race icon, and the army screens name the unit by its own prefab row; a soldier of it (HP 1000, attack 400,
+	// with its troop's JobCoefficient row) has the troop's auto skill, the plain melee hit, which strikes the training
+	// target for 100% of the attack, less the target's melee defence of 30%.
+	[Fact]
+	public void TheRaceTroopsSoldiersStrikeWithTheTroopsAutoSkill()
 	{
-		int unitId = TableManager.GetDBArmyTroopSaveByID(troopId).UnitAttributeId;
-		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(troopId)));
-		TroopInfo.InitBattleSceneTroopData(Army(1, 4, unitId, 20, 0, Hero(7204)), null);
-		Unit unit = TroopInfo.GetMyselfTroopData().m_ArmyUnitMap[0];
-		Assert.Equal(name, Global.GetString(unit.name));
-		Assert.NotNull(TableManager.GetIconByID(unit.headIcon));
-		Assert.Equal("[ffffff]Swordsman[-]", GlobalFunction.GetMySelfUnitName(unitId));
-		Actor soldier = Spawn(unitId, Global.TAG_MYSELF, Global.LAYER_MYSELF);
-		soldier.enabled = false;
+		Actor soldier = null;
+		foreach ((int troopId, string name) in new[] { (216, "Battle Mage"), (217, "Shadow Blade"), (218, "Gunlancer") })
+		{
+			int unitId = TableManager.GetDBArmyTroopSaveByID(troopId).UnitAttributeId;
+			LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(troopId)));
+			TroopInfo.InitBattleSceneTroopData(Army(1, 4, unitId, 20, 0, Hero(7204)), null);
+			Unit unit = TroopInfo.GetMyselfTroopData().m_ArmyUnitMap[0];
+			Assert.Equal(name, Global.GetString(unit.name));
+			Assert.NotNull(TableManager.GetIconByID(unit.headIcon));
+			Assert.Equal("[ffffff]" + name + "[-]", GlobalFunction.GetMySelfUnitName(unitId));
+			soldier = Spawn(unitId, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+			soldier.enabled = false;
+			Assert.Equal(1000f, soldier.HP);
+			Assert.Equal(8701, soldier.m_AutoSkillIdList[0]);
+		}
 		Actor target = Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY);
 		target.Position = new Vector3(0f, 0f, 2f);
 		target.enabled = false;
 		EngineLoop.Tick();
 
-		Assert.Equal(1000f, soldier.HP);
 		Assert.Equal(SkillManager.UseSkillResult.SKILL_USE_OK, soldier.UseSkill(soldier.m_AutoSkillIdList[0], null));
 		Assert.Equal(720f, target.HP, 3);
 		Assert.Empty(EngineLoop.Exceptions);

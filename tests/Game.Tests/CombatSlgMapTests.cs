@@ -399,10 +399,9 @@ public class CombatSlgMapTests : CombatTest
 	// end puts both armies into the result show, which locks the map. The beaten army's knock (EffectSequence 210) plays
 	// its knock action, and once that ends, as the clip's event raises it on the model, the army is removed. My army's
 	// rob clip ends and the army moves back; the show then ends, and a tap on another foothold sends my army there. The
-	// armies wear the combat hero's model (ActorPrefab 8802) and name item as their art carries them. The test starts
-	// the brief battle as the screen's combat timer starts it after the attack show: that show's combat overlay also
-	// locks the UI manager until the territory screen opens again after the result, and its opening needs the rest of
-	// the screen's prefab.
+	// armies wear the combat hero's model (ActorPrefab 8802) and name item as their art carries them. The attack show's
+	// combat overlay locks the UI manager until the territory screen, which the UI manager holds as window 53, opens
+	// again after the result.
 	[Fact]
 	public void TheMapTakesTapsAgainOnceTheResultShowOfABriefBattleThatMyArmyWonEnds()
 	{
@@ -410,16 +409,19 @@ public class CombatSlgMapTests : CombatTest
 		BuildTerritoryScene(1, 2);
 		BuildResultShowArt();
 		EnterTwoTappableNodes(Tutorial.TutorialStep.TutorialFinished, heroPrefab: 8802);
-		UiSlgManager.Active.briefCombatResultPrefab = Asset("BriefCombatResult");
-		UiSlgManager.Active.briefCombatResultPrefab.AddComponent<BattleResult>();
+		TerritoryScreenStartParts(UiSlgManager.Active, true);
+		BuildBriefBattleShow();
+		UIManager.UIGroup territory = new UIManager.UIGroup();
+		territory.id = UIInfo.UIBASE_SLG_BASE_NEW;
+		territory.rootObjList.Add(UiSlgManager.Active.gameObject);
+		UIManager.Active.m_groupList.Add(territory);
 		GameObject army = Mine(1).m_clientPlayer.gameObject;
 		army.layer = Global.LAYER_PLAYER;
 		army.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
 		Tap(army.transform.position);
 
 		SkippedBattleWon(1);
-		Mine(1).m_clientPlayer.StartSkipMove(0.5f);
-		EngineLoop.RunFrames(15, 0.1f);
+		RunMapFrames(40, 0.1f);
 		TapThroughBattleResult();
 		Assert.Equal(NwSlgArmy.State.BATTLE_RESULT_SHOW, Mine(1).ArmyState);
 		ClientArmyData beaten = Mine(1).m_Enemy.m_clientPlayer;

@@ -449,7 +449,8 @@ public class UiSlgManager : UiSlgBaseManager
         SlgManager.CheckBossRushNew();
         if (SlgManager.IsInSelfMode())
         {
-            // the territory's screen starts the tutorial of the player's current step again
+            // The player's current tutorial step starts again, since RecoverTutorials above
+            // cleared its locks.
             Tutorial.CheckTutorialProgress();
         }
     }

@@ -409,7 +409,7 @@ public class CombatSlgMapTests : CombatTest
 		BuildTerritoryScene(1, 2);
 		BuildResultShowArt();
 		EnterTwoTappableNodes(Tutorial.TutorialStep.TutorialFinished, heroPrefab: 8802);
-		TerritoryScreenStartParts(UiSlgManager.Active, true);
+		TerritoryScreenStartParts(UiSlgManager.Active);
 		BuildBriefBattleShow();
 		UIManager.UIGroup territory = new UIManager.UIGroup();
 		territory.id = UIInfo.UIBASE_SLG_BASE_NEW;

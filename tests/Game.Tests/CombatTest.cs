@@ -306,9 +306,9 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>The parts of the territory screen's prefab that its start resets: the tutorial arrows, the raid and
-	/// crash-battle panels and the bottom-left frame; with the whole start, its buttons, tips, reminders, the
-	/// bottom-left panels and the exchange button.</summary>
-	internal static void TerritoryScreenStartParts(UiSlgManager territory, bool wholeStart = false)
+	/// crash-battle panels, the bottom-left frame and panels, its buttons, tips, reminders and the exchange
+	/// button.</summary>
+	internal static void TerritoryScreenStartParts(UiSlgManager territory)
 	{
 		GameObject ui = territory.gameObject;
 		territory.HeroBtnTutorial = Child(ui, "HeroBtnTutorial");
@@ -319,10 +319,6 @@ public abstract class CombatTest : GameTest
 		territory.UICrashBattle = Child(ui, "CrashBattle");
 		territory.LBFrameAnim = Child(ui, "LBFrame");
 		territory.LBFrameAnim.AddComponent<Animation>();
-		if (!wholeStart)
-		{
-			return;
-		}
 		territory.onlineInfo = Child(ui, "OnlineInfo");
 		territory.cityButton = Child(ui, "CityButton");
 		territory.achievementButton = Child(ui, "AchievementButton");

@@ -53,7 +53,7 @@ public class CombatTutorialTests : CombatTest
 		CombatSlgMapTests.EnterTwoTappableNodes(Tutorial.TutorialStep.UpgradCity, City);
 		if (screenStartsAfterTheMap)
 		{
-			TerritoryScreenStartParts(screen, true);
+			TerritoryScreenStartParts(screen);
 			screen.InitUIData(0, 0);
 		}
 		ClientFoothold city = SlgGame.Active.FindFhWithID(1);

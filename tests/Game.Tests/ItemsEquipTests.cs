@@ -24,25 +24,34 @@ public class ItemsEquipTests : ItemsTestBase
 		return "0," + weapon + ",1,0,2,0,3,0,4,0";
 	}
 
-	// The shipped sword (Item 8201): a white level-1 weapon adding attack (EQAttributeExplain 1).
-	static ISFSObject Sword(string uuid)
+	// The shipped sword (Item 8201): a level-1 weapon of the rank given (white by default) adding attack
+	// (EQAttributeExplain 1), 10 and 1 more per growth point, strengthened enforce times in this round.
+	static EquipItem Piece(string uuid, Global.EquipmentRank rank = Global.EquipmentRank.White, int enforce = 0)
 	{
 		EquipItem sword = new EquipItem();
 		sword.equipUuid = uuid;
 		sword.id = 8201;
-		sword.rank = (int)Global.EquipmentRank.White;
+		sword.rank = (int)rank;
 		sword.origLv = 1;
 		sword.limitLv = 1;
 		sword.mainProperty = (int)Global.EquipMainProperty.AP;
 		sword.mpValue = 10;
+		sword.mpEnforceRate = 1;
+		sword.enforceTime = enforce;
+		sword.totalEnforceTime = enforce;
 		sword.equipPart = (int)Global.HeroEquipList.Weapon;
+		return sword;
+	}
+
+	static ISFSObject Sword(string uuid)
+	{
 		SFSArray items = new SFSArray();
-		items.AddSFSObject(sword.ToSFSObject());
+		items.AddSFSObject(Piece(uuid).ToSFSObject());
 		return Obj(("equipItemArray", items));
 	}
 
 	// A child of parent holding the parts its structure names ("name", or "name:L" label, ":S" sprite, ":G" grid,
-	// ":D" slider, ":T" alpha tween; "a/b" nests b below a).
+	// ":D" slider, ":T" alpha tween, ":A" animation, ":P" particles; "a/b" nests b below a).
 	static GameObject Holder(GameObject parent, string name, string parts)
 	{
 		GameObject holder = Child(parent, name);
@@ -63,6 +72,8 @@ public class ItemsEquipTests : ItemsTestBase
 				case "G": at.AddComponent<UIGrid>(); break;
 				case "D": at.AddComponent<UISlider>(); break;
 				case "T": at.AddComponent<NGUITweenAlpha>(); break;
+				case "A": at.AddComponent<Animation>(); break;
+				case "P": at.AddComponent<ParticleSystem>(); break;
 			}
 		}
 		return holder;
@@ -96,9 +107,22 @@ public class ItemsEquipTests : ItemsTestBase
 		Holder(screen.Obj_Properties, "needUnit", "InfoLabel:L InfoTitle InfoGroup armour clothes robe");
 		screen.Obj_Property_Refine = Holder(go, "PropertyRefine", "refineTime:L btnRecast btnRecastDisable objAlert btnRefine refineStarObj "
 			+ "refineStar1:T refineStar2:T refineStar3:T refinObj btnAccelerate");
-		screen.Obj_Refine = Holder(go, "Refine", "showObj moveStar");
+		screen.Obj_Refine = Holder(go, "Refine", "showObj moveStar:A equipObj:A tips btnRefine icon:S rank:S name:L strengthenLv:L strengthenLv2:L "
+			+ "needLv:L score:L mainProp:L maiPropValue:L skillRow/skill:L prop1/extraProp1:L prop2/extraProp2:L prop3/extraProp3:L "
+			+ "prop4/extraProp4:L propGrid:G star1:T star2:T star3:T needGold:L needMetal:L needTime:L lbStrengthenMaxNum:L lbStrengthenMax:L particle:P");
+		Holder(screen.Obj_Refine, "needUnit", "InfoLabel:L InfoTitle InfoGroup armour clothes robe");
 		screen.Obj_Experience = Holder(go, "Experience", "exp:L expSlider:D lv:L lvObj expObj btnStrengthen");
-		screen.Obj_Strengthen = Holder(go, "Strengthen", "itemGrid:G");
+		screen.Obj_Strengthen = Holder(go, "Strengthen", "chooseNum:L itemGrid:G costGold:L provideExp:L itemIcon:S rank:S topItemName:L "
+			+ "score:L lbRecast:L lbStrengthenMaxNum:L lbStrengthenMax:L star refineNum:L exp:L level:L expSlider:D expUpdateTip:D mainProp:L "
+			+ "maiPropValue:L skillRow/skill:L prop1/extraProp1:L prop2/extraProp2:L prop3/extraProp3:L prop4/extraProp4:L propGrid:G needLv:L ensure");
+		Holder(screen.Obj_Strengthen, "needUnit", "InfoLabel:L InfoTitle InfoGroup armour clothes robe");
+		GameObject material = Holder(screen.Obj_Strengthen, "material", "info empty icon:S rank:S needlevel:L score:L star refineNum:L name:L");
+		Holder(material, "needUnit", "InfoLabel:L InfoTitle InfoGroup armour clothes robe");
+		Holder(screen.Obj_Strengthen, "show", "slot1/item1:S slot2/item2:S slot3/item3:S slot4/item4:S slot5/item5:S slot6/item6:S "
+			+ "empty1 empty2 empty3 empty4 empty5 empty6 rank1:S rank2:S rank3:S rank4:S rank5:S rank6:S main:S mainRank:S other:A");
+		// The material bag's card, the first child of its grid.
+		Holder(screen.Obj_Strengthen.GetComponent<WalnutUiStructure>().GetObj<GameObject>("itemGrid"), "Item",
+			"tutorial star refineNum:L icon:S rank:S lock cross select");
 		screen.Obj_Normal = Holder(go, "Normal", "btnEquip btnUnEquip star refineNum:L enableEquip disableEquip saleNum:L saleNum2:L "
 			+ "enableSale saleObj warn recast recastStep1 recastStep2");
 		Holder(screen.Obj_Normal, "info", "info:L contrast combat:L survival:L armyCombat:L armySurvival:L");
@@ -151,6 +175,129 @@ public class ItemsEquipTests : ItemsTestBase
 		Assert.True(screen.Obj_Normal.GetComponent<WalnutUiStructure>().GetObj<GameObject>("btnUnEquip").activeSelf);
 		screen.gameObject.SendMessage("OnBtnClose");
 		Assert.False(screen.gameObject.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>The hero panel's path: the screen opened on hero 2910's weapons with these pieces in the bag, for a lord of
+	/// level 1 (gold cap 10000, metal cap 5000) with the exchange offer's parts on the global UI.</summary>
+	static UIEquipment OpenOnWeapons(params EquipItem[] pieces)
+	{
+		StartupStage.GlobalUi();
+		StartupStage.GemBuyParts();
+		BuildWaitingOverlay();
+		ManagersInScene();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("lordLv", 1)));
+		LobbyNetworkManager.playerHero.FromSFSArray(Arr(Hero(2910, 2902, Slots())));
+		SFSArray items = new SFSArray();
+		foreach (EquipItem piece in pieces)
+		{
+			items.AddSFSObject(piece.ToSFSObject());
+		}
+		LobbyNetworkManager.playerEquip.FromSFSObject(Obj(("equipItemArray", items)));
+		UIEquipment screen = BuildEquipmentScreen();
+		OpenWindow(UIInfo.Equipment_intensify, screen.gameObject);
+		screen.ShowEquipmentByType(Global.HeroEquipList.Weapon, LobbyNetworkManager.playerHero.GetHeroByDbSaveId(2910));
+		return screen;
+	}
+
+	// A card of the grid pressed as the user taps it.
+	static void Tap(UIGrid grid, string uuid)
+	{
+		GameObject card = grid.transform.FindChild("Item_" + uuid).gameObject;
+		UIEventListener.Get(card).onClick(card);
+	}
+
+	static T Part<T>(GameObject holder, string name) where T : Object
+	{
+		return holder.GetComponent<WalnutUiStructure>().GetObj<T>(name);
+	}
+
+	static string WarningContent()
+	{
+		return UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/Label_Content").GetComponent<UILabel>().text;
+	}
+
+	// Strengthening sw-1 (white, level 1) with a white level-1 piece: the material gives 100 exp (EquipmentProvideExp 1)
+	// for 50 gold (EQMainAttrLvUp 1's 50 gold per 100 exp), the attack grows 2 a step, 16 after the round's three
+	// steps. Ten gold is too little: the gold is offered for gems and nothing is sent; with enough the enforce is sent.
+	[Fact]
+	public void StrengtheningShowsTheMaterialsExpItsCostAndTheAttackReachedAndIsSentOnlyWithTheGold()
+	{
+		UIEquipment screen = OpenOnWeapons(Piece("sw-1"), Piece("m-1"));
+		// The exp label keeps its format in a language row (LabelString), as the prefab's does; "+{0}" here.
+		Part<UILabel>(screen.Obj_Strengthen, "provideExp").gameObject.AddComponent<LabelString>().m_languageId = 289;
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 10);
+		Tap(screen.Grid_Item, "sw-1");
+		screen.gameObject.SendMessage("ShowStrengthenItem");
+		Assert.True(screen.Obj_Strengthen.activeSelf);
+		Assert.Equal("16.0", Part<UILabel>(screen.Obj_Strengthen, "lbStrengthenMaxNum").text);
+
+		Tap(Part<UIGrid>(screen.Obj_Strengthen, "itemGrid"), "m-1");
+		Assert.Equal("+100", Part<UILabel>(screen.Obj_Strengthen, "provideExp").text);
+		Assert.Equal("50", Part<UILabel>(screen.Obj_Strengthen, "costGold").text);
+		Assert.StartsWith("10.0 [00ff00]+", Part<UILabel>(screen.Obj_Strengthen, "maiPropValue").text);
+
+		screen.gameObject.SendMessage("StrengthenItem");
+		EngineLoop.RunFrames(2);
+		Assert.True(StartupStage.DialogShows("Quick_Buy"));
+		Assert.EndsWith("\n40 " + Global.GetString(9311), WarningContent());
+		Assert.Empty(Sent("Cs_EquipEnforce"));
+
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 1000);
+		screen.gameObject.SendMessage("StrengthenItem");
+		ISFSObject sent = SentOnce("Cs_EquipEnforce");
+		Assert.Equal("sw-1", sent.GetUtfString("equipUuid"));
+		Assert.Equal(new[] { "m-1" }, sent.GetUtfStringArray("extraUuid"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Choosing a piece shows the metal it breaks down into (EquipmentDecompose 1 → drop 37700: 20 metal); breaking it
+	// down, once confirmed, is asked of the server.
+	[Fact]
+	public void ChoosingAPieceShowsItsMetalYieldAndDecomposingItIsSent()
+	{
+		UIEquipment screen = OpenOnWeapons(Piece("sw-1"));
+		Part<UILabel>(screen.Obj_Normal, "saleNum").text = "{0}";
+		Tap(screen.Grid_Item, "sw-1");
+		Assert.Equal("20", Part<UILabel>(screen.Obj_Normal, "saleNum").text);
+		Assert.Equal("20", Part<UILabel>(screen.Obj_Normal, "saleNum2").text);
+
+		screen.gameObject.SendMessage("DisassembleEquipment");
+		Assert.True(Part<GameObject>(screen.Obj_Normal, "warn").activeSelf);
+		screen.gameObject.SendMessage("EnsureDecompose");
+		Assert.Equal("sw-1", SentOnce("Cs_Equip_Decompose").GetUtfString("equipUuid"));
+		Assert.Contains(Global.GetString(24353), StartupStage.Alerts());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// A green piece strengthened through its round opens the refine window at RefinePrice 1's price times GameConfig
+	// 73/74's green factor (1.5): 1500 gold, 750 metal, an hour. With 100 metal the metal is offered for gems and
+	// nothing is sent; with enough, and a free order slot, the refine is sent.
+	[Fact]
+	public void TheRefineWindowAsksItsPriceAndTheRefineIsSentOnlyWithTheMetal()
+	{
+		UIEquipment screen = OpenOnWeapons(Piece("sw-2", Global.EquipmentRank.Green, 3));
+		LobbyNetworkManager.playerCommandSlot.FromSFSArray(Arr(Obj(("slotIndex", 1))));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 2000);
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 100);
+		Tap(screen.Grid_Item, "sw-2");
+		Assert.True(Part<GameObject>(screen.Obj_Property_Refine, "btnRefine").activeSelf);
+		screen.gameObject.SendMessage("RefineEquip");
+		Assert.True(screen.Obj_Refine.activeSelf);
+		Assert.True(Part<GameObject>(screen.Obj_Refine, "btnRefine").activeSelf);
+		Assert.Equal("1500", Part<UILabel>(screen.Obj_Refine, "needGold").text);
+		Assert.Equal("750", Part<UILabel>(screen.Obj_Refine, "needMetal").text);
+		Assert.Equal("01:00:00", Part<UILabel>(screen.Obj_Refine, "needTime").text);
+
+		screen.gameObject.SendMessage("BeginRefineEquip");
+		EngineLoop.RunFrames(2);
+		Assert.True(StartupStage.DialogShows("Quick_Buy"));
+		Assert.EndsWith("\n650 " + Global.GetString(9314), WarningContent());
+		Assert.Empty(Sent("Cs_Equip_Refine"));
+
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 1000);
+		screen.gameObject.SendMessage("BeginRefineEquip");
+		Assert.Equal("sw-2", SentOnce("Cs_Equip_Refine").GetUtfString("equipUuid"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

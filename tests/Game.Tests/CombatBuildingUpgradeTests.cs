@@ -46,6 +46,13 @@ public class CombatBuildingUpgradeTests : CombatTest
 		screen.UpgradeNextLevelGrid = Child(Child(screen.Upgrade, "NextLevelInfo"), "Grid").AddComponent<UIGrid>();
 		screen.UpgradeNextLevelNumberGrid = Child(screen.UpgradeNextLevelGrid.gameObject, "Numbers").AddComponent<UIGrid>();
 		screen.UpgradeNextLevelSkill = Child(screen.UpgradeNextLevelGrid.gameObject, "Skill");
+		screen.UpgradeNextLevelSkill.AddComponent<UIGrid>();
+		GameObject skillSlot = Child(screen.UpgradeNextLevelSkill, "Slot");
+		skillSlot.AddComponent<WalnutUiStructure>();
+		Child(skillSlot, "lv").AddComponent<UILabel>();
+		Child(skillSlot, "icon").AddComponent<UISprite>();
+		Child(skillSlot, "lvObj");
+		Child(skillSlot, "unlockObj");
 		screen.UpgradeNextLevelSpecial = Child(screen.UpgradeNextLevelGrid.gameObject, "Special");
 		screen.UpgradeNextLevelSpecialNewBuilding = Child(screen.UpgradeNextLevelSpecial, "NewBuilding");
 		screen.UpgradeNextLevelSpecialMaxBuildingLevel = Child(screen.UpgradeNextLevelSpecial, "MaxLevel").AddComponent<UILabel>();
@@ -357,5 +364,130 @@ public class CombatBuildingUpgradeTests : CombatTest
 		Assert.True(button.enablePanel.transform.FindChild("Enable").gameObject.activeSelf);
 		Assert.Equal("100", button.needExpObj.GetComponent<UILabel>().text);
 		Assert.Contains("UITrainControl.RefreshCurAnimBG", Assert.Single(EngineLoop.Exceptions).StackTrace);
+	}
+
+	/// <summary>A part of a prefab that the screen reads through its WalnutUiStructure: a child of that name with the structure,
+	/// and its own named parts (a name ending in a label or icon type holds that widget).</summary>
+	static GameObject Part(GameObject parent, string name, params string[] parts)
+	{
+		GameObject part = Child(parent, name);
+		part.AddComponent<WalnutUiStructure>();
+		foreach (string child in parts)
+		{
+			string[] named = child.Split(':');
+			GameObject go = Child(part, named[0]);
+			if (named.Length > 1)
+			{
+				go.AddComponent(named[1] == "label" ? typeof(UILabel) : typeof(UISprite));
+			}
+		}
+		return part;
+	}
+
+	/// <summary>
+	/// The assistant skill screen, window 65, as its prefab is wired: the title, the list grid with its row prefab (the row's
+	/// button calls the screen's selection; its public part with icon, name and backgrounds, its locked part with the lock
+	/// level, its enabled part with level, count and equip mark, and the selection point), the detail (description with
+	/// name, levels, buttons and marks; the count part with the buy controls, the levels, names, icons and cost; the lock part
+	/// and the equip mark) and the purchase warning with its cost.
+	/// </summary>
+	static UIAssistantSkill BuildAssistantSkillScreen()
+	{
+		GameObject root = new GameObject("AssistantSkill");
+		UIAssistantSkill screen = root.AddComponent<UIAssistantSkill>();
+		screen.titelLabel = Child(root, "Title").AddComponent<UILabel>();
+		screen.SkillList = Child(root, "List").AddComponent<UIGrid>();
+		screen.SkillItem = Asset("SkillItem");
+		screen.SkillItem.AddComponent<WalnutUiStructure>();
+		screen.SkillItem.AddComponent<UICheckbox>();
+		UIButtonMessage select = screen.SkillItem.AddComponent<UIButtonMessage>();
+		select.target = root;
+		select.functionName = "OnSelectSkill";
+		Part(screen.SkillItem, "public", "icon:sprite", "name:label", "bg", "bg_select");
+		Part(screen.SkillItem, "locked", "lv:label");
+		Part(screen.SkillItem, "enable", "lv:label", "num:label", "equip");
+		Child(screen.SkillItem, "point");
+		screen.SkillDetail = Part(root, "Detail", "equip");
+		Part(screen.SkillDetail, "descrip", "descript:label", "curName:label", "curLv:label", "maxLv", "next", "button",
+			"nextLv:label", "upgrading:label", "buildButton", "skillMax");
+		Part(screen.SkillDetail, "count", "itemNum:label", "plusEnable", "plusDisable", "minusEnable", "minusDisable", "equip", "buy",
+			"buyDisable", "buildLv:label", "euqipLv:label", "equipName:label", "metalNum:label", "icon:sprite", "buildIcon:sprite", "cost:label");
+		Part(screen.SkillDetail, "lock", "lockLv:label", "icon:sprite");
+		screen.WarningObj = Part(root, "Warning", "buyNum:label");
+		root.SetActive(false);
+		return screen;
+	}
+
+	// BuildingBase rows 8911 and 8912: the turret (kind 1043) at levels 1 and 2, whose map model is the placeholder
+	// SlgRes/Building/Turret. Its assistant skills (BuildSkillItemGroup 8911) are the arrow volley, Item 62500 from level 1 and
+	// 62501 from level 2, bought for 100 metal each.
+	const int Turret = 8911;
+
+	// The turret's upgrade screen offers its assistant skills, which open window 65 on the foothold: the level-2 volley is
+	// listed locked, the level-1 one is equipped, and two of it are bought once the metal covers them.
+	[Fact]
+	public void TheTurretsAssistantSkillScreenListsEquipsAndBuysItsItems()
+	{
+		Login();
+		// The turret's map model carries its lock marker, as its art does.
+		Child((GameObject)Resources.Load("SlgRes/Building/Turret"), "LockTrigger");
+		EnterTerritory(Foothold(1, City), Foothold(5, Turret));
+		UiBuildingUpgrade upgrade = BuildUpgradeScreen();
+		UIAssistantSkill skills = BuildAssistantSkillScreen();
+		UIManager.UIGroup window = new UIManager.UIGroup();
+		window.id = UIInfo.UI_AssistTool;
+		window.rootObjList.Add(skills.gameObject);
+		UIManager.Active.m_groupList.Add(window);
+		StartupStage.GlobalUi().enabled = false;
+		StartupStage.GemBuyParts();
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 150);
+
+		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(5));
+		UiSlgManager.Active.OnButtonLevelUp();
+		Assert.Equal("Turret", upgrade.UpgradeBuildingName.text);
+		Assert.True(upgrade.Button_AssistantSkill.activeSelf);
+		upgrade.OnOpenAssistantSkillUi();
+
+		Assert.False(UIManager.Active.IsUiActive(UIInfo.UI_Building_Upgrade));
+		Assert.True(UIManager.Active.IsUiActive(UIInfo.UI_AssistTool));
+		Assert.Equal("Turret", skills.titelLabel.text);
+		Transform list = skills.SkillList.transform;
+		Assert.Equal(2, list.childCount);
+		Assert.Equal("Arrow volley", list.GetChild(0).FindChild("public/name").GetComponent<UILabel>().text);
+		Assert.False(list.GetChild(0).FindChild("locked").gameObject.activeSelf);
+		Assert.Equal("Unlocks at level 2", list.GetChild(1).FindChild("locked/lv").GetComponent<UILabel>().text);
+		Assert.Equal("Arrows strike every enemy for 200 damage.", skills.SkillDetail.transform.FindChild("descrip/descript").GetComponent<UILabel>().text);
+
+		skills.OnEquip();
+		ISFSObject equip = SentOnce("Cs_BuildSkill_EquipItem");
+		Assert.Equal(5, equip.GetInt("fhId"));
+		Assert.Equal(62500, equip.GetInt("itemId"));
+		ISFSObject misc = new PlayerMisc().ToSFSObject();
+		misc.PutUtfString("buildEquipItem", "5,62500");
+		SFSObject equipped = new SFSObject();
+		equipped.PutBool("IsOk", true);
+		equipped.PutSFSObject("playerMisc", misc);
+		Reply("Sc_BuildSkill_EquipItem", equipped);
+		Assert.True(list.GetChild(0).FindChild("enable/equip").gameObject.activeSelf);
+
+		// Two volleys cost 200 metal: with 150 the purchase is refused and the exchange of the shortfall is offered.
+		skills.OnPlus();
+		skills.OnPlus();
+		skills.OnBuy();
+		Assert.Equal("200", skills.WarningObj.transform.FindChild("buyNum").GetComponent<UILabel>().text);
+		skills.OnConfirmBuy();
+		EngineLoop.RunFrames(2);
+		Assert.True(StartupStage.DialogShows("Quick_Buy"));
+		Assert.EndsWith("\n50 Metal", UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/Label_Content").GetComponent<UILabel>().text);
+		Assert.Empty(Sent("Cs_BuildSkill_BuyItem"));
+		Assert.True(skills.WarningObj.activeSelf);
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 500);
+		skills.OnConfirmBuy();
+		ISFSObject buy = SentOnce("Cs_BuildSkill_BuyItem");
+		Assert.Equal(5, buy.GetInt("fhId"));
+		Assert.Equal(62500, buy.GetInt("itemId"));
+		Assert.Equal(2, buy.GetInt("buyNum"));
+		Assert.False(skills.WarningObj.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -173,7 +173,8 @@ public class ItemsShopTests : ItemsTestBase
 
 	/// <summary>
 	/// The item shop (window 70) as its prefab wires it: each widget field holds a child of its name, the labels with
-	/// their label, the potions' enabled buy buttons with their button message.
+	/// their label, the potions' enabled buy buttons with their button message; the assistant skill change panel, a popup,
+	/// stands hidden.
 	/// </summary>
 	static UIItemShop BuildItemShop()
 	{
@@ -196,6 +197,7 @@ public class ItemsShopTests : ItemsTestBase
 		{
 			buy.AddComponent<UIButtonMessage>().target = go;
 		}
+		itemShop.ChangeAssistantSkillPanel.SetActive(false);
 		return itemShop;
 	}
 
@@ -223,6 +225,41 @@ public class ItemsShopTests : ItemsTestBase
 		Assert.True(itemShop.MpPackageEnableBtnObj.activeSelf);
 		Assert.Equal("300", itemShop.HpSingleEnableBtnObj.GetComponent<UIButtonMessage>().strParam);
 		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// The assistant part: the turret at level 2 (BuildingBase 8912) equips the arrow volley (Item 62500, 100 metal each), the
+	// cure fountain (8921) the cure (62600). The turret's achievement (9602, GameConfig 90) is done, the fountain's (9603,
+	// 30 wins) is not. With two volleys unlocked at level 2 the turret's item may be changed.
+	[Fact]
+	public void TheItemShopShowsTheTurretsAndTheFountainsItems()
+	{
+		StartWith(100);
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 100), ("lordLv", 10)));
+		LobbyNetworkManager.playerCity.FromSFSArray(Arr(CombatTest.Foothold(5, 8912), CombatTest.Foothold(6, 8921)));
+		ISFSObject misc = Misc();
+		misc.PutUtfString("buildEquipItem", "5,62500,6,62600");
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc);
+		PlayerItem.Inst.MaterialFromSFSObject(Obj(("material", Arr(Obj(("itemId", 62500), ("itemCount", 3))))));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 500);
+		Reply("Sc_Achievement", Obj(("doing", new int[0]), ("done", new[] { 9602 }), ("dyndata", "")));
+		UIItemShop itemShop = BuildItemShop();
+
+		OpenWindow(70, itemShop.gameObject);
+		EngineLoop.RunFrames(2);
+		itemShop.OnArrowPlus();
+
+		Assert.True(itemShop.turretUnlock.activeSelf);
+		Assert.False(itemShop.turretLock.activeSelf);
+		Assert.Equal(new[] { "Arrow volley", "Lv.1", "3", "x 1", "100" }, new[] { itemShop.ArrowItemName.text, itemShop.ArrowItemLv.text,
+			itemShop.ArrowItemNum.text, itemShop.ArrowBuyNum.text, itemShop.ArrowCostNumEnable.text });
+		Assert.True(itemShop.ArrowBuyBtnEnable.activeSelf);
+		Assert.True(itemShop.AssistantArrowChangeBtn.activeSelf);
+		Assert.True(itemShop.curefountainLock.activeSelf);
+		Assert.Equal("Win 30 battles to open the cure fountain", itemShop.curefountainUnlockLabel.text);
+		Assert.Equal(new[] { "Healing spring", "0" }, new[] { itemShop.CureItemName.text, itemShop.CureItemNum.text });
+		Assert.False(itemShop.AssistantCureChangeBtn.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+		PlayerAchievement.Inst.done.Clear();
 	}
 
 	[Fact]

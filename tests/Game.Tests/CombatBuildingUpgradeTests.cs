@@ -489,5 +489,6 @@ public class CombatBuildingUpgradeTests : CombatTest
 		Assert.Equal(2, buy.GetInt("buyNum"));
 		Assert.False(skills.WarningObj.activeSelf);
 		Assert.Empty(EngineLoop.Exceptions);
+		LobbyNetworkManager.playerMisc.UpdateBuildEquipItem(string.Empty);
 	}
 }

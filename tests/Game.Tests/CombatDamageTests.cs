@@ -1,3 +1,4 @@
+using System.Reflection;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using VelbeRio.Table;
@@ -272,5 +273,125 @@ public class CombatDamageTests : CombatTest
 		GlobalFunction.ApplyCure(healer, wounded, data, "1000", "0", "0", "0", "0", "0");
 		Assert.Equal(1000f, wounded.HP);
 		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>
+	/// The battle HUD as its prefab is wired: each widget field holds a child of its name (under its own holder), with its
+	/// widget; the turret's and fountain's buttons share the left grid, the control button has its collider and the
+	/// assistant skill shows hold their animation, icon, name and level. Its frame update reads the rest of the prefab, so
+	/// it stands disabled.
+	/// </summary>
+	static UiBattleScene BuildBattleHud()
+	{
+		GameObject hud = new GameObject("BattleUI");
+		hud.SetActive(false);
+		UiBattleScene ui = hud.AddComponent<UiBattleScene>();
+		GameObject leftBtns = Child(hud, "LeftBtns");
+		leftBtns.AddComponent<UIGrid>();
+		foreach (FieldInfo field in typeof(UiBattleScene).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			GameObject holder = field.Name.StartsWith("leftBtns") || field.Name == "leftBtnTurret" ? leftBtns : Child(hud, field.Name + "Holder");
+			if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
+			{
+				GameObject go = Child(holder, field.Name);
+				field.SetValue(ui, field.FieldType == typeof(Transform) ? (object)go.transform : go);
+			}
+			else if (typeof(Component).IsAssignableFrom(field.FieldType))
+			{
+				field.SetValue(ui, Child(holder, field.Name).AddComponent(field.FieldType));
+			}
+		}
+		ui.hideHudInfo = new GameObject[0];
+		ui.controlBtn.AddComponent<BoxCollider>();
+		foreach (WalnutUiStructure show in new[] { ui.buildMyselfAnimWus, ui.buildEnemyAnimWus })
+		{
+			Child(show.gameObject, "anim").AddComponent<Animation>();
+			Child(show.gameObject, "icon").AddComponent<UISprite>();
+			Child(show.gameObject, "name").AddComponent<UILabel>();
+			Child(show.gameObject, "lv").AddComponent<UILabel>();
+		}
+		ui.enabled = false;
+		hud.SetActive(true);
+		return ui;
+	}
+
+	// The territory's turret (BuildingBase 8911) equips the arrow volley (Item 62500: skill 8911, 200 damage to every enemy) and
+	// the cure fountain (8921) the cure (62600: skill 8921, 200 HP to every unit of mine); both achievements (9602, 9603) are
+	// done. The HUD shows both buttons; each sends the item's use and, after the show, the god actor casts the skill.
+	[Fact]
+	public void TheHudsTurretAndFountainButtonsShowAndTheGodActorCastsTheirSkills()
+	{
+		Login();
+		LobbyNetworkManager.playerCity.FromSFSArray(Arr(Foothold(5, 8911), Foothold(6, 8921)));
+		ISFSObject misc = new PlayerMisc().ToSFSObject();
+		misc.PutUtfString("buildEquipItem", "5,62500,6,62600");
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc);
+		SFSArray items = new SFSArray();
+		foreach (int item in new[] { 62500, 62600 })
+		{
+			SFSObject stack = new SFSObject();
+			stack.PutInt("itemId", item);
+			stack.PutInt("itemCount", 3);
+			items.AddSFSObject(stack);
+		}
+		SFSObject materials = new SFSObject();
+		materials.PutSFSArray("material", items);
+		PlayerItem.Inst.MaterialFromSFSObject(materials);
+		SFSObject achievements = new SFSObject();
+		achievements.PutIntArray("doing", new int[0]);
+		achievements.PutIntArray("done", new[] { 9602, 9603 });
+		achievements.PutUtfString("dyndata", string.Empty);
+		Reply("Sc_Achievement", achievements);
+		// My hero and a hurt soldier of mine, two enemies, which the spawner adds to the battle scene as it creates them; their
+		// frame updates would make their HP bars from the HUD's prefab. My hero's AI, whose states are art, stands idle.
+		Spawner.Active.myselfHero = new NwHero();
+		GameObject heroAi = Manager<AiManager>("AiManager");
+		heroAi.GetComponent<AiManager>().enabled = false;
+		Spawner.Active.myselfHeroActor = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF, heroAi);
+		Actor soldier = Spawn(Melee, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		Hit(soldier, soldier, "500", "0", "0", "0", "0", "0");
+		Actor[] enemies = { Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY), Spawn(Target, Global.TAG_ENEMY, Global.LAYER_ENEMY) };
+		enemies[1].Position = new Vector3(5f, 0f, 20f);
+		foreach (Actor actor in new[] { Spawner.Active.myselfHeroActor, soldier, enemies[0], enemies[1] })
+		{
+			actor.enabled = false;
+			BattleScene.Active.AddActorObj(actor.gameObject, actor);
+		}
+		// The scene's god object, as its art carries it: the actor with its managers; the spawner makes it my god actor as the
+		// battle begins.
+		GameObject mesh = new GameObject("GodMesh");
+		mesh.AddComponent<AnimationAndBindViewer>();
+		Actor god = new GameObject("MySelfGod").AddComponent<Actor>();
+		god.m_meshModePrefab = mesh;
+		god.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
+		god.m_eventManagerPrefab = Manager<EventManager>("EventManager");
+		god.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
+		Spawner.Active.MySelfGodObj = god.gameObject;
+		Spawner.Active.CreateGodActor(true, god.gameObject, ref Spawner.Active.MySelfGodActor);
+		UiBattleScene hud = BuildBattleHud();
+		EngineLoop.Tick();
+
+		// The battle process starts the HUD as the battle's scene has loaded.
+		hud.InitUI();
+		Assert.True(hud.leftBtnTurret.activeSelf);
+		Assert.True(hud.leftBtnsCureFountain.activeSelf);
+
+		hud.OnUseArrowSkill();
+		Assert.Equal(62500, SentOnce("Cs_Battle_Consume_Item").GetInt("ItemId"));
+		Assert.Equal("Arrow volley", hud.buildMyselfAnimWus.GetObj<UILabel>("name").text);
+		EngineLoop.RunFrames(120);
+		Assert.Equal(800f, enemies[0].HP, 3);
+		Assert.Equal(800f, enemies[1].HP, 3);
+		Assert.Equal(500f, soldier.HP, 3);
+
+		hud.OnUseSpringSkill();
+		Assert.Equal(new[] { 62500, 62600 }, Sent("Cs_Battle_Consume_Item").ConvertAll(sent => sent.GetInt("ItemId")));
+		EngineLoop.RunFrames(120);
+		Assert.Equal(700f, soldier.HP, 3);
+		Assert.Equal(800f, enemies[0].HP, 3);
+		Assert.Empty(EngineLoop.Exceptions);
+		PlayerAchievement.Inst.done.Clear();
+		LobbyNetworkManager.playerCity.FromSFSArray(new SFSArray());
+		LobbyNetworkManager.playerMisc.UpdateBuildEquipItem(string.Empty);
 	}
 }

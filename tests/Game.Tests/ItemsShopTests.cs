@@ -260,6 +260,8 @@ public class ItemsShopTests : ItemsTestBase
 		Assert.False(itemShop.AssistantCureChangeBtn.activeSelf);
 		Assert.Empty(EngineLoop.Exceptions);
 		PlayerAchievement.Inst.done.Clear();
+		LobbyNetworkManager.playerCity.FromSFSArray(new SFSArray());
+		LobbyNetworkManager.playerMisc.UpdateBuildEquipItem(string.Empty);
 	}
 
 	[Fact]

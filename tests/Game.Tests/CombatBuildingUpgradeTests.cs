@@ -423,8 +423,9 @@ public class CombatBuildingUpgradeTests : CombatTest
 	// 62501 from level 2, bought for 100 metal each.
 	const int Turret = 8911;
 
-	// The turret's upgrade screen offers its assistant skills, which open window 65 on the foothold: the level-2 volley is
-	// listed locked, the level-1 one is equipped, and two of it are bought once the metal covers them.
+	// The turret's use button ("Assistant skills", its use function NodeFunction 8911) opens window 65 on the foothold, and so
+	// does its upgrade screen's assistant skill button: the level-2 volley is listed locked, the level-1 one is equipped, and
+	// two of it are bought once the metal covers them.
 	[Fact]
 	public void TheTurretsAssistantSkillScreenListsEquipsAndBuysItsItems()
 	{
@@ -443,6 +444,10 @@ public class CombatBuildingUpgradeTests : CombatTest
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 150);
 
 		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(5));
+		Assert.Equal("Assistant skills", UiSlgManager.Active.BuildButton_Use.transform.FindChild("Label").GetComponent<UILabel>().text);
+		UiSlgManager.Active.OnButtonUse();
+		Assert.True(UIManager.Active.IsUiActive(UIInfo.UI_AssistTool));
+		UIManager.Active.CloseUI(UIInfo.UI_AssistTool);
 		UiSlgManager.Active.OnButtonLevelUp();
 		Assert.Equal("Turret", upgrade.UpgradeBuildingName.text);
 		Assert.True(upgrade.Button_AssistantSkill.activeSelf);

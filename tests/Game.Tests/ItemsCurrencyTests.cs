@@ -210,4 +210,56 @@ public class ItemsCurrencyTests : ItemsTestBase
 		Assert.Equal(0, sent.GetInt("selectType"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
+
+	// After a climb (floor 3), the day's free reset (GameConfig 60) costs nothing (GameConfig 86's first price) and
+	// is asked of the server; once it is used, the VIP reset left costs 50 gems, and a player short of them is sent
+	// to the gem shop (window 36).
+	[Fact]
+	public void ATowerResetAfterAClimbIsFreeOnceAndThenAsksForGems()
+	{
+		ManagersInScene();
+		StartupStage.GlobalUi();
+		BuildWaitingOverlay();
+		GameObject gemShop = new GameObject("GemShop");
+		gemShop.SetActive(false);
+		HoldWindow(36, gemShop);
+		Global.SetLoginTime(86400 * 3);
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 10)));
+		LobbyNetworkManager.playerAncientTower.FromSFSObject(Obj(("curFloor", 3), ("failHeroList", new int[0]), ("enemyArray", Arr())));
+		// The tower's reset button and its warning (the text, the cost and the buttons) as the prefab wires them.
+		GameObject go = new GameObject("AncientTower");
+		UIAncientTower tower = go.AddComponent<UIAncientTower>();
+		tower.enabled = false;
+		UIButtonMessage reset = Child(go, "Reset").AddComponent<UIButtonMessage>();
+		reset.target = go;
+		reset.functionName = "OnReset";
+		tower.resetWarning = Child(go, "ResetWarning");
+		UILabel text = Child(tower.resetWarning, "Label_Descrip").AddComponent<UILabel>();
+		tower.resetHc = Child(tower.resetWarning, "Cost");
+		tower.resetHcLab = Child(tower.resetHc, "Label").AddComponent<UILabel>();
+		GameObject buttons = Child(tower.resetWarning, "Buttons");
+		buttons.AddComponent<UIGrid>();
+		tower.resetCancelBtn = Child(buttons, "Cancel");
+		tower.resetRewardBtn = Child(buttons, "Reward");
+		UIButtonMessage confirm = Child(buttons, "Confirm").AddComponent<UIButtonMessage>();
+		confirm.target = go;
+		confirm.functionName = "OnResetConfrim";
+
+		reset.OnClick();
+		Assert.True(tower.resetWarning.activeSelf);
+		Assert.Equal("Reset the tower? 1 resets left", text.text);
+		Assert.False(tower.resetHc.activeSelf);
+		confirm.OnClick();
+		Assert.Single(Sent("Cs_AnceintTower_Reset"));
+
+		LobbyNetworkManager.playerAncientTower.FromSFSObject(Obj(("resetNum", 1), ("useResetNum", 1),
+			("resetRecoverTime", 86400 * 4), ("failHeroList", new int[0]), ("enemyArray", Arr())));
+		reset.OnClick();
+		Assert.Equal("Cost 50", tower.resetHcLab.text);
+		Assert.True(tower.resetHc.activeSelf);
+		confirm.OnClick();
+		Assert.Single(Sent("Cs_AnceintTower_Reset"));
+		Assert.True(gemShop.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

@@ -114,7 +114,7 @@ public abstract class ItemsTestBase : GameTest
 	/// package card with the parts a gem, shield or command-point pack fills (tags, price, name, count, icons, buy button, colliders),
 	/// and the result dialog.
 	/// </summary>
-	protected static UiShop BuildShop()
+	internal static UiShop BuildShop()
 	{
 		GameObject go = new GameObject("Shop");
 		go.SetActive(false);
@@ -194,7 +194,7 @@ public abstract class ItemsTestBase : GameTest
 	}
 
 	/// <summary>The cards the shop's package panel shows, in their order.</summary>
-	protected static List<WalnutUiStructure> ShownCards(UiShop shop)
+	internal static List<WalnutUiStructure> ShownCards(UiShop shop)
 	{
 		List<WalnutUiStructure> cards = new List<WalnutUiStructure>();
 		foreach (Transform card in shop.PackagePanelGrid.transform)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -17,6 +18,7 @@ public class SocialActivityTests : SocialTest
 	{
 		LobbyNetworkManager.playerMisc.firstCharge = savedFirstCharge;
 		CombatTest.LeaveMap();
+		StartupStage.Forget();
 		base.Dispose();
 	}
 
@@ -185,5 +187,92 @@ public class SocialActivityTests : SocialTest
 		PushNotificationManager.SendPushRewardRequest(3);
 
 		Assert.Equal(3, Sent("Cs_Push_Reward").GetInt("index"));
+	}
+
+	/// <summary>The chat channel of the global UI as its prefab wires it and the scene leaves it running: the ticker
+	/// with its label, button and animation, the game info list with its row, and the guild, whisper and server chat
+	/// cameras with their lists (one row template per kind).</summary>
+	static UIChannelManager RunningChannel()
+	{
+		UIChannelManager channel = StartupStage.Channel();
+		GameObject go = channel.gameObject;
+		channel.m_labelShortInfo = Child(channel.m_uiShortInfo, "Label").AddComponent<UILabel>();
+		channel.m_buttonShortInfo = Child(channel.m_uiShortInfo, "Button").AddComponent<UIButtonMessage>();
+		channel.m_buttonShortInfo.target = go;
+		channel.m_buttonShortInfo.functionName = "OnShowDetailedInfoUI";
+		channel.m_promptShortInfo = Child(channel.m_uiShortInfo, "Prompt");
+		channel.m_animationShortInfo = channel.m_uiShortInfo.AddComponent<Animation>();
+		channel.m_animationDetail = channel.m_uiDetailedInfo.AddComponent<Animation>();
+		channel.m_inputBoxMessage = Child(channel.m_uiDetailedInfo, "Input").AddComponent<UIInput>();
+		channel.m_buttonSendMessage = Child(channel.m_uiDetailedInfo, "Send");
+		channel.m_checkboxGameInfo = Child(channel.m_uiDetailedInfo, "GameInfoTab").AddComponent<UICheckbox>();
+		channel.m_gameInfoTab = Child(channel.m_uiDetailedInfo, "GameInfo");
+		channel.m_gameInfoList = Child(channel.m_gameInfoTab, "List");
+		channel.m_gameInfoList.AddComponent<UIGrid>();
+		channel.m_gameInfoListItem = Child(channel.m_gameInfoList, "Item");
+		GameObject info = Child(channel.m_gameInfoListItem, "Chat_Info");
+		Child(info, "Chat_Info").AddComponent<UILabel>();
+		Child(info, "Time").AddComponent<UILabel>();
+		channel.m_draggablePanelGameInfo = channel.m_gameInfoTab.AddComponent<UIDraggablePanel>();
+		channel.m_guildTab = Child(channel.m_uiDetailedInfo, "Guild");
+		channel.m_guildCameraRoot = channel.m_guildCamera.gameObject;
+		channel.m_guildList = Child(channel.m_guildCameraRoot, "List");
+		channel.m_guildList.AddComponent<UITable>();
+		channel.m_guildListItem = new List<GameObject>();
+		for (int i = 0; i < (int)UIChannelManager.GuildDataType.Length; i++)
+		{
+			channel.m_guildListItem.Add(Child(channel.m_guildList, "Item" + i));
+		}
+		channel.m_whisperTab = Child(channel.m_uiDetailedInfo, "Whisper");
+		channel.m_whisperCameraRoot = channel.m_whisperCamera.gameObject;
+		channel.m_whisperPrompt = Child(channel.m_whisperTab, "Prompt");
+		channel.m_serverChatTab = Child(channel.m_uiDetailedInfo, "ServerChat");
+		channel.m_serverChatCameraRoot = channel.m_serverChatCamera.gameObject;
+		channel.m_serverChatList = Child(channel.m_serverChatCameraRoot, "List");
+		channel.m_serverChatList.AddComponent<UITable>();
+		channel.m_serverChatListItem = new List<GameObject>();
+		for (int i = 0; i < (int)UIChannelManager.ServerChatDataType.Length; i++)
+		{
+			channel.m_serverChatListItem.Add(Child(channel.m_serverChatList, "Item" + i));
+		}
+		go.SetActive(true);
+		return channel;
+	}
+
+	// An HcBuy activity (Activity 37504: 20% more gems) running when the player logs in: once the territory is
+	// loaded, the channel's ticker tells of its start, its game info list holds that notice once, and the gem tile's
+	// packs show the extra gems (the second pack's 55 gems get 11 more).
+	[Fact]
+	public void AGemBonusRunningAtLoginIsToldOnceInTheChannelAndAddedToTheGemPacks()
+	{
+		// The game started as the start scene starts it, on the login scene.
+		StartupStartScene.Build(true);
+		Assert.True(RunUntil(() => Application.loadedLevelName == Global.LoginScene && !UiLoading.isLoadingUI, 300));
+		UIChannelManager channel = RunningChannel();
+		new GameObject("UIRemindManager").AddComponent<UIRemindManager>();
+		new GameObject("SdkLjManager").AddComponent<SdkLjManager>();
+		// The UI manager that the UI scene holds.
+		new GameObject("UIManager").AddComponent<UIManager>();
+		SFSObject login = LoginTerritoryTests.InitData("Me", 0);
+		login.PutSFSArray("serverActivity", Arr(Obj("type", (int)Global.ActivityType.HcBuy, "index", 1, "tableId", 37504,
+			"startTime", 1699990000, "endTime", 1700090000, "name", "Gem week", "desc", "20% more gems")));
+		login.GetSFSObject("playerMisc").PutBool("firstCharge", true);
+
+		Reply("Sc_Goto_Terr", login);
+		Assert.True(RunUntil(() => !UiLoading.isLoadingUI, 300));
+		EngineLoop.RunFrames(300);
+
+		Assert.Equal("Gem week has begun: 20% more gems", channel.m_labelShortInfo.text);
+		channel.m_buttonShortInfo.OnClick();
+		List<UILabel> rows = new List<UILabel>(channel.m_gameInfoList.GetComponentsInChildren<UILabel>());
+		Assert.Equal(new[] { "Gem week has begun: 20% more gems" }, rows.FindAll(l => l.name == "Chat_Info").ConvertAll(l => l.text));
+		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
+		UiShop shop = ItemsTestBase.BuildShop();
+		OpenWindow(28, shop.gameObject);
+		shop.CategoryPanelItems[(int)UiShop.Category.HardCurrency].GetComponent<UIButtonMessage>().OnClick();
+		EngineLoop.RunFrames(4);
+		WalnutUiStructure pack = ItemsTestBase.ShownCards(shop)[1];
+		Assert.True(pack.GetObj<UILabel>("LabelExtra").gameObject.activeSelf);
+		Assert.Equal("+11 extra", pack.GetObj<UILabel>("LabelExtra").text);
 	}
 }

@@ -566,6 +566,16 @@ namespace UnityEngine
 			return found;
 		}
 
+		// The one-parameter method of that name whose parameter takes the value, among overloads.
+		static MethodInfo FindOverload(Type type, string name, object value)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+						return m;
+			return null;
+		}
+
 		// SendMessage: the named method on every MonoBehaviour of an active object; one parameter takes the value.
 		internal static bool SendMessageTo(GameObject go, string methodName, object value)
 		{
@@ -577,6 +587,8 @@ namespace UnityEngine
 				if (mb.m_Destroyed)
 					continue;
 				MethodInfo m = FindMethod(mb.GetType(), methodName, 1);
+				if (m != null && value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+					m = FindOverload(mb.GetType(), methodName, value) ?? m;
 				object[] args = null;
 				if (m != null && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
 				{

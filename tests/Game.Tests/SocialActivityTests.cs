@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J47 World activities and rankings, J48 Daily sign-in and push reward
+// J40 Medals, J47 World activities and rankings, J48 Daily sign-in and push reward
 public class SocialActivityTests : SocialTest
 {
 	readonly bool savedFirstCharge = LobbyNetworkManager.playerMisc.firstCharge;
@@ -274,5 +274,72 @@ public class SocialActivityTests : SocialTest
 		WalnutUiStructure pack = ItemsTestBase.ShownCards(shop)[1];
 		Assert.True(pack.GetObj<UILabel>("LabelExtra").gameObject.activeSelf);
 		Assert.Equal("+11 extra", pack.GetObj<UILabel>("LabelExtra").text);
+	}
+
+	/// <summary>The medal screen (window 39) as its prefab wires it: the carousel (its camera, turning target, drag
+	/// area and one medal item with its billboard), the class tab of class 20, the three medal slots and the info
+	/// panel.</summary>
+	static UIPlayerMedal BuildMedalScreen()
+	{
+		GameObject go = new GameObject("PlayerMedal");
+		go.SetActive(false);
+		UIPlayerMedal screen = go.AddComponent<UIPlayerMedal>();
+		GameObject root = Child(go, "Medal3Root");
+		UIMedalRoot carousel = screen.medal3Root = root.AddComponent<UIMedalRoot>();
+		carousel.cam = Child(root, "Camera").AddComponent<Camera>();
+		carousel.target = Child(root, "Target");
+		carousel.dragCollision = Child(root, "Drag").AddComponent<UIMedalDragCollision>();
+		GameObject item = Child(carousel.target, "Item");
+		item.AddComponent<UIMedalDragCollision>();
+		item.AddComponent<BoxCollider>();
+		Child(item, "Billboard").AddComponent<NcBillboard>();
+		carousel.medalItem = new[] { item.AddComponent<UIMedalItem>() };
+		UIPlayerMedalIcon icon = Child(go, "Class20").AddComponent<UIPlayerMedalIcon>();
+		icon.checkbox = icon.gameObject.AddComponent<UICheckbox>();
+		icon.gameObject.AddComponent<UIButtonMessage>().strParam = "20";
+		icon.collectRate = Child(icon.gameObject, "Rate").AddComponent<UILabel>();
+		screen.icons = new[] { icon };
+		screen.medals = new UIPlayerMedalSelect[3];
+		for (int i = 0; i < 3; i++)
+		{
+			UIPlayerMedalSelect slot = screen.medals[i] = Child(go, "Medal" + i).AddComponent<UIPlayerMedalSelect>();
+			slot.gameObject.AddComponent<UICheckbox>();
+			UIButtonMessage choose = slot.gameObject.AddComponent<UIButtonMessage>();
+			choose.target = go;
+			choose.functionName = "OnMedalSelect";
+			choose.strParam = i.ToString();
+			slot.bg = Child(slot.gameObject, "Bg").AddComponent<UISprite>();
+			slot.bgCheck = Child(slot.gameObject, "BgCheck").AddComponent<UISprite>();
+		}
+		screen.infoSlider = Child(go, "Slider").AddComponent<UISlider>();
+		screen.infoBadgeRage = Child(go, "Rate").AddComponent<UILabel>();
+		screen.infoBadgeName = Child(go, "BadgeName").AddComponent<UILabel>();
+		screen.infoCurrentLevel = Child(go, "Level").AddComponent<UILabel>();
+		screen.infoUnlockNext = Child(go, "UnlockNext").AddComponent<UILabel>();
+		screen.infoPortrait = Child(go, "Portrait").AddComponent<UISprite>();
+		screen.infoArmyName = Child(go, "ArmyName").AddComponent<UILabel>();
+		return screen;
+	}
+
+	// A player holding the items troop (unit 2801, of class 20) with no medal earned: the medal screen shows the base
+	// medal (MedalPrefab 1) in each slot with its hint, and choosing a slot shows the base medal's model, host art
+	// carrying its billboard, turned to the carousel's camera.
+	[Fact]
+	public void TheMedalScreenShowsTheBaseMedalAndChoosingItShowsItsModel()
+	{
+		Child(CombatTest.HostArt("Art/Medal_Art/Medal_Base"), "Billboard").AddComponent<NcBillboard>();
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Obj("id", (byte)28, "en", (byte)1, "uaid", (short)2801)));
+		UIPlayerMedal screen = BuildMedalScreen();
+
+		OpenWindow(39, screen.gameObject);
+
+		Assert.Equal(new[] { "Icon_MedalBase", "Icon_MedalBase", "Icon_MedalBase" }, System.Array.ConvertAll(screen.medals, m => m.bg.spriteName));
+		Assert.Equal(Global.GetString(19154), screen.infoUnlockNext.text);
+		Assert.Equal(string.Format(Global.GetString(19150), Global.GetString(45)), screen.infoBadgeName.text);
+		screen.medals[2].GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal(Global.GetString(19156), screen.infoUnlockNext.text);
+		UIMedalItem front = screen.medal3Root.medalItem[0];
+		Assert.StartsWith("Medal_Base", front.model.name);
+		Assert.Same(screen.medal3Root.cam, front.billboard.cam);
 	}
 }

@@ -1,8 +1,9 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J47 World activities and rankings, J48 Daily sign-in and push reward
+// J40 Medals, J47 World activities and rankings, J48 Daily sign-in and push reward
 public class SocialActivityTests : SocialTest
 {
 	readonly bool savedFirstCharge = LobbyNetworkManager.playerMisc.firstCharge;
@@ -17,6 +18,7 @@ public class SocialActivityTests : SocialTest
 	{
 		LobbyNetworkManager.playerMisc.firstCharge = savedFirstCharge;
 		CombatTest.LeaveMap();
+		StartupStage.Forget();
 		base.Dispose();
 	}
 
@@ -185,5 +187,159 @@ public class SocialActivityTests : SocialTest
 		PushNotificationManager.SendPushRewardRequest(3);
 
 		Assert.Equal(3, Sent("Cs_Push_Reward").GetInt("index"));
+	}
+
+	/// <summary>The chat channel of the global UI as its prefab wires it and the scene leaves it running: the ticker
+	/// with its label, button and animation, the game info list with its row, and the guild, whisper and server chat
+	/// cameras with their lists (one row template per kind).</summary>
+	static UIChannelManager RunningChannel()
+	{
+		UIChannelManager channel = StartupStage.Channel();
+		GameObject go = channel.gameObject;
+		channel.m_labelShortInfo = Child(channel.m_uiShortInfo, "Label").AddComponent<UILabel>();
+		channel.m_buttonShortInfo = Child(channel.m_uiShortInfo, "Button").AddComponent<UIButtonMessage>();
+		channel.m_buttonShortInfo.target = go;
+		channel.m_buttonShortInfo.functionName = "OnShowDetailedInfoUI";
+		channel.m_promptShortInfo = Child(channel.m_uiShortInfo, "Prompt");
+		channel.m_animationShortInfo = channel.m_uiShortInfo.AddComponent<Animation>();
+		channel.m_animationDetail = channel.m_uiDetailedInfo.AddComponent<Animation>();
+		channel.m_inputBoxMessage = Child(channel.m_uiDetailedInfo, "Input").AddComponent<UIInput>();
+		channel.m_buttonSendMessage = Child(channel.m_uiDetailedInfo, "Send");
+		channel.m_checkboxGameInfo = Child(channel.m_uiDetailedInfo, "GameInfoTab").AddComponent<UICheckbox>();
+		channel.m_gameInfoTab = Child(channel.m_uiDetailedInfo, "GameInfo");
+		channel.m_gameInfoList = Child(channel.m_gameInfoTab, "List");
+		channel.m_gameInfoList.AddComponent<UIGrid>();
+		channel.m_gameInfoListItem = Child(channel.m_gameInfoList, "Item");
+		GameObject info = Child(channel.m_gameInfoListItem, "Chat_Info");
+		Child(info, "Chat_Info").AddComponent<UILabel>();
+		Child(info, "Time").AddComponent<UILabel>();
+		channel.m_draggablePanelGameInfo = channel.m_gameInfoTab.AddComponent<UIDraggablePanel>();
+		channel.m_guildTab = Child(channel.m_uiDetailedInfo, "Guild");
+		channel.m_guildCameraRoot = channel.m_guildCamera.gameObject;
+		channel.m_guildList = Child(channel.m_guildCameraRoot, "List");
+		channel.m_guildList.AddComponent<UITable>();
+		channel.m_guildListItem = new List<GameObject>();
+		for (int i = 0; i < (int)UIChannelManager.GuildDataType.Length; i++)
+		{
+			channel.m_guildListItem.Add(Child(channel.m_guildList, "Item" + i));
+		}
+		channel.m_whisperTab = Child(channel.m_uiDetailedInfo, "Whisper");
+		channel.m_whisperCameraRoot = channel.m_whisperCamera.gameObject;
+		channel.m_whisperPrompt = Child(channel.m_whisperTab, "Prompt");
+		channel.m_serverChatTab = Child(channel.m_uiDetailedInfo, "ServerChat");
+		channel.m_serverChatCameraRoot = channel.m_serverChatCamera.gameObject;
+		channel.m_serverChatList = Child(channel.m_serverChatCameraRoot, "List");
+		channel.m_serverChatList.AddComponent<UITable>();
+		channel.m_serverChatListItem = new List<GameObject>();
+		for (int i = 0; i < (int)UIChannelManager.ServerChatDataType.Length; i++)
+		{
+			channel.m_serverChatListItem.Add(Child(channel.m_serverChatList, "Item" + i));
+		}
+		go.SetActive(true);
+		return channel;
+	}
+
+	// An HcBuy activity (Activity 37504: 20% more gems) running when the player logs in: once the territory is
+	// loaded, the channel's ticker tells of its start, its game info list holds that notice once, and the gem tile's
+	// packs show the extra gems (the second pack's 55 gems get 11 more).
+	[Fact]
+	public void AGemBonusRunningAtLoginIsToldOnceInTheChannelAndAddedToTheGemPacks()
+	{
+		// The game started as the start scene starts it, on the login scene.
+		StartupStartScene.Build(true);
+		Assert.True(RunUntil(() => Application.loadedLevelName == Global.LoginScene && !UiLoading.isLoadingUI, 300));
+		UIChannelManager channel = RunningChannel();
+		new GameObject("UIRemindManager").AddComponent<UIRemindManager>();
+		new GameObject("SdkLjManager").AddComponent<SdkLjManager>();
+		// The UI manager that the UI scene holds.
+		new GameObject("UIManager").AddComponent<UIManager>();
+		SFSObject login = LoginTerritoryTests.InitData("Me", 0);
+		login.PutSFSArray("serverActivity", Arr(Obj("type", (int)Global.ActivityType.HcBuy, "index", 1, "tableId", 37504,
+			"startTime", 1699990000, "endTime", 1700090000, "name", "Gem week", "desc", "20% more gems")));
+		login.GetSFSObject("playerMisc").PutBool("firstCharge", true);
+
+		Reply("Sc_Goto_Terr", login);
+		Assert.True(RunUntil(() => !UiLoading.isLoadingUI, 300));
+		EngineLoop.RunFrames(300);
+
+		Assert.Equal("Gem week has begun: 20% more gems", channel.m_labelShortInfo.text);
+		channel.m_buttonShortInfo.OnClick();
+		List<UILabel> rows = new List<UILabel>(channel.m_gameInfoList.GetComponentsInChildren<UILabel>());
+		Assert.Equal(new[] { "Gem week has begun: 20% more gems" }, rows.FindAll(l => l.name == "Chat_Info").ConvertAll(l => l.text));
+		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
+		UiShop shop = ItemsTestBase.BuildShop();
+		OpenWindow(28, shop.gameObject);
+		shop.CategoryPanelItems[(int)UiShop.Category.HardCurrency].GetComponent<UIButtonMessage>().OnClick();
+		EngineLoop.RunFrames(4);
+		WalnutUiStructure pack = ItemsTestBase.ShownCards(shop)[1];
+		Assert.True(pack.GetObj<UILabel>("LabelExtra").gameObject.activeSelf);
+		Assert.Equal("+11 extra", pack.GetObj<UILabel>("LabelExtra").text);
+	}
+
+	/// <summary>The medal screen (window 39) as its prefab wires it: the carousel (its camera, turning target, drag
+	/// area and one medal item with its billboard), the class tab of class 20, the three medal slots and the info
+	/// panel.</summary>
+	static UIPlayerMedal BuildMedalScreen()
+	{
+		GameObject go = new GameObject("PlayerMedal");
+		go.SetActive(false);
+		UIPlayerMedal screen = go.AddComponent<UIPlayerMedal>();
+		GameObject root = Child(go, "Medal3Root");
+		UIMedalRoot carousel = screen.medal3Root = root.AddComponent<UIMedalRoot>();
+		carousel.cam = Child(root, "Camera").AddComponent<Camera>();
+		carousel.target = Child(root, "Target");
+		carousel.dragCollision = Child(root, "Drag").AddComponent<UIMedalDragCollision>();
+		GameObject item = Child(carousel.target, "Item");
+		item.AddComponent<UIMedalDragCollision>();
+		item.AddComponent<BoxCollider>();
+		Child(item, "Billboard").AddComponent<NcBillboard>();
+		carousel.medalItem = new[] { item.AddComponent<UIMedalItem>() };
+		UIPlayerMedalIcon icon = Child(go, "Class20").AddComponent<UIPlayerMedalIcon>();
+		icon.checkbox = icon.gameObject.AddComponent<UICheckbox>();
+		icon.gameObject.AddComponent<UIButtonMessage>().strParam = "20";
+		icon.collectRate = Child(icon.gameObject, "Rate").AddComponent<UILabel>();
+		screen.icons = new[] { icon };
+		screen.medals = new UIPlayerMedalSelect[3];
+		for (int i = 0; i < 3; i++)
+		{
+			UIPlayerMedalSelect slot = screen.medals[i] = Child(go, "Medal" + i).AddComponent<UIPlayerMedalSelect>();
+			slot.gameObject.AddComponent<UICheckbox>();
+			UIButtonMessage choose = slot.gameObject.AddComponent<UIButtonMessage>();
+			choose.target = go;
+			choose.functionName = "OnMedalSelect";
+			choose.strParam = i.ToString();
+			slot.bg = Child(slot.gameObject, "Bg").AddComponent<UISprite>();
+			slot.bgCheck = Child(slot.gameObject, "BgCheck").AddComponent<UISprite>();
+		}
+		screen.infoSlider = Child(go, "Slider").AddComponent<UISlider>();
+		screen.infoBadgeRage = Child(go, "Rate").AddComponent<UILabel>();
+		screen.infoBadgeName = Child(go, "BadgeName").AddComponent<UILabel>();
+		screen.infoCurrentLevel = Child(go, "Level").AddComponent<UILabel>();
+		screen.infoUnlockNext = Child(go, "UnlockNext").AddComponent<UILabel>();
+		screen.infoPortrait = Child(go, "Portrait").AddComponent<UISprite>();
+		screen.infoArmyName = Child(go, "ArmyName").AddComponent<UILabel>();
+		return screen;
+	}
+
+	// A player holding the items troop (unit 2801, of class 20) with no medal earned: the medal screen shows the base
+	// medal (MedalPrefab 1) in each slot with its hint, and choosing a slot shows the base medal's model, host art
+	// carrying its billboard, turned to the carousel's camera.
+	[Fact]
+	public void TheMedalScreenShowsTheBaseMedalAndChoosingItShowsItsModel()
+	{
+		Child(CombatTest.HostArt("Art/Medal_Art/Medal_Base"), "Billboard").AddComponent<NcBillboard>();
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Obj("id", (byte)28, "en", (byte)1, "uaid", (short)2801)));
+		UIPlayerMedal screen = BuildMedalScreen();
+
+		OpenWindow(39, screen.gameObject);
+
+		Assert.Equal(new[] { "Icon_MedalBase", "Icon_MedalBase", "Icon_MedalBase" }, System.Array.ConvertAll(screen.medals, m => m.bg.spriteName));
+		Assert.Equal(Global.GetString(19154), screen.infoUnlockNext.text);
+		Assert.Equal(string.Format(Global.GetString(19150), Global.GetString(45)), screen.infoBadgeName.text);
+		screen.medals[2].GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal(Global.GetString(19156), screen.infoUnlockNext.text);
+		UIMedalItem front = screen.medal3Root.medalItem[0];
+		Assert.StartsWith("Medal_Base", front.model.name);
+		Assert.Same(screen.medal3Root.cam, front.billboard.cam);
 	}
 }

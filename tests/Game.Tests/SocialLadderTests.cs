@@ -128,4 +128,41 @@ public class SocialLadderTests : SocialTest
 		Assert.Equal(newRank, LobbyNetworkManager.playerLadder.rank);
 		Assert.Equal(rankUp, SlgManager.LadderRankUp);
 	}
+
+	// Arena's brackets are rank 1, ranks 2-10 and rank 11 on, each paying gift 10 (50 gems); GameConfig 102 gives 5
+	// battles a day, 20 honor a win and 5 a loss. The rule panel's labels hold their texts as the prefab does.
+	[Fact]
+	public void TheRuleButtonShowsMyRanksBracketWithItsReward()
+	{
+		LobbyNetworkManager.playerLadder.rank = 7;
+		GameObject go = new GameObject("Ladder");
+		UILadder ladder = go.AddComponent<UILadder>();
+		ladder.rulePanel = Child(go, "Rule");
+		ladder.rulePanel.AddComponent<WalnutUiStructure>();
+		ladder.rulePanel.SetActive(false);
+		UILabel title = Child(ladder.rulePanel, "rewardLabel").AddComponent<UILabel>();
+		title.text = "Rank {0}, bracket {1}";
+		UILabel desc = Child(ladder.rulePanel, "desc").AddComponent<UILabel>();
+		desc.text = "{0} battles a day, {1} honor a win, {2} a loss";
+		GameObject grid = Child(ladder.rulePanel, "rewardGrid");
+		grid.AddComponent<UIGrid>();
+		GameObject cell = Child(grid, "Reward");
+		cell.AddComponent<WalnutUiStructure>();
+		UILabel num = Child(cell, "num").AddComponent<UILabel>();
+		GameObject hc = Child(cell, "hcIcon");
+		Child(cell, "goldIcon");
+		Child(cell, "soulIcon");
+		UIButtonMessage rule = Child(go, "RuleButton").AddComponent<UIButtonMessage>();
+		rule.target = go;
+		rule.functionName = "OnRule";
+
+		rule.OnClick();
+
+		Assert.True(ladder.rulePanel.activeSelf);
+		Assert.Equal("Rank 7, bracket 2 - 10", title.text);
+		Assert.Equal("5 battles a day, 20 honor a win, 5 a loss", desc.text);
+		Assert.Equal(1, grid.transform.childCount);
+		Assert.True(hc.activeSelf);
+		Assert.Equal("50", num.text);
+	}
 }

@@ -18,6 +18,7 @@ public class SocialModesTests : SocialTest
 	readonly bool savedTower = SlgManager.isAncientTowerBattle;
 	readonly bool savedExtraEnemy = SlgManager.isExtraBattle;
 	readonly int savedExtraEnemyId = SlgManager.selExtraEnemyId;
+	readonly List<int> savedTutorials = LobbyNetworkManager.playerMisc.funTutorialState;
 
 	public SocialModesTests()
 	{
@@ -35,7 +36,9 @@ public class SocialModesTests : SocialTest
 
 	public override void Dispose()
 	{
+		StartupStage.Forget();
 		UiLoading.LOAD_SCENE_NAME = savedLoadScene;
+		LobbyNetworkManager.playerMisc.funTutorialState = savedTutorials;
 		LobbyNetworkManager.playerMisc.TutorialProgress = savedStep;
 		SlgManager.Attacker = savedAttacker;
 		SlgManager.BeAttacker = savedBeAttacker;
@@ -92,6 +95,183 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(500, SlgManager.BeAttacker.m_unit_1.unitCount);
 		Assert.Equal(Global.FthOwnerType.Forces_0, SlgManager.BeAttacker.ArmyOwnerType);
 		Assert.True(SlgManager.BeAttacker.IsVirtualArmy);
+	}
+
+	/// <summary>The chain of children named by a '/' path below root, as a prefab nests them (parts already there are reused).</summary>
+	static GameObject At(GameObject root, string path)
+	{
+		GameObject at = root;
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = at.transform.FindChild(name);
+			at = found != null ? found.gameObject : Child(at, name);
+		}
+		return at;
+	}
+
+	static void Parts<T>(GameObject root, params string[] paths) where T : Component
+	{
+		foreach (string path in paths)
+		{
+			At(root, path).AddComponent<T>();
+		}
+	}
+
+	static UIGrid BossGrid(GameObject screen, GameObject table, string name)
+	{
+		UIGrid grid = Child(table, name).AddComponent<UIGrid>();
+		GameObject item = Child(grid.gameObject, "Boss");
+		UIButtonMessage select = item.AddComponent<UIButtonMessage>();
+		select.target = screen;
+		select.functionName = "OnSelBoss";
+		item.AddComponent<UICheckbox>();
+		At(item, "Locked");
+		At(item, "New");
+		At(item, "Edition/VIP");
+		Parts<UISprite>(item, "Portrait/Icon_Portrait", "Edition/Activity/Icon", "Edition/Activity/Icon_shadow");
+		return grid;
+	}
+
+	/// <summary>The boss rush screen as its prefab holds it: the boss grids, the boss info, one army slot and a sword filter.</summary>
+	static UIBossRush BuildBossRush()
+	{
+		GameObject go = new GameObject("BossRush");
+		go.SetActive(false);
+		UIBossRush screen = go.AddComponent<UIBossRush>();
+		screen.cameraUI = Child(go, "Camera").AddComponent<Camera>();
+		screen.RewardDraggablePanel = Child(go, "Rewards").AddComponent<UIDraggablePanel>();
+		At(go, "List").AddComponent<UIDraggablePanel>();
+		GameObject table = At(go, "List/Table");
+		table.AddComponent<UITable>();
+		screen.heroGridUp = BossGrid(go, table, "Up");
+		screen.heroGridLine = Child(table, "Line");
+		screen.heroGridDown = BossGrid(go, table, "Down");
+
+		screen.bossInfo = Child(go, "BossInfo");
+		screen.bossInfo.AddComponent<WalnutUiStructure>();
+		Parts<UISprite>(screen.bossInfo, "portrait", "raceIcon", "unlockActivity", "activityTip/Icon");
+		Parts<UILabel>(screen.bossInfo, "name", "job", "locked/Label", "vipTip/Label", "activityTip/Label");
+		Parts<BoxCollider>(screen.bossInfo, "attackBtn");
+		Parts<UIButtonMessage>(screen.bossInfo, "go/Button");
+		foreach (string part in new[] { "attackBtn/Background_Disable", "unlockAchievement", "unlockVip", "got" })
+		{
+			At(screen.bossInfo, part);
+		}
+		At(screen.bossInfo, "Drops").AddComponent<UIDraggablePanel>();
+		GameObject drop = At(screen.bossInfo, "Drops/equipGrid/Drop");
+		drop.transform.parent.gameObject.AddComponent<UIGrid>();
+		drop.AddComponent<UIButtonMessage>();
+		Parts<UISprite>(drop, "Icon", "BG_Rank/BG_Rank");
+
+		foreach (string part in new[] { "Attack", "Types", "ItemSkill", "RecruitTips", "Command", "UnlockArrow", "AttackArrow1", "AttackArrow2" })
+		{
+			Child(go, part).SetActive(part != "Command");
+		}
+		screen.attackPanel = At(go, "Attack");
+		screen.typePanel = At(go, "Types");
+		screen.itemSkill = At(go, "ItemSkill");
+		screen.armyRecuitTips = At(go, "RecruitTips");
+		// The recruit tip's appear clip, as its art carries it.
+		screen.armyRecuitTips.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, "NvN_Icon_Appear");
+		screen.commandObj = At(go, "Command");
+		screen.unlockArrow = At(go, "UnlockArrow");
+		screen.attackArrow1 = At(go, "AttackArrow1");
+		screen.attackArrow2 = At(go, "AttackArrow2");
+		screen.commandCost = Child(go, "CommandCost").AddComponent<UILabel>();
+		screen.curTypeIcon = At(go, "CurType/Icon").AddComponent<UISprite>();
+
+		GameObject slot = At(screen.attackPanel, "Armies/Army1");
+		slot.transform.parent.gameObject.AddComponent<UIGrid>();
+		slot.AddComponent<UICheckbox>();
+		Parts<UISprite>(slot, "Select/Hero/Icon_Hero", "Select/Troops_Grid/Troop_1/Icon", "Select/Troops_Grid/Troop_2/Icon");
+		Parts<UILabel>(slot, "Select/Hero/Label_LV", "Select/Label_Power", "Suggestion/Label_Good", "Suggestion/Label_Bad");
+		foreach (string troop in new[] { "Troop_1", "Troop_2" })
+		{
+			Parts<UILabel>(slot, "Select/Troops_Grid/" + troop + "/Label_LV", "Select/Troops_Grid/" + troop + "/Label_Number", "Select/Troops_Grid/" + troop + "/Label_Name");
+		}
+		screen.armyGoList.Add(slot);
+
+		UIButtonMessage sword = At(screen.typePanel, "Sword").AddComponent<UIButtonMessage>();
+		sword.target = go;
+		sword.functionName = "OnSelType";
+		sword.strParam = ((int)Global.EquipmentType.Sword).ToString();
+		At(sword.gameObject, "Icon").AddComponent<UISprite>().spriteName = "Icon_Sword";
+		screen.typeBtnList.Add(sword);
+		return screen;
+	}
+
+	static UIButtonMessage Button(UIBossRush screen, string function)
+	{
+		UIButtonMessage button = Child(screen.gameObject, function).AddComponent<UIButtonMessage>();
+		button.target = screen.gameObject;
+		button.functionName = function;
+		return button;
+	}
+
+	static List<string> Shown(UIGrid grid, Func<GameObject, string> read)
+	{
+		List<string> shown = new List<string>();
+		foreach (Transform child in grid.transform)
+		{
+			if (child.gameObject.activeSelf)
+			{
+				shown.Add(read(child.gameObject));
+			}
+		}
+		return shown;
+	}
+
+	// BossRush 9401 opens while the boss rush event names it (its param1) and 9402 after an achievement; both are the
+	// Bandit Chief (unit 30000, portrait icon 8102) and drop the sword 8201 (filter type 3001) with limit stones 62300
+	// or small exp potions 62200 (icons 8500 and 35600). The player has done the screen's tutorials.
+	[Fact]
+	public void TheBossRushScreenListsItsBossesFiltersThemAndAttacksTheChosenOne()
+	{
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(1, 7103) }, CombatTest.Army(1, 1, 0, 0, 0, CombatTest.Hero(7204)));
+		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
+		LobbyNetworkManager.playerMisc.funTutorialState = new List<int> { (int)FeatureTutorial.Type.BossRushUnlock, (int)FeatureTutorial.Type.BossRushAttack };
+		Reply("Sc_Activity_Query", Obj("activities", Arr(Obj("type", (int)Global.ActivityType.BossRush, "index", 1, "startTime", 0, "endTime", int.MaxValue, "param1", "9401"))));
+		StartupStage.Waiting();
+		StartupStage.GlobalUi().enabled = false;
+		UIBossRush screen = BuildBossRush();
+		WalnutUiStructure info = screen.bossInfo.GetComponent<WalnutUiStructure>();
+		UIGrid drops = info.GetObj<UIGrid>("equipGrid");
+
+		OpenWindow(UIInfo.FU_BOSSRUSH, screen.gameObject);
+
+		Assert.Equal(new[] { "9401", "9402" }, Shown(screen.heroGridUp, b => b.GetComponent<UIButtonMessage>().strParam));
+		Assert.Equal(new[] { "Icon_TutorialEnemyHero", "Icon_TutorialEnemyHero" }, Shown(screen.heroGridUp, b => b.transform.FindChild("Portrait/Icon_Portrait").GetComponent<UISprite>().spriteName));
+		Assert.False(screen.heroGridUp.transform.GetChild(0).FindChild("Locked").gameObject.activeSelf);
+		Assert.True(screen.heroGridUp.transform.GetChild(1).FindChild("Locked").gameObject.activeSelf);
+		Assert.Equal("Bandit Chief", info.GetObj<UILabel>("name").text);
+		Assert.Equal("Icon_TutorialEnemyHero", info.GetObj<UISprite>("portrait").spriteName);
+		Assert.Equal(new[] { "Icon_LimitStone" }, Shown(drops, d => d.transform.FindChild("Icon").GetComponent<UISprite>().spriteName).FindAll(n => !string.IsNullOrEmpty(n)));
+		Assert.Equal(2, Shown(drops, d => d.name).Count);
+		Assert.Equal("Open during the boss rush event", info.GetObj<GameObject>("activityTip").transform.FindChild("Label").GetComponent<UILabel>().text);
+
+		// The locked boss shows what opens it.
+		screen.heroGridUp.transform.GetChild(1).GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal("Unlocked by an achievement", info.GetObj<GameObject>("locked").transform.FindChild("Label").GetComponent<UILabel>().text);
+		Assert.False(info.GetObj<Collider>("attackBtn").enabled);
+		Assert.Equal(new[] { "Icon_ExpPotionSmall" }, Shown(drops, d => d.transform.FindChild("Icon").GetComponent<UISprite>().spriteName).FindAll(n => !string.IsNullOrEmpty(n)));
+
+		// The sword filter keeps both bosses above the line and selects the first.
+		screen.typeBtnList[0].OnClick();
+		Assert.Equal("Icon_Sword", screen.curTypeIcon.spriteName);
+		Assert.Equal(new[] { "9401", "9402" }, Shown(screen.heroGridUp, b => b.GetComponent<UIButtonMessage>().strParam));
+		Assert.Empty(Shown(screen.heroGridDown, b => b.name));
+		Assert.False(screen.heroGridLine.activeSelf);
+		Assert.True(info.GetObj<Collider>("attackBtn").enabled);
+
+		// My army 1 has its hero only, so the attack panel also shows the recruit tip.
+		Button(screen, "OpenAttack").OnClick();
+		EngineLoop.Tick();
+		Assert.True(screen.armyRecuitTips.activeSelf);
+		Button(screen, "OnAttack").OnClick();
+
+		ISFSObject sent = Sent("Cs_BossRush_Battle");
+		Assert.Equal(9401, sent.GetInt("bossId"));
+		Assert.Equal(1, sent.GetInt("armyId"));
 	}
 
 	[Fact]

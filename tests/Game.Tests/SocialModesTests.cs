@@ -19,12 +19,14 @@ public class SocialModesTests : SocialTest
 	readonly bool savedExtraEnemy = SlgManager.isExtraBattle;
 	readonly int savedExtraEnemyId = SlgManager.selExtraEnemyId;
 	readonly List<int> savedTutorials = LobbyNetworkManager.playerMisc.funTutorialState;
+	readonly PlayerExtraEnemyData savedMyEnemies = LobbyNetworkManager.playerExtraEnemy;
 
 	public SocialModesTests()
 	{
 		LogIn();
 		SetPlayer("me", "Me");
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+		LobbyNetworkManager.playerExtraEnemy = new PlayerExtraEnemyData();
 		// The client is still on the login scene, so GotoBattleScene stops at its first check: the
 		// battle scene itself needs the scene's managers (DataManager, UIManager, UiLoading).
 		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
@@ -39,6 +41,7 @@ public class SocialModesTests : SocialTest
 		StartupStage.Forget();
 		UiLoading.LOAD_SCENE_NAME = savedLoadScene;
 		LobbyNetworkManager.playerMisc.funTutorialState = savedTutorials;
+		LobbyNetworkManager.playerExtraEnemy = savedMyEnemies;
 		LobbyNetworkManager.playerMisc.TutorialProgress = savedStep;
 		SlgManager.Attacker = savedAttacker;
 		SlgManager.BeAttacker = savedBeAttacker;
@@ -200,10 +203,10 @@ public class SocialModesTests : SocialTest
 		return screen;
 	}
 
-	static UIButtonMessage Button(UIBossRush screen, string function)
+	static UIButtonMessage Button(GameObject screen, string function)
 	{
-		UIButtonMessage button = Child(screen.gameObject, function).AddComponent<UIButtonMessage>();
-		button.target = screen.gameObject;
+		UIButtonMessage button = Child(screen, function).AddComponent<UIButtonMessage>();
+		button.target = screen;
 		button.functionName = function;
 		return button;
 	}
@@ -264,10 +267,10 @@ public class SocialModesTests : SocialTest
 		Assert.True(info.GetObj<Collider>("attackBtn").enabled);
 
 		// My army 1 has its hero only, so the attack panel also shows the recruit tip.
-		Button(screen, "OpenAttack").OnClick();
+		Button(screen.gameObject, "OpenAttack").OnClick();
 		EngineLoop.Tick();
 		Assert.True(screen.armyRecuitTips.activeSelf);
-		Button(screen, "OnAttack").OnClick();
+		Button(screen.gameObject, "OnAttack").OnClick();
 
 		ISFSObject sent = Sent("Cs_BossRush_Battle");
 		Assert.Equal(9401, sent.GetInt("bossId"));
@@ -438,5 +441,155 @@ public class SocialModesTests : SocialTest
 
 		CallInternal("NetworkExtraEnemy", "SendExtraEnemyResult");
 		Assert.Null(typeof(LobbyNetworkManager).Assembly.GetType("NetworkExtraEnemy").GetField("myEnemyResult").GetValue(null));
+	}
+
+	/// <summary>A reward slot as the prefab nests it: the resource icons or the item icon, and the amount.</summary>
+	static void Reward(GameObject row, string name, string group, string item, string num)
+	{
+		foreach (string icon in new[] { "Icon_Coin", "Icon_HC", "Icon_Soul", "Icon_Matel" })
+		{
+			At(row, name + "/" + group + "/" + icon);
+		}
+		Parts<UISprite>(row, name + "/" + item, name + "/" + item.Split('/')[0] + "/BG/BG");
+		Parts<UILabel>(row, name + "/" + num);
+	}
+
+	static GameObject Rows(GameObject parent, string name)
+	{
+		At(parent, name).AddComponent<UIDraggablePanel>();
+		GameObject row = At(parent, name + "/Grid/Row");
+		row.transform.parent.gameObject.AddComponent<UIGrid>();
+		row.AddComponent<WalnutUiStructure>();
+		return row;
+	}
+
+	/// <summary>The extra enemy screen as its prefab holds it: the enemy card, the top list, my rank, the drops and the rules.</summary>
+	static UIExtraEnemy BuildExtraEnemy()
+	{
+		GameObject go = new GameObject("ExtraEnemy");
+		go.SetActive(false);
+		UIExtraEnemy screen = go.AddComponent<UIExtraEnemy>();
+		screen.uicamera = Child(go, "Camera").AddComponent<Camera>();
+		screen.boss = Child(go, "Boss");
+		screen.boss.AddComponent<WalnutUiStructure>();
+		Parts<UILabel>(screen.boss, "level", "name", "createName", "leftTime", "progressNum");
+		Parts<UISprite>(screen.boss, "portrait");
+		Parts<UIButtonMessage>(screen.boss, "Detail");
+		UISlider bar = At(screen.boss, "progressBar").AddComponent<UISlider>();
+		bar.foreground = At(bar.gameObject, "Foreground").transform;
+		At(bar.gameObject, "Background/1_Soldier");
+		At(bar.gameObject, "Background/3_Boss");
+		for (int i = 1; i <= 5; i++)
+		{
+			At(screen.boss, "star" + i + "/Icon_Current");
+			At(screen.boss, "star" + i + "/Icon_Default");
+		}
+		foreach (string part in new[] { "Detail", "BossInfo", "RecruitTips", "Command", "RankList", "DropList", "ToDrop", "ToRank", "Rule", "AttackOn", "AttackCD/Num" })
+		{
+			At(go, part);
+		}
+		screen.detail = At(go, "Detail");
+		screen.bossInfo = At(go, "BossInfo");
+		screen.bossInfo.SetActive(false);
+		screen.armyRecuitTips = At(go, "RecruitTips");
+		screen.commandObj = At(go, "Command");
+		screen.rankListObj = At(go, "RankList");
+		screen.dropListObj = At(go, "DropList");
+		screen.toDropBtn = At(go, "ToDrop");
+		screen.toRankBtn = At(go, "ToRank");
+		screen.ruleObj = At(go, "Rule");
+		screen.attackEnableBtn = At(go, "AttackOn");
+		screen.attackCDBtn = At(go, "AttackCD");
+		At(go, "AttackCD/Num").AddComponent<UILabel>();
+		screen.attackBtn = Child(go, "AttackLabel").AddComponent<UILabel>();
+		screen.attackBtnDetail = Child(go, "AttackDetail").AddComponent<UILabel>();
+		screen.switchGrid = Child(go, "Switch").AddComponent<UIGrid>();
+		screen.switchPage = Child(screen.switchGrid.gameObject, "Page");
+		At(screen.switchPage, "Label").AddComponent<UILabel>();
+		screen.armyGrid = Child(screen.detail, "Armies").AddComponent<UIGrid>();
+		screen.army1 = Child(screen.armyGrid.gameObject, "Army1").AddComponent<UICheckbox>();
+
+		GameObject top = Rows(screen.rankListObj, "Top");
+		screen.topGrid = top.transform.parent.GetComponent<UIGrid>();
+		top.AddComponent<UIButtonMessage>();
+		Parts<UISprite>(top, "portrait");
+		Parts<UILabel>(top, "rankLabel", "Vip/vip", "Vip/Label_noVIP", "name", "killNum");
+		foreach (string part in new[] { "rank1", "rank2", "rank3", "Vip/VIP_Icon", "MyBG", "NormalBG" })
+		{
+			At(top, part);
+		}
+		Reward(top, "reward1", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+		Reward(top, "reward2", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+
+		screen.myRank = Child(screen.rankListObj, "MyRank");
+		screen.myRank.AddComponent<WalnutUiStructure>();
+		Parts<UILabel>(screen.myRank, "Rank/rankLabel", "killNum", "rewardLabel");
+		foreach (string part in new[] { "Rank/rank1", "Rank/rank2", "Rank/rank3", "reward", "notIn" })
+		{
+			At(screen.myRank, part);
+		}
+		Reward(screen.myRank, "reward1", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+		Reward(screen.myRank, "reward2", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+
+		GameObject drop = Rows(screen.dropListObj, "Drops");
+		screen.dropListGrid = drop.transform.parent.GetComponent<UIGrid>();
+		Parts<UISprite>(drop, "icon", "bgRank");
+		Parts<UILabel>(drop, "name", "desc");
+
+		GameObject bracket = Rows(screen.ruleObj, "Brackets");
+		screen.rewardGrid = bracket.transform.parent.GetComponent<UIGrid>();
+		Reward(bracket, "Reward1", "Icon_Group1", "Item1/itemIcon1", "num1");
+		Reward(bracket, "Reward2", "Icon_Group2", "Item2/itemIcon2", "num2");
+		Parts<UILabel>(bracket, "desc");
+		At(bracket, "myBG");
+		At(bracket, "normalBG");
+		return screen;
+	}
+
+	static string Text(GameObject row, string part)
+	{
+		return row.GetComponent<WalnutUiStructure>().GetObj<UILabel>(part).text;
+	}
+
+	// ExtraEnemyGroup 1 is the Marauders (icon 37300) dropping the sword 8201. GameConfig 34/35 name an army of under 100
+	// small, under 500 medium and any larger large; ExtraEnemyBonus pays gift 10 (50 gems) to rank 1, ranks 2-10 and the
+	// ranks from 11 on.
+	[Fact]
+	public void TheExtraEnemyScreenShowsTheEnemyTheTopRewardsMyRankAndTheRuleBrackets()
+	{
+		SFSObject enemy = Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Soldier, 1);
+		enemy.PutInt("groupId", 1);
+		enemy.PutUtfString("createPlayerName", "Ann");
+		enemy.PutIntArray("stageArmyNum", new[] { 100, 200 });
+		enemy.PutInt("curArmyNum", 80);
+		enemy.PutSFSArray("topList", Arr(Obj("uuid", "u1", "playerName", "Ann", "killNum", 30), Obj("uuid", "me", "playerName", "Me", "killNum", 12)));
+		Reply("Sc_ExtraEnemy", Obj("array", Arr(enemy)));
+		Reply("Sc_ExtraEnemy_Update", Obj("playerExtraEnemy", Arr(Obj("uuid", "me", "playerName", "Me", "extraEnemyId", 6, "killNum", 12, "curRank", 2)), "array", Arr()));
+		UIExtraEnemy screen = BuildExtraEnemy();
+		HoldWindow(42, screen.gameObject);
+
+		UIExtraEnemy.Show();
+
+		Assert.Equal("Medium", Text(screen.boss, "level"));
+		Assert.Equal("Marauders", Text(screen.boss, "name"));
+		Assert.Equal("Icon_Marauders", screen.boss.GetComponent<WalnutUiStructure>().GetObj<UISprite>("portrait").spriteName);
+		Assert.Equal("Created by Ann", Text(screen.boss, "createName"));
+		Transform drop = screen.dropListGrid.transform.GetChild(0);
+		Assert.Contains("Iron Sword", Text(drop.gameObject, "name"));
+		Assert.NotNull(Sent("Cs_ExtraEnemy"));
+
+		Button(screen.gameObject, "OnShowRankList").OnClick();
+		Assert.Equal(new[] { "Ann", "Me" }, Shown(screen.topGrid, r => Text(r, "name")));
+		Assert.Equal(new[] { "50", "50" }, Shown(screen.topGrid, r => r.transform.FindChild("reward1/Label_NUM").GetComponent<UILabel>().text));
+		Assert.True(screen.topGrid.transform.GetChild(0).FindChild("reward1/Icon_Group/Icon_HC").gameObject.activeSelf);
+		Assert.Equal("2", Text(screen.myRank, "rankLabel"));
+		Assert.Equal("Ranks 2 - 10", Text(screen.myRank, "rewardLabel"));
+		Assert.Equal("50", screen.myRank.transform.FindChild("reward1/Label_NUM").GetComponent<UILabel>().text);
+
+		Button(screen.gameObject, "OnRule").OnClick();
+		Assert.True(screen.ruleObj.activeSelf);
+		Assert.Equal(new[] { "Rank 1", "Ranks 2 - 10", "Ranks 11 and below" }, Shown(screen.rewardGrid, r => Text(r, "desc")));
+		Assert.Equal(new[] { "50", "50", "50" }, Shown(screen.rewardGrid, r => Text(r, "num1")));
+		Assert.True(screen.rewardGrid.transform.GetChild(1).FindChild("myBG").gameObject.activeSelf);
 	}
 }

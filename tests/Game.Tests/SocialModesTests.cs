@@ -18,12 +18,15 @@ public class SocialModesTests : SocialTest
 	readonly bool savedTower = SlgManager.isAncientTowerBattle;
 	readonly bool savedExtraEnemy = SlgManager.isExtraBattle;
 	readonly int savedExtraEnemyId = SlgManager.selExtraEnemyId;
+	readonly List<int> savedTutorials = LobbyNetworkManager.playerMisc.funTutorialState;
+	readonly PlayerExtraEnemyData savedMyEnemies = LobbyNetworkManager.playerExtraEnemy;
 
 	public SocialModesTests()
 	{
 		LogIn();
 		SetPlayer("me", "Me");
 		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+		LobbyNetworkManager.playerExtraEnemy = new PlayerExtraEnemyData();
 		// The client is still on the login scene, so GotoBattleScene stops at its first check: the
 		// battle scene itself needs the scene's managers (DataManager, UIManager, UiLoading).
 		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
@@ -35,7 +38,10 @@ public class SocialModesTests : SocialTest
 
 	public override void Dispose()
 	{
+		StartupStage.Forget();
 		UiLoading.LOAD_SCENE_NAME = savedLoadScene;
+		LobbyNetworkManager.playerMisc.funTutorialState = savedTutorials;
+		LobbyNetworkManager.playerExtraEnemy = savedMyEnemies;
 		LobbyNetworkManager.playerMisc.TutorialProgress = savedStep;
 		SlgManager.Attacker = savedAttacker;
 		SlgManager.BeAttacker = savedBeAttacker;
@@ -92,6 +98,183 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(500, SlgManager.BeAttacker.m_unit_1.unitCount);
 		Assert.Equal(Global.FthOwnerType.Forces_0, SlgManager.BeAttacker.ArmyOwnerType);
 		Assert.True(SlgManager.BeAttacker.IsVirtualArmy);
+	}
+
+	/// <summary>The chain of children named by a '/' path below root, as a prefab nests them (parts already there are reused).</summary>
+	static GameObject At(GameObject root, string path)
+	{
+		GameObject at = root;
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = at.transform.FindChild(name);
+			at = found != null ? found.gameObject : Child(at, name);
+		}
+		return at;
+	}
+
+	static void Parts<T>(GameObject root, params string[] paths) where T : Component
+	{
+		foreach (string path in paths)
+		{
+			At(root, path).AddComponent<T>();
+		}
+	}
+
+	static UIGrid BossGrid(GameObject screen, GameObject table, string name)
+	{
+		UIGrid grid = Child(table, name).AddComponent<UIGrid>();
+		GameObject item = Child(grid.gameObject, "Boss");
+		UIButtonMessage select = item.AddComponent<UIButtonMessage>();
+		select.target = screen;
+		select.functionName = "OnSelBoss";
+		item.AddComponent<UICheckbox>();
+		At(item, "Locked");
+		At(item, "New");
+		At(item, "Edition/VIP");
+		Parts<UISprite>(item, "Portrait/Icon_Portrait", "Edition/Activity/Icon", "Edition/Activity/Icon_shadow");
+		return grid;
+	}
+
+	/// <summary>The boss rush screen as its prefab holds it: the boss grids, the boss info, one army slot and a sword filter.</summary>
+	static UIBossRush BuildBossRush()
+	{
+		GameObject go = new GameObject("BossRush");
+		go.SetActive(false);
+		UIBossRush screen = go.AddComponent<UIBossRush>();
+		screen.cameraUI = Child(go, "Camera").AddComponent<Camera>();
+		screen.RewardDraggablePanel = Child(go, "Rewards").AddComponent<UIDraggablePanel>();
+		At(go, "List").AddComponent<UIDraggablePanel>();
+		GameObject table = At(go, "List/Table");
+		table.AddComponent<UITable>();
+		screen.heroGridUp = BossGrid(go, table, "Up");
+		screen.heroGridLine = Child(table, "Line");
+		screen.heroGridDown = BossGrid(go, table, "Down");
+
+		screen.bossInfo = Child(go, "BossInfo");
+		screen.bossInfo.AddComponent<WalnutUiStructure>();
+		Parts<UISprite>(screen.bossInfo, "portrait", "raceIcon", "unlockActivity", "activityTip/Icon");
+		Parts<UILabel>(screen.bossInfo, "name", "job", "locked/Label", "vipTip/Label", "activityTip/Label");
+		Parts<BoxCollider>(screen.bossInfo, "attackBtn");
+		Parts<UIButtonMessage>(screen.bossInfo, "go/Button");
+		foreach (string part in new[] { "attackBtn/Background_Disable", "unlockAchievement", "unlockVip", "got" })
+		{
+			At(screen.bossInfo, part);
+		}
+		At(screen.bossInfo, "Drops").AddComponent<UIDraggablePanel>();
+		GameObject drop = At(screen.bossInfo, "Drops/equipGrid/Drop");
+		drop.transform.parent.gameObject.AddComponent<UIGrid>();
+		drop.AddComponent<UIButtonMessage>();
+		Parts<UISprite>(drop, "Icon", "BG_Rank/BG_Rank");
+
+		foreach (string part in new[] { "Attack", "Types", "ItemSkill", "RecruitTips", "Command", "UnlockArrow", "AttackArrow1", "AttackArrow2" })
+		{
+			Child(go, part).SetActive(part != "Command");
+		}
+		screen.attackPanel = At(go, "Attack");
+		screen.typePanel = At(go, "Types");
+		screen.itemSkill = At(go, "ItemSkill");
+		screen.armyRecuitTips = At(go, "RecruitTips");
+		// The recruit tip's appear clip, as its art carries it.
+		screen.armyRecuitTips.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, "NvN_Icon_Appear");
+		screen.commandObj = At(go, "Command");
+		screen.unlockArrow = At(go, "UnlockArrow");
+		screen.attackArrow1 = At(go, "AttackArrow1");
+		screen.attackArrow2 = At(go, "AttackArrow2");
+		screen.commandCost = Child(go, "CommandCost").AddComponent<UILabel>();
+		screen.curTypeIcon = At(go, "CurType/Icon").AddComponent<UISprite>();
+
+		GameObject slot = At(screen.attackPanel, "Armies/Army1");
+		slot.transform.parent.gameObject.AddComponent<UIGrid>();
+		slot.AddComponent<UICheckbox>();
+		Parts<UISprite>(slot, "Select/Hero/Icon_Hero", "Select/Troops_Grid/Troop_1/Icon", "Select/Troops_Grid/Troop_2/Icon");
+		Parts<UILabel>(slot, "Select/Hero/Label_LV", "Select/Label_Power", "Suggestion/Label_Good", "Suggestion/Label_Bad");
+		foreach (string troop in new[] { "Troop_1", "Troop_2" })
+		{
+			Parts<UILabel>(slot, "Select/Troops_Grid/" + troop + "/Label_LV", "Select/Troops_Grid/" + troop + "/Label_Number", "Select/Troops_Grid/" + troop + "/Label_Name");
+		}
+		screen.armyGoList.Add(slot);
+
+		UIButtonMessage sword = At(screen.typePanel, "Sword").AddComponent<UIButtonMessage>();
+		sword.target = go;
+		sword.functionName = "OnSelType";
+		sword.strParam = ((int)Global.EquipmentType.Sword).ToString();
+		At(sword.gameObject, "Icon").AddComponent<UISprite>().spriteName = "Icon_Sword";
+		screen.typeBtnList.Add(sword);
+		return screen;
+	}
+
+	static UIButtonMessage Button(GameObject screen, string function)
+	{
+		UIButtonMessage button = Child(screen, function).AddComponent<UIButtonMessage>();
+		button.target = screen;
+		button.functionName = function;
+		return button;
+	}
+
+	static List<string> Shown(UIGrid grid, Func<GameObject, string> read)
+	{
+		List<string> shown = new List<string>();
+		foreach (Transform child in grid.transform)
+		{
+			if (child.gameObject.activeSelf)
+			{
+				shown.Add(read(child.gameObject));
+			}
+		}
+		return shown;
+	}
+
+	// BossRush 9401 opens while the boss rush event names it (its param1) and 9402 after an achievement; both are the
+	// Bandit Chief (unit 30000, portrait icon 8102) and drop the sword 8201 (filter type 3001) with limit stones 62300
+	// or small exp potions 62200 (icons 8500 and 35600). The player has done the screen's tutorials.
+	[Fact]
+	public void TheBossRushScreenListsItsBossesFiltersThemAndAttacksTheChosenOne()
+	{
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(1, 7103) }, CombatTest.Army(1, 1, 0, 0, 0, CombatTest.Hero(7204)));
+		UiLoading.LOAD_SCENE_NAME = Global.LoginScene;
+		LobbyNetworkManager.playerMisc.funTutorialState = new List<int> { (int)FeatureTutorial.Type.BossRushUnlock, (int)FeatureTutorial.Type.BossRushAttack };
+		Reply("Sc_Activity_Query", Obj("activities", Arr(Obj("type", (int)Global.ActivityType.BossRush, "index", 1, "startTime", 0, "endTime", int.MaxValue, "param1", "9401"))));
+		StartupStage.Waiting();
+		StartupStage.GlobalUi().enabled = false;
+		UIBossRush screen = BuildBossRush();
+		WalnutUiStructure info = screen.bossInfo.GetComponent<WalnutUiStructure>();
+		UIGrid drops = info.GetObj<UIGrid>("equipGrid");
+
+		OpenWindow(UIInfo.FU_BOSSRUSH, screen.gameObject);
+
+		Assert.Equal(new[] { "9401", "9402" }, Shown(screen.heroGridUp, b => b.GetComponent<UIButtonMessage>().strParam));
+		Assert.Equal(new[] { "Icon_TutorialEnemyHero", "Icon_TutorialEnemyHero" }, Shown(screen.heroGridUp, b => b.transform.FindChild("Portrait/Icon_Portrait").GetComponent<UISprite>().spriteName));
+		Assert.False(screen.heroGridUp.transform.GetChild(0).FindChild("Locked").gameObject.activeSelf);
+		Assert.True(screen.heroGridUp.transform.GetChild(1).FindChild("Locked").gameObject.activeSelf);
+		Assert.Equal("Bandit Chief", info.GetObj<UILabel>("name").text);
+		Assert.Equal("Icon_TutorialEnemyHero", info.GetObj<UISprite>("portrait").spriteName);
+		Assert.Equal(new[] { "Icon_LimitStone" }, Shown(drops, d => d.transform.FindChild("Icon").GetComponent<UISprite>().spriteName).FindAll(n => !string.IsNullOrEmpty(n)));
+		Assert.Equal(2, Shown(drops, d => d.name).Count);
+		Assert.Equal("Open during the boss rush event", info.GetObj<GameObject>("activityTip").transform.FindChild("Label").GetComponent<UILabel>().text);
+
+		// The locked boss shows what opens it.
+		screen.heroGridUp.transform.GetChild(1).GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal("Unlocked by an achievement", info.GetObj<GameObject>("locked").transform.FindChild("Label").GetComponent<UILabel>().text);
+		Assert.False(info.GetObj<Collider>("attackBtn").enabled);
+		Assert.Equal(new[] { "Icon_ExpPotionSmall" }, Shown(drops, d => d.transform.FindChild("Icon").GetComponent<UISprite>().spriteName).FindAll(n => !string.IsNullOrEmpty(n)));
+
+		// The sword filter keeps both bosses above the line and selects the first.
+		screen.typeBtnList[0].OnClick();
+		Assert.Equal("Icon_Sword", screen.curTypeIcon.spriteName);
+		Assert.Equal(new[] { "9401", "9402" }, Shown(screen.heroGridUp, b => b.GetComponent<UIButtonMessage>().strParam));
+		Assert.Empty(Shown(screen.heroGridDown, b => b.name));
+		Assert.False(screen.heroGridLine.activeSelf);
+		Assert.True(info.GetObj<Collider>("attackBtn").enabled);
+
+		// My army 1 has its hero only, so the attack panel also shows the recruit tip.
+		Button(screen.gameObject, "OpenAttack").OnClick();
+		EngineLoop.Tick();
+		Assert.True(screen.armyRecuitTips.activeSelf);
+		Button(screen.gameObject, "OnAttack").OnClick();
+
+		ISFSObject sent = Sent("Cs_BossRush_Battle");
+		Assert.Equal(9401, sent.GetInt("bossId"));
+		Assert.Equal(1, sent.GetInt("armyId"));
 	}
 
 	[Fact]
@@ -258,5 +441,155 @@ public class SocialModesTests : SocialTest
 
 		CallInternal("NetworkExtraEnemy", "SendExtraEnemyResult");
 		Assert.Null(typeof(LobbyNetworkManager).Assembly.GetType("NetworkExtraEnemy").GetField("myEnemyResult").GetValue(null));
+	}
+
+	/// <summary>A reward slot as the prefab nests it: the resource icons or the item icon, and the amount.</summary>
+	static void Reward(GameObject row, string name, string group, string item, string num)
+	{
+		foreach (string icon in new[] { "Icon_Coin", "Icon_HC", "Icon_Soul", "Icon_Matel" })
+		{
+			At(row, name + "/" + group + "/" + icon);
+		}
+		Parts<UISprite>(row, name + "/" + item, name + "/" + item.Split('/')[0] + "/BG/BG");
+		Parts<UILabel>(row, name + "/" + num);
+	}
+
+	static GameObject Rows(GameObject parent, string name)
+	{
+		At(parent, name).AddComponent<UIDraggablePanel>();
+		GameObject row = At(parent, name + "/Grid/Row");
+		row.transform.parent.gameObject.AddComponent<UIGrid>();
+		row.AddComponent<WalnutUiStructure>();
+		return row;
+	}
+
+	/// <summary>The extra enemy screen as its prefab holds it: the enemy card, the top list, my rank, the drops and the rules.</summary>
+	static UIExtraEnemy BuildExtraEnemy()
+	{
+		GameObject go = new GameObject("ExtraEnemy");
+		go.SetActive(false);
+		UIExtraEnemy screen = go.AddComponent<UIExtraEnemy>();
+		screen.uicamera = Child(go, "Camera").AddComponent<Camera>();
+		screen.boss = Child(go, "Boss");
+		screen.boss.AddComponent<WalnutUiStructure>();
+		Parts<UILabel>(screen.boss, "level", "name", "createName", "leftTime", "progressNum");
+		Parts<UISprite>(screen.boss, "portrait");
+		Parts<UIButtonMessage>(screen.boss, "Detail");
+		UISlider bar = At(screen.boss, "progressBar").AddComponent<UISlider>();
+		bar.foreground = At(bar.gameObject, "Foreground").transform;
+		At(bar.gameObject, "Background/1_Soldier");
+		At(bar.gameObject, "Background/3_Boss");
+		for (int i = 1; i <= 5; i++)
+		{
+			At(screen.boss, "star" + i + "/Icon_Current");
+			At(screen.boss, "star" + i + "/Icon_Default");
+		}
+		foreach (string part in new[] { "Detail", "BossInfo", "RecruitTips", "Command", "RankList", "DropList", "ToDrop", "ToRank", "Rule", "AttackOn", "AttackCD/Num" })
+		{
+			At(go, part);
+		}
+		screen.detail = At(go, "Detail");
+		screen.bossInfo = At(go, "BossInfo");
+		screen.bossInfo.SetActive(false);
+		screen.armyRecuitTips = At(go, "RecruitTips");
+		screen.commandObj = At(go, "Command");
+		screen.rankListObj = At(go, "RankList");
+		screen.dropListObj = At(go, "DropList");
+		screen.toDropBtn = At(go, "ToDrop");
+		screen.toRankBtn = At(go, "ToRank");
+		screen.ruleObj = At(go, "Rule");
+		screen.attackEnableBtn = At(go, "AttackOn");
+		screen.attackCDBtn = At(go, "AttackCD");
+		At(go, "AttackCD/Num").AddComponent<UILabel>();
+		screen.attackBtn = Child(go, "AttackLabel").AddComponent<UILabel>();
+		screen.attackBtnDetail = Child(go, "AttackDetail").AddComponent<UILabel>();
+		screen.switchGrid = Child(go, "Switch").AddComponent<UIGrid>();
+		screen.switchPage = Child(screen.switchGrid.gameObject, "Page");
+		At(screen.switchPage, "Label").AddComponent<UILabel>();
+		screen.armyGrid = Child(screen.detail, "Armies").AddComponent<UIGrid>();
+		screen.army1 = Child(screen.armyGrid.gameObject, "Army1").AddComponent<UICheckbox>();
+
+		GameObject top = Rows(screen.rankListObj, "Top");
+		screen.topGrid = top.transform.parent.GetComponent<UIGrid>();
+		top.AddComponent<UIButtonMessage>();
+		Parts<UISprite>(top, "portrait");
+		Parts<UILabel>(top, "rankLabel", "Vip/vip", "Vip/Label_noVIP", "name", "killNum");
+		foreach (string part in new[] { "rank1", "rank2", "rank3", "Vip/VIP_Icon", "MyBG", "NormalBG" })
+		{
+			At(top, part);
+		}
+		Reward(top, "reward1", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+		Reward(top, "reward2", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+
+		screen.myRank = Child(screen.rankListObj, "MyRank");
+		screen.myRank.AddComponent<WalnutUiStructure>();
+		Parts<UILabel>(screen.myRank, "Rank/rankLabel", "killNum", "rewardLabel");
+		foreach (string part in new[] { "Rank/rank1", "Rank/rank2", "Rank/rank3", "reward", "notIn" })
+		{
+			At(screen.myRank, part);
+		}
+		Reward(screen.myRank, "reward1", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+		Reward(screen.myRank, "reward2", "Icon_Group", "Icon_Item/Icon", "Label_NUM");
+
+		GameObject drop = Rows(screen.dropListObj, "Drops");
+		screen.dropListGrid = drop.transform.parent.GetComponent<UIGrid>();
+		Parts<UISprite>(drop, "icon", "bgRank");
+		Parts<UILabel>(drop, "name", "desc");
+
+		GameObject bracket = Rows(screen.ruleObj, "Brackets");
+		screen.rewardGrid = bracket.transform.parent.GetComponent<UIGrid>();
+		Reward(bracket, "Reward1", "Icon_Group1", "Item1/itemIcon1", "num1");
+		Reward(bracket, "Reward2", "Icon_Group2", "Item2/itemIcon2", "num2");
+		Parts<UILabel>(bracket, "desc");
+		At(bracket, "myBG");
+		At(bracket, "normalBG");
+		return screen;
+	}
+
+	static string Text(GameObject row, string part)
+	{
+		return row.GetComponent<WalnutUiStructure>().GetObj<UILabel>(part).text;
+	}
+
+	// ExtraEnemyGroup 1 is the Marauders (icon 37300) dropping the sword 8201. GameConfig 34/35 name an army of under 100
+	// small, under 500 medium and any larger large; ExtraEnemyBonus pays gift 10 (50 gems) to rank 1, ranks 2-10 and the
+	// ranks from 11 on.
+	[Fact]
+	public void TheExtraEnemyScreenShowsTheEnemyTheTopRewardsMyRankAndTheRuleBrackets()
+	{
+		SFSObject enemy = Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Soldier, 1);
+		enemy.PutInt("groupId", 1);
+		enemy.PutUtfString("createPlayerName", "Ann");
+		enemy.PutIntArray("stageArmyNum", new[] { 100, 200 });
+		enemy.PutInt("curArmyNum", 80);
+		enemy.PutSFSArray("topList", Arr(Obj("uuid", "u1", "playerName", "Ann", "killNum", 30), Obj("uuid", "me", "playerName", "Me", "killNum", 12)));
+		Reply("Sc_ExtraEnemy", Obj("array", Arr(enemy)));
+		Reply("Sc_ExtraEnemy_Update", Obj("playerExtraEnemy", Arr(Obj("uuid", "me", "playerName", "Me", "extraEnemyId", 6, "killNum", 12, "curRank", 2)), "array", Arr()));
+		UIExtraEnemy screen = BuildExtraEnemy();
+		HoldWindow(42, screen.gameObject);
+
+		UIExtraEnemy.Show();
+
+		Assert.Equal("Medium", Text(screen.boss, "level"));
+		Assert.Equal("Marauders", Text(screen.boss, "name"));
+		Assert.Equal("Icon_Marauders", screen.boss.GetComponent<WalnutUiStructure>().GetObj<UISprite>("portrait").spriteName);
+		Assert.Equal("Created by Ann", Text(screen.boss, "createName"));
+		Transform drop = screen.dropListGrid.transform.GetChild(0);
+		Assert.Contains("Iron Sword", Text(drop.gameObject, "name"));
+		Assert.NotNull(Sent("Cs_ExtraEnemy"));
+
+		Button(screen.gameObject, "OnShowRankList").OnClick();
+		Assert.Equal(new[] { "Ann", "Me" }, Shown(screen.topGrid, r => Text(r, "name")));
+		Assert.Equal(new[] { "50", "50" }, Shown(screen.topGrid, r => r.transform.FindChild("reward1/Label_NUM").GetComponent<UILabel>().text));
+		Assert.True(screen.topGrid.transform.GetChild(0).FindChild("reward1/Icon_Group/Icon_HC").gameObject.activeSelf);
+		Assert.Equal("2", Text(screen.myRank, "rankLabel"));
+		Assert.Equal("Ranks 2 - 10", Text(screen.myRank, "rewardLabel"));
+		Assert.Equal("50", screen.myRank.transform.FindChild("reward1/Label_NUM").GetComponent<UILabel>().text);
+
+		Button(screen.gameObject, "OnRule").OnClick();
+		Assert.True(screen.ruleObj.activeSelf);
+		Assert.Equal(new[] { "Rank 1", "Ranks 2 - 10", "Ranks 11 and below" }, Shown(screen.rewardGrid, r => Text(r, "desc")));
+		Assert.Equal(new[] { "50", "50", "50" }, Shown(screen.rewardGrid, r => Text(r, "num1")));
+		Assert.True(screen.rewardGrid.transform.GetChild(1).FindChild("myBG").gameObject.activeSelf);
 	}
 }

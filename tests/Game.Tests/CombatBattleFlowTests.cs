@@ -138,4 +138,79 @@ public class CombatBattleFlowTests : CombatTest
 		Object.Destroy(scene.gameObject);
 		Assert.Single(Sent("Cs_Battle_End_Awards"));
 	}
+
+	// The HUD's potions, in a battle entered from the map: the god actor casts the potion item's skill (Item 62000 and
+	// 62100's use effect) on my hero, a cure of 30 % of its max HP and 50 SP; each use is sent to the server.
+	[Fact]
+	public void TheHudsPotionsHealMyHeroAndAddItsSp()
+	{
+		Login();
+		ISFSObject hero = Hero(7204);
+		hero.PutInt("prefabId", 8802);
+		hero.PutInt("hp", 1000);
+		EnterTerritory(new[] { Foothold(3, 7101) }, Army(1, 3, 7201, 20, 0, hero));
+		BuildBattleStartObjects();
+		FightBossRush(1);
+		// The battle scene as its start and BeginBattle leave it: the spawner with the god actor of its scene object
+		// and my hero from its actor prefab (art), and the HUD with its potion widgets; the HUD's frame update drives
+		// the rest of its prefab, so it stands disabled and the test runs its potion timers as that update does.
+		new GameObject("DataManager").AddComponent<DataManager>();
+		new GameObject("BattleScene").AddComponent<BattleScene>().BattleInfoPanel = new GameObject("BattleInfo_Panel");
+		GameObject spawnerObj = new GameObject("Spawner");
+		spawnerObj.SetActive(false);
+		Spawner spawner = spawnerObj.AddComponent<Spawner>();
+		Spawner.Active = spawner;
+		spawner.MySelfGodObj = new GameObject("MySelfGod");
+		Actor god = spawner.MySelfGodObj.AddComponent<Actor>();
+		god.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
+		god.m_eventManagerPrefab = Manager<EventManager>("EventManager");
+		spawner.CreateGodActor(true, spawner.MySelfGodObj, ref spawner.MySelfGodActor);
+		ActorArt("Captain");
+		// The hero's model, as its art carries it, with the head point where the cure's number shows.
+		GameObject model = new GameObject("CaptainModel");
+		model.AddComponent<AnimationAndBindViewer>().BoxAndPointList.Add(new BoxAndBindPoint
+			{ type = BoxAndBindPoint.TYPE.POINT, Name = Global.NodeHeadName, go = Child(model, Global.NodeHeadName) });
+		Actor art = ((GameObject)Resources.Load("Actor/Captain")).GetComponent<Actor>();
+		art.m_meshModePrefab = model;
+		// Prefabs are assets, not scene objects: they run no frames.
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		foreach (GameObject prefab in new[] { art.gameObject, model, art.m_actionManagerPrefab, art.m_movementManagerPrefab, art.m_skillManagerPrefab, art.m_aiManagerPrefab, art.m_eventManagerPrefab, art.m_hurtManagerPrefab })
+		{
+			prefab.transform.parent = assets.transform;
+		}
+		Actor myHero = spawner.CreateHeroUnit(new GameObject("MyselfHeroPos"), SlgManager.Attacker.m_newHero, Global.TAG_MYSELF, Global.LAYER_MYSELF, 0).GetComponent<Actor>();
+		spawner.myselfHeroActor = myHero;
+		GameObject hudObj = new GameObject("BattleUI");
+		UiBattleScene hud = hudObj.AddComponent<UiBattleScene>();
+		hud.enabled = false;
+		hud.hpIcon = Child(hudObj, "HpIcon").AddComponent<UISprite>();
+		hud.hpCount = Child(hudObj, "HpCount").AddComponent<UILabel>();
+		hud.hpCD = Child(hudObj, "HpCD").AddComponent<UILabel>();
+		hud.hpCDSlider = Child(hudObj, "HpCDSlider").AddComponent<UISlider>();
+		hud.hpDisable = Child(hudObj, "HpDisable");
+		hud.hpPotionTutorialArrow = Child(hudObj, "HpTutorial");
+		hud.spIcon = Child(hudObj, "SpIcon").AddComponent<UISprite>();
+		hud.spCount = Child(hudObj, "SpCount").AddComponent<UILabel>();
+		hud.spCD = Child(hudObj, "SpCD").AddComponent<UILabel>();
+		hud.spCDSlider = Child(hudObj, "SpCDSlider").AddComponent<UISlider>();
+		hud.spDisable = Child(hudObj, "SpDisable");
+		hud.mpPotionTutorialArrow = Child(hudObj, "SpTutorial");
+		hud.InitHpPoint();
+		hud.InitMpPoint();
+		EngineLoop.Tick();
+		hud.UpdateHpPoint();
+		hud.UpdateMpPoint();
+		Assert.Equal(1000f, myHero.MAX_HP);
+		myHero.HP = 500f;
+		TroopInfo.GetMyselfTroopData().heroData.CurSp = 0;
+
+		hud.OnUseHpPoint();
+		hud.OnUseMpPoint();
+
+		Assert.Equal(800f, myHero.HP);
+		Assert.Equal(50f, TroopInfo.GetMyselfTroopData().heroData.CurSp);
+		Assert.Equal(new[] { 62000, 62100 }, Sent("Cs_Battle_Consume_Item").ConvertAll(s => s.GetInt("ItemId")).ToArray());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

@@ -139,11 +139,28 @@ public class ItemsGachaTests : ItemsTestBase
 		{
 			Child(screen.ObjReward, part);
 		}
+		RewardSlots(WalnutUiStructure.FindPart(screen.ObjReward.transform, "objGrid1"), 1);
+		RewardSlots(WalnutUiStructure.FindPart(screen.ObjReward.transform, "objGrid2"), 10);
+		Child(screen.ObjReward, "lbCost").AddComponent<UILabel>();
+		Child(screen.ObjReward, "lbTenCost").AddComponent<UILabel>();
 		screen.ObjWarning = Child(go, "Warning");
 		screen.chest1ShowBtnArrow = Child(go, "ShowArrow");
 		screen.chest1TenBtnArrow = Child(go, "TenArrow");
 		screen.confirmResultBtnArrow = Child(go, "ConfirmArrow");
 		return screen;
+	}
+
+	/// <summary>A reward grid's slots: each with its count, icon, rank frame and button.</summary>
+	static void RewardSlots(GameObject grid, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			GameObject slot = Child(grid, "item");
+			slot.AddComponent<UIButtonMessage>();
+			Child(slot, "Label_Num").AddComponent<UILabel>();
+			Child(slot, "Item_Icon").AddComponent<UISprite>();
+			Child(Child(slot, "Equip_Frame"), "Equip_Frame").AddComponent<UISprite>();
+		}
 	}
 
 	static string[] Prices(GameObject pay)
@@ -184,6 +201,42 @@ public class ItemsGachaTests : ItemsTestBase
 		ISFSObject sent = SentOnce("Cs_Chest_Gacha");
 		Assert.Equal((int)Global.ChestGachaType.Gold, sent.GetInt("gachaType"));
 		Assert.Equal((int)Global.ChestGachaBuyType.Ten, sent.GetInt("gachaBuyType"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// A gold ten-pull's result: the ten slots show the won items (GachaLotterySetting rows the server names) with their
+	// icons and counts.
+	[Fact]
+	public void AChestsResultShowsTheWonItemsIconsAndCounts()
+	{
+		BuildWaitingOverlay();
+		ManagersInScene();
+		StartupStage.GlobalUi();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 3000), ("lordLv", 1)));
+		PlayerMisc misc = new PlayerMisc();
+		misc.equipSize = 20;
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
+		LobbyNetworkManager.playerGacha.FromSFSObject(Gacha(0, 0));
+		UIChestGacha screen = BuildChestScreen();
+		OpenWindow(48, screen.gameObject);
+		screen.gameObject.SendMessage("OnClickChest", "3");
+		screen.gameObject.SendMessage("ClickGacha3", Global.ChestGachaBuyType.Ten.ToString());
+		Assert.Contains(Sent("Cs_Chest_Gacha"), c => c.Parameters.GetInt("gachaBuyType") == (int)Global.ChestGachaBuyType.Ten);
+		int[] won = { 37001, 37002, 37003, 37004, 37001, 37001, 37002, 37003, 37001, 37002 };
+
+		Reply("Sc_Chest_Gacha", Obj(("gachaType", 3), ("gachaBuyType", (int)Global.ChestGachaBuyType.Ten), ("gachaLotterySettingIDs", won),
+			("pInfo", Obj(("hc", 300)))));
+		EngineLoop.RunFrames(40, 0.05f);
+
+		Transform grid = WalnutUiStructure.FindPart(screen.ObjReward.transform, "objGrid2").transform;
+		string[] shown = new string[grid.childCount];
+		for (int i = 0; i < grid.childCount; i++)
+		{
+			Transform slot = grid.GetChild(i);
+			shown[i] = slot.FindChild("Item_Icon").GetComponent<UISprite>().spriteName + " x" + slot.FindChild("Label_Num").GetComponent<UILabel>().text;
+		}
+		Assert.Equal(new[] { "Icon_HpPotion x1", "Icon_MpPotion x1", "Icon_ExpPotionSmall x3", "Icon_LimitStone x1", "Icon_HpPotion x1",
+			"Icon_HpPotion x1", "Icon_MpPotion x1", "Icon_ExpPotionSmall x3", "Icon_HpPotion x1", "Icon_MpPotion x1" }, shown);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -44,6 +44,7 @@ public abstract class CombatTest : GameTest
 			DebugController.Inst.IsLocalServer = s_wasLocalServer;
 		}
 		LeaveMap();
+		SlgManager.ClearBattleMark();
 		SlgManager.Attacker = null;
 		SlgManager.BeAttacker = null;
 		UiLoading.LOAD_SCENE_NAME = string.Empty;

@@ -152,50 +152,25 @@ public class CombatBattleFlowTests : CombatTest
 		BuildBattleStartObjects();
 		FightBossRush(1);
 		// The battle scene as its start and BeginBattle leave it: the spawner with the god actor of its scene object
-		// and my hero from its actor prefab (art), and the HUD with its potion widgets; the HUD's frame update drives
-		// the rest of its prefab, so it stands disabled and the test runs its potion timers as that update does.
+		// and my hero from its actor prefab (art), and the HUD; the HUD's frame update drives the rest of its prefab,
+		// so it stands disabled and the test runs its potion timers as that update does.
 		new GameObject("DataManager").AddComponent<DataManager>();
 		new GameObject("BattleScene").AddComponent<BattleScene>().BattleInfoPanel = new GameObject("BattleInfo_Panel");
 		GameObject spawnerObj = new GameObject("Spawner");
 		spawnerObj.SetActive(false);
 		Spawner spawner = spawnerObj.AddComponent<Spawner>();
 		Spawner.Active = spawner;
-		spawner.MySelfGodObj = new GameObject("MySelfGod");
-		Actor god = spawner.MySelfGodObj.AddComponent<Actor>();
-		god.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
-		god.m_eventManagerPrefab = Manager<EventManager>("EventManager");
-		spawner.CreateGodActor(true, spawner.MySelfGodObj, ref spawner.MySelfGodActor);
-		ActorArt("Captain");
+		MyGod(spawner);
 		// The hero's model, as its art carries it, with the head point where the cure's number shows.
+		Actor art = ActorArt("Captain");
 		GameObject model = new GameObject("CaptainModel");
 		model.AddComponent<AnimationAndBindViewer>().BoxAndPointList.Add(new BoxAndBindPoint
 			{ type = BoxAndBindPoint.TYPE.POINT, Name = Global.NodeHeadName, go = Child(model, Global.NodeHeadName) });
-		Actor art = ((GameObject)Resources.Load("Actor/Captain")).GetComponent<Actor>();
+		model.transform.parent = art.transform.parent;
 		art.m_meshModePrefab = model;
-		// Prefabs are assets, not scene objects: they run no frames.
-		GameObject assets = new GameObject("Assets");
-		assets.SetActive(false);
-		foreach (GameObject prefab in new[] { art.gameObject, model, art.m_actionManagerPrefab, art.m_movementManagerPrefab, art.m_skillManagerPrefab, art.m_aiManagerPrefab, art.m_eventManagerPrefab, art.m_hurtManagerPrefab })
-		{
-			prefab.transform.parent = assets.transform;
-		}
 		Actor myHero = spawner.CreateHeroUnit(new GameObject("MyselfHeroPos"), SlgManager.Attacker.m_newHero, Global.TAG_MYSELF, Global.LAYER_MYSELF, 0).GetComponent<Actor>();
 		spawner.myselfHeroActor = myHero;
-		GameObject hudObj = new GameObject("BattleUI");
-		UiBattleScene hud = hudObj.AddComponent<UiBattleScene>();
-		hud.enabled = false;
-		hud.hpIcon = Child(hudObj, "HpIcon").AddComponent<UISprite>();
-		hud.hpCount = Child(hudObj, "HpCount").AddComponent<UILabel>();
-		hud.hpCD = Child(hudObj, "HpCD").AddComponent<UILabel>();
-		hud.hpCDSlider = Child(hudObj, "HpCDSlider").AddComponent<UISlider>();
-		hud.hpDisable = Child(hudObj, "HpDisable");
-		hud.hpPotionTutorialArrow = Child(hudObj, "HpTutorial");
-		hud.spIcon = Child(hudObj, "SpIcon").AddComponent<UISprite>();
-		hud.spCount = Child(hudObj, "SpCount").AddComponent<UILabel>();
-		hud.spCD = Child(hudObj, "SpCD").AddComponent<UILabel>();
-		hud.spCDSlider = Child(hudObj, "SpCDSlider").AddComponent<UISlider>();
-		hud.spDisable = Child(hudObj, "SpDisable");
-		hud.mpPotionTutorialArrow = Child(hudObj, "SpTutorial");
+		UiBattleScene hud = BuildBattleHud();
 		hud.InitHpPoint();
 		hud.InitMpPoint();
 		EngineLoop.Tick();

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using VelbeRio.Table;
@@ -275,46 +274,6 @@ public class CombatDamageTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	/// <summary>
-	/// The battle HUD as its prefab is wired: each widget field holds a child of its name (under its own holder), with its
-	/// widget; the turret's and fountain's buttons share the left grid, the control button has its collider and the
-	/// assistant skill shows hold their animation, icon, name and level. Its frame update reads the rest of the prefab, so
-	/// it stands disabled.
-	/// </summary>
-	static UiBattleScene BuildBattleHud()
-	{
-		GameObject hud = new GameObject("BattleUI");
-		hud.SetActive(false);
-		UiBattleScene ui = hud.AddComponent<UiBattleScene>();
-		GameObject leftBtns = Child(hud, "LeftBtns");
-		leftBtns.AddComponent<UIGrid>();
-		foreach (FieldInfo field in typeof(UiBattleScene).GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			GameObject holder = field.Name.StartsWith("leftBtns") || field.Name == "leftBtnTurret" ? leftBtns : Child(hud, field.Name + "Holder");
-			if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
-			{
-				GameObject go = Child(holder, field.Name);
-				field.SetValue(ui, field.FieldType == typeof(Transform) ? (object)go.transform : go);
-			}
-			else if (typeof(Component).IsAssignableFrom(field.FieldType))
-			{
-				field.SetValue(ui, Child(holder, field.Name).AddComponent(field.FieldType));
-			}
-		}
-		ui.hideHudInfo = new GameObject[0];
-		ui.controlBtn.AddComponent<BoxCollider>();
-		foreach (WalnutUiStructure show in new[] { ui.buildMyselfAnimWus, ui.buildEnemyAnimWus })
-		{
-			Child(show.gameObject, "anim").AddComponent<Animation>();
-			Child(show.gameObject, "icon").AddComponent<UISprite>();
-			Child(show.gameObject, "name").AddComponent<UILabel>();
-			Child(show.gameObject, "lv").AddComponent<UILabel>();
-		}
-		ui.enabled = false;
-		hud.SetActive(true);
-		return ui;
-	}
-
 	// The territory's turret (BuildingBase 8911) equips the arrow volley (Item 62500: skill 8911, 200 damage to every enemy) and
 	// the cure fountain (8921) the cure (62600: skill 8921, 200 HP to every unit of mine); both achievements (9602, 9603) are
 	// done. The HUD shows both buttons; each sends the item's use and, after the show, the god actor casts the skill.
@@ -357,17 +316,7 @@ public class CombatDamageTests : CombatTest
 			actor.enabled = false;
 			BattleScene.Active.AddActorObj(actor.gameObject, actor);
 		}
-		// The scene's god object, as its art carries it: the actor with its managers; the spawner makes it my god actor as the
-		// battle begins.
-		GameObject mesh = new GameObject("GodMesh");
-		mesh.AddComponent<AnimationAndBindViewer>();
-		Actor god = new GameObject("MySelfGod").AddComponent<Actor>();
-		god.m_meshModePrefab = mesh;
-		god.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
-		god.m_eventManagerPrefab = Manager<EventManager>("EventManager");
-		god.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
-		Spawner.Active.MySelfGodObj = god.gameObject;
-		Spawner.Active.CreateGodActor(true, god.gameObject, ref Spawner.Active.MySelfGodActor);
+		MyGod(Spawner.Active);
 		UiBattleScene hud = BuildBattleHud();
 		EngineLoop.Tick();
 

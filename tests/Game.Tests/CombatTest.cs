@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -461,8 +462,8 @@ public abstract class CombatTest : GameTest
 	}
 
 	/// <summary>The actor prefab that the host holds at Actor/name, with the actor and the manager prefabs that the art
-	/// carries.</summary>
-	internal static void ActorArt(string name)
+	/// carries. Prefabs are assets, not scene objects: they stand under an inactive holder and run no frames.</summary>
+	internal static Actor ActorArt(string name)
 	{
 		Actor actor = HostArt("Actor/" + name).AddComponent<Actor>();
 		actor.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
@@ -471,6 +472,69 @@ public abstract class CombatTest : GameTest
 		actor.m_aiManagerPrefab = Manager<AiManager>("AiManager");
 		actor.m_eventManagerPrefab = Manager<EventManager>("EventManager");
 		actor.m_hurtManagerPrefab = Manager<HurtManager>("HurtManager");
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		foreach (GameObject prefab in new[] { actor.gameObject, actor.m_actionManagerPrefab, actor.m_movementManagerPrefab,
+			actor.m_skillManagerPrefab, actor.m_aiManagerPrefab, actor.m_eventManagerPrefab, actor.m_hurtManagerPrefab })
+		{
+			prefab.transform.parent = assets.transform;
+		}
+		return actor;
+	}
+
+	/// <summary>
+	/// The battle HUD as its prefab is wired: each widget field holds a child of its name (under its own holder), with its
+	/// widget; the turret's and fountain's buttons share the left grid, the control button has its collider and the
+	/// assistant skill shows hold their animation, icon, name and level. Its frame update reads the rest of the prefab, so
+	/// it stands disabled.
+	/// </summary>
+	internal static UiBattleScene BuildBattleHud()
+	{
+		GameObject hud = new GameObject("BattleUI");
+		hud.SetActive(false);
+		UiBattleScene ui = hud.AddComponent<UiBattleScene>();
+		GameObject leftBtns = Child(hud, "LeftBtns");
+		leftBtns.AddComponent<UIGrid>();
+		foreach (FieldInfo field in typeof(UiBattleScene).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			GameObject holder = field.Name.StartsWith("leftBtns") || field.Name == "leftBtnTurret" ? leftBtns : Child(hud, field.Name + "Holder");
+			if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
+			{
+				GameObject go = Child(holder, field.Name);
+				field.SetValue(ui, field.FieldType == typeof(Transform) ? (object)go.transform : go);
+			}
+			else if (typeof(Component).IsAssignableFrom(field.FieldType))
+			{
+				field.SetValue(ui, Child(holder, field.Name).AddComponent(field.FieldType));
+			}
+		}
+		ui.hideHudInfo = new GameObject[0];
+		ui.controlBtn.AddComponent<BoxCollider>();
+		foreach (WalnutUiStructure show in new[] { ui.buildMyselfAnimWus, ui.buildEnemyAnimWus })
+		{
+			Child(show.gameObject, "anim").AddComponent<Animation>();
+			Child(show.gameObject, "icon").AddComponent<UISprite>();
+			Child(show.gameObject, "name").AddComponent<UILabel>();
+			Child(show.gameObject, "lv").AddComponent<UILabel>();
+		}
+		ui.enabled = false;
+		hud.SetActive(true);
+		return ui;
+	}
+
+	/// <summary>The scene's god object, as its art carries it: the actor with its mesh and managers; the spawner makes it my god
+	/// actor as the battle begins.</summary>
+	internal static void MyGod(Spawner spawner)
+	{
+		GameObject mesh = new GameObject("GodMesh");
+		mesh.AddComponent<AnimationAndBindViewer>();
+		Actor god = new GameObject("MySelfGod").AddComponent<Actor>();
+		god.m_meshModePrefab = mesh;
+		god.m_skillManagerPrefab = Manager<SkillManager>("SkillManager");
+		god.m_eventManagerPrefab = Manager<EventManager>("EventManager");
+		god.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
+		spawner.MySelfGodObj = god.gameObject;
+		spawner.CreateGodActor(true, god.gameObject, ref spawner.MySelfGodActor);
 	}
 
 	/// <summary>A manager prefab: an object with that manager.</summary>

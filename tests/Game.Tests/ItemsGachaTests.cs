@@ -163,6 +163,22 @@ public class ItemsGachaTests : ItemsTestBase
 		}
 	}
 
+	/// <summary>The chest screen opened for a lord of level 1 with 3000 gems, room for 20 pieces and no chest drawn.</summary>
+	static UIChestGacha OpenChestScreen()
+	{
+		BuildWaitingOverlay();
+		ManagersInScene();
+		StartupStage.GlobalUi();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 3000), ("lordLv", 1)));
+		PlayerMisc misc = new PlayerMisc();
+		misc.equipSize = 20;
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
+		LobbyNetworkManager.playerGacha.FromSFSObject(Gacha(0, 0));
+		UIChestGacha screen = BuildChestScreen();
+		OpenWindow(48, screen.gameObject);
+		return screen;
+	}
+
 	static string[] Prices(GameObject pay)
 	{
 		WalnutUiStructure parts = pay.GetComponent<WalnutUiStructure>();
@@ -175,15 +191,7 @@ public class ItemsGachaTests : ItemsTestBase
 	[Fact]
 	public void EachChestShowsItsPricesAndAGoldTenPullIsSent()
 	{
-		BuildWaitingOverlay();
-		StartupStage.GlobalUi();
-		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 3000), ("lordLv", 1)));
-		PlayerMisc misc = new PlayerMisc();
-		misc.equipSize = 20;
-		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
-		LobbyNetworkManager.playerGacha.FromSFSObject(Gacha(0, 0));
-		UIChestGacha screen = BuildChestScreen();
-		OpenWindow(48, screen.gameObject);
+		UIChestGacha screen = OpenChestScreen();
 		// The screen asks for the cooldowns as it opens; only what the buttons send is looked at.
 		EngineLoop.RunFrames(2);
 		StandInServer.Reset();
@@ -209,16 +217,7 @@ public class ItemsGachaTests : ItemsTestBase
 	[Fact]
 	public void AChestsResultShowsTheWonItemsIconsAndCounts()
 	{
-		BuildWaitingOverlay();
-		ManagersInScene();
-		StartupStage.GlobalUi();
-		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", 3000), ("lordLv", 1)));
-		PlayerMisc misc = new PlayerMisc();
-		misc.equipSize = 20;
-		LobbyNetworkManager.playerMisc.FromSFSObject(misc.ToSFSObject());
-		LobbyNetworkManager.playerGacha.FromSFSObject(Gacha(0, 0));
-		UIChestGacha screen = BuildChestScreen();
-		OpenWindow(48, screen.gameObject);
+		UIChestGacha screen = OpenChestScreen();
 		screen.gameObject.SendMessage("OnClickChest", "3");
 		screen.gameObject.SendMessage("ClickGacha3", Global.ChestGachaBuyType.Ten.ToString());
 		Assert.Contains(Sent("Cs_Chest_Gacha"), c => c.Parameters.GetInt("gachaBuyType") == (int)Global.ChestGachaBuyType.Ten);

@@ -212,9 +212,14 @@ public class ItemsEquipTests : ItemsTestBase
 		return holder.GetComponent<WalnutUiStructure>().GetObj<T>(name);
 	}
 
-	static string WarningContent()
+	// The screen's action with too little of a resource: the exchange dialog offers the shortfall and nothing is sent.
+	static void RefusedWithTheOffer(UIEquipment screen, string action, string offer, string cmd)
 	{
-		return UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/Label_Content").GetComponent<UILabel>().text;
+		screen.gameObject.SendMessage(action);
+		EngineLoop.RunFrames(2);
+		Assert.True(StartupStage.DialogShows("Quick_Buy"));
+		Assert.EndsWith("\n" + offer, UIGlobalManager.Active.transform.FindChild("Warning(Clone)/Camera/Warning/Label_Content").GetComponent<UILabel>().text);
+		Assert.Empty(Sent(cmd));
 	}
 
 	// Strengthening sw-1 (white, level 1) with a white level-1 piece: the material gives 100 exp (EquipmentProvideExp 1)
@@ -237,11 +242,7 @@ public class ItemsEquipTests : ItemsTestBase
 		Assert.Equal("50", Part<UILabel>(screen.Obj_Strengthen, "costGold").text);
 		Assert.StartsWith("10.0 [00ff00]+", Part<UILabel>(screen.Obj_Strengthen, "maiPropValue").text);
 
-		screen.gameObject.SendMessage("StrengthenItem");
-		EngineLoop.RunFrames(2);
-		Assert.True(StartupStage.DialogShows("Quick_Buy"));
-		Assert.EndsWith("\n40 " + Global.GetString(9311), WarningContent());
-		Assert.Empty(Sent("Cs_EquipEnforce"));
+		RefusedWithTheOffer(screen, "StrengthenItem", "40 " + Global.GetString(9311), "Cs_EquipEnforce");
 
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 1000);
 		screen.gameObject.SendMessage("StrengthenItem");
@@ -289,11 +290,7 @@ public class ItemsEquipTests : ItemsTestBase
 		Assert.Equal("750", Part<UILabel>(screen.Obj_Refine, "needMetal").text);
 		Assert.Equal("01:00:00", Part<UILabel>(screen.Obj_Refine, "needTime").text);
 
-		screen.gameObject.SendMessage("BeginRefineEquip");
-		EngineLoop.RunFrames(2);
-		Assert.True(StartupStage.DialogShows("Quick_Buy"));
-		Assert.EndsWith("\n650 " + Global.GetString(9314), WarningContent());
-		Assert.Empty(Sent("Cs_Equip_Refine"));
+		RefusedWithTheOffer(screen, "BeginRefineEquip", "650 " + Global.GetString(9314), "Cs_Equip_Refine");
 
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.METAL, 1000);
 		screen.gameObject.SendMessage("BeginRefineEquip");

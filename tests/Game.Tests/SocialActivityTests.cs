@@ -322,8 +322,8 @@ public class SocialActivityTests : SocialTest
 	}
 
 	// A player holding the items troop (unit 2801, of class 20) with no medal earned: the medal screen shows the base
-	// medal (MedalPrefab 1) in each slot with its hint, and choosing a slot shows the base medal's model, host art
-	// carrying its billboard, turned to the carousel's camera.
+	// medal (MedalPrefab 1) in each slot with its hint and the class's badge name, and choosing a slot shows the base
+	// medal's model, host art carrying its billboard, turned to the carousel's camera.
 	[Fact]
 	public void TheMedalScreenShowsTheBaseMedalAndChoosingItShowsItsModel()
 	{
@@ -335,7 +335,7 @@ public class SocialActivityTests : SocialTest
 
 		Assert.Equal(new[] { "Icon_MedalBase", "Icon_MedalBase", "Icon_MedalBase" }, System.Array.ConvertAll(screen.medals, m => m.bg.spriteName));
 		Assert.Equal(Global.GetString(19154), screen.infoUnlockNext.text);
-		Assert.Equal(string.Format(Global.GetString(19150), Global.GetString(45)), screen.infoBadgeName.text);
+		Assert.Equal("Dwarf badge", screen.infoBadgeName.text);
 		screen.medals[2].GetComponent<UIButtonMessage>().OnClick();
 		Assert.Equal(Global.GetString(19156), screen.infoUnlockNext.text);
 		UIMedalItem front = screen.medal3Root.medalItem[0];

@@ -239,13 +239,11 @@ public class SocialActivityTests : SocialTest
 		return channel;
 	}
 
-	// An HcBuy activity (Activity 37504: 20% more gems) running when the player logs in: once the territory is
-	// loaded, the channel's ticker tells of its start, its game info list holds that notice once, and the gem tile's
-	// packs show the extra gems (the second pack's 55 gems get 11 more).
-	[Fact]
-	public void AGemBonusRunningAtLoginIsToldOnceInTheChannelAndAddedToTheGemPacks()
+	/// <summary>The game started as the start scene starts it, on the login scene, with the running channel, then the
+	/// territory's login whose server activities hold the one activity (table row tableId) running since before the
+	/// login; runs 300 frames after the load.</summary>
+	static UIChannelManager LogInWithActivity(Global.ActivityType type, int tableId, string name, string desc)
 	{
-		// The game started as the start scene starts it, on the login scene.
 		StartupStartScene.Build(true);
 		Assert.True(RunUntil(() => Application.loadedLevelName == Global.LoginScene && !UiLoading.isLoadingUI, 300));
 		UIChannelManager channel = RunningChannel();
@@ -254,18 +252,34 @@ public class SocialActivityTests : SocialTest
 		// The UI manager that the UI scene holds.
 		new GameObject("UIManager").AddComponent<UIManager>();
 		SFSObject login = LoginTerritoryTests.InitData("Me", 0);
-		login.PutSFSArray("serverActivity", Arr(Obj("type", (int)Global.ActivityType.HcBuy, "index", 1, "tableId", 37504,
-			"startTime", 1699990000, "endTime", 1700090000, "name", "Gem week", "desc", "20% more gems")));
+		login.PutSFSArray("serverActivity", Arr(Obj("type", (int)type, "index", 1, "tableId", tableId,
+			"startTime", 1699990000, "endTime", 1700090000, "name", name, "desc", desc)));
 		login.GetSFSObject("playerMisc").PutBool("firstCharge", true);
 
 		Reply("Sc_Goto_Terr", login);
 		Assert.True(RunUntil(() => !UiLoading.isLoadingUI, 300));
 		EngineLoop.RunFrames(300);
+		return channel;
+	}
 
-		Assert.Equal("Gem week has begun: 20% more gems", channel.m_labelShortInfo.text);
+	/// <summary>The channel's game info list as its ticker's button opens it.</summary>
+	static List<string> GameInfoRows(UIChannelManager channel)
+	{
 		channel.m_buttonShortInfo.OnClick();
 		List<UILabel> rows = new List<UILabel>(channel.m_gameInfoList.GetComponentsInChildren<UILabel>());
-		Assert.Equal(new[] { "Gem week has begun: 20% more gems" }, rows.FindAll(l => l.name == "Chat_Info").ConvertAll(l => l.text));
+		return rows.FindAll(l => l.name == "Chat_Info").ConvertAll(l => l.text);
+	}
+
+	// An HcBuy activity (Activity 37504: 20% more gems) running when the player logs in: once the territory is
+	// loaded, the channel's ticker tells of its start, its game info list holds that notice once, and the gem tile's
+	// packs show the extra gems (the second pack's 55 gems get 11 more).
+	[Fact]
+	public void AGemBonusRunningAtLoginIsToldOnceInTheChannelAndAddedToTheGemPacks()
+	{
+		UIChannelManager channel = LogInWithActivity(Global.ActivityType.HcBuy, 37504, "Gem week", "20% more gems");
+
+		Assert.Equal("Gem week has begun: 20% more gems", channel.m_labelShortInfo.text);
+		Assert.Equal(new[] { "Gem week has begun: 20% more gems" }, GameInfoRows(channel));
 		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
 		UiShop shop = ItemsTestBase.BuildShop();
 		OpenWindow(28, shop.gameObject);
@@ -274,6 +288,21 @@ public class SocialActivityTests : SocialTest
 		WalnutUiStructure pack = ItemsTestBase.ShownCards(shop)[1];
 		Assert.True(pack.GetObj<UILabel>("LabelExtra").gameObject.activeSelf);
 		Assert.Equal("+11 extra", pack.GetObj<UILabel>("LabelExtra").text);
+	}
+
+	// A boss rush event (BossRush, Activity 37510) running when the player logs in: the channel's ticker tells of its
+	// start, its game info list holds that notice once, and the frames after it run with nothing thrown, as the
+	// channel reads the event's Activity row on each frame.
+	[Fact]
+	public void ABossRushEventRunningAtLoginIsToldOnceInTheChannelAndLaterFramesRunClean()
+	{
+		UIChannelManager channel = LogInWithActivity(Global.ActivityType.BossRush, 37510, "Boss week", "Double rewards");
+
+		Assert.Equal("Boss rush: Boss week has begun. Double rewards", channel.m_labelShortInfo.text);
+		Assert.Equal(new[] { "Boss rush: Boss week has begun. Double rewards" }, GameInfoRows(channel));
+		EngineLoop.RunFrames(100);
+		Assert.Equal(new[] { "Boss rush: Boss week has begun. Double rewards" }, GameInfoRows(channel));
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	/// <summary>The medal screen (window 39) as its prefab wires it: the carousel (its camera, turning target, drag

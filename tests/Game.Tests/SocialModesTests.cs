@@ -20,6 +20,8 @@ public class SocialModesTests : SocialTest
 	readonly int savedExtraEnemyId = SlgManager.selExtraEnemyId;
 	readonly List<int> savedTutorials = LobbyNetworkManager.playerMisc.funTutorialState;
 	readonly PlayerExtraEnemyData savedMyEnemies = LobbyNetworkManager.playerExtraEnemy;
+	readonly List<int> savedDoing = new List<int>(PlayerAchievement.Inst.doing);
+	readonly List<int> savedDone = new List<int>(PlayerAchievement.Inst.done);
 
 	public SocialModesTests()
 	{
@@ -50,6 +52,10 @@ public class SocialModesTests : SocialTest
 		SlgManager.isAncientTowerBattle = savedTower;
 		SlgManager.isExtraBattle = savedExtraEnemy;
 		SlgManager.selExtraEnemyId = savedExtraEnemyId;
+		PlayerAchievement.Inst.doing.Clear();
+		PlayerAchievement.Inst.doing.AddRange(savedDoing);
+		PlayerAchievement.Inst.done.Clear();
+		PlayerAchievement.Inst.done.AddRange(savedDone);
 		// The territory's map and the armies its scene placed go with it.
 		CombatTest.LeaveMap();
 		base.Dispose();
@@ -224,9 +230,11 @@ public class SocialModesTests : SocialTest
 		return shown;
 	}
 
-	// BossRush 9401 opens while the boss rush event names it (its param1) and 9402 after an achievement; both are the
-	// Bandit Chief (unit 30000, portrait icon 8102) and drop the sword 8201 (filter type 3001) with limit stones 62300
-	// or small exp potions 62200 (icons 8500 and 35600). The player has done the screen's tutorials.
+	// BossRush 9401 opens while the boss rush event names it (its param1) and 9402 once the player has done its
+	// achievement, Achievements 37550; both are the Bandit Chief (unit 30000, portrait icon 8102), a knight (the NPC
+	// heroes' troop record, DB_ArmyTroop_Save 9301), and drop the sword 8201 (filter type 3001) with limit stones 62300
+	// or small exp potions 62200 (icons 8500 and 35600). The player has done the screen's tutorials but not yet that
+	// achievement; once it is done, the screen opened again lists 9402 unlocked.
 	[Fact]
 	public void TheBossRushScreenListsItsBossesFiltersThemAndAttacksTheChosenOne()
 	{
@@ -247,6 +255,7 @@ public class SocialModesTests : SocialTest
 		Assert.False(screen.heroGridUp.transform.GetChild(0).FindChild("Locked").gameObject.activeSelf);
 		Assert.True(screen.heroGridUp.transform.GetChild(1).FindChild("Locked").gameObject.activeSelf);
 		Assert.Equal("Bandit Chief", info.GetObj<UILabel>("name").text);
+		Assert.Equal("Knight", info.GetObj<UILabel>("job").text);
 		Assert.Equal("Icon_TutorialEnemyHero", info.GetObj<UISprite>("portrait").spriteName);
 		Assert.Equal(new[] { "Icon_LimitStone" }, Shown(drops, d => d.transform.FindChild("Icon").GetComponent<UISprite>().spriteName).FindAll(n => !string.IsNullOrEmpty(n)));
 		Assert.Equal(2, Shown(drops, d => d.name).Count);
@@ -270,11 +279,25 @@ public class SocialModesTests : SocialTest
 		Button(screen.gameObject, "OpenAttack").OnClick();
 		EngineLoop.Tick();
 		Assert.True(screen.armyRecuitTips.activeSelf);
-		Button(screen.gameObject, "OnAttack").OnClick();
+		UIButtonMessage attack = Button(screen.gameObject, "OnAttack");
+		attack.OnClick();
 
 		ISFSObject sent = Sent("Cs_BossRush_Battle");
 		Assert.Equal(9401, sent.GetInt("bossId"));
 		Assert.Equal(1, sent.GetInt("armyId"));
+
+		// Once the achievement is done, the screen opened again lists 9402 unlocked, marked new, and attacks it.
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 37550 }, "dyndata", ""));
+		GlobalFunction.GetUIManager().CloseUI(UIInfo.FU_BOSSRUSH);
+		GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_BOSSRUSH);
+		Assert.Equal(new[] { "9401", "9402" }, Shown(screen.heroGridUp, b => b.GetComponent<UIButtonMessage>().strParam));
+		Assert.False(screen.heroGridUp.transform.GetChild(1).FindChild("Locked").gameObject.activeSelf);
+		Assert.True(screen.heroGridUp.transform.GetChild(1).FindChild("New").gameObject.activeSelf);
+		screen.heroGridUp.transform.GetChild(1).GetComponent<UIButtonMessage>().OnClick();
+		Assert.True(info.GetObj<Collider>("attackBtn").enabled);
+		Assert.True(info.GetObj<GameObject>("got").activeSelf);
+		attack.OnClick();
+		Assert.Equal(9402, Sent("Cs_BossRush_Battle").GetInt("bossId"));
 	}
 
 	[Fact]

@@ -119,7 +119,7 @@ public class ItemsEquipTests : ItemsTestBase
 		GameObject material = Holder(screen.Obj_Strengthen, "material", "info empty icon:S rank:S needlevel:L score:L star refineNum:L name:L");
 		Holder(material, "needUnit", "InfoLabel:L InfoTitle InfoGroup armour clothes robe");
 		Holder(screen.Obj_Strengthen, "show", "slot1/item1:S slot2/item2:S slot3/item3:S slot4/item4:S slot5/item5:S slot6/item6:S "
-			+ "empty1 empty2 empty3 empty4 empty5 empty6 rank1:S rank2:S rank3:S rank4:S rank5:S rank6:S main:S mainRank:S other:A");
+			+ "empty1 empty2 empty3 empty4 empty5 empty6 rank1:S rank2:S rank3:S rank4:S rank5:S rank6:S main:S mainRank:S other:A end:P");
 		// The material bag's card, the first child of its grid.
 		Holder(screen.Obj_Strengthen.GetComponent<WalnutUiStructure>().GetObj<GameObject>("itemGrid"), "Item",
 			"tutorial star refineNum:L icon:S rank:S lock cross select");
@@ -224,11 +224,14 @@ public class ItemsEquipTests : ItemsTestBase
 
 	// Strengthening sw-1 (white, level 1) with a white level-1 piece: the material gives 100 exp (EquipmentProvideExp 1)
 	// for 50 gold (EQMainAttrLvUp 1's 50 gold per 100 exp), the attack grows 2 a step, 16 after the round's three
-	// steps. Ten gold is too little: the gold is offered for gems and nothing is sent; with enough the enforce is sent.
+	// steps. The first step needs 100 exp (EquipmentLvUpNeedExp 1: white's base 100 times RATIO_1's 1), so the
+	// material previews one step, with the next one's 200 (RATIO_2's 2) ahead. Ten gold is too little: the gold is
+	// offered for gems and nothing is sent; with enough the enforce is sent. Once the server's reply has the sword one
+	// step up and the show has played, the bar reads 0/200 and a second material previews no step.
 	[Fact]
 	public void StrengtheningShowsTheMaterialsExpItsCostAndTheAttackReachedAndIsSentOnlyWithTheGold()
 	{
-		UIEquipment screen = OpenOnWeapons(Piece("sw-1"), Piece("m-1"));
+		UIEquipment screen = OpenOnWeapons(Piece("sw-1"), Piece("m-1"), Piece("m-2"));
 		// The exp label keeps its format in a language row (LabelString), as the prefab's does; "+{0}" here.
 		Part<UILabel>(screen.Obj_Strengthen, "provideExp").gameObject.AddComponent<LabelString>().m_languageId = 289;
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 10);
@@ -236,11 +239,14 @@ public class ItemsEquipTests : ItemsTestBase
 		screen.gameObject.SendMessage("ShowStrengthenItem");
 		Assert.True(screen.Obj_Strengthen.activeSelf);
 		Assert.Equal("16.0", Part<UILabel>(screen.Obj_Strengthen, "lbStrengthenMaxNum").text);
+		Assert.Equal("0/100", Part<UILabel>(screen.Obj_Strengthen, "exp").text);
 
 		Tap(Part<UIGrid>(screen.Obj_Strengthen, "itemGrid"), "m-1");
 		Assert.Equal("+100", Part<UILabel>(screen.Obj_Strengthen, "provideExp").text);
 		Assert.Equal("50", Part<UILabel>(screen.Obj_Strengthen, "costGold").text);
 		Assert.StartsWith("10.0 [00ff00]+", Part<UILabel>(screen.Obj_Strengthen, "maiPropValue").text);
+		Assert.Equal("0/3 [00ff00]+1[-]", Part<UILabel>(screen.Obj_Strengthen, "level").text);
+		Assert.Equal("0/200", Part<UILabel>(screen.Obj_Strengthen, "exp").text);
 
 		RefusedWithTheOffer(screen, "StrengthenItem", "40 " + Global.GetString(9311), "Cs_EquipEnforce");
 
@@ -249,6 +255,23 @@ public class ItemsEquipTests : ItemsTestBase
 		ISFSObject sent = SentOnce("Cs_EquipEnforce");
 		Assert.Equal("sw-1", sent.GetUtfString("equipUuid"));
 		Assert.Equal(new[] { "m-1" }, sent.GetUtfStringArray("extraUuid"));
+
+		EquipItem strengthened = Piece("sw-1", Global.EquipmentRank.White, 1);
+		strengthened.mpValue = 12;
+		SFSArray left = new SFSArray();
+		left.AddSFSObject(strengthened.ToSFSObject());
+		left.AddSFSObject(Piece("m-2").ToSFSObject());
+		Reply("Sc_EquipEnforce", Obj(("auto", false), ("playerEquip", Obj(("equipItemArray", left)))));
+		// The show takes 3 s (its particles at 2 s, its end a second later), the bar's fill a second per step.
+		EngineLoop.RunFrames(360);
+		Assert.Equal("0/200", Part<UILabel>(screen.Obj_Strengthen, "exp").text);
+		Assert.Equal("1/3", Part<UILabel>(screen.Obj_Strengthen, "level").text);
+
+		Tap(Part<UIGrid>(screen.Obj_Strengthen, "itemGrid"), "m-2");
+		Assert.Equal("+100", Part<UILabel>(screen.Obj_Strengthen, "provideExp").text);
+		Assert.Equal("100/200", Part<UILabel>(screen.Obj_Strengthen, "exp").text);
+		Assert.Equal("1/3", Part<UILabel>(screen.Obj_Strengthen, "level").text);
+		Assert.Equal("12.0", Part<UILabel>(screen.Obj_Strengthen, "maiPropValue").text);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -53,7 +53,7 @@ public class ItemsPurchaseTests : ItemsTestBase
 		OpenWindow(28, shop.gameObject);
 		try
 		{
-			// The second gem pack's buy button: the confirmation names the pack and its price.
+			// The second gem pack's (Shop 3) buy button: the confirmation names the pack and its price.
 			shop.CategoryPanelItems[(int)UiShop.Category.HardCurrency].GetComponent<UIButtonMessage>().OnClick();
 			ShownCards(shop)[1].GetObj<UIButtonMessage>("ButtonBuy").OnClick();
 			Assert.Equal(string.Format(Global.GetString(4875), Global.GetString(4902), 5), dialog.GetObj<UILabel>("lbContent").text);

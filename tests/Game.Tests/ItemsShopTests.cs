@@ -19,11 +19,12 @@ public class ItemsShopTests : ItemsTestBase
 			("pMonthCard", Obj(("endTime", 123456))));
 	}
 
-	static void StartWith(int hc)
+	/// <summary>A VIP 0 player with the gems, who has made a first charge or not (firstCharge).</summary>
+	static void StartWith(int hc, bool charged = false)
 	{
 		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("hc", hc)));
 		LobbyNetworkManager.playerPrivilege.FromSFSObject(Obj(("vipLevel", 0)));
-		LobbyNetworkManager.playerMisc.FromSFSObject(Misc());
+		LobbyNetworkManager.playerMisc.FromSFSObject(Misc(firstCharge: charged));
 		LobbyNetworkManager.playerMonthCard.FromSFSObject(Obj(("endTime", 0)));
 	}
 
@@ -290,10 +291,35 @@ public class ItemsShopTests : ItemsTestBase
 		Assert.Empty(Sent("Cs_Buy_Shop_Package"));
 	}
 
-	// The gem tile lists the gem packs on sale (Shop 1-7) in their order, each with the gems of its shop item and
-	// the price that GameConfig 100 gives for it.
+	// After a first charge, the gem tile lists the gem packs on sale (Shop 2-8) in their order, each with the gems of its
+	// shop item and the price that GameConfig 100 gives for it, then the month card (Shop 1, ordered last): named with
+	// GameConfig 78's 30 days, 50 gems at once (ShopItem 8), 50 a day (no gift row), at GameConfig 100's PARAM08.
 	[Fact]
 	public void TheGemTileListsTheGemPacksWithTheirGemsAndPrice()
+	{
+		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
+		StartWith(0, charged: true);
+		UiShop shop = BuildShop();
+		OpenWindow(28, shop.gameObject);
+
+		shop.CategoryPanelItems[(int)UiShop.Category.HardCurrency].GetComponent<UIButtonMessage>().OnClick();
+		EngineLoop.RunFrames(4);
+
+		List<WalnutUiStructure> cards = ShownCards(shop);
+		Assert.Equal(new[] { "2", "3", "4", "5", "6", "7", "8", "1" }, cards.ConvertAll(c => c.GetObj<UIButtonMessage>("ButtonBuy").strParam.Split('|')[0]));
+		Assert.Equal(Global.GetString(4902), cards[1].GetObj<UILabel>("PackageName").text);
+		Assert.Equal("x 55", cards[1].GetObj<UILabel>("PackageItemNum").text);
+		Assert.Equal(Global.GetString(304) + " 5", cards[1].GetObj<UILabel>("PackageCostNumberMoney").text);
+		Assert.Equal(new[] { "30-day month card", "x 50", "50 gems", Global.GetString(304) + " 5" }, new[] {
+			cards[7].GetObj<UILabel>("PackageName").text, cards[7].GetObj<UILabel>("PackageItemNum").text,
+			cards[7].GetObj<UILabel>("CdTotal").text, cards[7].GetObj<UILabel>("PackageCostNumberMoney").text });
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Before the first charge each gem pack (Shop 2-8) shows the first-charge badge and the double label (GameConfig
+	// 101 gives each its own gems again) and its gems on the offer count; the month card takes no first-charge extra.
+	[Fact]
+	public void BeforeTheFirstChargeTheGemPacksShowTheirFirstChargeExtra()
 	{
 		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
 		StartWith(0);
@@ -304,10 +330,14 @@ public class ItemsShopTests : ItemsTestBase
 		EngineLoop.RunFrames(4);
 
 		List<WalnutUiStructure> cards = ShownCards(shop);
-		Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7" }, cards.ConvertAll(c => c.GetObj<UIButtonMessage>("ButtonBuy").strParam.Split('|')[0]));
-		Assert.Equal(Global.GetString(4902), cards[1].GetObj<UILabel>("PackageName").text);
-		Assert.Equal("x 55", cards[1].GetObj<UILabel>("PackageItemNum").text);
-		Assert.Equal(Global.GetString(304) + " 5", cards[1].GetObj<UILabel>("PackageCostNumberMoney").text);
+		List<WalnutUiStructure> packs = cards.GetRange(0, 7);
+		Assert.All(packs, c => Assert.True(c.GetObj<GameObject>("LabelFirstCharge").activeSelf));
+		Assert.All(packs, c => Assert.True(c.GetObj<UILabel>("LabelExtraDouble").gameObject.activeSelf));
+		Assert.Equal(new[] { "x 10", "x 55", "x 170", "x 350", "x 600", "x 1250", "x 2600" },
+			packs.ConvertAll(c => c.GetObj<UILabel>("OffItemNumber").text));
+		Assert.False(cards[7].GetObj<GameObject>("LabelFirstCharge").activeSelf);
+		Assert.False(cards[7].GetObj<UILabel>("LabelExtraDouble").gameObject.activeSelf);
+		Assert.Equal("x 50", cards[7].GetObj<UILabel>("PackageItemNum").text);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

@@ -15,6 +15,7 @@ public abstract class ItemsTestBase : GameTest
 
 	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();
 	readonly bool savedLocalServer = DebugController.Inst.IsLocalServer;
+	readonly bool savedFirstCharge = LobbyNetworkManager.playerMisc.firstCharge;
 
 	protected ItemsTestBase()
 	{
@@ -34,6 +35,7 @@ public abstract class ItemsTestBase : GameTest
 		UIManager.Active = null;
 		SlgManager.SetSlgMode(savedMode);
 		DebugController.Inst.IsLocalServer = savedLocalServer;
+		LobbyNetworkManager.playerMisc.firstCharge = savedFirstCharge;
 		base.Dispose();
 	}
 
@@ -102,16 +104,17 @@ public abstract class ItemsTestBase : GameTest
 	}
 
 	/// <summary>A full player misc object as the server sends it under "pMisc".</summary>
-	protected static ISFSObject Misc(int chargeCount = 0)
+	protected static ISFSObject Misc(int chargeCount = 0, bool firstCharge = false)
 	{
 		PlayerMisc misc = new PlayerMisc();
 		misc.chargeCount = chargeCount;
+		misc.firstCharge = firstCharge;
 		return misc.ToSFSObject();
 	}
 
 	/// <summary>
 	/// The shop screen (window 28) as its prefab wires it: the category, package and resource panels, and the
-	/// package card with the parts a gem, shield or command-point pack fills (tags, price, name, count, icons, buy button, colliders),
+	/// package card with the parts a gem pack, month card, shield or command-point pack fills (tags, price, name, count, icons, buy button, colliders),
 	/// and the result dialog.
 	/// </summary>
 	internal static UiShop BuildShop()
@@ -168,6 +171,7 @@ public abstract class ItemsTestBase : GameTest
 			Child(holder, UiShop.ItemType.HardCurrency.ToString());
 			Child(holder, UiShop.ItemType.Shield.ToString());
 			Child(holder, UiShop.ItemType.CommandPoint.ToString());
+			Child(holder, UiShop.ItemType.MonthCard.ToString());
 		}
 		Child(card, "PackageInfo3Grid").AddComponent<UIGrid>();
 		shop.noItemGirl = Child(go, "Girl");

@@ -235,6 +235,64 @@ public class SocialNvnTests : SocialTest
 		Assert.Equal(1, finish.GetInt("itemCount"));
 	}
 
+	// Map 9301 offers the two player forces the result screen draws (NPCForce 9311, 9312; 9313 and 9314 are NPC
+	// forces). On the own territory with a portal, the server's result of the war (Sc_Nvn_Check_Contribute_Awards_Ok) for
+	// force 2 opens the result screen (window 24) on the Empire background and sends the finish.
+	[Fact]
+	public void ThePickerOffersTwoForcesAndAForce2ResultShows()
+	{
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(5, 7107) });
+		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
+		LobbyNetworkManager.playerMisc.equipSize = 10;
+		UINvNForceManager picker;
+		MapAtlas atlas = BuildWorldMap(out picker);
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
+		SFSObject war = Atlas(9301, 9301, 1);
+		war.PutInt("fightT", (int)Global.GetCurServerTime() - 60);
+		Reply("Sc_nvn_Gain_World_Info", Obj("worldInfo", Arr(war)));
+		atlas.wus.GetObj<UIButtonMessage>("War_Obj").OnClick();
+
+		List<string> offered = new List<string>();
+		foreach (GameObject box in picker.checkBox)
+		{
+			if (box.activeSelf)
+			{
+				offered.Add(box.GetComponent<UIButtonMessage>().strParam);
+			}
+		}
+		Assert.Equal(new[] { "1", "2" }, offered);
+
+		// The result screen as its prefab is wired, with the parts a result without a record of the player sets: the
+		// end info and shop panels, the force title, letter, background and icon, the award button, the top rows.
+		GameObject ui = new GameObject("UINVNMessageManager");
+		UINVNMessageManager result = ui.AddComponent<UINVNMessageManager>();
+		ui.SetActive(false);
+		result.endInfo = Child(ui, "EndInfo");
+		result.forceShopObj = Child(ui, "ForceShop");
+		result.nvnReward = Child(ui, "Reward");
+		result.nvnReward.AddComponent<Animation>();
+		result.forceTitle = Child(result.endInfo, "Title").AddComponent<UILabel>();
+		result.forceTitle.text = "{0}";
+		result.forceLetter = Child(result.endInfo, "Letter").AddComponent<UILabel>();
+		result.forceBg = Child(result.endInfo, "ForceBg").AddComponent<UISprite>();
+		result.forceIcon = Child(result.endInfo, "ForceIcon").AddComponent<UISprite>();
+		result.awardButton = Child(result.endInfo, "Award");
+		result.topName = new UILabel[4];
+		for (int i = 0; i < 4; i++)
+		{
+			result.topName[i] = Child(Child(result.endInfo, "Top" + i), "Name").AddComponent<UILabel>();
+		}
+		HoldWindow(UIInfo.REGION_NVN_END_NORMAL, ui);
+
+		Reply("Sc_Nvn_Check_Contribute_Awards_Ok", Obj("atlarsId", 9301, "warIndex", 1, "mapTempId", 9301, "nodeScale", 50,
+			"forceId", 2, "myforceNodeNum", 3, "totalCredits", 40, "totalNodeNum", 8));
+
+		Assert.True(ui.activeSelf);
+		Assert.Equal("Sun Order", result.forceTitle.text);
+		Assert.Equal("NvN_Empire", result.forceBg.spriteName);
+		Assert.True(Sent("Cs_nvn_Contribute_Award").GetBool("isFinish"));
+	}
+
 	// On the own territory with a portal (BuildingBase row 7107, kind 1031) and NvN unlocked, the battle guide's NvN
 	// button opens the world map (window 9) on the portal's foothold, where it asks for the world info and shows the
 	// world war atlas 9301 waiting for it.

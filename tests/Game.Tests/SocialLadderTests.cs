@@ -12,6 +12,7 @@ public class SocialLadderTests : SocialTest
 	readonly NwSlgArmy savedBeAttacker = SlgManager.BeAttacker;
 	readonly bool savedLadderBattle = SlgManager.isLadderBattle;
 	readonly int savedRankUp = SlgManager.LadderRankUp;
+	readonly PlayerPrivilege savedPrivilege = LobbyNetworkManager.playerPrivilege;
 
 	public SocialLadderTests()
 	{
@@ -30,6 +31,7 @@ public class SocialLadderTests : SocialTest
 		SlgManager.BeAttacker = savedBeAttacker;
 		SlgManager.isLadderBattle = savedLadderBattle;
 		SlgManager.LadderRankUp = savedRankUp;
+		LobbyNetworkManager.playerPrivilege = savedPrivilege;
 		base.Dispose();
 	}
 
@@ -164,5 +166,55 @@ public class SocialLadderTests : SocialTest
 		Assert.Equal(1, grid.transform.childCount);
 		Assert.True(hc.activeSelf);
 		Assert.Equal("50", num.text);
+	}
+
+	// NewVip 2 lists the ladder's count buy (NewPrivilege 38304, 3 a day), whose first costs GameConfig 104's 20 gems. At
+	// VIP 1 the buy-count button opens the VIP panel (window 58), which names VIP 2; at VIP 2 it asks the price, and the
+	// confirm sends the buy. The panel's and the popup's labels hold their texts as the prefabs do.
+	[Fact]
+	public void TheBuyCountButtonAsksForVip2BelowItAndBuysAtItsConfigPrice()
+	{
+		LobbyNetworkManager.playerPrivilege = new PlayerPrivilege();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "hc", 100));
+		StartupStage.GlobalUi().enabled = false;
+		BuildWaitingOverlay();
+		GameObject panel = new GameObject("WarningPanel");
+		panel.SetActive(false);
+		UIWarningPanel warning = panel.AddComponent<UIWarningPanel>();
+		warning.title = Child(panel, "title").AddComponent<UILabel>();
+		warning.order = Child(panel, "order").AddComponent<WalnutUiStructure>();
+		warning.vip = Child(panel, "vip").AddComponent<WalnutUiStructure>();
+		UILabel content = Child(warning.vip.gameObject, "content").AddComponent<UILabel>();
+		content.text = "Needs {0}";
+		Child(warning.vip.gameObject, "needVipLv").AddComponent<UILabel>();
+		HoldWindow(58, panel);
+		GameObject go = new GameObject("Ladder");
+		UILadder ladder = go.AddComponent<UILadder>();
+		ladder.defaultPanel = Child(go, "Default");
+		ladder.defaultPanel.AddComponent<WalnutUiStructure>();
+		GameObject popup = Child(ladder.defaultPanel, "buyCountWarning");
+		popup.SetActive(false);
+		UILabel price = Child(Child(popup, "HC"), "Label_HC").AddComponent<UILabel>();
+		price.text = "{0} gems";
+		Child(popup, "Label_Descrip").AddComponent<UILabel>().text = "{0} buys left";
+		UIButtonMessage buy = Child(go, "BuyCountButton").AddComponent<UIButtonMessage>();
+		buy.target = go;
+		buy.functionName = "OnBuyCount";
+		UIButtonMessage confirm = Child(popup, "Confirm").AddComponent<UIButtonMessage>();
+		confirm.target = go;
+		confirm.functionName = "BuyCountConfirm";
+
+		Reply("Sc_Update_Privilege", Obj("pPrivilege", Obj("uuid", "me", "vipLevel", 1, "privilegedata", string.Empty)));
+		buy.OnClick();
+		Assert.True(panel.activeSelf);
+		Assert.Equal("Needs VIP 2", content.text);
+		Assert.False(popup.activeSelf);
+
+		Reply("Sc_Update_Privilege", Obj("pPrivilege", Obj("uuid", "me", "vipLevel", 2, "privilegedata", string.Empty)));
+		buy.OnClick();
+		Assert.True(popup.activeSelf);
+		Assert.Equal("20 gems", price.text);
+		confirm.OnClick();
+		Assert.NotNull(Sent("Cs_Ladder_Battle_Count_Buy"));
 	}
 }

@@ -105,6 +105,8 @@ public class LoginTerritoryTests : LoginTest
 
 	public override void Dispose()
 	{
+		// The game's own clean-up when a map is left, for the test that enters the territory's map.
+		CombatTest.LeaveMap();
 		base.Dispose();
 		StartupStage.Forget();
 	}
@@ -294,5 +296,74 @@ public class LoginTerritoryTests : LoginTest
 		}
 		Assert.True(count >= 3);
 		Assert.Contains(screen.InputNameObj.text, allowed);
+	}
+
+	/// <summary>
+	/// The record screen, window GM_LIBRARY, as its prefab is wired: the scroll panel, the record labels, the item
+	/// slots of its item grid (icon, frame, count and the button that names the item) and the right-hand buttons.
+	/// </summary>
+	static UILibrary BuildLibraryScreen()
+	{
+		GameObject root = new GameObject("Library");
+		root.SetActive(false);
+		UILibrary screen = root.AddComponent<UILibrary>();
+		screen.InfoPanel = Child(root, "InfoPanel").AddComponent<UIDraggablePanel>();
+		screen.itemWus = Child(root, "Items").AddComponent<WalnutUiStructure>();
+		GameObject grid = Child(screen.itemWus.gameObject, "itemGrid2");
+		grid.AddComponent<UIGrid>();
+		foreach (string slot in new[] { "hp", "sp", "exp1", "exp2", "exp3", "soulstone", "herostone", "skill1", "skill2", "ticket" })
+		{
+			GameObject item = Child(grid, slot);
+			item.AddComponent<WalnutUiStructure>();
+			item.AddComponent<UIButtonMessage>();
+			Child(item, "icon").AddComponent<UISprite>();
+			Child(item, "bgFrame").AddComponent<UISprite>();
+			Child(item, "num").AddComponent<UILabel>();
+		}
+		foreach (System.Reflection.FieldInfo field in typeof(UILibrary).GetFields())
+		{
+			if (field.FieldType == typeof(UILabel))
+			{
+				field.SetValue(screen, Child(root, field.Name).AddComponent<UILabel>());
+			}
+		}
+		screen.ButtonBranoLixSupport = Child(root, "BranoLixSupport");
+		screen.ButtonFacebook = Child(root, "Facebook");
+		screen.ButtonAccount = Child(root, "Account");
+		HoldWindow(UIInfo.GM_LIBRARY, root);
+		return screen;
+	}
+
+	// BuildingBase 38300: the library (kind 1013), placed on foothold 3 by the territory's reply. Tapped (the scene camera
+	// looks down on its box collider, as its art has), it shows its build bar, whose use button ("Records", NodeFunction
+	// 38300) opens the record screen with the records the reply brought (5 battles won) and the player's lottery tickets
+	// (Item 62400).
+	[Fact]
+	public void ATappedLibraryOpensTheRecordScreenWithThePlayersRecords()
+	{
+		LoginDefault();
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(3, 38300) });
+		SFSObject tickets = new SFSObject();
+		tickets.PutInt("itemId", Global.Gacha_Lottery_Ticket_Item_Id);
+		tickets.PutInt("itemCount", 2);
+		SFSObject material = new SFSObject();
+		material.PutSFSArray("material", Arr(tickets));
+		Reply("Sc_Item_Material", material);
+		UILibrary screen = BuildLibraryScreen();
+		ClientFoothold library = SlgGame.Active.FindFhWithID(3);
+		library.gameObject.layer = Global.LAYER_FOOT_HOLD;
+		library.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 0.2f, 4f);
+		SlgCameraControl.Active.transform.position = new Vector3(30f, 50f, 0f);
+		SlgCameraControl.Active.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+
+		CombatSlgMapTests.Tap(library.transform.position);
+		Assert.Same(library, UiSlgManager.Active.CFH);
+		Assert.Equal("Records", UiSlgManager.Active.BuildButton_Use.transform.FindChild("Label").GetComponent<UILabel>().text);
+		UiSlgManager.Active.OnButtonUse();
+
+		Assert.True(UIManager.Active.IsUiActive(UIInfo.GM_LIBRARY));
+		Assert.Equal("5", screen.BattleWinNum.text);
+		Assert.Equal("2", screen.itemWus.GetObj<WalnutUiStructure>("ticket").GetObj<UILabel>("num").text);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

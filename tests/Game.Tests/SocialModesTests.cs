@@ -300,6 +300,80 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(9402, Sent("Cs_BossRush_Battle").GetInt("bossId"));
 	}
 
+	/// <summary>The battle guide as its prefab holds it: its tabs' grids, the scroll panel, and on the resources tab the
+	/// ladder entry (its lock, its lock label and its button); the other modes' entries are left out.</summary>
+	static UiBattleGuide BuildBattleGuide()
+	{
+		GameObject go = new GameObject("BattleGuide");
+		go.SetActive(false);
+		UiBattleGuide guide = go.AddComponent<UiBattleGuide>();
+		guide.moreEquipBtnArrow = Child(go, "MoreEquipArrow");
+		guide.checkBoxArrow = Child(go, "CheckBoxArrow");
+		guide.MoreResCheckBox = Child(go, "MoreRes").AddComponent<UICheckbox>();
+		guide.EquipWeaponAndArmorCheckBox = Child(go, "WeaponArmor").AddComponent<UICheckbox>();
+		guide.DragablePanel = Child(go, "Panel").AddComponent<UIDraggablePanel>();
+		guide.Grid_Resource = Child(guide.DragablePanel.gameObject, "Resource");
+		guide.Grid_Resource.AddComponent<UIGrid>();
+		guide.Grid_ProveTheBest = Child(guide.DragablePanel.gameObject, "ProveTheBest");
+		guide.Grid_ProveTheBest.AddComponent<UIGrid>();
+		guide.Grid_Stronger = Child(go, "Stronger");
+		guide.BeStrongerTitile = Child(go, "StrongerTitle");
+		guide.Equipment_Filter = Child(go, "EquipmentFilter");
+		guide.Grid_Equipment_WeaponArmor = Child(go, "WeaponArmorGrid");
+		guide.Grid_Equipment_FlagHornRing = Child(go, "FlagHornRingGrid");
+		guide.Confirm_Panel = Child(go, "Confirm");
+		guide.NVN_TutorialLab = new List<UILabel>();
+		guide.NVN_ResetLab = new List<UILabel>();
+		guide.NVN_EndTimeLab = new List<UILabel>();
+		guide.NVN_Lock = new List<GameObject>();
+		guide.NVN_ColorChange = new List<GameObject>();
+		guide.NVN_LockLabel = new List<UILabel>();
+		guide.Tower_Lock = new List<GameObject>();
+		guide.Tower_ColorChange = new List<GameObject>();
+		guide.Tower_LockLabel = new List<UILabel>();
+		guide.bossRushList = new List<WalnutUiStructure>();
+
+		GameObject ladder = Child(guide.Grid_Resource, "Ladder");
+		guide.Ladder_Lock = new List<GameObject> { Child(ladder, "Lock") };
+		guide.Ladder_ColorChange = new List<GameObject> { ladder };
+		guide.Ladder_LockLabel = new List<UILabel> { Child(ladder, "LockLabel").AddComponent<UILabel>() };
+		Button(go, "OnOpenLadder").transform.parent = ladder.transform;
+		return guide;
+	}
+
+	// GameConfig 90 names the ladder's unlock achievement (PARAM07, Achievements 38202: win 25 battles, its text
+	// Languages 38222). Until it is done the battle guide's ladder entry stays locked, tells what opens it and does
+	// nothing on a click; once it is done, the click opens the ladder (window 47) and the guide steps aside.
+	[Fact]
+	public void TheBattleGuidesLadderEntryOpensOnceItsAchievementIsDone()
+	{
+		LobbyNetworkManager.playerMisc.funTutorialState = new List<int> { (int)FeatureTutorial.Type.BattleGuidePve };
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new int[0], "dyndata", ""));
+		UiBattleGuide guide = BuildBattleGuide();
+		GameObject ladderWindow = new GameObject("Ladder");
+		ladderWindow.SetActive(false);
+		UIManager manager = HoldWindow(UIInfo.UIFeature_Battle_Guide, guide.gameObject);
+		UIManager.UIGroup ladderGroup = new UIManager.UIGroup();
+		ladderGroup.id = UIInfo.UIFeature_Leeherboard;
+		ladderGroup.rootObjList.Add(ladderWindow);
+		manager.m_groupList.Add(ladderGroup);
+		UIButtonMessage ladder = guide.Grid_Resource.transform.FindChild("Ladder/OnOpenLadder").GetComponent<UIButtonMessage>();
+
+		manager.SetUIActive(UIInfo.UIFeature_Battle_Guide, false, true);
+
+		Assert.True(guide.Ladder_Lock[0].activeSelf);
+		Assert.Equal("Win 25 battles to open the ladder", guide.Ladder_LockLabel[0].text);
+		ladder.OnClick();
+		EngineLoop.RunFrames(2);
+		Assert.False(ladderWindow.activeSelf);
+		Assert.True(guide.gameObject.activeSelf);
+
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 38202 }, "dyndata", ""));
+		ladder.OnClick();
+		Assert.True(ladderWindow.activeSelf);
+		Assert.False(guide.gameObject.activeSelf);
+	}
+
 	[Fact]
 	public void ABossFightForAnArmyNotOnTheMapStartsNothing()
 	{

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -9,6 +11,16 @@ public class SocialMissionTests : SocialTest
 	{
 		LogIn();
 		SetPlayer("me", "Me");
+	}
+
+	/// <summary>Window 19's panels keep their rows in static lists, which the game lets go with the UI manager.</summary>
+	public override void Dispose()
+	{
+		if (UIPlayerAchievement.Inst != null)
+		{
+			GlobalFunction.DestroyUIManager();
+		}
+		base.Dispose();
 	}
 
 	static SFSObject Missions(int[] doing, int[] done, int[] open)
@@ -45,17 +57,10 @@ public class SocialMissionTests : SocialTest
 		return reward;
 	}
 
-	// Mission 9103 awards 200 wood; at lord level 38 wood is capped at 1000 (LordLvAttribute 38). With 900
-	// held, the claim button holds the claim back and the reminder warns of wood.
-	[Fact]
-	public void ClaimingAWoodAwardPastTheCapWarnsOfWood()
+	/// <summary>The missions panel as its prefab holds it on go: the list with its row, the detail, the rewards and the
+	/// reminder.</summary>
+	static UIPlayerMission BuildMission(GameObject go)
 	{
-		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "lordLv", 38));
-		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, 900);
-		Reply("Sc_Mission", Missions(new[] { 9103 }, new int[0], new int[0]));
-
-		GameObject go = new GameObject("PlayerMission");
-		go.SetActive(false);
 		UIPlayerMission screen = go.AddComponent<UIPlayerMission>();
 		screen.missionItemGrid = Child(Child(go, "Panel"), "Grid").AddComponent<UIGrid>();
 		screen.missionItemGrid.transform.parent.gameObject.AddComponent<UIDraggablePanel>();
@@ -81,6 +86,7 @@ public class SocialMissionTests : SocialTest
 		screen.missionTitle = Child(go, "missionTitle").AddComponent<UILabel>();
 		screen.missionDescription = Child(go, "missionDescription").AddComponent<UILabel>();
 		screen.missionProgress = Child(go, "missionProgress").AddComponent<UISlider>();
+		screen.missionProgressLabel = Child(go, "missionProgressLabel").AddComponent<UILabel>();
 		screen.missionProgressDesc = Child(go, "missionProgressDesc").AddComponent<UILabel>();
 		screen.dailyGo = Child(go, "dailyGo").AddComponent<UIButtonMessage>();
 		screen.reward1 = Reward(go, "reward1");
@@ -88,6 +94,21 @@ public class SocialMissionTests : SocialTest
 		screen.reminder = Child(go, "reminder").AddComponent<UIPlayerMissionReminder>();
 		screen.reminder.reward1 = Reward(screen.reminder.gameObject, "reward1");
 		screen.reminder.reward2 = Reward(screen.reminder.gameObject, "reward2");
+		return screen;
+	}
+
+	// Mission 9103 awards 200 wood; at lord level 38 wood is capped at 1000 (LordLvAttribute 38). With 900
+	// held, the claim button holds the claim back and the reminder warns of wood.
+	[Fact]
+	public void ClaimingAWoodAwardPastTheCapWarnsOfWood()
+	{
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "lordLv", 38));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.WOOD, 900);
+		Reply("Sc_Mission", Missions(new[] { 9103 }, new int[0], new int[0]));
+
+		GameObject go = new GameObject("PlayerMission");
+		go.SetActive(false);
+		UIPlayerMission screen = BuildMission(go);
 		OpenWindow(19, go);
 
 		go.SendMessage("ReceiveMission");
@@ -95,6 +116,105 @@ public class SocialMissionTests : SocialTest
 		Assert.True(screen.reminder.gameObject.activeSelf);
 		Assert.Equal("Enough wood", screen.reminder.reward1.num.text);
 		Assert.Equal(0, SentCount("Cs_Mission_Receive"));
+	}
+
+	/// <summary>The achievements panel as its prefab holds it on go: the list with its row (name, line, progress, reward
+	/// slots) and the reminder.</summary>
+	static UIPlayerAchievement BuildAchievements(GameObject go)
+	{
+		UIPlayerAchievement screen = go.AddComponent<UIPlayerAchievement>();
+		screen.listPanel = Child(go, "Panel").AddComponent<UIDraggablePanel>();
+		screen.listPanel.gameObject.AddComponent<UIPanel>();
+		screen.achievementItemGrid = Child(screen.listPanel.gameObject, "Grid").AddComponent<UIGrid>();
+		screen.reminder = Child(go, "reminder").AddComponent<UIPlayerMissionReminder>();
+		UIPlayerAchievementItem row = Child(go, "Row").AddComponent<UIPlayerAchievementItem>();
+		screen.achievementItemPrefab = row;
+		row.achievementName = Child(row.gameObject, "name").AddComponent<UILabel>();
+		row.description = Child(row.gameObject, "description").AddComponent<UILabel>();
+		row.score = Child(row.gameObject, "score").AddComponent<UILabel>();
+		row.processBar = Child(row.gameObject, "processBar").AddComponent<UISlider>();
+		row.processBarLabel = Child(row.processBar.gameObject, "Label").AddComponent<UILabel>();
+		foreach (string part in new[] { "backgroundDefault", "backgroundFinished", "backgroundSelected", "receive", "complete", "rewardDesc",
+			"item1Root", "item2Root", "resource1Root", "resource2Root" })
+		{
+			typeof(UIPlayerAchievementItem).GetField(part).SetValue(row, Child(row.gameObject, part));
+		}
+		row.resourcesIcons = Child(row.gameObject, "resourcesIcons").AddComponent<WalnutUiStructure>();
+		row.starEnable = new GameObject[0];
+		row.starDisable = new GameObject[0];
+		return screen;
+	}
+
+	/// <summary>A tab of window 19: its checkbox, whose press calls the window's function of the same name.</summary>
+	static UICheckbox Tab(GameObject window, string function)
+	{
+		GameObject tab = Child(window, function);
+		UIButtonMessage press = tab.AddComponent<UIButtonMessage>();
+		press.target = window;
+		press.functionName = function;
+		return tab.AddComponent<UICheckbox>();
+	}
+
+	/// <summary>Window 19 as the game opens it: the tabs (daily missions, missions, achievements) over the missions and
+	/// achievements panels.</summary>
+	static UIMissionAchievement OpenMissionsAndAchievements()
+	{
+		GameObject go = new GameObject("MissionAchievement");
+		go.SetActive(false);
+		UIMissionAchievement window = go.AddComponent<UIMissionAchievement>();
+		window.mission = BuildMission(Child(go, "Mission"));
+		window.achievement = BuildAchievements(Child(go, "Achievement"));
+		window.dailyMissionCheckBox = Tab(go, "InitDailyMission");
+		window.missionCheckBox = Tab(go, "InitMission");
+		window.achievementCheckBox = Tab(go, "InitAchievement");
+		OpenWindow(19, go);
+		return window;
+	}
+
+	static List<string> Listed(UIGrid grid, Func<GameObject, string> read)
+	{
+		List<string> listed = new List<string>();
+		foreach (Transform child in grid.transform)
+		{
+			if (child.gameObject.activeSelf)
+			{
+				listed.Add(read(child.gameObject));
+			}
+		}
+		return listed;
+	}
+
+	// Each achievement that is no star of a chain stands in its own group, so the achievement tab lists one row for
+	// each, by its name, with the line its mode writes: the city and infirmary levels name their building
+	// (BuildingBase 7103, 7102), the battle wins their count; 9601, done, shows its finished line.
+	[Fact]
+	public void TheAchievementTabListsEveryGroupByItsNameAndLine()
+	{
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
+		UIMissionAchievement window = OpenMissionsAndAchievements();
+		UIPlayerAchievement achievements = (UIPlayerAchievement)window.achievement;
+
+		window.achievementCheckBox.GetComponent<UIButtonMessage>().OnClick();
+
+		List<string> rows = Listed(achievements.achievementItemGrid, r =>
+		{
+			UIPlayerAchievementItem item = r.GetComponent<UIPlayerAchievementItem>();
+			return item.achievementName.text + ": " + item.description.text;
+		});
+		rows.Sort(string.CompareOrdinal);
+		Assert.Equal(new[]
+		{
+			"Battle commander: Win 3 battles to take control in battle",
+			"Boss hunter: Win 12 battles to open the boss rush",
+			"Chief hunter: Win 15 battles to open this boss",
+			"City builder: Raise the City to level 2",
+			"Fountain keeper: Win 30 battles to open the cure fountain",
+			"Infirmary builder: Raise the Infirmary to level 2",
+			"Ladder contender: Win 25 battles to open the ladder",
+			"Tower climber: Win 5 battles to open the ancient tower",
+			"Turret keeper: Win 20 battles to open the turret",
+			"World war recruit: Win 10 battles to open the world wars",
+		}, rows);
 	}
 
 	[Fact]

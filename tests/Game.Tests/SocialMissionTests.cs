@@ -184,6 +184,25 @@ public class SocialMissionTests : SocialTest
 		return listed;
 	}
 
+	// Window 19 opens on its daily tab, which lists the daily mission 38250 (fight 3 PvE battles today, 100 gold) by
+	// its name with its text; the missions tab lists mission 9101 by its name.
+	[Fact]
+	public void TheDailyTabListsTheDailyMissionAndTheMissionTabTheOthers()
+	{
+		Reply("Sc_Mission", Missions(new int[0], new int[0], new[] { 9101, 38250 }));
+
+		UIMissionAchievement window = OpenMissionsAndAchievements();
+		UIPlayerMission missions = (UIPlayerMission)window.mission;
+
+		Assert.Equal(new[] { "Daily battles" }, Listed(missions.missionItemGrid, r => r.GetComponent<UIPlayerMissionItem>().title.text));
+		Assert.Equal("Daily battles", missions.missionTitle.text);
+		Assert.Equal("Fight 3 PvE battles today", missions.missionDescription.text);
+		Assert.Equal("0/3", missions.missionProgressLabel.text);
+
+		window.missionCheckBox.GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal(new[] { "A gift of gems" }, Listed(missions.missionItemGrid, r => r.GetComponent<UIPlayerMissionItem>().title.text));
+	}
+
 	// Each achievement that is no star of a chain stands in its own group, so the achievement tab lists one row for
 	// each, by its name, with the line its mode writes: the city and infirmary levels name their building
 	// (BuildingBase 7103, 7102), the battle wins their count; 9601, done, shows its finished line.

@@ -106,6 +106,86 @@ public class ItemsHeroTests : ItemsTestBase
 	}
 
 	/// <summary>
+	/// The explore and tutorial dialog (window EXPLORE_UI) as its prefab wires it: the message panel under its holder,
+	/// the message buttons (all shown until the dialog sets its type), the four tutorial panels, each with its text and
+	/// its background collider, and their confirm buttons, which call the dialog's confirm.
+	/// </summary>
+	static UIExploreControl BuildTutorialDialog()
+	{
+		GameObject go = new GameObject("Explore");
+		go.SetActive(false);
+		UIExploreControl dialog = go.AddComponent<UIExploreControl>();
+		dialog.panelMsg = Child(Child(go, "Msg"), "Panel");
+		dialog.BtnContinue = Child(dialog.panelMsg, "Continue");
+		dialog.BtnPowerCheck = Child(dialog.panelMsg, "PowerCheck");
+		dialog.BtnBattleLose = Child(dialog.panelMsg, "BattleLose");
+		dialog.BtnAttack = Child(dialog.panelMsg, "Attack");
+		dialog.BtnConfirm = Child(dialog.panelMsg, "Confirm");
+		dialog.BtnCancel = Child(dialog.panelMsg, "Cancel");
+		dialog.BtnQuitPVE = Child(dialog.panelMsg, "QuitPVE");
+		dialog.BtnQuitNVN = Child(dialog.panelMsg, "QuitNVN");
+		dialog.BtnNodeOverPVE = Child(dialog.panelMsg, "NodeOverPVE");
+		dialog.BtnNVNToEntrance = Child(dialog.panelMsg, "NVNToEntrance");
+		dialog.BtnSkip = Child(go, "Skip");
+		GameObject tutorial = Child(go, "Tutorial");
+		dialog.panelTutorialConfirm = Child(tutorial, "Confirm");
+		dialog.panelTutorialWait = Child(tutorial, "Wait");
+		dialog.panelTutorialWaitBottom = Child(tutorial, "WaitBottom");
+		dialog.panelTutorialWaitLeft = Child(tutorial, "WaitLeft");
+		dialog.contentTutorialConfirm = Child(dialog.panelTutorialConfirm, "Content").AddComponent<UILabel>();
+		dialog.contentTutorialWait = Child(dialog.panelTutorialWait, "Content").AddComponent<UILabel>();
+		dialog.contentTutorialWaitBottom = Child(dialog.panelTutorialWaitBottom, "Content").AddComponent<UILabel>();
+		dialog.contentTutorialWaitLeft = Child(dialog.panelTutorialWaitLeft, "Content").AddComponent<UILabel>();
+		dialog.BtnTutorialCenter = Child(dialog.panelTutorialConfirm, "Button");
+		dialog.BtnTutorialTop = Child(dialog.panelTutorialWait, "Button");
+		dialog.BtnTutorialBottom = Child(dialog.panelTutorialWaitBottom, "Button");
+		dialog.BtnTutorialLeft = Child(dialog.panelTutorialWaitLeft, "Button");
+		foreach (GameObject panel in new[] { dialog.panelTutorialConfirm, dialog.panelTutorialWait, dialog.panelTutorialWaitBottom, dialog.panelTutorialWaitLeft })
+		{
+			Child(panel, "BG").AddComponent<BoxCollider>();
+			UIButtonMessage confirm = panel.transform.FindChild("Button").gameObject.AddComponent<UIButtonMessage>();
+			confirm.target = go;
+			confirm.functionName = "OnConfirm";
+		}
+		return dialog;
+	}
+
+	// With three heroes and the exp potion tutorial not done, the exp screen opens its tutorial dialog (NodeFunction
+	// 1722: a centre confirm of text 38403) with its text and its confirm button alone; the confirm closes the dialog
+	// and ends the tutorial.
+	[Fact]
+	public void TheExpPotionTutorialShowsItsDialogAndItsConfirmClosesIt()
+	{
+		ManagersInScene();
+		EngineLoop.Tick();
+		LobbyNetworkManager.playerMisc.FromSFSObject(new PlayerMisc().ToSFSObject(), true);
+		LobbyNetworkManager.playerHero.FromSFSArray(Arr(Hero(2910, 2901), Hero(2920, 2901), Hero(8702, 7204)));
+		UIHeroExp screen = BuildExpScreen();
+		UIExploreControl dialog = BuildTutorialDialog();
+		UIManager manager = HoldWindow(UIInfo.Hero_Add_Exp_Panel, screen.gameObject);
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = UIInfo.EXPLORE_UI;
+		group.rootObjList.Add(dialog.gameObject);
+		manager.m_groupList.Add(group);
+
+		manager.SetUIActive(0, 2910, UIInfo.Hero_Add_Exp_Panel, false, true);
+
+		Assert.True(dialog.gameObject.activeSelf);
+		Assert.True(dialog.panelTutorialConfirm.activeSelf);
+		Assert.Equal("Exp potions give your hero exp. Pick how many to use, then tap Use.", dialog.contentTutorialConfirm.text);
+		Assert.True(RunUntil(() => dialog.BtnTutorialCenter.activeSelf, 60));
+		Assert.False(dialog.panelMsg.activeSelf);
+		Assert.False(dialog.BtnContinue.activeSelf || dialog.BtnConfirm.activeSelf || dialog.BtnTutorialTop.activeSelf);
+
+		dialog.BtnTutorialCenter.GetComponent<UIButtonMessage>().OnClick();
+
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.True(screen.gameObject.activeSelf);
+		Assert.Contains((int)FeatureTutorial.Type.ExpPotionInfo, LobbyNetworkManager.playerMisc.funTutorialState);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>
 	/// The hero attribute-limit screen (window Hero_Limit_Attr_Panel) as its prefab wires it: the gold, stone and hero
 	/// header, the four attribute rows (value, cap, button, max mark, anchor), the preview and detail panels, the stone
 	/// box and the evolve buttons.

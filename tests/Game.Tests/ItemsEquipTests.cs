@@ -321,6 +321,65 @@ public class ItemsEquipTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	/// <summary>
+	/// The equipment tip (window Member_Equipment_Tips) as its prefab wires it, loaded (awake) and hidden: the piece's icon,
+	/// frame, name, score and level, its unit needs, main attribute, strengthen and refine parts, the four extra
+	/// attribute rows with their labels in their grid, the skill row and the panel's animation.
+	/// </summary>
+	static UIEquipTips BuildTip()
+	{
+		GameObject go = new GameObject("EquipTips");
+		UIEquipTips tip = go.AddComponent<UIEquipTips>();
+		tip.animation = go.AddComponent<Animation>();
+		tip.EquipIcon = Child(go, "Icon").AddComponent<UISprite>();
+		tip.EquipFrame = Child(go, "Frame").AddComponent<UISprite>();
+		tip.EquipName = Child(go, "Name").AddComponent<UILabel>();
+		tip.EquipScroe = Child(go, "Score").AddComponent<UILabel>();
+		tip.EquipLv = Child(go, "Level").AddComponent<UILabel>();
+		tip.EquipRaceObj = Holder(go, "needUnit", "InfoLabel:L InfoTitle InfoGroup armour clothes robe");
+		tip.EquipMPName = Child(go, "MainProp").AddComponent<UILabel>();
+		tip.EquipMPValue = Child(go, "MainPropValue").AddComponent<UILabel>();
+		tip.EquipStrengthenMax = Child(go, "StrengthenMax").AddComponent<UILabel>();
+		tip.EquipStrengthenMaxNum = Child(go, "StrengthenMaxNum").AddComponent<UILabel>();
+		tip.EquipRefineStarObj = Child(go, "RefineStar");
+		tip.EquipRefineStarNum = Child(tip.EquipRefineStarObj, "Num").AddComponent<UILabel>();
+		tip.EquipStrengthenObj = Holder(go, "Strengthen", "exp:L expSlider:D lv:L lvObj expObj");
+		tip.LbRecast = Child(go, "Recast").AddComponent<UILabel>();
+		tip.EquipExPGrid = Child(go, "ExtraProps").AddComponent<UIGrid>();
+		tip.ExPObj1 = Child(tip.EquipExPGrid.gameObject, "Prop1");
+		tip.ExPObj2 = Child(tip.EquipExPGrid.gameObject, "Prop2");
+		tip.ExPObj3 = Child(tip.EquipExPGrid.gameObject, "Prop3");
+		tip.ExPObj4 = Child(tip.EquipExPGrid.gameObject, "Prop4");
+		tip.ExPLable1 = Child(tip.ExPObj1, "Label").AddComponent<UILabel>();
+		tip.ExPLable2 = Child(tip.ExPObj2, "Label").AddComponent<UILabel>();
+		tip.ExPLable3 = Child(tip.ExPObj3, "Label").AddComponent<UILabel>();
+		tip.ExPLable4 = Child(tip.ExPObj4, "Label").AddComponent<UILabel>();
+		tip.SkillObj = Child(tip.EquipExPGrid.gameObject, "Skill");
+		tip.SkillLable = Child(tip.SkillObj, "Label").AddComponent<UILabel>();
+		go.SetActive(false);
+		return tip;
+	}
+
+	// A sword whose server-rolled extra attribute is a 5 point crit rate (Global.EquipmentExtraProperty 104) shows, in its
+	// tip, the line of EQAttributeExplain 104 (Languages 38433) with its value, and no other extra row.
+	[Fact]
+	public void APieceWithACritRateExtraShowsItsLineInTheTip()
+	{
+		EquipItem sword = Piece("sw-1");
+		sword.extraProperty1 = (int)Global.EquipmentExtraProperty.Battle_CritRate;
+		sword.ep1Value = 5;
+		UIEquipTips tip = BuildTip();
+		HoldWindow(UIInfo.Member_Equipment_Tips, tip.gameObject);
+
+		UIEquipTips.Active.ShowEquip(sword);
+
+		Assert.True(tip.gameObject.activeSelf);
+		Assert.True(tip.ExPObj1.activeSelf);
+		Assert.Equal("Hero crit rate +5%", tip.ExPLable1.text);
+		Assert.False(tip.ExPObj2.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// jobs.md §5 item 11: unwear goes out as the wear request with isWear false, and its own reply is handled.
 	[Fact]
 	public void UnwearIsSentAsWearWithIsWearFalseAndItsReplyReplacesTheHeroes()

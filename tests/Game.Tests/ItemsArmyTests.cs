@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,152 @@ public class ItemsArmyTests : ItemsTestBase
 	static bool TroopMarkedNew(int dbSaveId)
 	{
 		return PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, dbSaveId.ToString());
+	}
+
+	/// <summary>
+	/// The training screen (window 1) as its prefab wires it, with the parts its opening on troop class 20 reaches: the
+	/// cameras (the 2D one under the UI root), the skill point, soul and short info labels, the feature panel and button,
+	/// the drag panel, the unit icon, the model anchors of class 20 with their masks and the model's place, the rank
+	/// stars, the attribute panel whose train button has its views, the costume panel and stock, the preview roots, the
+	/// medal parts, the troop type selector (its buttons, cover, animation and tips), the detail panel's parts
+	/// and the costume button, which calls OpenCostume.
+	/// </summary>
+	static UITrainControl BuildTrainingScreen()
+	{
+		GameObject root = new GameObject("TrainControl");
+		root.SetActive(false);
+		UITrainControl screen = root.AddComponent<UITrainControl>();
+		GameObject uiRoot = Child(root, "UI_Root");
+		uiRoot.AddComponent<UIRoot>();
+		screen.camera2D = Child(uiRoot, "2D Camera").AddComponent<Camera>();
+		screen.cameraModel3D = Child(root, "ModelCamera").AddComponent<Camera>();
+		screen.cameraPreModel3D = Child(root, "PreModelCamera").AddComponent<Camera>();
+		screen.modelPos = Child(root, "ModelPos").transform;
+		screen.skillpointLabel = Child(root, "SkillPoint").AddComponent<UILabel>();
+		screen.soulNumLabel = Child(root, "SoulNum").AddComponent<UILabel>();
+		screen.shortInfo = Child(root, "ShortInfo").AddComponent<UILabel>();
+		screen.skillEffect = Child(root, "SkillEffect");
+		screen.troopFeature = Child(root, "TroopFeature");
+		screen.featureBtn = Child(root, "FeatureButton");
+		screen.m_dragPanel = Child(root, "DragPanel");
+		screen.unitIconList.Add(Child(screen.m_dragPanel, "UnitIcon").AddComponent<UISprite>());
+		foreach (List<UITrainControl.Anchor> anchors in new[] { screen.m_currModelAnchorList, screen.m_upgradeModelAnchorList })
+		{
+			GameObject anchor = Child(root, "Anchor" + anchors.Count);
+			Child(anchor, "Cube");
+			anchors.Add(new UITrainControl.Anchor { classId = 20, modelAnchor = anchor });
+		}
+		GameObject stars = Child(root, "RankStars");
+		stars.AddComponent<UIGrid>();
+		screen.rankStars.Add(Child(stars, "Star").AddComponent<UISprite>());
+		GameObject panel = screen.characterAttributePanel = Child(screen.camera2D.gameObject, "Character Attribute Panel ");
+		TriggerByData attributes = panel.AddComponent<TriggerByData>();
+		GameObject train = Child(panel, "Train");
+		Child(train, "Feature LvMAX");
+		GameObject enablePanel = Child(Child(train, "Button"), "Panel");
+		Child(Child(Child(enablePanel, "Enable"), "Duration"), "Label_Time").AddComponent<UILabel>();
+		Child(enablePanel, "Lock");
+		Child(Child(Child(enablePanel, "TrainnING"), "Progress"), "Label_Time").AddComponent<UILabel>();
+		attributes.m_trainButton.enablePanel = enablePanel;
+		attributes.m_trainButton.needExpObj = Child(train, "NeedExp");
+		attributes.m_trainButton.needExpObj.AddComponent<UILabel>();
+		screen.costumePanel = Child(root, "CostumePanel");
+		screen.stockNum = Child(screen.costumePanel, "Stock").AddComponent<UILabel>();
+		screen.upgradeModelPreviewRoot = Child(root, "UpgradePreview");
+		screen.costumePreviewRoot = Child(root, "CostumePreview");
+		screen.medalRoot = Child(root, "Medal");
+		screen.medalTipRoot = Child(root, "MedalTip");
+		UITrainControlTypeChange types = screen.trainControlTypeChange = Child(root, "TypeChange").AddComponent<UITrainControlTypeChange>();
+		types.Button_Out = Child(types.gameObject, "Button_Out");
+		types.Button_In = Child(types.gameObject, "Button_In");
+		types.BlackCover = Child(types.gameObject, "BlackCover");
+		types.AnimationObj = Child(types.gameObject, "Animation");
+		types.AnimationObj.AddComponent<Animation>();
+		types.Loading_Tips = Child(types.gameObject, "Loading_Tips");
+		types.unitList = new List<UITrainControlTypeChangeUnit>();
+		screen.normalNode = Child(root, "Normal");
+		screen.detailAtrributeOther = Child(root, "DetailOther");
+		screen.detailAttributeCloseBtn = Child(root, "DetailClose");
+		screen.detailAttributeInfoBtn = Child(root, "DetailInfo");
+		GameObject costumeButton = Child(root, "CostumeButton");
+		UIButtonMessage open = costumeButton.AddComponent<UIButtonMessage>();
+		open.target = root;
+		open.functionName = "OpenCostume";
+		return screen;
+	}
+
+	/// <summary>
+	/// The costume screen (window 31) as its prefab wires it: the info panel with its animation, the confirm and close,
+	/// the previous and next arrows, the costume's name, stock and gem labels, the buy, owned, learn, gem and equip parts,
+	/// the panel's up and down buttons, the unlock and lock panels (the lock under its trigger) and the timed-buy labels.
+	/// </summary>
+	static UIArmyTroopCostume BuildCostumeScreen()
+	{
+		GameObject go = new GameObject("ArmyTroopCostume");
+		go.SetActive(false);
+		UIArmyTroopCostume screen = go.AddComponent<UIArmyTroopCostume>();
+		screen.Property_Normal = Child(go, "Property_Normal");
+		screen.Property_Normal.AddComponent<Animation>();
+		screen.Confirm = Child(go, "Confirm");
+		screen.buttonClose = Child(go, "Close");
+		screen.exchangeProgress = Child(go, "ExchangeProgress");
+		GameObject arrows = Child(screen.Property_Normal, "Arrows");
+		screen.prevButton = Child(arrows, "Prev");
+		screen.nextButton = Child(arrows, "Next");
+		screen.costumeName = Child(screen.Property_Normal, "Name").AddComponent<UILabel>();
+		screen.inStock = Child(screen.Property_Normal, "InStock").AddComponent<UILabel>();
+		screen.gemNeed = Child(screen.Property_Normal, "GemNeed").AddComponent<UILabel>();
+		screen.gemNeedDisable = Child(screen.Property_Normal, "GemNeedDisable").AddComponent<UILabel>();
+		screen.hpPlus = Child(screen.Property_Normal, "HpPlus").AddComponent<UILabel>();
+		screen.powerPlus = Child(screen.Property_Normal, "PowerPlus").AddComponent<UILabel>();
+		screen.buttonEnable = Child(screen.Property_Normal, "Buy");
+		screen.buttonDisable = Child(screen.Property_Normal, "BuyDisabled");
+		screen.equipedGo = Child(screen.Property_Normal, "Equiped");
+		screen.learnGo = Child(screen.Property_Normal, "Learn");
+		screen.gemGo = Child(screen.Property_Normal, "Gem");
+		screen.equipGo = Child(screen.Property_Normal, "Equip");
+		screen.buttonUp = Child(screen.Property_Normal, "Up");
+		screen.buttonDown = Child(screen.Property_Normal, "Down");
+		screen.disableCollider = Child(go, "DisableCollider");
+		screen.hideAnim = Child(go, "HideAnim");
+		screen.unlockPanel = Child(screen.Property_Normal, "Unlock");
+		screen.lockPanel = Child(Child(Child(screen.Property_Normal, "Hide_Trigger"), "Medal"), "Lock");
+		screen.effectTime1 = Child(screen.Property_Normal, "EffectTime");
+		Child(screen.effectTime1, "Label").AddComponent<UILabel>();
+		screen.effectTime2 = Child(screen.Property_Normal, "EffectTimeLeft").AddComponent<UILabel>();
+		return screen;
+	}
+
+	// Troop 28, held and not yet unlocked, on its training screen (its unit 2801's look, ActorPrefab 8801, is art the
+	// host holds): the costume button opens the costume screen on the troop's one costume, its own look, named Dwarf
+	// Gunner (Languages 8202) in its colour, with no arrows to other costumes.
+	[Fact]
+	public void TroopTwentyEightsCostumeButtonOpensItsCostumeListWithItsOwnLook()
+	{
+		// The look's art carries its body, collider and UI pivot (the model the preview shows).
+		Actor look = CombatTest.ActorArt("DwarfGunner");
+		look.gameObject.AddComponent<Rigidbody>();
+		look.gameObject.AddComponent<BoxCollider>();
+		look.m_uiPivotPrefab = new GameObject("UIPivot");
+		look.m_uiPivotPrefab.AddComponent<AnimationAndBindViewer>();
+		look.m_uiPivotPrefab.transform.parent = look.transform.parent;
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(28, 0, 2801)));
+		UITrainControl screen = BuildTrainingScreen();
+		UIArmyTroopCostume costumes = BuildCostumeScreen();
+		UIManager manager = HoldWindow(1, screen.gameObject);
+		UIManager.UIGroup group = new UIManager.UIGroup();
+		group.id = 31;
+		group.rootObjList.Add(costumes.gameObject);
+		manager.m_groupList.Add(group);
+		manager.SetUIActive(0, 28, 1, false, true);
+
+		screen.transform.FindChild("CostumeButton").GetComponent<UIButtonMessage>().OnClick();
+
+		Assert.True(costumes.gameObject.activeSelf);
+		Assert.True(screen.costumePanel.activeSelf);
+		Assert.Equal("[ffffff]Dwarf Gunner[-]", costumes.costumeName.text);
+		Assert.False(costumes.prevButton.activeSelf || costumes.nextButton.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]

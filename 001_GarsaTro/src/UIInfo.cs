@@ -39,11 +39,11 @@ public static class UIInfo
 	public const int UI_ITEM_SHOP = 70;
 	public const int UI_PLAYER_INIFORMATION = 232;
 	public const int UI_PVE = 11;
-	public const int UI_PVE_Quit = 234;
+	public const int UI_PVE_Quit = 20;
 	public const int UI_TYPE_SECOND = 28;
 	public const int UI_TYPE_THIRD = UIFeature_World_Map_UI;
 	public const int EXPLORE_UI = 14;
-	public const int PVEResultUI = 238;
+	public const int PVEResultUI = UI_PVE_Quit;
 	public const int Inside_Recruit = FU_TROOPCONTROL;
 	public const int UI_HeroPanel = 61;
 	public const int Inside_HeroGeneral_Person = 66;

@@ -10,6 +10,13 @@ public class CombatPveTests : CombatTest
 	const int PveMap = 7401;
 	const int PveAtlas = 11;
 
+	public override void Dispose()
+	{
+		// A return from a PvE map leaves the world map to open with the territory's screen, which no test here starts.
+		SlgManager.Is_NeedOpenWorldMap = false;
+		base.Dispose();
+	}
+
 	[Fact]
 	public void EnteringAMapIsAskedForAndARefusalKeepsThePlayerWhereHeIs()
 	{
@@ -261,6 +268,74 @@ public class CombatPveTests : CombatTest
 		Assert.NotNull(slot.transform.FindChild("UI_Injuried_Recover_Short(Clone)"));
 		Assert.Equal(0, army.m_curFhId);
 		Assert.Equal(NwSlgArmy.State.IDLE, army.ArmyState);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>
+	/// The explore's quit and result screen (window 20) as its prefab is wired and the UI manager holds it: the loot
+	/// panel with the gold and metal counts and the item grid (its template slot), the quest panel, the finished
+	/// banner, the win, fail, retreat and cancel buttons, the retreat warning and the maid.
+	/// </summary>
+	static UIExploreProgressControl BuildProgressScreen()
+	{
+		GameObject ui = new GameObject("ExploreProgress");
+		ui.SetActive(false);
+		UIExploreProgressControl screen = ui.AddComponent<UIExploreProgressControl>();
+		screen.questWus = Child(ui, "Quest").AddComponent<WalnutUiStructure>();
+		At(screen.questWus.gameObject, "FrameFinished", "FrameUnFinished", "free", "unfinishedIcon");
+		Add<UILabel>(screen.questWus.gameObject, "Progress", "unfinishedDialog", "finishedDialog", "unfinishedName", "finishedName");
+		screen.Progress_2_Loot = Child(ui, "Loot");
+		screen.resGrid = Child(screen.Progress_2_Loot, "ResGrid").AddComponent<UIGrid>();
+		screen.coinIcon = At(screen.resGrid.gameObject, "Coin/Up", "Coin");
+		screen.metalIcon = At(screen.resGrid.gameObject, "Metal/Up", "Metal");
+		Add<UILabel>(screen.resGrid.gameObject, "Coin/Num", "Metal/Num");
+		GameObject items = Child(screen.Progress_2_Loot, "Items");
+		items.AddComponent<UIDraggablePanel>();
+		screen.itemGrid = Child(items, "Grid").AddComponent<UIGrid>();
+		screen.itemInst = Child(screen.itemGrid.gameObject, "Item");
+		screen.itemInst.AddComponent<UIButtonMessage>();
+		screen.exploreFinishedIcon = At(ui, "Finished/Icon");
+		screen.exploreFinishedBtn = Child(ui, "FinishedButton");
+		screen.exploreFinishedShining = Child(ui, "FinishedShining");
+		screen.retreatWarning = Child(ui, "RetreatWarning");
+		screen.retreatWarning.SetActive(false);
+		screen.cancelBtn = Child(ui, "Cancel");
+		screen.retreatBtn = Child(ui, "Retreat");
+		screen.failBtn = Child(ui, "Fail");
+		screen.winBtn = Child(ui, "Win");
+		screen.maidIcon = Child(ui, "Maid").AddComponent<UISprite>();
+		screen.lordExpIcons = screen.armyExpIcons = screen.lordExpVipIcons = screen.armyExpVipIcons = screen.resourceVipIcons = new GameObject[0];
+		UIManager.UIGroup window = new UIManager.UIGroup();
+		window.id = 20;
+		window.rootObjList.Add(ui);
+		UIManager.Active.m_groupList.Add(window);
+		return screen;
+	}
+
+	// The PvE screen's retreat, while my army still stands on map 7401, opens the explore's quit screen (window 20, as the
+	// screen closes itself) with its retreat button; the retreat and its confirm ("quit") take the player back to his
+	// territory (template 2: SlgDesertDay).
+	[Fact]
+	public void ThePveScreensRetreatOpensTheQuitScreenWhoseConfirmReturnsToTheTerritory()
+	{
+		Login();
+		GotoTerritory(new[] { Foothold(3, 7101) }, Army(1, 0, 7201, 20, 0, Hero(7204, 100)));
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(21, 7201)));
+		StartupStage.GlobalUi().enabled = false;
+		UiPVEManager screen = EnterPveMap();
+		UIExploreProgressControl progress = BuildProgressScreen();
+
+		screen.OnRetreat(string.Empty);
+
+		Assert.True(progress.gameObject.activeSelf);
+		Assert.True(progress.retreatBtn.activeSelf);
+		Assert.False(progress.winBtn.activeSelf);
+		Assert.False(progress.failBtn.activeSelf);
+		progress.OnRetreat();
+		Assert.True(progress.retreatWarning.activeSelf);
+		SwitchScene(() => progress.OnConfirmQuit("quit"));
+		Assert.True(SlgManager.IsInSelfMode());
+		Assert.Equal("SlgDesertDay", UiLoading.LOAD_SCENE_NAME);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -12,7 +12,7 @@ public static class UIInfo
 	public const int UIBillboard = 27;
 	public const int PlayerBookMenu = 204;
 	public const int NVNForceManager = 23;
-	public const int PlayerGetItemTopBan = 206;
+	public const int PlayerGetItemTopBan = PlayerLordUp;
 	public const int PlayerLordUp = 207;
 	public const int UIWorldMap = UIFeature_World_Map_UI;
 	public const int UIHeroInfo = Window_HeroAttributeInfo;

@@ -176,4 +176,94 @@ public class CombatBattleEndTests : CombatTest
 		Assert.Equal(30, SlgManager.BeAttacker.m_unit_1.unitCount);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
+
+	/// <summary>A hero record of that saved hero (DB_Hero_Save 2910 or 2920, both of ActorPrefab 8500) at that unit.</summary>
+	static ISFSObject SavedHero(int dbSaveId, int unitId)
+	{
+		ISFSObject hero = Hero(unitId);
+		hero.PutInt("heroDbSaveId", dbSaveId);
+		hero.PutInt("prefabId", 8500);
+		return hero;
+	}
+
+	/// <summary>The player's two armies, led by heroes 2910 and 2920 at that unit, as the server sends them.</summary>
+	static SFSArray TwoArmies(int heroUnitId)
+	{
+		return Arr(Army(1, 0, Melee, 20, 0, SavedHero(2910, heroUnitId)).ToSFSObject(),
+			Army(2, 0, Melee, 20, 0, SavedHero(2920, heroUnitId)).ToSFSObject());
+	}
+
+	/// <summary>
+	/// The hero level-up list as its prefab is wired: the title, the two levels, the four gain labels, the model root, the
+	/// Continue button (its message to CLose), the label, title and crown parts; the UI manager holds it loaded and hidden.
+	/// </summary>
+	static UIPlayerLordUp BuildLordUpScreen()
+	{
+		GameObject ui = new GameObject("PlayerLordUp");
+		UIPlayerLordUp screen = ui.AddComponent<UIPlayerLordUp>();
+		screen.Title = Child(ui, "Title").AddComponent<UILabel>();
+		screen.lastLv = Child(ui, "LastLv").AddComponent<UILabel>();
+		screen.curLv = Child(ui, "CurLv").AddComponent<UILabel>();
+		screen.attackLable = Child(ui, "Attack").AddComponent<UILabel>();
+		screen.hpLable = Child(ui, "Hp").AddComponent<UILabel>();
+		screen.leadShipLable = Child(ui, "LeadShip").AddComponent<UILabel>();
+		screen.SpLable = Child(ui, "Sp").AddComponent<UILabel>();
+		screen.lordMeshRoot = Child(ui, "MeshRoot");
+		screen.btnContinue = Child(ui, "Continue");
+		UIButtonMessage next = screen.btnContinue.AddComponent<UIButtonMessage>();
+		next.target = ui;
+		next.functionName = "CLose";
+		screen.lableObj = Child(ui, "Labels");
+		screen.titleObj = Child(ui, "TitleFrame");
+		screen.crownObj = Child(ui, "Crown");
+		ui.SetActive(false);
+		HoldWindow(UIInfo.PlayerLordUp, ui);
+		return screen;
+	}
+
+	// A won battle after which the server's army update brings my two armies' heroes (2910 and 2920) from unit 2901 to
+	// 2902: the result screen's tap, once the awards are in, shows the level-up list with the first hero, Lv.1 to Lv.5,
+	// his effect (AnimationEffect 6035) a second later and Continue after two; its Continue shows the second hero, and
+	// the last Continue closes the list and gives the result screen its reminder back. The heroes' model (Actor/Warlord)
+	// is art, a bare placeholder here, so the list places no model.
+	[Fact]
+	public void HeroesThatAWonBattleLevelsUpAreShownOneByOneOnTheLevelUpList()
+	{
+		Login();
+		LobbyNetworkManager.playerArmy.FromSFSArray(TwoArmies(2901));
+		HostArt("Actor/Warlord");
+		UIPlayerLordUp lordUp = BuildLordUpScreen();
+		GameObject screen = new GameObject("UiBattleResult");
+		UiBattleResult result = screen.AddComponent<UiBattleResult>();
+		result.Reminder = Child(screen, "Reminder");
+		result.StatisticsRewardsHeros = new WalnutUiStructure[0];
+		BattleResult battle = new GameObject("BattleResult").AddComponent<BattleResult>();
+		battle.RecordOldArmyStatus();
+		SFSObject update = new SFSObject();
+		update.PutSFSArray("playerArmy", TwoArmies(2902));
+		Reply("Sc_Army_Update", update);
+		Reply("Sc_Battle_End_Awards_Ok", Awards(false, true));
+
+		result.ResultState = UiBattleResult.State.StatisticsWaiting;
+		screen.SendMessage("TapToContinue");
+
+		Assert.Equal(UiBattleResult.State.HeroLvUp, result.ResultState);
+		foreach (int left in new[] { 1, 0 })
+		{
+			Assert.True(lordUp.gameObject.activeSelf);
+			Assert.Equal("Lv.1", lordUp.lastLv.text);
+			Assert.Equal("Lv.5", lordUp.curLv.text);
+			Assert.False(result.Reminder.activeSelf);
+			EngineLoop.RunFrames(3, 0.4f);
+			Assert.NotNull(lordUp.lordMeshRoot.transform.FindChild("UI_HeroLvUp(Clone)"));
+			Assert.False(lordUp.btnContinue.activeSelf);
+			EngineLoop.RunFrames(2, 0.4f);
+			Assert.True(lordUp.btnContinue.activeSelf);
+			lordUp.btnContinue.GetComponent<UIButtonMessage>().OnClick();
+			Assert.Equal(left, battle.m_HeroLvUpList.Count);
+		}
+		Assert.False(lordUp.gameObject.activeSelf);
+		Assert.True(result.Reminder.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

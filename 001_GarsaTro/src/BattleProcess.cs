@@ -627,7 +627,7 @@ public class BattleProcess : UIControl
                     if (moveDis > distance)
                     {
                         CameraControl.Active.transform.position = m_cameraTargetPos;
-                        EnterState(BattleState.EndWaiting);
+                        EnterState(IsBossBattle() && BattleScene.Active.m_isWin ? BattleState.EndBossShow : BattleState.EndWaiting);
                     }
                     else
                     {

@@ -188,4 +188,91 @@ public class CombatBattleFlowTests : CombatTest
 		Assert.Equal(new[] { 62000, 62100 }, Sent("Cs_Battle_Consume_Item").ConvertAll(s => s.GetInt("ItemId")).ToArray());
 		Assert.Empty(EngineLoop.Exceptions);
 	}
+
+	// A won battle against an army holding a raid boss (Unit_Attribute 38101, a boss by its NpcUnitSetting row): once the
+	// end camera has moved, the boss kill show opens (window 41); its OK goes on through the end wait to the result
+	// (window 4).
+	[Fact]
+	public void AWonRaidBossBattlePlaysTheKillShowAndItsOkReachesTheResult()
+	{
+		NwSlgArmy mine = Army(1, 0, 7201, 20, 0, Hero(7204));
+		mine.m_isMyself = true;
+		SlgManager.Attacker = mine;
+		SlgManager.BeAttacker = Army(9, 0, 38101, 1, 0, Hero(7204), Global.FthOwnerType.Forces_2);
+		// The battle scene as its start and BeginBattle leave it: the spawner of both armies with their units' actor art
+		// (each model carrying its action manager), my hero and both bases, and the result prefab.
+		Spawner spawner = BuildBattleScene();
+		spawner.InitSpawnerFromSlgArmyData(mine, SlgManager.BeAttacker);
+		spawner.m_myselfPrefabs.AddRange(new[] { ShowArt("Captain"), null });
+		spawner.m_enemyPrefabs.AddRange(new[] { ShowArt("RaidBoss"), null });
+		spawner.myselfHero = mine.m_newHero;
+		spawner.enemyHero = SlgManager.BeAttacker.m_newHero;
+		spawner.myselfHeroActor = new GameObject("MyHero").AddComponent<Actor>();
+		spawner.myselfHeroActor.enabled = false;
+		spawner.myselfBase = new GameObject("MyselfBase");
+		spawner.enemyBase = new GameObject("EnemyBase");
+		GameObject resultPrefab = new GameObject("BattleResultPrefab");
+		resultPrefab.AddComponent<BattleResult>();
+		BattleScene.Active.battleResultPrefab = resultPrefab;
+		// The victory music of the sound manager's prefab, which the result plays.
+		SoundManager.Active.backgroundMusicList.soundList = new[] { new SoundClip { _name = "Victory", Clip = new AudioClip() } };
+		// The kill show's window as its prefab is wired (each part with its animation, the two texts), and the result's.
+		GameObject show = new GameObject("RaidBoss");
+		show.SetActive(false);
+		UIRaidBoss raidBoss = show.AddComponent<UIRaidBoss>();
+		foreach (System.Reflection.FieldInfo field in typeof(UIRaidBoss).GetFields())
+		{
+			if (field.FieldType == typeof(GameObject))
+			{
+				GameObject part = Child(show, field.Name);
+				part.AddComponent<Animation>();
+				field.SetValue(raidBoss, part);
+			}
+			else if (field.FieldType == typeof(UILabel))
+			{
+				field.SetValue(raidBoss, Child(show, field.Name).AddComponent<UILabel>());
+			}
+		}
+		GameObject result = new GameObject("Result");
+		result.SetActive(false);
+		UIManager manager = HoldWindow(UIInfo.RaidBossBattle, show);
+		manager.m_groupList.Add(new UIManager.UIGroup { id = UIInfo.BattleResult, rootObjList = { result } });
+		// The battle process with its cameras: the attack camera's control, looking down on the field from where the end
+		// camera move ends.
+		GameObject process = new GameObject("BattleProcess");
+		process.SetActive(false);
+		BattleProcess battle = process.AddComponent<BattleProcess>();
+		battle.StartCamera = Child(process, "StartCamera");
+		battle.AttackCamera = Child(process, "AttackCamera");
+		battle.AttackCamera.AddComponent<CameraControl>();
+		battle.AttackCamera.transform.position = new Vector3(0f, 10f, -10f);
+		battle.AttackCamera.transform.eulerAngles = new Vector3(45f, 0f, 0f);
+		process.SetActive(true);
+		EngineLoop.Tick();
+
+		// The enemy's hero falls: the battle is won.
+		BattleScene.Active.BattleEnds(Global.TAG_ENEMY, Vector3.zero, true);
+
+		Assert.True(RunUntil(() => show.activeSelf));
+		Assert.False(result.activeSelf);
+		// The show's OK (its skip button).
+		raidBoss.RaidBossKillShowOK();
+		Assert.True(RunUntil(() => result.activeSelf, 600));
+		Assert.False(show.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>Actor art whose model carries the action manager that the kill show plays its actions on.</summary>
+	static GameObject ShowArt(string name)
+	{
+		Actor art = ActorArt(name);
+		GameObject model = new GameObject(name + "Model");
+		model.AddComponent<AnimationAndBindViewer>();
+		GameObject actions = Manager<ActionManager>("ActionManager");
+		model.AddComponent<ActionManagerGuider>().m_actionManagerPrefab = actions;
+		model.transform.parent = art.transform.parent;
+		actions.transform.parent = art.transform.parent;
+		art.m_meshModePrefab = model;
+		return art.gameObject;
+	}
 }

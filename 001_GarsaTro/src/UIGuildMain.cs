@@ -113,11 +113,12 @@ public class UIGuildMain : MonoBehaviour
 		// The grid sorts children by name, so "000" keeps the leader row above every member row.
 		// Those rows are named "001" and up.
 		this.leaderItem.name = "000";
+		int leaderIndex = serverGuildData.playerDataList.IndexOf(leaderPlayerData);
 		for (int i = 0; i < count; i++)
 		{
-			// Rows before this page's first index are skipped. For example, with 10 per page, page
-			// 2 starts at index 10.
-			if (i >= (showPage - 1) * GameDefineGuild.GUILD_MEMBER_PER_PAGE)
+			// Rows before this page's first member are skipped, counted without the leader. For
+			// example, with 10 per page, page 2 starts at the 11th member other than the leader.
+			if (i - (i > leaderIndex ? 1 : 0) >= (showPage - 1) * GameDefineGuild.GUILD_MEMBER_PER_PAGE)
 			{
 				num++;
 				if (num >= GameDefineGuild.GUILD_MEMBER_PER_PAGE)

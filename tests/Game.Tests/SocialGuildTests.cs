@@ -172,6 +172,69 @@ public class SocialGuildTests : SocialTest
 		return screen;
 	}
 
+	/// <summary>Each GameObject, label and sprite field of a prefab's component holds a child of its name, with its widget.</summary>
+	static void WireParts(Component component)
+	{
+		foreach (FieldInfo field in component.GetType().GetFields())
+		{
+			if (field.FieldType == typeof(GameObject))
+			{
+				field.SetValue(component, Child(component.gameObject, field.Name));
+			}
+			else if (field.FieldType == typeof(UILabel) || field.FieldType == typeof(UISprite))
+			{
+				field.SetValue(component, Child(component.gameObject, field.Name).AddComponent(field.FieldType));
+			}
+		}
+	}
+
+	/// <summary>A member row of the main tab's prefab: its parts and the button that opens the member's detail.</summary>
+	static UIGuildMemberItem MemberRow(GameObject parent, string name)
+	{
+		UIGuildMemberItem row = Child(parent, name).AddComponent<UIGuildMemberItem>();
+		row.gameObject.AddComponent<UIButtonMessage>();
+		WireParts(row);
+		return row;
+	}
+
+	/// <summary>
+	/// The guild screen's main tab as its prefab is wired: its labels, the flag, the four sort filters, the member detail
+	/// (showing no one), the leader's row, the member grid in its scroll panel with the row template beside it, and the
+	/// page buttons, the next one calling the tab's handler.
+	/// </summary>
+	static UIGuildMain BuildMainTab()
+	{
+		GameObject root = new GameObject("GuildMain");
+		root.SetActive(false);
+		UIGuildMain tab = root.AddComponent<UIGuildMain>();
+		WireParts(tab);
+		foreach (string filter in new[] { "filterScore", "filterKill", "filterRaidWin", "filterNvn" })
+		{
+			UIGuildMainFilter part = Child(root, filter).AddComponent<UIGuildMainFilter>();
+			WireParts(part);
+			typeof(UIGuildMain).GetField(filter).SetValue(tab, part);
+		}
+		tab.memberDetail = Child(root, "memberDetail").AddComponent<UIGuildMainMemeberDetail>();
+		tab.memberDetail.uuid = string.Empty;
+		tab.leaderItem = MemberRow(root, "leaderItem");
+		GameObject panel = Child(root, "MemberPanel");
+		panel.AddComponent<UIDraggablePanel>();
+		tab.memberGrid = Child(panel, "memberGrid").AddComponent<UIGrid>();
+		tab.memberItemTemplate = MemberRow(root, "memberItemTemplate");
+		tab.memberItemTemplate.gameObject.SetActive(false);
+		UIButtonMessage next = tab.changeNextPage.AddComponent<UIButtonMessage>();
+		next.target = root;
+		next.functionName = "Main_OnNextPage";
+		root.SetActive(true);
+		return tab;
+	}
+
+	/// <summary>The members whose rows the main tab's grid shows.</summary>
+	static string[] MemberRows(UIGuildMain tab)
+	{
+		return tab.memberGrid.GetComponentsInChildren<UIGuildMemberItem>().Select(row => row.uuid).ToArray();
+	}
+
 	static void Press(UIGuildManager screen, string button)
 	{
 		WalnutUiStructure.FindPart(screen.transform, button).GetComponent<UIButtonMessage>().OnClick();
@@ -461,5 +524,30 @@ public class SocialGuildTests : SocialTest
 		Assert.Equal(GameDefineGuild.PlayerGuildStatus.Apply, LobbyNetworkManager.playerGuild.guildStatus);
 		Assert.Equal("Wolves", LobbyNetworkManager.playerGuild.guildName);
 		Assert.Equal(new[] { Global.GetString(19324) }, Texts(alerts));
+	}
+
+	// A guild of 12 whose leader (u4) is among the ten best by score: the leader has the fixed row above the pages, page 1
+	// shows the ten best other members and page 2 the one left, none twice.
+	[Fact]
+	public void TheMemberPagesShowEachMemberOtherThanTheLeaderOnce()
+	{
+		List<ISFSObject> members = new List<ISFSObject>();
+		for (int i = 0; i < 12; i++)
+		{
+			SFSObject member = Member(i == 0 ? "me" : "u" + i, i == 0 ? "Me" : "M" + i, i == 4 ? 0 : 3);
+			member.PutInt("score", 1200 - 100 * i);
+			members.Add(member);
+		}
+		JoinGuild(members.ToArray());
+		UIGuildMain tab = BuildMainTab();
+
+		tab.Init();
+		string[] page1 = MemberRows(tab);
+		tab.changeNextPage.GetComponent<UIButtonMessage>().OnClick();
+		string[] page2 = MemberRows(tab);
+
+		Assert.Equal("u4", tab.leaderItem.uuid);
+		Assert.Equal(new[] { "me", "u1", "u2", "u3", "u5", "u6", "u7", "u8", "u9", "u10" }, page1);
+		Assert.Equal(new[] { "u11" }, page2);
 	}
 }

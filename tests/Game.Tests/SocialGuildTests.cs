@@ -235,6 +235,56 @@ public class SocialGuildTests : SocialTest
 		return tab.memberGrid.GetComponentsInChildren<UIGuildMemberItem>().Select(row => row.uuid).ToArray();
 	}
 
+	/// <summary>A button of a tab's prefab on that part: it calls that handler of the tab.</summary>
+	static void Button(GameObject part, MonoBehaviour tab, string function)
+	{
+		UIButtonMessage button = part.AddComponent<UIButtonMessage>();
+		button.target = tab.gameObject;
+		button.functionName = function;
+	}
+
+	/// <summary>
+	/// The guild's confirmation dialog as its prefab is wired (its Awake publishes it): the first dialog with its text,
+	/// green and red OK and cancel buttons, and the second with its red OK and cancel.
+	/// </summary>
+	static UIGuildWarning BuildWarning()
+	{
+		GameObject root = new GameObject("GuildWarning");
+		root.SetActive(false);
+		UIGuildWarning warning = root.AddComponent<UIGuildWarning>();
+		warning.warning1 = Child(root, "warning1");
+		warning.descLabel = Child(warning.warning1, "descLabel").AddComponent<UILabel>();
+		warning.warning2 = Child(root, "warning2");
+		foreach (string button in new[] { "confirmGreenButton", "confirmRedButton", "cancelButton", "confirmRedButton2", "cancelButton2" })
+		{
+			typeof(UIGuildWarning).GetField(button).SetValue(warning, Child(button.EndsWith("2") ? warning.warning2 : warning.warning1, button).AddComponent<UIButtonMessage>());
+		}
+		root.SetActive(true);
+		return warning;
+	}
+
+	/// <summary>
+	/// The guild screen's recruit tab as its prefab is wired: its labels, the flag, the notice input, the member detail,
+	/// the applicant grid in its scroll panel, and the recruiting setting button and its panel's close-recruiting button,
+	/// which call the tab's handlers.
+	/// </summary>
+	static UIGuildRecruit BuildRecruitTab()
+	{
+		GameObject root = new GameObject("GuildRecruit");
+		root.SetActive(false);
+		UIGuildRecruit tab = root.AddComponent<UIGuildRecruit>();
+		WireParts(tab);
+		tab.Recruit_Setting_Recruit_Guild_require = Child(root, "Recruit_Setting_Recruit_Guild_require").AddComponent<UIInput>();
+		tab.memberDetail = Child(root, "memberDetail").AddComponent<UIGuildRecruitMemeberDetail>();
+		GameObject panel = Child(root, "MemberPanel");
+		panel.AddComponent<UIDraggablePanel>();
+		tab.memberGrid = Child(panel, "memberGrid").AddComponent<UIGrid>();
+		Button(tab.Button_State, tab, "Recruit_RecruitSetting");
+		Button(tab.Recruit_Setting_Refuse_Button, tab, "Recruit_RecruitRefuseButton");
+		root.SetActive(true);
+		return tab;
+	}
+
 	static void Press(UIGuildManager screen, string button)
 	{
 		WalnutUiStructure.FindPart(screen.transform, button).GetComponent<UIButtonMessage>().OnClick();
@@ -549,5 +599,27 @@ public class SocialGuildTests : SocialTest
 		Assert.Equal("u4", tab.leaderItem.uuid);
 		Assert.Equal(new[] { "me", "u1", "u2", "u3", "u5", "u6", "u7", "u8", "u9", "u10" }, page1);
 		Assert.Equal(new[] { "u11" }, page2);
+	}
+
+	// The leader of a recruiting guild opens the recruiting setting and closes recruiting: the confirmation (19458, no
+	// parameter) calls its handler with the button's empty parameter, which sends the change to 1 (closed).
+	[Fact]
+	public void TheLeadersCloseRecruitingConfirmationSendsTheChange()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		StartupStage.GlobalUi();
+		BuildWaitingOverlay();
+		UIGuildWarning warning = BuildWarning();
+		UIGuildRecruit tab = BuildRecruitTab();
+		tab.Init();
+
+		tab.Button_State.GetComponent<UIButtonMessage>().OnClick();
+		tab.Recruit_Setting_Refuse_Button.GetComponent<UIButtonMessage>().OnClick();
+		Assert.Equal(Global.GetString(19458), warning.descLabel.text);
+		warning.confirmRedButton.OnClick();
+
+		Assert.Equal(1, Sent("Cs_g_ChangeReruit").GetInt("recruit"));
+		Assert.False(warning.warning1.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -281,32 +281,40 @@ public class CombatBuildingUpgradeTests : CombatTest
 	}
 
 	/// <summary>
-	/// The training screen, window 1, as its prefab is wired: its cameras, skill point, soul and short info labels,
-	/// feature panel and button, drag panel, the model anchors of troop class 20, the rank stars, and the attribute
-	/// panel whose train button has its enabled, locked and training views, max-level view and exp label.
+	/// The training screen, window 1, as its prefab is wired: its cameras (the 2D one under the UI root), skill point,
+	/// soul and short info labels, feature panel and button, drag panel and unit icon, the model anchors of troop class 20
+	/// with their masks and the model's place, the rank stars, and the attribute panel whose train button has its
+	/// enabled, locked and training views, max-level view and exp label.
 	/// </summary>
-	static UITrainControl BuildTrainingScreen()
+	internal static UITrainControl BuildTrainingScreen()
 	{
 		GameObject root = new GameObject("TrainControl");
 		root.SetActive(false);
 		UITrainControl screen = root.AddComponent<UITrainControl>();
-		screen.camera2D = Child(root, "2DCamera").AddComponent<Camera>();
+		GameObject uiRoot = Child(root, "UI_Root");
+		uiRoot.AddComponent<UIRoot>();
+		screen.camera2D = Child(uiRoot, "2D Camera").AddComponent<Camera>();
 		screen.cameraModel3D = Child(root, "ModelCamera").AddComponent<Camera>();
 		screen.cameraPreModel3D = Child(root, "PreModelCamera").AddComponent<Camera>();
+		screen.modelPos = Child(root, "ModelPos").transform;
 		screen.skillpointLabel = Child(root, "SkillPoint").AddComponent<UILabel>();
 		screen.soulNumLabel = Child(root, "SoulNum").AddComponent<UILabel>();
 		screen.shortInfo = Child(root, "ShortInfo").AddComponent<UILabel>();
+		screen.skillEffect = Child(root, "SkillEffect");
 		screen.troopFeature = Child(root, "TroopFeature");
 		screen.featureBtn = Child(root, "FeatureButton");
 		screen.m_dragPanel = Child(root, "DragPanel");
+		screen.unitIconList.Add(Child(screen.m_dragPanel, "UnitIcon").AddComponent<UISprite>());
 		foreach (List<UITrainControl.Anchor> anchors in new[] { screen.m_currModelAnchorList, screen.m_upgradeModelAnchorList })
 		{
-			anchors.Add(new UITrainControl.Anchor { classId = 20, modelAnchor = Child(root, "Anchor" + anchors.Count) });
+			GameObject anchor = Child(root, "Anchor" + anchors.Count);
+			Child(anchor, "Cube");
+			anchors.Add(new UITrainControl.Anchor { classId = 20, modelAnchor = anchor });
 		}
 		GameObject stars = Child(root, "RankStars");
 		stars.AddComponent<UIGrid>();
 		screen.rankStars.Add(Child(stars, "Star").AddComponent<UISprite>());
-		GameObject panel = Child(Child(Child(root, "UI_Root"), "2D Camera"), "Character Attribute Panel ");
+		GameObject panel = screen.characterAttributePanel = Child(screen.camera2D.gameObject, "Character Attribute Panel ");
 		TriggerByData attributes = panel.AddComponent<TriggerByData>();
 		GameObject train = Child(panel, "Train");
 		Child(train, "Feature LvMAX");
@@ -317,7 +325,6 @@ public class CombatBuildingUpgradeTests : CombatTest
 		attributes.m_trainButton.enablePanel = enablePanel;
 		attributes.m_trainButton.needExpObj = Child(train, "NeedExp");
 		attributes.m_trainButton.needExpObj.AddComponent<UILabel>();
-		HoldWindow(1, root);
 		return screen;
 	}
 
@@ -341,6 +348,7 @@ public class CombatBuildingUpgradeTests : CombatTest
 		SetSlots(Slot(0, Global.CommandSlotType.None, 0, 0));
 		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
 		UITrainControl screen = BuildTrainingScreen();
+		HoldWindow(1, screen.gameObject);
 
 		SlgGame.Active.SelectClientFootHold(SlgGame.Active.FindFhWithID(3));
 		Assert.Equal("Train", UiSlgManager.Active.BuildButton_Use.transform.FindChild("Label").GetComponent<UILabel>().text);

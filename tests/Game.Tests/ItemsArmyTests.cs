@@ -19,52 +19,15 @@ public class ItemsArmyTests : ItemsTestBase
 	}
 
 	/// <summary>
-	/// The training screen (window 1) as its prefab wires it, with the parts its opening on troop class 20 reaches: the
-	/// cameras (the 2D one under the UI root), the skill point, soul and short info labels, the feature panel and button,
-	/// the drag panel, the unit icon, the model anchors of class 20 with their masks and the model's place, the rank
-	/// stars, the attribute panel whose train button has its views, the costume panel and stock, the preview roots, the
-	/// medal parts, the troop type selector (its buttons, cover, animation and tips), the detail panel's parts
-	/// and the costume button, which calls OpenCostume.
+	/// The training screen (window 1) as its prefab wires it, with the parts its opening on troop class 20 reaches (as
+	/// the barracks' test builds them), the costume panel and stock, the preview roots, the medal parts, the troop type
+	/// selector (its buttons, cover, animation and tips), the detail panel's parts and the costume button, which calls
+	/// OpenCostume.
 	/// </summary>
 	static UITrainControl BuildTrainingScreen()
 	{
-		GameObject root = new GameObject("TrainControl");
-		root.SetActive(false);
-		UITrainControl screen = root.AddComponent<UITrainControl>();
-		GameObject uiRoot = Child(root, "UI_Root");
-		uiRoot.AddComponent<UIRoot>();
-		screen.camera2D = Child(uiRoot, "2D Camera").AddComponent<Camera>();
-		screen.cameraModel3D = Child(root, "ModelCamera").AddComponent<Camera>();
-		screen.cameraPreModel3D = Child(root, "PreModelCamera").AddComponent<Camera>();
-		screen.modelPos = Child(root, "ModelPos").transform;
-		screen.skillpointLabel = Child(root, "SkillPoint").AddComponent<UILabel>();
-		screen.soulNumLabel = Child(root, "SoulNum").AddComponent<UILabel>();
-		screen.shortInfo = Child(root, "ShortInfo").AddComponent<UILabel>();
-		screen.skillEffect = Child(root, "SkillEffect");
-		screen.troopFeature = Child(root, "TroopFeature");
-		screen.featureBtn = Child(root, "FeatureButton");
-		screen.m_dragPanel = Child(root, "DragPanel");
-		screen.unitIconList.Add(Child(screen.m_dragPanel, "UnitIcon").AddComponent<UISprite>());
-		foreach (List<UITrainControl.Anchor> anchors in new[] { screen.m_currModelAnchorList, screen.m_upgradeModelAnchorList })
-		{
-			GameObject anchor = Child(root, "Anchor" + anchors.Count);
-			Child(anchor, "Cube");
-			anchors.Add(new UITrainControl.Anchor { classId = 20, modelAnchor = anchor });
-		}
-		GameObject stars = Child(root, "RankStars");
-		stars.AddComponent<UIGrid>();
-		screen.rankStars.Add(Child(stars, "Star").AddComponent<UISprite>());
-		GameObject panel = screen.characterAttributePanel = Child(screen.camera2D.gameObject, "Character Attribute Panel ");
-		TriggerByData attributes = panel.AddComponent<TriggerByData>();
-		GameObject train = Child(panel, "Train");
-		Child(train, "Feature LvMAX");
-		GameObject enablePanel = Child(Child(train, "Button"), "Panel");
-		Child(Child(Child(enablePanel, "Enable"), "Duration"), "Label_Time").AddComponent<UILabel>();
-		Child(enablePanel, "Lock");
-		Child(Child(Child(enablePanel, "TrainnING"), "Progress"), "Label_Time").AddComponent<UILabel>();
-		attributes.m_trainButton.enablePanel = enablePanel;
-		attributes.m_trainButton.needExpObj = Child(train, "NeedExp");
-		attributes.m_trainButton.needExpObj.AddComponent<UILabel>();
+		UITrainControl screen = CombatBuildingUpgradeTests.BuildTrainingScreen();
+		GameObject root = screen.gameObject;
 		screen.costumePanel = Child(root, "CostumePanel");
 		screen.stockNum = Child(screen.costumePanel, "Stock").AddComponent<UILabel>();
 		screen.upgradeModelPreviewRoot = Child(root, "UpgradePreview");

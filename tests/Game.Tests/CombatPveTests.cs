@@ -305,10 +305,7 @@ public class CombatPveTests : CombatTest
 		screen.winBtn = Child(ui, "Win");
 		screen.maidIcon = Child(ui, "Maid").AddComponent<UISprite>();
 		screen.lordExpIcons = screen.armyExpIcons = screen.lordExpVipIcons = screen.armyExpVipIcons = screen.resourceVipIcons = new GameObject[0];
-		UIManager.UIGroup window = new UIManager.UIGroup();
-		window.id = 20;
-		window.rootObjList.Add(ui);
-		UIManager.Active.m_groupList.Add(window);
+		UIManager.Active.m_groupList.Add(new UIManager.UIGroup { id = UIInfo.UI_PVE_Quit, rootObjList = { ui } });
 		return screen;
 	}
 

@@ -112,10 +112,7 @@ public class ItemsArmyTests : ItemsTestBase
 		UITrainControl screen = BuildTrainingScreen();
 		UIArmyTroopCostume costumes = BuildCostumeScreen();
 		UIManager manager = HoldWindow(1, screen.gameObject);
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = 31;
-		group.rootObjList.Add(costumes.gameObject);
-		manager.m_groupList.Add(group);
+		manager.m_groupList.Add(new UIManager.UIGroup { id = 31, rootObjList = { costumes.gameObject } });
 		manager.SetUIActive(0, 28, 1, false, true);
 
 		screen.transform.FindChild("CostumeButton").GetComponent<UIButtonMessage>().OnClick();

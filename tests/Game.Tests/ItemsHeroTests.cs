@@ -163,10 +163,7 @@ public class ItemsHeroTests : ItemsTestBase
 		UIHeroExp screen = BuildExpScreen();
 		UIExploreControl dialog = BuildTutorialDialog();
 		UIManager manager = HoldWindow(UIInfo.Hero_Add_Exp_Panel, screen.gameObject);
-		UIManager.UIGroup group = new UIManager.UIGroup();
-		group.id = UIInfo.EXPLORE_UI;
-		group.rootObjList.Add(dialog.gameObject);
-		manager.m_groupList.Add(group);
+		manager.m_groupList.Add(new UIManager.UIGroup { id = UIInfo.EXPLORE_UI, rootObjList = { dialog.gameObject } });
 
 		manager.SetUIActive(0, 2910, UIInfo.Hero_Add_Exp_Panel, false, true);
 

@@ -185,6 +185,17 @@ public class SocialNvnTests : SocialTest
 		return world.m_mapAtlasList[1];
 	}
 
+	/// <summary>The world map with NvN unlocked (achievement 9601), whose atlas 9301 holds a war that began a minute ago.</summary>
+	static MapAtlas BuildWarAtlas(out UINvNForceManager picker)
+	{
+		MapAtlas atlas = BuildWorldMap(out picker);
+		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
+		SFSObject war = Atlas(9301, 9301, 1);
+		war.PutInt("fightT", (int)Global.GetCurServerTime() - 60);
+		Reply("Sc_nvn_Gain_World_Info", Obj("worldInfo", Arr(war)));
+		return atlas;
+	}
+
 	// The world war atlas 9301 shows its war once the player holds the achievement that unlocks NvN; its war button
 	// opens the force picker (window 23), where a force is chosen and joined, and the picker's close button closes it.
 	[Fact]
@@ -197,12 +208,7 @@ public class SocialNvnTests : SocialTest
 		StartupStage.GlobalUi();
 		BuildWaitingOverlay();
 		UINvNForceManager picker;
-		MapAtlas atlas = BuildWorldMap(out picker);
-		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
-		// A war that began a minute ago.
-		SFSObject war = Atlas(9301, 9301, 1);
-		war.PutInt("fightT", (int)Global.GetCurServerTime() - 60);
-		Reply("Sc_nvn_Gain_World_Info", Obj("worldInfo", Arr(war)));
+		MapAtlas atlas = BuildWarAtlas(out picker);
 		Assert.Equal(MapAtlas.ATLAS_STATE.WAR, atlas.state);
 
 		atlas.wus.GetObj<UIButtonMessage>("War_Obj").OnClick();
@@ -245,11 +251,7 @@ public class SocialNvnTests : SocialTest
 		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
 		LobbyNetworkManager.playerMisc.equipSize = 10;
 		UINvNForceManager picker;
-		MapAtlas atlas = BuildWorldMap(out picker);
-		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
-		SFSObject war = Atlas(9301, 9301, 1);
-		war.PutInt("fightT", (int)Global.GetCurServerTime() - 60);
-		Reply("Sc_nvn_Gain_World_Info", Obj("worldInfo", Arr(war)));
+		MapAtlas atlas = BuildWarAtlas(out picker);
 		atlas.wus.GetObj<UIButtonMessage>("War_Obj").OnClick();
 
 		List<string> offered = new List<string>();

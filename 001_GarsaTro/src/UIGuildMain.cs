@@ -452,8 +452,11 @@ public class UIGuildMain : MonoBehaviour
 	private int GetTotalPage()
 	{
 		ServerGuildData serverGuildData = LobbyNetworkManager.serverGuildData;
-		// Rounds up. For example, 21 members at 10 per page gives 3 pages.
-		int result = (int)Mathf.Ceil((float)serverGuildData.playerDataList.Count * 1f / (float)GameDefineGuild.GUILD_MEMBER_PER_PAGE);
+		int count = serverGuildData.playerDataList.Count;
+		// Rounds up over the members other than the leader, who has his own row; the leader alone
+		// keeps one page and an empty list has none. For example, 21 members at 10 per page gives 2
+		// pages.
+		int result = Mathf.Max(Mathf.Min(count, 1), (int)Mathf.Ceil((float)(count - 1) * 1f / (float)GameDefineGuild.GUILD_MEMBER_PER_PAGE));
 		return result;
 	}
 

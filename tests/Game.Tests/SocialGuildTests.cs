@@ -198,9 +198,9 @@ public class SocialGuildTests : SocialTest
 	}
 
 	/// <summary>
-	/// The guild screen's main tab as its prefab is wired: its labels, the flag, the four sort filters, the member detail
-	/// (showing no one), the leader's row, the member grid in its scroll panel with the row template beside it, and the
-	/// page buttons, the next one calling the tab's handler.
+	/// The guild screen's main tab as its prefab is wired: its labels (the page label holding its format), the flag, the
+	/// four sort filters, the member detail (showing no one), the leader's row, the member grid in its scroll panel with
+	/// the row template beside it, and the page buttons, the next one calling the tab's handler.
 	/// </summary>
 	static UIGuildMain BuildMainTab()
 	{
@@ -208,6 +208,7 @@ public class SocialGuildTests : SocialTest
 		root.SetActive(false);
 		UIGuildMain tab = root.AddComponent<UIGuildMain>();
 		WireParts(tab);
+		tab.page.text = "{0}/{1}";
 		foreach (string filter in new[] { "filterScore", "filterKill", "filterRaidWin", "filterNvn" })
 		{
 			UIGuildMainFilter part = Child(root, filter).AddComponent<UIGuildMainFilter>();
@@ -576,13 +577,16 @@ public class SocialGuildTests : SocialTest
 		Assert.Equal(new[] { Global.GetString(19324) }, Texts(alerts));
 	}
 
-	// A guild of 12 whose leader (u4) is among the ten best by score: the leader has the fixed row above the pages, page 1
-	// shows the ten best other members and page 2 the one left, none twice.
-	[Fact]
-	public void TheMemberPagesShowEachMemberOtherThanTheLeaderOnce()
+	// A guild of 11 or 12 whose leader (u4) is among the ten best by score: the leader has the fixed row above the pages and
+	// page 1 shows the ten best other members. A guild of 12 has a page 2 with the one left, none twice; a guild of 11 has
+	// one page, no next button, and next keeps it on page 1.
+	[Theory]
+	[InlineData(11, "1/1")]
+	[InlineData(12, "1/2")]
+	public void TheMemberPagesShowEachMemberOtherThanTheLeaderOnce(int count, string pages)
 	{
 		List<ISFSObject> members = new List<ISFSObject>();
-		for (int i = 0; i < 12; i++)
+		for (int i = 0; i < count; i++)
 		{
 			SFSObject member = Member(i == 0 ? "me" : "u" + i, i == 0 ? "Me" : "M" + i, i == 4 ? 0 : 3);
 			member.PutInt("score", 1200 - 100 * i);
@@ -593,12 +597,16 @@ public class SocialGuildTests : SocialTest
 
 		tab.Init();
 		string[] page1 = MemberRows(tab);
+		string pageLabel = tab.page.text;
+		bool next = tab.changeNextPage.activeSelf;
 		tab.changeNextPage.GetComponent<UIButtonMessage>().OnClick();
 		string[] page2 = MemberRows(tab);
 
 		Assert.Equal("u4", tab.leaderItem.uuid);
 		Assert.Equal(new[] { "me", "u1", "u2", "u3", "u5", "u6", "u7", "u8", "u9", "u10" }, page1);
-		Assert.Equal(new[] { "u11" }, page2);
+		Assert.Equal(pages, pageLabel);
+		Assert.Equal(count == 12, next);
+		Assert.Equal(count == 12 ? new[] { "u11" } : page1, page2);
 	}
 
 	// The leader of a recruiting guild opens the recruiting setting and closes recruiting: the confirmation (19458, no

@@ -34,7 +34,8 @@ public class CombatTutorialTests : CombatTest
 	}
 
 	// The territory's start begins the tutorial of the player's step: at the city upgrade the map is locked to the
-	// city, so a tap on the other foothold opens nothing, and the city's tap opens its build bar, where the tutorial
+	// city, to which the explore dialog (window 14) points the player; a tap on the
+	// other foothold opens nothing, and the city's tap closes the dialog and opens its build bar, where the tutorial
 	// points at the upgrade button. The territory screen's start, which clears the locks left from an earlier scene,
 	// may come after the map's start (as it does again after a battle's result or the world map): it begins the step
 	// again.
@@ -44,7 +45,8 @@ public class CombatTutorialTests : CombatTest
 	public void EnteringTheTerritoryAtTheCityUpgradeStepLocksTheMapToTheCity(bool screenStartsAfterTheMap)
 	{
 		Login();
-		new GameObject("UIManager").AddComponent<UIManager>();
+		UIExploreControl dialog = ItemsHeroTests.BuildTutorialDialog();
+		HoldWindow(UIInfo.EXPLORE_UI, dialog.gameObject);
 		UiSlgManager screen = BuildMapScreen<UiSlgManager>();
 		// The upgrade button's tutorial arrow, as the screen's prefab wires it.
 		screen.upgradBtnArrow = Child(screen.gameObject, "UpgradeArrow");
@@ -57,11 +59,14 @@ public class CombatTutorialTests : CombatTest
 			screen.InitUIData(0, 0);
 		}
 		ClientFoothold city = SlgGame.Active.FindFhWithID(1);
+		Assert.True(dialog.panelTutorialWait.activeSelf);
+		Assert.Equal("Tap your city to upgrade it.", dialog.contentTutorialWait.text);
 
 		CombatSlgMapTests.Tap(SlgGame.Active.FindFhWithID(2).transform.position);
 		Assert.Null(screen.CFH);
 
 		CombatSlgMapTests.Tap(city.transform.position);
+		Assert.False(dialog.gameObject.activeSelf);
 		Assert.Same(city, screen.CFH);
 		Assert.True(screen.IsBuildUiActive());
 		Assert.True(screen.upgradBtnArrow.activeSelf);

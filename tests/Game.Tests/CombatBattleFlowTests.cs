@@ -262,6 +262,57 @@ public class CombatBattleFlowTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// With the control switch unlocked (achievement 38200, GameConfig 90's slot 4, done) and its tutorial not done, the
+	// HUD's check pauses the battle and opens the tutorial dialog (NodeFunction 250: a top wait of text 38650, no button
+	// of its own); pressing the control switch closes the dialog and resumes the battle.
+	[Fact]
+	public void TheControlSwitchTutorialPausesTheBattleUntilTheSwitchIsPressed()
+	{
+		Login();
+		LobbyNetworkManager.playerMisc.FromSFSObject(new PlayerMisc().ToSFSObject(), true);
+		SFSObject achievements = new SFSObject();
+		achievements.PutIntArray("doing", new int[0]);
+		achievements.PutIntArray("done", new[] { 38200 });
+		achievements.PutUtfString("dyndata", string.Empty);
+		Reply("Sc_Achievement", achievements);
+		// The battle scene with my hero's actor, the battle process with its attack camera's control, and the HUD.
+		Spawner spawner = BuildBattleScene();
+		spawner.myselfHeroActor = new GameObject("MyHero").AddComponent<Actor>();
+		spawner.myselfHeroActor.enabled = false;
+		GameObject process = new GameObject("BattleProcess");
+		process.SetActive(false);
+		BattleProcess battle = process.AddComponent<BattleProcess>();
+		battle.StartCamera = Child(process, "StartCamera");
+		battle.AttackCamera = Child(process, "AttackCamera");
+		battle.AttackCamera.AddComponent<CameraControl>();
+		process.SetActive(true);
+		UiBattleScene hud = BuildBattleHud();
+		// The battle under the AI's control, as the HUD's start leaves it from the player's setting.
+		BattleScene.Active.IsPlayerControl = false;
+		UIExploreControl dialog = ItemsHeroTests.BuildTutorialDialog();
+		HoldWindow(UIInfo.EXPLORE_UI, dialog.gameObject);
+
+		hud.CheckControlBtnTutorial();
+
+		Assert.True(BattleScene.Active.IsGamePause());
+		Assert.True(dialog.gameObject.activeSelf);
+		Assert.True(dialog.panelTutorialWait.activeSelf);
+		Assert.Equal("Tap the control switch to command your hero yourself.", dialog.contentTutorialWait.text);
+		Assert.False(dialog.BtnTutorialTop.activeSelf);
+
+		// The control switch's press.
+		hud.SwitchAiOrPlayerControl();
+
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.False(BattleScene.Active.IsGamePause());
+		Assert.True(BattleScene.Active.IsPlayerControl);
+		Assert.Contains((int)FeatureTutorial.Type.BattleControlBtn, LobbyNetworkManager.playerMisc.funTutorialState);
+		Assert.Empty(EngineLoop.Exceptions);
+		FeatureTutorial.ClearData();
+		LobbyNetworkManager.playerMisc.funTutorialState.Clear();
+		PlayerAchievement.Inst.done.Clear();
+	}
+
 	/// <summary>Actor art whose model carries the action manager that the kill show plays its actions on.</summary>
 	static GameObject ShowArt(string name)
 	{

@@ -110,7 +110,7 @@ public class ItemsHeroTests : ItemsTestBase
 	/// the message buttons (all shown until the dialog sets its type), the four tutorial panels, each with its text and
 	/// its background collider, and their confirm buttons, which call the dialog's confirm.
 	/// </summary>
-	static UIExploreControl BuildTutorialDialog()
+	internal static UIExploreControl BuildTutorialDialog()
 	{
 		GameObject go = new GameObject("Explore");
 		go.SetActive(false);

@@ -54,9 +54,10 @@ public class ItemsArmyTests : ItemsTestBase
 	}
 
 	/// <summary>
-	/// The costume screen (window 31) as its prefab wires it: the info panel with its animation, the confirm and close,
-	/// the previous and next arrows, the costume's name, stock and gem labels, the buy, owned, learn, gem and equip parts,
-	/// the panel's up and down buttons, the unlock and lock panels (the lock under its trigger) and the timed-buy labels.
+	/// The costume screen (window 31) as its prefab wires it: the info panel with its animation, the confirm (its OK calls
+	/// OnConfirm) and close, the previous and next arrows, the costume's name, stock and gem labels, the buy button (which
+	/// calls OnEnableButton), the owned, learn (with its skill icon), gem and equip parts, the panel's up and down buttons,
+	/// the unlock and lock panels (the lock under its trigger) and the timed-buy labels.
 	/// </summary>
 	static UIArmyTroopCostume BuildCostumeScreen()
 	{
@@ -77,10 +78,17 @@ public class ItemsArmyTests : ItemsTestBase
 		screen.gemNeedDisable = Child(screen.Property_Normal, "GemNeedDisable").AddComponent<UILabel>();
 		screen.hpPlus = Child(screen.Property_Normal, "HpPlus").AddComponent<UILabel>();
 		screen.powerPlus = Child(screen.Property_Normal, "PowerPlus").AddComponent<UILabel>();
+		UIButtonMessage confirm = Child(screen.Confirm, "OK").AddComponent<UIButtonMessage>();
+		confirm.target = go;
+		confirm.functionName = "OnConfirm";
 		screen.buttonEnable = Child(screen.Property_Normal, "Buy");
+		UIButtonMessage buy = screen.buttonEnable.AddComponent<UIButtonMessage>();
+		buy.target = go;
+		buy.functionName = "OnEnableButton";
 		screen.buttonDisable = Child(screen.Property_Normal, "BuyDisabled");
 		screen.equipedGo = Child(screen.Property_Normal, "Equiped");
 		screen.learnGo = Child(screen.Property_Normal, "Learn");
+		Child(screen.learnGo, "Skill").AddComponent<UISprite>();
 		screen.gemGo = Child(screen.Property_Normal, "Gem");
 		screen.equipGo = Child(screen.Property_Normal, "Equip");
 		screen.buttonUp = Child(screen.Property_Normal, "Up");
@@ -95,32 +103,63 @@ public class ItemsArmyTests : ItemsTestBase
 		return screen;
 	}
 
-	// Troop 28, held and not yet unlocked, on its training screen (its unit 2801's look, ActorPrefab 8801, is art the
-	// host holds): the costume button opens the costume screen on the troop's one costume, its own look, named Dwarf
-	// Gunner (Languages 8202) in its colour, with no arrows to other costumes.
-	[Fact]
-	public void TroopTwentyEightsCostumeButtonOpensItsCostumeListWithItsOwnLook()
+	/// <summary>
+	/// Troop 28 (unlocked or not) on its training screen, whose costume button has opened the costume screen; its unit
+	/// 2801's look, ActorPrefab 8801, is art the host holds, with its body, collider and UI pivot (the model the preview
+	/// shows).
+	/// </summary>
+	static (UITrainControl screen, UIArmyTroopCostume costumes) OpenTroopTwentyEightsCostumes(byte enable)
 	{
-		// The look's art carries its body, collider and UI pivot (the model the preview shows).
 		Actor look = CombatTest.ActorArt("DwarfGunner");
 		look.gameObject.AddComponent<Rigidbody>();
 		look.gameObject.AddComponent<BoxCollider>();
 		look.m_uiPivotPrefab = new GameObject("UIPivot");
 		look.m_uiPivotPrefab.AddComponent<AnimationAndBindViewer>();
 		look.m_uiPivotPrefab.transform.parent = look.transform.parent;
-		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(28, 0, 2801)));
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(28, enable, 2801)));
 		UITrainControl screen = BuildTrainingScreen();
 		UIArmyTroopCostume costumes = BuildCostumeScreen();
 		UIManager manager = HoldWindow(1, screen.gameObject);
 		manager.m_groupList.Add(new UIManager.UIGroup { id = 31, rootObjList = { costumes.gameObject } });
 		manager.SetUIActive(0, 28, 1, false, true);
-
 		screen.transform.FindChild("CostumeButton").GetComponent<UIButtonMessage>().OnClick();
+		return (screen, costumes);
+	}
+
+	// Troop 28, held and not yet unlocked: the costume button opens the costume screen on the troop's one costume, its
+	// own look, named Dwarf Gunner (Languages 8202) in its colour, with no arrows to other costumes.
+	[Fact]
+	public void TroopTwentyEightsCostumeButtonOpensItsCostumeListWithItsOwnLook()
+	{
+		(UITrainControl screen, UIArmyTroopCostume costumes) = OpenTroopTwentyEightsCostumes(0);
 
 		Assert.True(costumes.gameObject.activeSelf);
 		Assert.True(screen.costumePanel.activeSelf);
 		Assert.Equal("[ffffff]Dwarf Gunner[-]", costumes.costumeName.text);
 		Assert.False(costumes.prevButton.activeSelf || costumes.nextButton.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// Troop 28, unlocked: its costume screen shows the troop's command skill (Item 38701's icon), the gem stock and the
+	// costume's timed price (free) with the buy button, and the buy's confirm sends the costume's timed purchase. The
+	// training screen's frame update places the actor, which is art, so it stands disabled.
+	[Fact]
+	public void AHeldTroopsCostumeScreenShowsItsPriceAndTheBuysConfirmSendsThePurchase()
+	{
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.SOUL_GEM, 40);
+		(UITrainControl screen, UIArmyTroopCostume costumes) = OpenTroopTwentyEightsCostumes(1);
+		screen.enabled = false;
+
+		Assert.Equal("Icon_VolleyFire", costumes.learnGo.transform.FindChild("Skill").GetComponent<UISprite>().spriteName);
+		Assert.Equal("In stock:40", costumes.inStock.text);
+		Assert.Equal("0", costumes.gemNeed.text);
+		Assert.True(costumes.buttonEnable.activeSelf);
+		costumes.buttonEnable.GetComponent<UIButtonMessage>().OnClick();
+		costumes.Confirm.transform.FindChild("OK").GetComponent<UIButtonMessage>().OnClick();
+
+		ISFSObject sent = SentOnce("Cs_Costume");
+		Assert.Equal(8801, sent.GetInt("id"));
+		Assert.True(sent.GetBool("isTimedBuy"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 

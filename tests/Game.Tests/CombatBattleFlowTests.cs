@@ -5,6 +5,14 @@ using Xunit;
 // J17 Battle flow
 public class CombatBattleFlowTests : CombatTest
 {
+	public override void Dispose()
+	{
+		FeatureTutorial.ClearData();
+		LobbyNetworkManager.playerMisc.funTutorialState.Clear();
+		PlayerAchievement.Inst.done.Clear();
+		base.Dispose();
+	}
+
 	[Fact]
 	public void ABattleItemIsConsumedAndTheServerSendsTheNewMaterials()
 	{
@@ -237,17 +245,12 @@ public class CombatBattleFlowTests : CombatTest
 		result.SetActive(false);
 		UIManager manager = HoldWindow(UIInfo.RaidBossBattle, show);
 		manager.m_groupList.Add(new UIManager.UIGroup { id = UIInfo.BattleResult, rootObjList = { result } });
-		// The battle process with its cameras: the attack camera's control, looking down on the field from where the end
-		// camera move ends.
-		GameObject process = new GameObject("BattleProcess");
-		process.SetActive(false);
-		BattleProcess battle = process.AddComponent<BattleProcess>();
-		battle.StartCamera = Child(process, "StartCamera");
-		battle.AttackCamera = Child(process, "AttackCamera");
-		battle.AttackCamera.AddComponent<CameraControl>();
+		// The battle process with its cameras: the attack camera looks down on the field from where the end camera move
+		// ends.
+		BattleProcess battle = BuildBattleProcess();
 		battle.AttackCamera.transform.position = new Vector3(0f, 10f, -10f);
 		battle.AttackCamera.transform.eulerAngles = new Vector3(45f, 0f, 0f);
-		process.SetActive(true);
+		battle.gameObject.SetActive(true);
 		EngineLoop.Tick();
 
 		// The enemy's hero falls: the battle is won.
@@ -279,13 +282,7 @@ public class CombatBattleFlowTests : CombatTest
 		Spawner spawner = BuildBattleScene();
 		spawner.myselfHeroActor = new GameObject("MyHero").AddComponent<Actor>();
 		spawner.myselfHeroActor.enabled = false;
-		GameObject process = new GameObject("BattleProcess");
-		process.SetActive(false);
-		BattleProcess battle = process.AddComponent<BattleProcess>();
-		battle.StartCamera = Child(process, "StartCamera");
-		battle.AttackCamera = Child(process, "AttackCamera");
-		battle.AttackCamera.AddComponent<CameraControl>();
-		process.SetActive(true);
+		BuildBattleProcess().gameObject.SetActive(true);
 		UiBattleScene hud = BuildBattleHud();
 		// The battle under the AI's control, as the HUD's start leaves it from the player's setting.
 		BattleScene.Active.IsPlayerControl = false;
@@ -308,9 +305,19 @@ public class CombatBattleFlowTests : CombatTest
 		Assert.True(BattleScene.Active.IsPlayerControl);
 		Assert.Contains((int)FeatureTutorial.Type.BattleControlBtn, LobbyNetworkManager.playerMisc.funTutorialState);
 		Assert.Empty(EngineLoop.Exceptions);
-		FeatureTutorial.ClearData();
-		LobbyNetworkManager.playerMisc.funTutorialState.Clear();
-		PlayerAchievement.Inst.done.Clear();
+	}
+
+	/// <summary>The battle process with its cameras, the attack camera's control on the attack camera; it stands inactive
+	/// until the caller has placed what it reads when it wakes.</summary>
+	internal static BattleProcess BuildBattleProcess()
+	{
+		GameObject process = new GameObject("BattleProcess");
+		process.SetActive(false);
+		BattleProcess battle = process.AddComponent<BattleProcess>();
+		battle.StartCamera = Child(process, "StartCamera");
+		battle.AttackCamera = Child(process, "AttackCamera");
+		battle.AttackCamera.AddComponent<CameraControl>();
+		return battle;
 	}
 
 	/// <summary>Actor art whose model carries the action manager that the kill show plays its actions on.</summary>

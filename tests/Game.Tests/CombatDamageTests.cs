@@ -184,14 +184,9 @@ public class CombatDamageTests : CombatTest
 		GameObject resultPrefab = new GameObject("BattleResultPrefab");
 		resultPrefab.AddComponent<BattleResult>();
 		BattleScene.Active.battleResultPrefab = resultPrefab;
-		GameObject process = new GameObject("BattleProcess");
-		process.SetActive(false);
-		BattleProcess battle = process.AddComponent<BattleProcess>();
-		battle.StartCamera = Child(process, "StartCamera");
-		battle.AttackCamera = Child(process, "AttackCamera");
-		battle.AttackCamera.AddComponent<CameraControl>();
+		BattleProcess battle = CombatBattleFlowTests.BuildBattleProcess();
 		battle.enabled = false;
-		process.SetActive(true);
+		battle.gameObject.SetActive(true);
 		// The spawner's two units of mine and my hero, standing by; the enemy side's hero (Spawner.CreateHeroUnit).
 		Spawner.Active.m_myselfAttriList.Add(new Spawner.UnitAtrribute());
 		Spawner.Active.m_myselfAttriList.Add(new Spawner.UnitAtrribute());

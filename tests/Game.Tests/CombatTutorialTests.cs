@@ -34,11 +34,11 @@ public class CombatTutorialTests : CombatTest
 	}
 
 	// The territory's start begins the tutorial of the player's step: at the city upgrade the map is locked to the
-	// city, to which the explore dialog (window 14) points the player; a tap on the
-	// other foothold opens nothing, and the city's tap closes the dialog and opens its build bar, where the tutorial
-	// points at the upgrade button. The territory screen's start, which clears the locks left from an earlier scene,
-	// may come after the map's start (as it does again after a battle's result or the world map): it begins the step
-	// again.
+	// city, to which the explore dialog (window 14, NodeFunction 1718) points the player; a tap on the other foothold
+	// opens nothing, and the city's tap (the tutorial's Step1) closes the dialog and opens its build bar, where the
+	// tutorial points at the upgrade button. The territory screen's start, which clears the locks left from an earlier
+	// scene, may come after the map's start (as it does again after a battle's result or the world map): it begins the
+	// step again.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]

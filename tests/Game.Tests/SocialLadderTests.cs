@@ -178,15 +178,7 @@ public class SocialLadderTests : SocialTest
 		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "hc", 100));
 		StartupStage.GlobalUi().enabled = false;
 		BuildWaitingOverlay();
-		GameObject panel = new GameObject("WarningPanel");
-		panel.SetActive(false);
-		UIWarningPanel warning = panel.AddComponent<UIWarningPanel>();
-		warning.title = Child(panel, "title").AddComponent<UILabel>();
-		warning.order = Child(panel, "order").AddComponent<WalnutUiStructure>();
-		warning.vip = Child(panel, "vip").AddComponent<WalnutUiStructure>();
-		UILabel content = Child(warning.vip.gameObject, "content").AddComponent<UILabel>();
-		content.text = "Needs {0}";
-		Child(warning.vip.gameObject, "needVipLv").AddComponent<UILabel>();
+		GameObject panel = BuildVipPanel(out UILabel content);
 		HoldWindow(58, panel);
 		GameObject go = new GameObject("Ladder");
 		UILadder ladder = go.AddComponent<UILadder>();

@@ -20,6 +20,8 @@ public class SocialModesTests : SocialTest
 	readonly int savedExtraEnemyId = SlgManager.selExtraEnemyId;
 	readonly List<int> savedTutorials = LobbyNetworkManager.playerMisc.funTutorialState;
 	readonly PlayerExtraEnemyData savedMyEnemies = LobbyNetworkManager.playerExtraEnemy;
+	readonly PlayerPrivilege savedPrivilege = LobbyNetworkManager.playerPrivilege;
+	readonly PlayerGameInfo savedGameInfo = LobbyNetworkManager.playerGameInfo;
 	readonly List<int> savedDoing = new List<int>(PlayerAchievement.Inst.doing);
 	readonly List<int> savedDone = new List<int>(PlayerAchievement.Inst.done);
 
@@ -44,6 +46,8 @@ public class SocialModesTests : SocialTest
 		UiLoading.LOAD_SCENE_NAME = savedLoadScene;
 		LobbyNetworkManager.playerMisc.funTutorialState = savedTutorials;
 		LobbyNetworkManager.playerExtraEnemy = savedMyEnemies;
+		LobbyNetworkManager.playerPrivilege = savedPrivilege;
+		LobbyNetworkManager.playerGameInfo = savedGameInfo;
 		LobbyNetworkManager.playerMisc.TutorialProgress = savedStep;
 		SlgManager.Attacker = savedAttacker;
 		SlgManager.BeAttacker = savedBeAttacker;
@@ -688,5 +692,40 @@ public class SocialModesTests : SocialTest
 		Assert.Equal(new[] { "Rank 1", "Ranks 2 - 10", "Ranks 11 and below" }, Shown(screen.rewardGrid, r => Text(r, "desc")));
 		Assert.Equal(new[] { "50", "50", "50" }, Shown(screen.rewardGrid, r => Text(r, "num1")));
 		Assert.True(screen.rewardGrid.transform.GetChild(1).FindChild("myBG").gameObject.activeSelf);
+	}
+
+	// GameConfig 94: an extra enemy attack cools down for 300 s, and skipping the rest costs 10 gems; NewVip 2 lists the
+	// skip (NewPrivilege 38302). A minute after my last attack the attack button shows the skip's price; at VIP 0 the
+	// attack opens the VIP panel (window 58), which names VIP 2; at VIP 2 it buys the skip.
+	[Fact]
+	public void AnAttackStillCoolingDownSkipsAtItsPriceAtVip2AndAsksForVip2Below()
+	{
+		LobbyNetworkManager.playerPrivilege = new PlayerPrivilege();
+		LobbyNetworkManager.playerGameInfo = new PlayerGameInfo();
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj("uuid", "me", "nickName", "Me", "hc", 100));
+		StartupStage.GlobalUi().enabled = false;
+		Reply("Sc_PlayerGameInfo", Obj("freePackage", new int[0], "friendSendNames", new string[0], "extraEnemyBattleTime", (int)Global.GetCurServerTime() - 60));
+		SFSObject enemy = Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Soldier, 1);
+		enemy.PutInt("groupId", 1);
+		Reply("Sc_ExtraEnemy", Obj("array", Arr(enemy)));
+		UIExtraEnemy screen = BuildExtraEnemy();
+		GameObject panel = BuildVipPanel(out UILabel content);
+		HoldWindow(42, screen.gameObject).m_groupList.Add(new UIManager.UIGroup { id = 58, rootObjList = { panel } });
+		UIExtraEnemy.Show();
+		UIButtonMessage army = Button(screen.gameObject, "OnSelArmy");
+		army.strParam = "1";
+		army.OnClick();
+		UIButtonMessage attack = Button(screen.gameObject, "OnAttack");
+
+		Reply("Sc_Update_Privilege", Obj("pPrivilege", Obj("uuid", "me", "vipLevel", 0, "privilegedata", string.Empty)));
+		Assert.True(screen.attackCDBtn.activeSelf);
+		Assert.Equal("10", screen.attackCDBtn.transform.FindChild("Num").GetComponent<UILabel>().text);
+		attack.OnClick();
+		Assert.True(panel.activeSelf);
+		Assert.Equal("Needs VIP 2", content.text);
+
+		Reply("Sc_Update_Privilege", Obj("pPrivilege", Obj("uuid", "me", "vipLevel", 2, "privilegedata", string.Empty)));
+		attack.OnClick();
+		Assert.NotNull(Sent("Cs_ExtraEnemy_Buy_CD"));
 	}
 }

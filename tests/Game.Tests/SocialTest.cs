@@ -150,6 +150,21 @@ public abstract class SocialTest : GameTest
 		return o;
 	}
 
+	/// <summary>The VIP panel (window 58) as its prefab holds it, hidden; its content label holds its text as the prefab does.</summary>
+	protected static GameObject BuildVipPanel(out UILabel content)
+	{
+		GameObject panel = new GameObject("WarningPanel");
+		panel.SetActive(false);
+		UIWarningPanel warning = panel.AddComponent<UIWarningPanel>();
+		warning.title = Child(panel, "title").AddComponent<UILabel>();
+		warning.order = Child(panel, "order").AddComponent<WalnutUiStructure>();
+		warning.vip = Child(panel, "vip").AddComponent<WalnutUiStructure>();
+		content = Child(warning.vip.gameObject, "content").AddComponent<UILabel>();
+		content.text = "Needs {0}";
+		Child(warning.vip.gameObject, "needVipLv").AddComponent<UILabel>();
+		return panel;
+	}
+
 	/// <summary>The player the prefs are kept for (PlayerSetting prefixes them with uuid and start time).</summary>
 	protected static void SetPlayer(string uuid, string nickName)
 	{

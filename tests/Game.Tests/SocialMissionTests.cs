@@ -201,6 +201,7 @@ public class SocialMissionTests : SocialTest
 
 		window.missionCheckBox.GetComponent<UIButtonMessage>().OnClick();
 		Assert.Equal(new[] { "A gift of gems" }, Listed(missions.missionItemGrid, r => r.GetComponent<UIPlayerMissionItem>().title.text));
+		Assert.Equal("Claim your gift of gems", missions.missionDescription.text);
 	}
 
 	// Each achievement that is no star of a chain stands in its own group, so the achievement tab lists one row for

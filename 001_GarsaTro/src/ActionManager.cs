@@ -521,6 +521,9 @@ public class ActionManager : MonoBehaviour {
 			m_currentAnimIdx ++;
 
 			Animation ani = m_meshObject.animation;
+			if (ani == null) {
+				ani = m_meshObject.GetComponentInChildren<Animation>();
+			}
 			AnimationState aniState = ani[ActionList[m_currentActionIdx].animationSequence[m_currentAnimIdx]];
 			if (aniState != null) {
 				// Clips played later in the chain use m_speedBak only, without the type scale
@@ -578,6 +581,10 @@ public class ActionManager : MonoBehaviour {
                 if (m_meshObject != null)
                 {
                     Animation ani = m_meshObject.animation;
+                    if (ani == null)
+                    {
+                        ani = m_meshObject.GetComponentInChildren<Animation>();
+                    }
                     // A single-clip loop is left to the clip's own Loop wrap mode; only multi-clip
                     // loops restart from the first clip here.
                     if (ActionList[beforeActionIdx].animationSequence.Count == 1)
@@ -627,6 +634,10 @@ public class ActionManager : MonoBehaviour {
                 {
                     m_currentAnimIdx = 0;
                     Animation ani = m_meshObject.animation;
+                    if (ani == null)
+                    {
+                        ani = m_meshObject.GetComponentInChildren<Animation>();
+                    }
                     ani.Stop();
                     // Repeats restart the first clip without resetting its speed, so it keeps the
                     // speed it was given earlier.
@@ -661,10 +672,10 @@ public class ActionManager : MonoBehaviour {
         if (m_actionQueue.Count > 0)
         {
             ActionItem item = m_actionQueue[0];
-            PlayBase(item.actionName, item.isCrossFade, false, item.wrapmode, item.speed, item.playCount, false);
-            // The head item is removed only after PlayBase returns, so a play started from it sees
-            // the queue still holding it.
+            // The head item is removed before PlayBase runs, so a play started from it sees
+            // the queue without it.
             m_actionQueue.RemoveAt(0);//remove first element
+            PlayBase(item.actionName, item.isCrossFade, false, item.wrapmode, item.speed, item.playCount, false);
         }
     }
 

@@ -88,6 +88,37 @@ public class CombatDamageTests : CombatTest
 		Assert.Equal(1000f, target.HP);
 	}
 
+	// A soldier whose model holds its clips and bind viewer on the body under the model's root, as its art carries them,
+	// plays an action of two clips: the first clip's event plays the second clip.
+	[Fact]
+	public void AnActionsClipEventPlaysItsNextClipOnTheModelsBody()
+	{
+		GameObject model = new GameObject("Model");
+		GameObject body = Child(model, "Body");
+		Animation clips = body.AddComponent<Animation>();
+		clips.AddClip(new AnimationClip { length = 1f }, "Attack_1");
+		clips.AddClip(new AnimationClip { length = 1f }, "Attack_2");
+		body.AddComponent<AnimationAndBindViewer>();
+		ActionData attack = new ActionData();
+		attack.Name = "Attack";
+		attack.animationSequence.AddRange(new[] { "Attack_1", "Attack_2" });
+		attack.animationSequenceSpeed.AddRange(new[] { 1f, 1f });
+		Actor soldier = new GameObject("Soldier").AddComponent<Actor>();
+		soldier.m_meshModePrefab = model;
+		soldier.m_eventManagerPrefab = Manager<EventManager>("EventManager");
+		soldier.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
+		soldier.m_actionManagerPrefab.GetComponent<ActionManager>().ActionList.Add(attack);
+		soldier.CreateManagers();
+		soldier.enabled = false;
+
+		Assert.True(soldier.m_actionManager.Play("Attack"));
+		soldier.m_animationViewer.SendMessage("AnimationPlayNext");
+
+		Assert.Equal("Attack_2", soldier.m_actionManager.CurrentClipName);
+		Assert.True(soldier.m_animationViewer.GetComponent<Animation>().IsPlaying("Attack_2"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// A straight bullet as its effect prefab carries it (a rigidbody and the bullet), given a fly time and a speed:
 	// it moves in the engine's fixed steps, so in half a second of 60 frames a second it flies half its speed.
 	[Fact]

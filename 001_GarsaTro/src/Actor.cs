@@ -479,7 +479,7 @@ public class Actor : MonoBehaviour
             Vector3 finalpos = this.transform.position;
             // Half a unit in front of the box centre on z, so that attackers aim just outside the
             // collider.
-            finalpos.z = DragonBossBox.center.z - 0.5f;
+            finalpos.z = DragonBossBox.bounds.center.z - 0.5f;
             finalpos.x = watchPos.x;
             finalpos.y = Position.y;
             Vector3 boundMin = DragonBossBox.bounds.min;
@@ -1488,8 +1488,8 @@ public class Actor : MonoBehaviour
                         }
                         else if (i == 1)
                         {
-                            // Slot 1 on the myself side writes the same field as slot 0.
-                            Spawner.Active.myselfUnit1MaxHpNoBuff = m_MaxHp;
+                            // Slot 1 on the myself side writes its own field.
+                            Spawner.Active.myselfUnit2MaxHpNoBuff = m_MaxHp;
                         }
                     }
                 }

@@ -105,10 +105,10 @@ public class AiBattleMove2: AiBehaviour {
 		if(manager.MoveCompleted){
 			manager.MoveCompleted = false;
 
-			// The behaviour is flagged to end, but MoveRound below still dereferences CUR_TARGET
-			// in the same call.
+			// The behaviour is flagged to end, and MoveRound below is skipped since it needs CUR_TARGET.
 			if(manager.CUR_TARGET == null){
 				manager.IsEnded = true;
+				return;
 			}
 
 			switch (manager.LastMovement) {

@@ -102,4 +102,54 @@ public class CombatAiTests : CombatTest
 		Assert.DoesNotContain(friend, ai.WatchList);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
+
+	// A soldier circling its target (AiBattleMove2, then "attack"); the target leaves the field, so the AI drops it, and
+	// when the circle ends the behaviour ends and the AI goes on to its next state.
+	[Fact]
+	public void ACircleWhoseTargetHasLeftEndsAndTheNextStateFollows()
+	{
+		GameObject config = new GameObject("AiStateConfig");
+		AiManagerConfig managerConfig = config.AddComponent<AiManagerConfig>();
+		managerConfig.GlobleStateName = "global";
+		managerConfig.StartStateName = "circle";
+		managerConfig.AiStateArray.Add(State("circle", new GameObject("Circle").AddComponent<AiBattleMove2>(), "attack"));
+		managerConfig.AiStateArray.Add(State("global", Behaviour("Global", false), "None"));
+		managerConfig.AiStateArray.Add(State("attack", Behaviour("Attack", false), "None"));
+		GameObject prefab = new GameObject("AiManager");
+		prefab.AddComponent<AiManager>().AiStateConfig = config;
+		// The soldier with its nav agent and its action and movement managers, as its art carries them (the prefabs
+		// under an inactive holder); its own frame update makes its HP bar from the HUD's prefab, so it stands disabled
+		// and the test runs its AI each frame as that update does.
+		Actor actor = Spawn(Melee, Global.TAG_ENEMY, Global.LAYER_ENEMY, prefab);
+		actor.m_navMeshAgent = actor.gameObject.AddComponent<NavMeshAgent>();
+		actor.m_actionManagerPrefab = Manager<ActionManager>("ActionManager");
+		actor.m_movementManagerPrefab = Manager<MovementManager>("MovementManager");
+		GameObject assets = new GameObject("Assets");
+		assets.SetActive(false);
+		foreach (GameObject asset in new[] { prefab, actor.m_actionManagerPrefab, actor.m_movementManagerPrefab })
+		{
+			asset.transform.parent = assets.transform;
+		}
+		actor.CreateManagers();
+		actor.enabled = false;
+		Actor target = Spawn(Target, Global.TAG_MYSELF, Global.LAYER_MYSELF);
+		target.enabled = false;
+		EngineLoop.Tick();
+		AiManager ai = actor.m_aiManager;
+		ai.Reset();
+		ai.CUR_TARGET = target;
+		ai.AiUpdate();
+		Assert.Equal(MovementManager.Movement.MoveRound, actor.m_movementManager.GetMovement());
+
+		target.gameObject.SetActive(false);
+		for (int i = 0; i < 240 && ai.m_currentState.Name == "circle"; i++)
+		{
+			EngineLoop.Tick();
+			ai.AiUpdate();
+		}
+
+		Assert.Null(ai.CUR_TARGET);
+		Assert.Equal("attack", ai.m_currentState.Name);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

@@ -277,6 +277,8 @@ public class AiBattleMove3 : AiBehaviour
                 case MovementManager.Movement.Rotate:
                 case MovementManager.Movement.KeepDistance:
                 case MovementManager.Movement.LockTarget:
+                case MovementManager.Movement.MoveBackward:
+                case MovementManager.Movement.MoveToObject:
                     State tempState = CheckTarget(manager);
                     // This checks the stored state, not tempState, so an Init result from
                     // CheckTarget is still passed to ChangeState, which ends the behaviour when

@@ -197,6 +197,11 @@ public class AiUseCommandSkill : AiBehaviour
 				{
 					// 中断移动
 					manager.m_actor.m_movementManager.Interrupt();
+					manager.MoveStarted = false;
+					manager.MoveEnded = false;
+					manager.RotateStarted = false;
+					manager.RotateEnded = false;
+					manager.MoveCompleted = false;
 
 					// 施放
 					Cast(manager);

@@ -117,9 +117,7 @@ public class AiUseCommandSkill : AiBehaviour
 			}
 			else if (angle >= 0)
 			{
-				// The table value is compared directly with the angle to forward, so it acts as
-				// the half cone.
-				float halfAngle = angle;
+				float halfAngle = angle / 2f;
 
 				if (manager.CurrentSkillTarget != null)
 				{

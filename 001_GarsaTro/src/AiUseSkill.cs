@@ -109,7 +109,7 @@ public class AiUseSkill : AiBehaviour
 			}
 			else if (angle >= 0)
 			{
-				float halfAngle = angle;
+				float halfAngle = angle / 2f;
 
 				if (manager.CurrentSkillTarget != null)
 				{

@@ -712,24 +712,23 @@ public class AnalyticsManager : MonoBehaviour
         {
             Dictionary<string, object> dic = new Dictionary<string, object>();
 
-            // The time is in seconds and integer division truncates to whole hours, so 7199 s is
-            // hour 1 and still counts as "less_than_one_hour". Because the test is hour <= 1,
-            // anything under 2 h lands in that bucket, and the later buckets are shifted the same
-            // way, e.g. 24 h 59 min is still "less_than_one_day".
+            // The time is in seconds and integer division truncates to whole hours, so each
+            // bucket holds times strictly below its bound, e.g. 3599 s is "less_than_one_hour"
+            // and 24 h is "less_than_two_day".
             int hour = playTime / 3600;
-            if (hour <= 1)
+            if (hour < 1)
             {
                 dic.Add("time", "less_than_one_hour");
             }
-            else if (hour <= 24)
+            else if (hour < 24)
             {
                 dic.Add("time", "less_than_one_day");
             }
-            else if (hour <= 48)
+            else if (hour < 48)
             {
                 dic.Add("time", "less_than_two_day");
             }
-            else if (hour <= 168)
+            else if (hour < 168)
             {
                 dic.Add("time", "less_than_one_week");
             }

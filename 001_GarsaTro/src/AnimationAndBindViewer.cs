@@ -222,7 +222,7 @@ public class AnimationAndBindViewer : MonoBehaviour
     //播放循环声音
     void PlaySfxLoop(string name)
     {
-        if (m_isPlaySFX)
+        if (m_isPlaySFX && m_actor)
         {
             if (m_isPlaySFXSpecialPos && m_specialPos != null)
             {
@@ -238,7 +238,10 @@ public class AnimationAndBindViewer : MonoBehaviour
     //停止循环播放
     void StopSfxLoop(string name)
     {
-        m_actor.StopLoopSfx();
+        if (m_actor)
+        {
+            m_actor.StopLoopSfx();
+        }
     }
 
     //技能生效

@@ -40,9 +40,9 @@ public class AnimationClipSpeed : MonoBehaviour {
                 state.speed = speed;
                 t = Mathf.Max( t , state.length );
             }
-            // Time is scaled by speed. For example, a 3 s clip with hold 2 and speed 0.5 gives 3 s
+            // Time is scaled by speed. For example, a 3 s clip with hold 2 and speed 0.5 gives 12 s
             // of waiting before the next roll.
-            totalAMTime =  t  * holdTime  * speed;
+            totalAMTime =  t  * holdTime  / speed;
         }
 	}
 }

@@ -349,8 +349,8 @@ public class BattleScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing after the battle ends, so a resume can never restart fighting. Unlike
-    /// GamePause, there is no null check on list entries here.
+    /// Does nothing after the battle ends, so a resume can never restart fighting. Like
+    /// GamePause, null list entries are skipped here.
     /// </summary>
     public void GameResume()
     {
@@ -362,7 +362,7 @@ public class BattleScene : MonoBehaviour
         m_gamePause = false;
         foreach (Actor myselfActor in m_myselfActors)
         {
-            if (myselfActor.tag != Global.TAG_MYSELF)
+            if (myselfActor == null || myselfActor.tag != Global.TAG_MYSELF)
             {
                 continue;
             }
@@ -375,7 +375,7 @@ public class BattleScene : MonoBehaviour
 
         foreach (Actor enemyActor in m_enemyActors)
         {
-            if (enemyActor.tag != Global.TAG_ENEMY)
+            if (enemyActor == null || enemyActor.tag != Global.TAG_ENEMY)
             {
                 continue;
             }

@@ -155,6 +155,11 @@ public class Buffer : MonoBehaviour
             }
         }
 
+        m_accepter.m_eventManager.ActorOnUseSkill -= ActorUseSkill;
+        m_accepter.m_eventManager.ActorOnApplyDamage -= ActorOnDamage;
+        m_accepter.m_eventManager.ActorOnFinishedSkill -= ActorFinishedSkill;
+        m_BufferDestroyCare = 0;
+
         // The loop effect object is destroyed first, then only this component. The accepter object
         // stays.
         Destroy(m_loopEffect);

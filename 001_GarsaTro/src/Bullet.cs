@@ -290,6 +290,7 @@ public class Bullet : MonoBehaviour
 			float rayLength = tabdata.GetParambyIndex(0);
 
 			m_targetPos = transform.position + transform.forward * rayLength;
+			m_targetDistance = rayLength;
 		}
 		else
 		{	

@@ -200,14 +200,13 @@ public class CameraControl:MonoBehaviour{
 		case ControlMode.HERO:
 			if (followGameObjTr)
 			{
-				Vector3 targetPos = Vector3.zero;
+				Vector3 targetPos = followGameObjTr.position;
 
 				RaycastHit hit;
 				// The ray goes through the point 40% up from the bottom of the screen; the hero is
 				// drawn toward that point, not to the centre.
 				Ray ray = camera.ScreenPointToRay(new Vector3(Screen.width /2 ,Screen.height * 40 / 100,0f));
-				// If the ground layer is not hit, targetPos stays at the origin and the camera
-				// drifts by the hero's full offset from it.
+				// If the ground layer is not hit, targetPos stays at the hero and the camera holds still.
 				if(Physics.Raycast(ray,out hit,Mathf.Infinity, 1<< Global.LAYER_GROUND))
 				{
 					targetPos = hit.point; 

@@ -307,6 +307,35 @@ public class CombatBattleFlowTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// With the hero under my control the attack camera follows him by its ray to the ground; where the ray finds no
+	// ground the camera holds where it is.
+	[Fact]
+	public void TheHeroCameraHoldsStillWhereItsRayFindsNoGround()
+	{
+		Login();
+		Spawner spawner = BuildBattleScene();
+		spawner.myselfHeroActor = new GameObject("MyHero").AddComponent<Actor>();
+		spawner.myselfHeroActor.enabled = false;
+		spawner.myselfHeroActor.transform.position = new Vector3(10f, 0f, 20f);
+		// The battle process wakes; its states, which run on the battle's prefabs, stay still.
+		BattleProcess battle = BuildBattleProcess();
+		battle.AttackCamera.AddComponent<Camera>();
+		battle.gameObject.SetActive(true);
+		battle.enabled = false;
+		UiBattleScene hud = BuildBattleHud();
+		BattleScene.Active.IsPlayerControl = false;
+		EngineLoop.Tick();
+		Vector3 start = battle.AttackCamera.transform.position;
+
+		// The control switch's press.
+		hud.SwitchAiOrPlayerControl();
+		EngineLoop.RunFrames(10, 0.1f);
+
+		Assert.True(battle.AttackCamera.GetComponent<CameraControl>().IsHeroMode());
+		Assert.Equal(start, battle.AttackCamera.transform.position);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	/// <summary>The battle process with its cameras, the attack camera's control on the attack camera; it stands inactive
 	/// until the caller has placed what it reads when it wakes.</summary>
 	internal static BattleProcess BuildBattleProcess()

@@ -83,17 +83,16 @@ public class ClientArmyData : MonoBehaviour
         {
             return;
         }
-        if(m_mesh)
+        GameObject prefab = (GameObject)Resources.Load(meshPath);
+        if(m_mesh && prefab != null)
         {
             // The old mesh is destroyed before the new one is created. Destroy runs at frame end,
             // so the old object stays visible until then.
             m_oldMesh = m_mesh;
             UnityEngine.Object.Destroy(m_oldMesh);
         }
-        GameObject prefab = null;
 
         m_meshPath = meshPath;
-        prefab = (GameObject)Resources.Load(m_meshPath);
         if (prefab != null)
         {
             m_mesh = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
@@ -2096,11 +2095,9 @@ public class ClientArmyData : MonoBehaviour
 
     void FallOver(string name)
     {
-        // Unsubscribes before checking the name, so a different action ending first drops the
-        // handler and the fall is never handled.
-        m_guider.m_actionManager.ActionOverEvent -= FallOver;
         if (name.Equals(Global.ActionFallSlg))
         {
+            m_guider.m_actionManager.ActionOverEvent -= FallOver;
             m_IsPlayLose = false;
             PlayHurtEffect(playerData.PlayerName == SlgManager.GetMySelfName());
             if (playerData.PlayerName != SlgManager.GetMySelfName())

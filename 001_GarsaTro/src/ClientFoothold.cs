@@ -91,7 +91,7 @@ public class ClientFoothold : MonoBehaviour
 
     /// <summary>
     /// Per-frame state machine for the explore progress bar. It runs APPEAR -&gt; UPDATE -&gt;
-    /// PROGRESS_FULL or IDLE. A full bar then goes to FORCE_CHANGE or CLEAR, and CLEAR ends in
+    /// PROGRESS_FULL or IDLE. A full bar then goes to FORCE_CHANGE or CLEAR, and both end in
     /// IDLE.
     /// </summary>
     void UpdateExploreBar()
@@ -188,11 +188,12 @@ public class ClientFoothold : MonoBehaviour
                 break;
             case EXPLORE_PROGRESS_STATE.FORCE_CHANGE:
                 // Waits for the sparkle particles to die out before hiding the effect and
-                // refreshing the icon. The state itself stays FORCE_CHANGE.
+                // refreshing the icon, then goes idle.
                 if (!changeEffect.particleSystem.IsAlive())
                 {
                     changeEffect.SetActive(false);
                     SlgManager.UpdateExploreIcon(true);
+                    progressState = EXPLORE_PROGRESS_STATE.IDLE;
                 }
 
                 break;
@@ -1972,6 +1973,7 @@ public class ClientFoothold : MonoBehaviour
         // The handler can fire for any action that ends, so it reacts only to the smash animation.
         if (animName.Equals(AnimBlackSmithSmash))
         {
+            ConstructorActionGuider.m_actionManager.ActionOverEvent -= BuildSmashOver;
             ConstructorActionGuider.m_actionManager.CrossFade(AnimBlackSmithRest);
             ConstructorActionGuider.m_actionManager.ActionOverEvent += BuildRestOver;
             CurrentConstructorPhase = ConstructorPhase.BuildingRest;
@@ -1984,6 +1986,7 @@ public class ClientFoothold : MonoBehaviour
         // starts turning toward the next point.
         if (animName.Equals(AnimBlackSmithRest))
         {
+            ConstructorActionGuider.m_actionManager.ActionOverEvent -= BuildRestOver;
             ConstructorActionGuider.m_actionManager.CrossFadeLoop(AnimBlackSmithMove);
             CurrentConstructorPhase = ConstructorPhase.Rotate;
         }
@@ -1999,7 +2002,7 @@ public class ClientFoothold : MonoBehaviour
         // From the start state (current 0, last 1) the first walk goes to point 1.
         if (CurrentConstructorPosition == 0 || CurrentConstructorPosition == ConstructorPostions.Count - 1)
         {
-            return LastConstructorPosition;
+            return Mathf.Min(LastConstructorPosition, ConstructorPostions.Count - 1);
         }
 
         // Walks the smash points back and forth. Each step continues in the same direction: next =

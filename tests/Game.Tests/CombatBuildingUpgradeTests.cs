@@ -142,6 +142,49 @@ public class CombatBuildingUpgradeTests : CombatTest
 		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
 	}
 
+	// While the infirmary's upgrade order runs, the worker (Art/Blacksmith_SLG, whose action guider's manager holds its
+	// smash, rest and move actions and whose clips the art carries) walks the smash points that the building's model
+	// carries; the infirmary's model carries one. Once its smash and rest end, as the clips' events raise them, the worker
+	// turns to that same point and smashes there again.
+	[Fact]
+	public void TheWorkerOfAnUpgradeOnAModelWithOneSmashPointSmashesThereAgain()
+	{
+		Login();
+		Child(Child((GameObject)Resources.Load("SlgRes/Building/Infirmary"), "Empty"), "1_Smash");
+		GameObject smith = (GameObject)Resources.Load("Art/Blacksmith_SLG");
+		smith.AddComponent<AnimationAndBindViewer>();
+		Animation clips = smith.AddComponent<Animation>();
+		GameObject manager = Manager<ActionManager>("ActionManager");
+		foreach (string name in new[] { "Blacksmith_smash", "Blacksmith_rest", "Blacksmith_move" })
+		{
+			clips.AddClip(new AnimationClip { length = 0.5f }, name);
+			ActionData action = new ActionData();
+			action.Name = name;
+			action.animationSequence.Add(name);
+			action.animationSequenceSpeed.Add(1f);
+			manager.GetComponent<ActionManager>().ActionList.Add(action);
+		}
+		smith.AddComponent<ActionManagerGuider>().m_actionManagerPrefab = manager;
+		EnterTerritory(Foothold(1, City), Foothold(3, Infirmary));
+		SetSlots(Slot(0, Global.CommandSlotType.BuildLevelUp, 1, 3));
+
+		EngineLoop.RunFrames(3);
+		ActionManagerGuider worker = GameObject.Find("Blacksmith_SLG(Clone)").GetComponent<ActionManagerGuider>();
+		Assert.Equal("Blacksmith_smash", worker.m_actionManager.CurrentActionName);
+		for (int i = 0; i < 3 && worker.m_actionManager.CurrentActionName == "Blacksmith_smash"; i++)
+		{
+			worker.SendMessage("AnimationOver");
+			EngineLoop.Tick();
+		}
+		Assert.Equal("Blacksmith_rest", worker.m_actionManager.CurrentActionName);
+		worker.SendMessage("AnimationOver");
+		EngineLoop.RunFrames(5);
+
+		Assert.Equal("Blacksmith_smash", worker.m_actionManager.CurrentActionName);
+		Assert.Empty(EngineLoop.Exceptions);
+		LobbyNetworkManager.playerCommandSlot.FinishedOrders.Clear();
+	}
+
 	// The order finishes while the territory scene is still loading: its model waits for the scene.
 	[Fact]
 	public void AFinishedBuildingOrderSetsTheNewBuildingAndIsRememberedOnce()

@@ -54,13 +54,13 @@ public class FriendInfo
         goodwilllevel = int.Parse(strs[startIdx++]);
         valid = int.Parse(strs[startIdx++]);
         vipLevel = int.Parse(strs[startIdx++]);
-        // armyPower and hcCost are read only when the array reaches past them, so shorter strings
+        // armyPower and hcCost are read only when the array holds them, so shorter strings
         // still load. Both then stay at their default of 0.
-        if ( strs.Length > ( startIdx+1 ))
+        if ( strs.Length > startIdx )
         {
              armyPower = int.Parse(strs[startIdx++]);
         }
-		if( strs.Length > ( startIdx +1))
+		if( strs.Length > startIdx )
 		{
 			hcCost = int.Parse(strs[startIdx++]);
 		}

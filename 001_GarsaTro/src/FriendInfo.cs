@@ -36,7 +36,7 @@ public class FriendInfo
     public string SaveAsString()
     {
         // offlineTime, online, sendtime and gettime are not saved, so they read back as defaults.
-        return uuid + "|" + level + "|" + icon + "|" + nickname + "|" + reputation + "|" + hp + "|" + sp + "|" + troopcount + "|" + equip + "|" + goodwillexp + "|" + goodwilllevel + "|" + valid + "|" + vipLevel + "|" + armyPower + "|" + hcCost;
+        return uuid + "|" + level + "|" + icon + "|" + (nickname == null ? null : nickname.Replace('|', '_')) + "|" + reputation + "|" + hp + "|" + sp + "|" + troopcount + "|" + equip + "|" + goodwillexp + "|" + goodwilllevel + "|" + valid + "|" + vipLevel + "|" + armyPower + "|" + hcCost;
     }
 
     public void ReadFromString(string[] strs,int startIdx)

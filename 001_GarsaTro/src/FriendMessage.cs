@@ -38,9 +38,9 @@ public class FriendMessage
 
     public string SaveAsString()
     {
-        // Field order must match ReadFromString. A '|' inside a nickname would shift every
-        // following field.
-        return uuid + "|" + nickname + "|" + ((int)messagetype) + "|" + friendInfo.SaveAsString() + "|" + (isRead ? "1" : "0");
+        // Field order must match ReadFromString. A '|' inside a nickname is saved as '_' so it
+        // cannot shift the following fields.
+        return uuid + "|" + (nickname == null ? null : nickname.Replace('|', '_')) + "|" + ((int)messagetype) + "|" + friendInfo.SaveAsString() + "|" + (isRead ? "1" : "0");
     }
     public void ReadFromString(string[] strs, int startIdx)
     {

@@ -64,6 +64,20 @@ public class SocialFriendTests : SocialTest
 		Assert.Equal(2, FriendLogic.GetFriendMessageNum());
 	}
 
+	// A nickname holding the save's separator '|' is kept with '_' in its place, so the requests still read back.
+	[Fact]
+	public void ARequestFromANicknameWithABarSurvivesTheNextLogin()
+	{
+		Reply("Sc_Friend_Invite", Obj("me", false, "online", false, "friendinfo", Friend("a", "A|nn")));
+		Reply("Sc_Friend_Invite", Obj("me", false, "online", false, "friendinfo", Friend("b", "Bob")));
+
+		FriendLogic.friendRequests.m_messageList.Clear();
+		FriendLogic.Init();
+
+		Assert.Equal(new[] { "b", "a" }, FriendLogic.friendRequests.m_messageList.ConvertAll(m => m.uuid));
+		Assert.Equal("A_nn", FriendLogic.friendRequests.m_messageList[1].friendInfo.nickname);
+	}
+
 	[Fact]
 	public void MessagesKeepTheNewestTwentyAndArePerPlayer()
 	{

@@ -58,9 +58,13 @@ namespace GarsaTro
             // The pad width is the digit count of int.MaxValue, ten, so the tick-based id is
             // zero-padded to at least ten digits before the first four are cut off.
             string formatString = "{0:D" + int.MaxValue.ToString().Length + "}";
-            // Ticks are 100 ns units, so dividing by 100 gives 10 µs steps; two bots made within
-            // the same 10 µs get the same name.
+            // Ticks are 100 ns units, so dividing by 100 gives 10 µs steps; an id whose name is
+            // already taken is stepped forward until it is free.
             Int64 id = DateTime.Now.Ticks / 100;
+            while( playerDictionary.ContainsKey( string.Format( formatString, id).Substring( 4)))
+            {
+                id++;
+            }
             string baseName = string.Format( formatString, id);
             // Dropping the four leading digits keeps the fast-changing tail, which is what makes
             // names differ between bots.

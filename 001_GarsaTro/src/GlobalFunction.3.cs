@@ -1118,7 +1118,7 @@ public static partial class GlobalFunction
 		if (curNum < limitNum)
 			return true;
 
-		for (int i = 0; i < res.GetLvCount(); i++) {
+		for (int i = 0; res != null && i < res.GetLvCount(); i++) {
 			if (res.GetLvbyIndex(i) > curNum )
 			{
 				canBuildLvl = i +1;

@@ -1043,7 +1043,7 @@ public static partial class GlobalFunction
     {
         NwPlayerNvnInfo data = LobbyNetworkManager.playerNvnInfo.GetNwPlayerNvnInfo(mapAtlars, warIndex);
 
-        if (data != null && data.gainFinished != 0)
+        if (data != null && data.gainFinished == 0)
         {
             Tab_MapTemplet tab_Mapdata = TableManager.GetMapTempletByID(mapTempletId);
             if (tab_Mapdata != null)
@@ -1149,12 +1149,12 @@ public static partial class GlobalFunction
                 {
                     Tab_NPCForce tab_NPC = TableManager.GetNPCForceByID(tab_Mapdata.GetForcesbyIndex(forceIndex));
                     Tab_AwardLvSetting tab_ContributionLv = TableManager.GetAwardLvSettingByID(tab_Mapdata.ContributionGrade);
-                    Tab_AwardLvSetting tab_BaseLv = TableManager.GetAwardLvSettingByID(tab_Mapdata.ContributionGrade);
+                    Tab_AwardLvSetting tab_BaseLv = TableManager.GetAwardLvSettingByID(tab_Mapdata.ForceNodeRatio);
 
                     if (tab_NPC != null && tab_ContributionLv != null && tab_BaseLv != null)
                     {
-                        // Here the level is a zero-based index into both threshold lists. Both
-                        // lists are read from the ContributionGrade row.
+                        // Here the level is a zero-based index into both threshold lists. The
+                        // node list is read from the ForceNodeRatio row.
                         if (data.contributAvailable >= tab_ContributionLv.GetLvbyIndex(level) && nodeScale >= tab_BaseLv.GetLvbyIndex(level))
                         {
                             return true;

@@ -470,11 +470,11 @@ public static partial class GlobalFunction
     public static Color StringToColor(string str)
     {
         string[] strArr = str.Split(',');
-        int a = int.Parse(strArr[0]);
-        int r = int.Parse(strArr[1]);
-        int g = int.Parse(strArr[2]);
-        int b = int.Parse(strArr[3]);
-        return new Color(a, r, g, b);
+        float a = float.Parse(strArr[0]);
+        float r = float.Parse(strArr[1]);
+        float g = float.Parse(strArr[2]);
+        float b = float.Parse(strArr[3]);
+        return new Color(r, g, b, a);
     }
 
     public static void ChangeFlagIcon(UISprite fg, UISprite bg, string flagStr)

@@ -23,8 +23,8 @@ public static partial class GlobalFunction
         {
             //根据掉落ID获得掉落 表格
             Tab_DropSetting dropSetting = TableManager.GetDropSettingByID(dropId);
-            //如果 dropSetting 不为空 并且节点ID小于 掉落表中掉落节点的数量
-            if (dropSetting != null && nodeId < dropSetting.GetNodeCount())
+            //如果 dropSetting 不为空 并且节点ID小于等于 掉落表中掉落节点的数量
+            if (dropSetting != null && nodeId <= dropSetting.GetNodeCount())
             {
                 //根据节点的ID，从 掉落表中 找到 掉落组的ID
                 int dropGroupID = dropSetting.GetNodebyIndex(nodeId - 1);
@@ -102,8 +102,8 @@ public static partial class GlobalFunction
         {
             //从掉落配置表中获得道具掉落配置数据
             Tab_DropSetting dropSetting = TableManager.GetDropSettingByID(dropId);
-            //如果dropSetting不为空并且节点ID小于该掉落配置中节点数量
-            if (dropSetting != null && nodeId < dropSetting.GetNodeCount())
+            //如果dropSetting不为空并且节点ID小于等于该掉落配置中节点数量
+            if (dropSetting != null && nodeId <= dropSetting.GetNodeCount())
             {
                 //临时变量 ： 根据节点的ID，找到掉落组的ID，找到掉落组表，根据掉落组ID查找掉落配置表
                 int dropGroupID = dropSetting.GetNodebyIndex(nodeId - 1);
@@ -128,9 +128,8 @@ public static partial class GlobalFunction
                             // magnitude is used as the multiplier on the power's output.
                             float tempResNum = dropResNum;
 
-                            // The id goes in before the amount is known. If one of the early
-                            // returns below fires, idArray ends one entry longer than numArray.
-                            idArray.Add(resourceType);
+                            // The id goes in together with its amount, so idArray and numArray
+                            // stay the same length even when an early return below fires.
 
                             //如果dropResNum 掉落资源数量 为正值
                             if (dropResNum > 0)
@@ -139,6 +138,7 @@ public static partial class GlobalFunction
                                 dropResNum = (int)(dropResNum * (dropSetting.CoefficientRS + exCoefficientRS));
                                 // Flat drops skip the star ratio, so a flat amount ignores the
                                 // star rating. Example: 100 × (1.2 + 0.3) = 150.
+                                idArray.Add(resourceType);
                                 numArray.Add((int)dropResNum);
                             }
                             else
@@ -181,6 +181,7 @@ public static partial class GlobalFunction
                                             // after the star ratio, so small amounts can round
                                             // down to 0. Those zero amounts are still added.
                                             dropResNum = (int)(dropResNum * tempStarCoefficient);
+                                            idArray.Add(resourceType);
                                             numArray.Add((int)dropResNum);
                                         }
                                         else

@@ -15,37 +15,37 @@ public static partial class GlobalFunction
 		{
 			if(param1 == param2)
 				return true;
-			else return true;
+			else return false;
 		}
 		else if(operation == ">")
 		{
 			if(param1 > param2)
 				return true;
-			else return true;
+			else return false;
 		}
 		else if(operation == "<")
 		{
 			if(param1 < param2)
 				return true;
-			else return true;
+			else return false;
 		}
 		else if(operation == ">=")
 		{
 			if(param1 >= param2)
 				return true;
-			else return true;
+			else return false;
 		}
 		else if(operation == "<=")
 		{
 			if(param1 <= param2)
 				return true;
-			else return true;
+			else return false;
 		}
 		else if(operation == "!=")
 		{
 			if(param1 != param2)
 				return true;
-			else return true;
+			else return false;
 		}
 		// Any operation string other than the six listed returns false.
 		return false;

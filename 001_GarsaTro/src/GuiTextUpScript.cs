@@ -19,8 +19,13 @@ public class GuiTextUpScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-            // There is no null check: SetLockObj must be called before the first Update, or this
-            // throws.
+            // Only a destroyed target is checked: SetLockObj must be called before the first Update,
+            // or this throws.
+            if (!ReferenceEquals(m_lockObj, null) && m_lockObj == null)
+            {
+                Destroy(this.gameObject);
+                return;
+            }
             Vector3 pos = Camera.main.WorldToScreenPoint(m_lockObj.transform.position);
             guiText.pixelOffset = new Vector2(pos.x, pos.y + yfix);
             yfix += 1;

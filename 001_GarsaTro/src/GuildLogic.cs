@@ -599,7 +599,9 @@ public class GuildLogic {
         int id = recruit == 0 ? 19450 : 19449;
 
         UIGlobalManager.Active.AddAndShowAlertMessage(Global.GetString(id), GameConst.Color_Green_Positive);
-        UIChannelManager.Active.AddGuildInfoData(UIChannelManager.GuildDataType.GuildInfo, Global.GetString(id), 0, false, true);
+        if (UIChannelManager.Active) {
+            UIChannelManager.Active.AddGuildInfoData(UIChannelManager.GuildDataType.GuildInfo, Global.GetString(id), 0, false, true);
+        }
     }
 
 	public static void ChangePublicRecruit(ISFSObject dt){
@@ -614,7 +616,9 @@ public class GuildLogic {
         }
 
         UIGlobalManager.Active.AddAndShowAlertMessage(Global.GetString(19453), GameConst.Color_Green_Positive);
-        UIChannelManager.Active.AddGuildInfoData(UIChannelManager.GuildDataType.GuildInfo, Global.GetString(19453), 0, false, true);
+        if (UIChannelManager.Active) {
+            UIChannelManager.Active.AddGuildInfoData(UIChannelManager.GuildDataType.GuildInfo, Global.GetString(19453), 0, false, true);
+        }
     }
 
 	public static void CheckoutRecruitList(ISFSObject dt){

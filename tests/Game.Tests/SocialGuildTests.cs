@@ -484,6 +484,20 @@ public class SocialGuildTests : SocialTest
 		Assert.Equal(86400, LobbyNetworkManager.serverGuildData.dismissingTime);
 	}
 
+	// The server's recruiting change (closed, 1) is kept and announced (19449) while the chat channel is not open.
+	[Fact]
+	public void ARecruitingChangeIsAnnouncedWhileTheChatIsClosed()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		List<UILabel> alerts = AddAlerts();
+
+		Reply("Sc_g_ChangeRecruit", Obj("recruit", 1));
+
+		Assert.Equal(1, LobbyNetworkManager.serverGuildData.recruit);
+		Assert.Equal(new[] { Global.GetString(19449) }, Texts(alerts));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Theory]
 	[InlineData(true, "19403")]
 	[InlineData(false, "19404")]

@@ -735,8 +735,8 @@ public class HurtManager : MonoBehaviour
 		{
 			m_actor.ResetAnimations();
 			m_actor.m_actionManager.Play(FreezeHitAction);
-			// This subscription is removed only in HurtOverFreezeHit and HurtOverFreezeKneeHit.
-			// Each entry adds it once more.
+			// This subscription is removed in HurtOverFreezeHit, HurtOverFreezeKneeHit and
+			// StopFreezeState. Each entry adds it once more.
 			m_actor.m_eventManager.FreezeFrameEvent += this.DoFreezeFrame;
 		}
 	}
@@ -1118,6 +1118,7 @@ public class HurtManager : MonoBehaviour
 		if (CurType == HurtType.Freeze || CurType == HurtType.FreezeHit || CurType == HurtType.FreezKneeHit)
 		{
             UnRegisterEvent();
+            m_actor.m_eventManager.FreezeFrameEvent -= DoFreezeFrame;
 			CurType = HurtType.None;
             m_actor.m_actionManager.RecoverCurrAnimationSpeed();
 			m_actor.RigibodyConstaint_Freeze_Normal();

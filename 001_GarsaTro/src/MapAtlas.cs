@@ -291,7 +291,7 @@ public class MapAtlas : MonoBehaviour {
                 int w = tabAtlas.GetWeightbyIndex(index);
                 weight += w;
                 // Stores running totals. For weights 3 and 5 the dictionary holds {A:3, B:8}, and
-                // rand in 0..7 selects A for 0 to 3 and B for 4 to 7. Adding the same map id twice
+                // rand in 0..7 selects A for 0 to 2 and B for 3 to 7. Adding the same map id twice
                 // throws.
                 tempList.Add(mapId, weight);
             }
@@ -304,7 +304,7 @@ public class MapAtlas : MonoBehaviour {
             // are only ever added, never removed.
             foreach (int mapId in tempList.Keys)
             {
-                if (rand <= tempList[mapId])
+                if (rand < tempList[mapId])
                     return mapId;
             }
         }

@@ -251,8 +251,8 @@ public class MovementManager : MonoBehaviour {
 		if (SetMovement(Movement.MoveBackward)) {
 			m_speedOld = m_navMeshAgent.speed;
 		}
-		// The ratio is applied to the current agent speed. EndMovement puts back m_speedOld.
-		m_navMeshAgent.speed *= m_actor.SpeedRatioMoveBackwards;
+		// The ratio is applied to the saved agent speed. EndMovement puts back m_speedOld.
+		m_navMeshAgent.speed = m_speedOld * m_actor.SpeedRatioMoveBackwards;
 		m_timer = time;
 		if (actor != null) {
 			m_target = actor.gameObject;
@@ -282,7 +282,7 @@ public class MovementManager : MonoBehaviour {
 			m_speedOld = m_navMeshAgent.speed;
 		}
 
-		m_navMeshAgent.speed *= m_actor.Editor_speedRatioMoveSideways ;
+		m_navMeshAgent.speed = m_speedOld * m_actor.Editor_speedRatioMoveSideways ;
 		m_timer = time;
 		if (actor != null) {
 			m_target = actor.gameObject;
@@ -310,7 +310,7 @@ public class MovementManager : MonoBehaviour {
 		if (SetMovement(Movement.MoveRightSide)) {
 			m_speedOld = m_navMeshAgent.speed;
 		}
-		m_navMeshAgent.speed *= m_actor.Editor_speedRatioMoveSideways ;
+		m_navMeshAgent.speed = m_speedOld * m_actor.Editor_speedRatioMoveSideways ;
 		m_timer = time;
 		if (actor != null) {
 			m_target = actor.gameObject;
@@ -507,7 +507,7 @@ public class MovementManager : MonoBehaviour {
 		// Only the completion of the action this movement started counts; other actions ending are
 		// ignored.
 		if ((string)name == m_actionName) {
-			m_actor.m_eventManager.RespondEvent(EventManager.Event_Type.Movement_Completed, m_movement);
+			End();
 		}
 	}
 
@@ -612,6 +612,10 @@ public class MovementManager : MonoBehaviour {
 		case Movement.MoveToBase:
 			m_intevalTimer -= Time.deltaTime;
 			Vector3 myPosition = m_actor.Position;
+			if (!m_target) {
+				End();
+				break;
+			}
 			// The base's current position is read again each frame, so a moving base is followed.
 			Vector3 destination = GetTargetPos();
 			if ((destination - myPosition).sqrMagnitude <= m_navMeshAgent.stoppingDistance * m_navMeshAgent.stoppingDistance) {
@@ -687,12 +691,12 @@ public class MovementManager : MonoBehaviour {
 			break;
 		case Movement.KeepDistance:
 			m_timer -= Time.deltaTime;
-			if (m_timer <= 0) {
+			if (m_timer <= 0 || !m_target) {
 				End();
 			}
 			// The movement may already have ended above; this stops further work on the same
 			// frame.
-			if (m_timer > 0) {
+			if (m_timer > 0 && m_target) {
 				m_intevalTimer -= Time.deltaTime;
 				if (m_intevalTimer <= 0) {
 					m_intevalTimer = 0;
@@ -742,8 +746,7 @@ public class MovementManager : MonoBehaviour {
 			}
 			if (m_target == null || m_targetActor == null) {
 				End();
-			}
-			if (m_target) {
+			} else if (m_target) {
 				if (m_isAdjustingDistance == false) {
 					Vector3 targetPos = GetTargetPos ();
 					Vector3 myPos = m_actor.Position;
@@ -752,6 +755,7 @@ public class MovementManager : MonoBehaviour {
 					if (m_intevalTimer == 0) {
 						if (m_adjustingDistanceCounter <= 0) {
 							End ();
+							break;
 						}
 						float distanceSqrt = (myPos - targetPos).sqrMagnitude;
 						Vector3 dest = targetPos + (myPos-targetPos).normalized*(m_distanceMax*0.5f+m_distanceMin*0.5f);
@@ -1033,6 +1037,9 @@ public class MovementManager : MonoBehaviour {
 		if (m_movement == Movement.MoveBackward || m_movement == Movement.MoveLeftSide || m_movement == Movement.MoveRightSide
 		    || m_movement == Movement.MoveRound) {
 			m_navMeshAgent.speed = m_speedOld;
+		}
+		if (m_movement == Movement.DoAction && (bool)m_actor && (bool)m_actor.m_eventManager) {
+			m_actor.m_eventManager.ActionOver -= DoActionOver;
 		}
 		Stop();
 		// None is different from Idle: the next SetMovement will not call End for it again.

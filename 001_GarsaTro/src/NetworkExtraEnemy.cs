@@ -261,7 +261,7 @@ class NetworkExtraEnemy
         }
         if (see.status == GameDefineGuild.ExtraEnemyStatus.Boss && modelList.Contains(mainModeID))
         {
-            enemy.ModleLevel = extraEnemyGroup.GetActorPrefabbyIndex(1);
+            enemy.ModleLevel = TableManager.GetUnitAttributeByID(extraEnemyGroup.GetActorPrefabbyIndex(1)).Prefab;
         }
     }
 

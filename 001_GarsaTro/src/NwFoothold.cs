@@ -217,9 +217,13 @@ public class NwFoothold
 		m_linkFT.Clear();
 		
 		// Every entry from index 13 must be a byte; the empty entry left by a foothold with no
-		// links makes byte.Parse throw.
+		// links is skipped.
 		for(int i = 13; i < datas.Length; ++i)
 		{
+			if(string.IsNullOrEmpty(datas[i]))
+			{
+				continue;
+			}
 			byte id = byte.Parse(datas[i]);
 			m_linkFT.Add(id);
 		}				

@@ -463,6 +463,7 @@ public class NwHero
     //深拷贝
     public void CloneTo(NwHero inputHero)
     {
+        inputHero.uuid = uuid;
         inputHero.heroDbSaveId = heroDbSaveId;
         inputHero.unitId = unitId;
 		inputHero.race = race;
@@ -488,6 +489,8 @@ public class NwHero
         inputHero.exploreResRate = exploreResRate;
         inputHero.exploreItemRate = exploreItemRate;
         
+		inputHero.heroNeedFight = heroNeedFight;
+		inputHero.heroNpcPowLv = heroNpcPowLv;
 		inputHero.exPower = exPower;
         inputHero.exHp = exHp;
         inputHero.exDodge = exDodge;
@@ -1937,6 +1940,10 @@ public class NwHero
 					isLimit = true;
 					break;
 				}
+			}
+			else
+			{
+				break;
 			}
 		}
 	}

@@ -440,13 +440,13 @@ public class PlayerArmyTroop
     /// <summary>
     /// The old entry is looked up before it is replaced, so its enable flag can be compared with
     /// the new one. A troop going from 0 to 1 shows the unlock message. The analytics event gets
-    /// both the old and the new state, so it must run before the list slot is overwritten. The
-    /// lookup expects newTroop's id to be present already.
+    /// both the old and the new state, so it must run before the list slot is overwritten. A
+    /// troop whose id is not listed yet is added without the message.
     /// </summary>
     public void UpdateArmyTroop(NwArmyTroop newTroop)
     {
         NwArmyTroop oldTroop = troopList.Find(s => s.m_id == newTroop.m_id);
-        if (oldTroop.m_enable == 0 && newTroop.m_enable == 1)
+        if (oldTroop != null && oldTroop.m_enable == 0 && newTroop.m_enable == 1)
         {
             UiUnlockMessage.Show(UiUnlockMessage.UnlockType.Troop, newTroop.m_UnitAttributeid.ToString());
         }

@@ -184,6 +184,32 @@ public class CombatBuildTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// A building that brings a troop the player has not had yet: the rebuild reply's troop joins the list.
+	[Fact]
+	public void ARebuildReplyAddsTheNewTroopItCarries()
+	{
+		Login();
+		EnterTerritory(Foothold(1, City), Foothold(3, 100));
+		LobbyNetworkManager.SendRebuildFoothold(3, 200, LobbyNetworkManager.TerrCoreBuildId, 2, 4);
+
+		SFSObject troop = new SFSObject();
+		troop.PutByte("id", 2);
+		troop.PutByte("en", 1);
+		troop.PutShort("trid", 3);
+		troop.PutShort("uaid", 7201);
+		SFSObject reply = new SFSObject();
+		reply.PutByte("fid", 3);
+		reply.PutShort("bid", 200);
+		reply.PutSFSObject("fhf", new NwFoothold().ToFunctionSFSObject());
+		reply.PutSFSObject("pRes", Res(0, 500, 60));
+		reply.PutSFSObject("armyTroop", troop);
+		Reply("Sc_City_Rebuild_Ok", reply);
+
+		Assert.Equal(7201, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(2).m_UnitAttributeid);
+		Assert.Equal(200, SlgManager.FindFhDataById(3).m_currentBuildId);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Fact]
 	public void BuildOperationsAreOnlySentOnTheOwnTerritory()
 	{

@@ -195,9 +195,9 @@ public class PlayerGacha
                         gachaTenBuyRate = Global.GetGameConfig(Global.GameConfigType.GachaTenBuyRate, 0);
                     }
 
-                    // The product is parsed back from text, so a discount leaving a fraction makes
-                    // int.Parse throw, for example 15 times 10 times 0.95.
-                    totalCount = int.Parse((singleCount * 10 * gachaTenBuyRate).ToString());
+                    // The product is rounded to the nearest whole count when a discount leaves a
+                    // fraction, for example 15 times 10 times 0.95.
+                    totalCount = Mathf.RoundToInt(singleCount * 10 * gachaTenBuyRate);
 
                     break;
                 default:

@@ -113,7 +113,7 @@ public class SceneMgr : MonoBehaviour
     {
         // 0.9 is the point where a load waiting on allowSceneActivation stops, so this reports
         // true even before the scene has activated.
-        if (m_asop != null && m_asop.progress >= 0.9f)
+        if (m_isAlreadyLoaded || (m_asop != null && m_asop.progress >= 0.9f))
         {
             return true;
         }
@@ -182,12 +182,17 @@ public class SceneMgr : MonoBehaviour
         {
             m_asop = null;
         }
+        if (m_quitAfterCurrentLoad)
+        {
+            m_quitAfterCurrentLoad = false;
+            Application.Quit();
+        }
     }
 
     void OnApplicationQuit()
     {
         // While an async load is pending, the quit is cancelled. m_quitAfterCurrentLoad is
-        // recorded, but nothing shown here acts on it.
+        // recorded, and OnLevelWasLoaded quits once the async op is released.
         if (m_asop != null) // We might be trying to close the app when the level is unloaded!
         {
             // Schedule for later; allow the async op to complete before we properly quit.

@@ -42,9 +42,9 @@ public class ServerActivityManager
                 int endHour = int.Parse(findTab.param3);
 
                 int curHourOfDay = GlobalFunction.GetHourOfDayFromTime(curServerTime);
-                // The end hour is inclusive here but exclusive in CheckActivityIsValid, so for
-                // hours 12–14 the hour 14 passes here and fails there.
-                if(curHourOfDay >= startHour && curHourOfDay <= endHour)
+                // The end hour is exclusive here, as in CheckActivityIsValid, so for
+                // hours 12–14 the hour 14 fails in both.
+                if(curHourOfDay >= startHour && curHourOfDay < endHour)
                 {
                     return findTab;
                 }

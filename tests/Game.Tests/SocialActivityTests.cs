@@ -47,9 +47,10 @@ public class SocialActivityTests : SocialTest
 	[Theory]
 	[InlineData(11, false)]
 	[InlineData(12, true)]
-	[InlineData(14, true)]
+	[InlineData(13, true)]
+	[InlineData(14, false)]
 	[InlineData(15, false)]
-	public void ACommandPointHourActivityRunsFromItsStartHourThroughItsEndHour(int hour, bool valid)
+	public void ACommandPointHourActivityRunsFromItsStartHourUntilItsEndHour(int hour, bool valid)
 	{
 		Reply("Sc_Activity_Query", Obj("activities", Arr(Activity(Global.ActivityType.MoreCpNoon, 1, 0, 0, "12", "14"))));
 		Global.SetLoginTime(86400 * 3 + hour * 3600 + 1800);

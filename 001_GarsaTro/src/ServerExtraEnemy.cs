@@ -55,8 +55,9 @@ public class ServerExtraEnemy
         stageBossKilled = new List<int>(bossKilledArray);
         StringToKillCount(data.GetUtfString("killCount"));
         ISFSArray sfsTopList = data.GetSFSArray("topList");
-        // topList is appended to without clearing, so reading the same object twice keeps the old
+        // topList is cleared before refilling, so reading the same object twice keeps only the new
         // entries.
+        topList.Clear();
         for(int i = 0; i < sfsTopList.Size(); i++)
         {
             NwPlayerExtraEnemy temp = new NwPlayerExtraEnemy();

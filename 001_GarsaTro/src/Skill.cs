@@ -237,6 +237,10 @@ public class Skill
         {
             m_skillTarget = m_actor.m_aiManager.CurrentSkillTarget;
         }
+        else
+        {
+            m_skillTarget = target;
+        }
         m_state = STATE.EXECUTE;
         InitSkillExecute(m_skillData.CommandID);
         HandleSkillStartEvent();

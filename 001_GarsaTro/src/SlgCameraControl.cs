@@ -443,15 +443,21 @@ public class SlgCameraControl : MonoBehaviour
                 {
                     // PvE uses a fixed battle zoom and a fixed 1 s move; other modes zoom fully in
                     // and take their duration from the distance.
-                    this.FocusMoveEndPos = cocControl.GetBattlePositionIgnoreAdjust(this.transform.position - displace);
-                    cocControl.SetWheelScale(BattleWheelScale);
+                    this.FocusMoveEndPos = cocControl != null ? cocControl.GetBattlePositionIgnoreAdjust(this.transform.position - displace) : this.transform.position - displace;
+                    if (cocControl != null)
+                    {
+                        cocControl.SetWheelScale(BattleWheelScale);
+                    }
                     this.FocusMoveCurTime = 0.0f;
                     this.FocusMoveTotalTime = 1.0f;    //战局记录镜头  延迟时间写死 1s
                 }
                 else
                 {
-                    this.FocusMoveEndPos = cocControl.GetNearestPosition(this.transform.position - displace);
-                    cocControl.SetWheelScaleToMin();
+                    this.FocusMoveEndPos = cocControl != null ? cocControl.GetNearestPosition(this.transform.position - displace) : this.transform.position - displace;
+                    if (cocControl != null)
+                    {
+                        cocControl.SetWheelScaleToMin();
+                    }
                     this.FocusMoveCurTime = 0.0f;
                     this.FocusMoveTotalTime = GetFocusMoveTotalTime(this.FocusMoveEndPos, this.FocusMoveStartPos, true);
                 }
@@ -489,15 +495,21 @@ public class SlgCameraControl : MonoBehaviour
                 this.FocusMoveStartPos = this.transform.position;
                 if (SlgManager.IsInPvEMode())
                 {
-                    this.FocusMoveEndPos = cocControl.GetDefaultWheelPositionIgnoreAdjust(this.transform.position - displace);
-                    cocControl.SetWheelScale(this.DefaultWheelScale);
+                    this.FocusMoveEndPos = cocControl != null ? cocControl.GetDefaultWheelPositionIgnoreAdjust(this.transform.position - displace) : this.transform.position - displace;
+                    if (cocControl != null)
+                    {
+                        cocControl.SetWheelScale(this.DefaultWheelScale);
+                    }
                     this.FocusMoveCurTime = 0.0f;
                     this.FocusMoveTotalTime = 1.0f;    //战局记录镜头 延迟时间写死 1s
                 }
                 else
                 {
-                    this.FocusMoveEndPos = cocControl.GetDefaultWheelPosition(this.transform.position - displace);
-                    cocControl.SetWheelScale(this.DefaultWheelScale);
+                    this.FocusMoveEndPos = cocControl != null ? cocControl.GetDefaultWheelPosition(this.transform.position - displace) : this.transform.position - displace;
+                    if (cocControl != null)
+                    {
+                        cocControl.SetWheelScale(this.DefaultWheelScale);
+                    }
                     this.FocusMoveCurTime = 0.0f;
                     this.FocusMoveTotalTime = GetFocusMoveTotalTime(this.FocusMoveEndPos, this.FocusMoveStartPos, true);
                 }

@@ -28,11 +28,11 @@ public partial class SlgManager : MonoBehaviour
 					SlgGame.Active.AddNewPlayerArmy(target);
 				}
 
-				if(newArmy.m_clientPlayer!=null)
+				if(target.m_clientPlayer!=null)
 				{//quit 状态的在这里变化
-					// The state change is applied to the server-side entry, not to the copy that
-					// was just added.
-					SlgManager.ChangeToIdle(newArmy);
+					// The state change is applied to the copy that was just added, not to the
+					// server-side entry.
+					SlgManager.ChangeToIdle(target);
 				}
 			}
 		}

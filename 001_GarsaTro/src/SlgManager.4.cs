@@ -153,10 +153,18 @@ public partial class SlgManager : MonoBehaviour
 		if (isBattleCrash)
 		{
 			playerData.ArmyState = NwSlgArmy.State.BATTLE_RESULT_SHOW;
-			// Only the enemy's state is guarded by a null check on its client object; the win move
-			// and CheckNvnStrakProcess calls below reach m_clientPlayer on both sides without a
-			// check.
-			if (playerData.m_Enemy.m_clientPlayer != null)
+			// An enemy that came from the server may have no scene object yet, so one is spawned
+			// and linked both ways before the win move and CheckNvnStrakProcess calls reach it.
+			if (playerData.m_Enemy.m_clientPlayer == null)
+			{
+				GameObject crashObj = (GameObject)Object.Instantiate(Resources.Load(SlgGame.ResPlayer));
+				ClientArmyData crashClient = crashObj.AddComponent<ClientArmyData>();
+				crashClient.playerData = playerData.m_Enemy;
+				crashClient.playerData.m_clientPlayer = crashClient;
+				crashClient.CreateMesh(false);
+				crashClient.ActiveSelectCursor(false);
+				crashClient.IsNvNPlayer = playerData.m_clientPlayer.IsNvNPlayer;
+			}
 			{
 				playerData.m_Enemy.ArmyState = NwSlgArmy.State.BATTLE_RESULT_SHOW;
 			}
@@ -474,11 +482,19 @@ public partial class SlgManager : MonoBehaviour
 
 	/// <summary>
 	/// Keeps picking random nodes until it finds an entrance with no army on it. If no such node
-	/// exists, or the list is empty, this loop never ends. It also assumes every node's build id
-	/// has a battle attribute row.
+	/// exists, or the list is empty, it returns without moving the army. It also assumes every
+	/// node's build id has a battle attribute row.
 	/// </summary>
 	public static void RandomPlayToFoothold(NwSlgArmy playerData)
 	{
+		bool hasFreeEntrance = false;
+		for (int i = 0; i < m_fhList.Count && !hasFreeEntrance; i++)
+		{
+			Tab_BattleAttribute tabCheck = DataTables.GetSlgBuildBattleAttributeData(m_fhList[i].m_currentBuildId);
+			hasFreeEntrance = tabCheck.Entrance != 0 && FindFhPlayerCount(m_fhList[i].m_id) == 0;
+		}
+		if (!hasFreeEntrance)
+			return;
 		while (true)
 		{
 			int num = Random.Range(0, m_fhList.Count);

@@ -548,11 +548,13 @@ public partial class SlgManager : MonoBehaviour
 		}
 		
 		// 设置所有英雄数据
-		foreach (NwHero hero in Attacker.m_serverLadderData.heroList)
+		attacker.m_newHeroList.Clear();
+		foreach (NwHero hero in attacker.m_serverLadderData.heroList)
 		{
 			attacker.m_newHeroList.Add(hero);
 		}
-	    foreach (NwHero hero in BeAttacker.m_serverLadderData.heroList)
+		defenser.m_newHeroList.Clear();
+	    foreach (NwHero hero in defenser.m_serverLadderData.heroList)
 		{
 		    defenser.m_newHeroList.Add(hero);	
 		}

@@ -68,6 +68,7 @@ public class SoundManager : MonoBehaviour {
                     PlayBGMWithFade( lastMusicName, 0.100f, 0.0f );
                 }
             }
+            enableBGM = value;
         }
     }
 
@@ -214,7 +215,10 @@ public class SoundManager : MonoBehaviour {
 	
 	void OnDestroy()
 	{
-		Active = null;
+		if ( Active == this )
+		{
+			Active = null;
+		}
 	}
 	
 	private void BuildDictionary()
@@ -291,9 +295,8 @@ public class SoundManager : MonoBehaviour {
 
 		if ( enableBGM ) 
 		{
-			// The argument order is swapped against PlayBGMWithFade's (fadeIn, fadeOut)
-			// parameters, so this method's fadeOutTime arrives as the fade-in time.
-			PlayBGMWithFade( clipName, fadeOutTime, fadeInTime );
+			// The arguments are passed in PlayBGMWithFade's (fadeIn, fadeOut) order.
+			PlayBGMWithFade( clipName, fadeInTime, fadeOutTime );
 		}
 		else
 		{
@@ -310,6 +313,7 @@ public class SoundManager : MonoBehaviour {
 		if ( enableBGM ) 
 		{
             debugForNvN = false;
+			m_fadeMode = FadeMode.None;
 			StartCoroutine( StopBGMWithFade( _fadeTime ) );
 		}
 	}
@@ -557,10 +561,9 @@ public class SoundManager : MonoBehaviour {
 					else if( soundClip._repeateTime > 0.0f )
 					{
 						// A new copy starts only when every playing copy is at least _repeateTime
-						// seconds in. When no copy is playing, the time is 0 and a new copy starts
-						// only if _repeateTime is 0 or less.
+						// seconds in. When no copy is playing, a new copy starts at once.
 						float time = FindMinTimeForClip( clip.name );
-						if( time >= soundClip._repeateTime )
+						if( time >= soundClip._repeateTime || !IsClipPlaying( clip.name ) )
 						{
 							AudioSource audioSource = FindFreeSfxAudioSource();
 							if( audioSource != null )
@@ -634,6 +637,18 @@ public class SoundManager : MonoBehaviour {
 		return null;
 	}
 	
+	private bool IsClipPlaying( string clipName )
+	{
+		for( int loaded = 0 ; loaded < sfxChannelsNumber ; loaded ++ )
+		{
+			if( sfxChannel[ loaded ].isPlaying && sfxChannel[ loaded ].clip != null && sfxChannel[ loaded ].clip.name == clipName )
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	float FindMinTimeForClip( string clipName )
 	{
 		float retTime = 0.0f;

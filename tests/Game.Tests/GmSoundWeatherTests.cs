@@ -72,6 +72,20 @@ public class GmSoundWeatherTests : GameTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// Music stopped while a new track waits for the old one to fade out stays stopped: the waiting track does not start.
+	[Fact]
+	public void StoppedMusicStaysStoppedWhenATrackWasWaitingForItsFadeOut()
+	{
+		SoundManager sound = BuildSoundManager();
+		sound.PlayBGM("Login", 0f, 0f, true);
+		sound.PlayBGM("Login", 1f, 1f, true);
+		sound.StopBGM(0f);
+		EngineLoop.RunFrames(15, 0.1f);
+
+		Assert.False(Music(sound).isPlaying);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// The lobby applies the saved music setting to the listener; with it off no music starts.
 	[Theory]
 	[InlineData(true)]

@@ -70,6 +70,7 @@ public class SpeechBubble : MonoBehaviour
 
 	void ShowBubble (string message)
 	{
+		HideBubble ();
 		currentBubble = (GameObject)Instantiate (bubblePrefab);
 		AnimationAndBindViewer animationAndBindViewer = transform.GetComponentInChildren<AnimationAndBindViewer> ();
 		List<GameObject> headList = animationAndBindViewer.GetNodeListByName (Global.NodeHeadName);

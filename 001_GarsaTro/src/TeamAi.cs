@@ -187,8 +187,8 @@ public class TeamAi {
 							}
 						}
 
-						// Dictionary.Add throws if two units list the same skill id.
-						m_skillInfo.Add(pair.Value.commandSkillIdList[i], info);
+						// If two units list the same skill id, the later unit's entry is kept.
+						m_skillInfo[pair.Value.commandSkillIdList[i]] = info;
 					}
 				}
 			}

@@ -3288,9 +3288,9 @@ public class TriggerByData : MonoBehaviour
         TroopData m_data = TroopInfo.GetMyselfTroopData();
         if (m_data == null)
         {
-            // This only logs. The following lines still read the troop data, so a null result
-            // there will throw when the slider exists.
+            // This logs and returns, so the slider keeps its last value.
             Debug.LogError("TroopInfo.GetMyselfTroopData() == null");
+            return;
         }
         UISlider uiSlider = GetComponentInChildren<UISlider>();
 

@@ -249,11 +249,18 @@ public class TroopControlButton : MonoBehaviour {
 		m_interval =RecruitAddNumIntervalMax;
 	}
 	/// <summary>
-	/// NGUI sends OnPress on both press and release; m_isPress stops the release from repeating the
-	/// action.
+	/// NGUI sends OnPress on both press and release; a release is recognised from the input state and
+	/// ends the hold without repeating the action.
 	/// </summary>
 	void OnPress()
 	{
+		ProcessInputIdx();
+		int releaseIdx = GlobalFunction.CheckPlatformIsMobile() ? GameInput.FindTouchIndexWithFingerId(m_pressIdx) : m_pressIdx;
+		if (releaseIdx == -1 || GameInput.OnReleased(releaseIdx))
+		{
+			Reset();
+			return;
+		}
 		// The first step fires immediately on press, then Update repeats it.
 		if( !m_isPress )
 		{

@@ -355,13 +355,13 @@ public class TroopInfo {
 			HeroAttributeData heroData = accepter.GetHeroAttributeData();
 			heroData.CurSp += accepter.GetSpRecoverPerBeat (beatSp);
 			if(!accepter.m_isHero){
-				GetMyselfTroopData().CurSp += sender.GetSpRecoverPerBeat (beatSp);
+				GetMyselfTroopData().CurSp += accepter.GetSpRecoverPerBeat (beatSp);
 			}
 		}else if (accepter.tag == Global.TAG_ENEMY){
 			HeroAttributeData heroData = accepter.GetHeroAttributeData();
 			heroData.CurSp += accepter.GetSpRecoverPerBeat (beatSp);
 			if(!accepter.m_isHero){
-				GetEnemyTroopData().CurSp += sender.GetSpRecoverPerBeat (beatSp);
+				GetEnemyTroopData().CurSp += accepter.GetSpRecoverPerBeat (beatSp);
 			}
 		}
 	}

@@ -554,6 +554,7 @@ public class UIAncientTower : UIControl {
         }
         if (ate.equipIdList != null)
         {
+            int equipIndex = 0;
             for (int i = 0; i < ate.equipIdList.Length; i++)
             {
                 // One reward tile is added per copy of an equip, so equipNumList[i] of 3 gives
@@ -561,14 +562,15 @@ public class UIAncientTower : UIControl {
                 for (int k = 0; k < ate.equipNumList[i];k++ )
                 {
                     EquipItem equipItem = null;
-                    // Guarded only by the slot count; a missing equip item leaves equipItem null,
+                    // Guarded by the equip item count; a missing equip item leaves equipItem null,
                     // which later shows "0" as the uuid in the click parameter.
-                    if(ate.equipItemList.Count>i)
+                    if(ate.equipItemList.Count>equipIndex)
                     {
-                        // Index is i * k + k, i.e. (i + 1) * k, which depends on both the equip
-                        // slot and the copy number. Example: i = 1, k = 2 gives index 4.
-                        equipItem = ate.equipItemList[i * k + k];
+                        // Index counts every copy of every slot in order, so each tile gets its
+                        // own equip item. Example: two slots of 2 copies give indexes 0 to 3.
+                        equipItem = ate.equipItemList[equipIndex];
                     }
+                    equipIndex++;
                     RewardInfo ri = new RewardInfo(i, RewardType.Equip, ate.equipIdList[i], ate.equipNumList[i], ate.received == 1, ate.isBoss == 1, equipItem);
                     rewardList.Add(ri);
                 }

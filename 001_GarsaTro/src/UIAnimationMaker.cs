@@ -68,7 +68,8 @@ public class UIAnimationMaker : MonoBehaviour
 	
     public void InvokeActiveWithResult(float time)
 	{
-		InvokeActive(time);
+		invokeTime = time;
+		needUpdate = true;
 	}
 	
 	bool HasNameInActiveList(string name)

@@ -98,6 +98,7 @@ public class UIAnnouncement : UIControl
                 if (i < PopupAnnouncementItems.Count)
                 {
                     newGo = PopupAnnouncementItems[i];
+                    newGo.SetActive(true);
                 }
                 else
                 {

@@ -57,6 +57,8 @@ public class UIAssistantSkill : UIControl
 
         lastSelectIndex = -1;
 
+        firstIndex = 0;
+
         SelectFhId = fhId;
 
         WarningObj.SetActive(false);

@@ -388,7 +388,7 @@ public class UIBillboard : UIControl
 	private void NextPageForRaid()
 	{
 		// The page number moves before the reply arrives, and there is no bound check here. The
-		// limit comes only from the buttons shown by OnPageChangeForRaid.
+		// limit comes from the buttons shown by OnPageChangeForRaid and the check in OnRaidTopDrag.
 		raidCurPage++;
 		NetworkBillboard.AskBillboard(raidCurPage);
 	}
@@ -744,10 +744,10 @@ public class UIBillboard : UIControl
         nvnSelect.SetActive(true);
         if (nvnItemGrid.transform.childCount < joinNvNList.Count)
         {
-            // The bound is re-read on every pass while the child count grows, so fewer copies than
-            // the shortfall get added. Example: 1 child and 4 maps adds 2, not 3; the surplus rows
-            // are then hidden or left missing.
-            for (int i = 0; i < joinNvNList.Count - nvnItemGrid.transform.childCount; i++)
+            // The shortfall is taken once before the loop, so exactly that many copies are added.
+            // Example: 1 child and 4 maps adds 3.
+            int addCount = joinNvNList.Count - nvnItemGrid.transform.childCount;
+            for (int i = 0; i < addCount; i++)
             {
                 // Child 0 is used as the template, so the grid must hold at least one child before
                 // this runs.
@@ -936,11 +936,13 @@ public class UIBillboard : UIControl
 		// right to the previous. Smaller drags are ignored.
 		if (pixel < -50)
         {
-			NextPageForRaid();
+			if (raidCurPage < raidTotalPage)
+				NextPageForRaid();
         }
 		else if (pixel > 50)
         {
-			PrevPageForRaid();
+			if (raidCurPage > 1)
+				PrevPageForRaid();
         }
 	}
 

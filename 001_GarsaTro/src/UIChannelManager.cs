@@ -482,6 +482,8 @@ public class UIChannelManager : UIControl
         if (Screen.width != m_width || Screen.height != m_height)
         {
             CheckResolution();
+            m_width = Screen.width;
+            m_height = Screen.height;
             //
             RefreshGuildChatInfoList(false, false);
         }
@@ -493,8 +495,8 @@ public class UIChannelManager : UIControl
     private void CheckResolution()
     {
         // Each camera's original scale is recorded the first time, so the ratio always scales from
-        // the base. m_width and m_height are updated only when an orthographic camera is scaled,
-        // so with none the check runs again every frame.
+        // the base. m_width and m_height are also recorded by UpdateOrientation after each check,
+        // so the check runs only when the screen size changes.
         if (Global.UiNeedScale)
         {
             for (int i = 0; i < this.UiCameras.Count; i++)

@@ -621,6 +621,8 @@ public class UIChestGacha : UIControl
         GameObject objNormal = us.GetObj<GameObject>("objNormal");
         GameObject objFree = us.GetObj<GameObject>("objFree");
         ShowFreeInPayMode(objNormal, objFree, isShow);
+        UIButtonMessage msgOne = us.GetObj<UIButtonMessage>("msgOne");
+        SetButtonMsg(isShow ? ChestGachaBuyType.Free : ChestGachaBuyType.Single, msgOne);
     }
 
     ChestGachaBuyType StringParseGachaBuyType(string param)

@@ -212,6 +212,29 @@ public class ItemsGachaTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// A bronze chest with one free open: its pay panel's single button opens it free once, then buys a single pull for
+	// gold.
+	[Fact]
+	public void TheBronzeSingleButtonOpensOneFreeChestThenBuysForGold()
+	{
+		UIChestGacha screen = OpenChestScreen();
+		Global.SetLoginTime(5000);
+		LobbyNetworkManager.playerGacha.FromSFSObject(Gacha(1, 0));
+		LobbyNetworkManager.playerRes.SetResNum(PlayerRes.RES_TYPE.GOLD, 500);
+		EngineLoop.RunFrames(2);
+		StandInServer.Reset();
+		UIButtonMessage single = screen.ObjPay1.GetComponent<WalnutUiStructure>().GetObj<UIButtonMessage>("msgOne");
+
+		screen.gameObject.SendMessage("OnClickChest", "1");
+		screen.gameObject.SendMessage("ClickGacha1", single.strParam);
+		screen.gameObject.SendMessage("ClickGacha1", single.strParam);
+
+		Assert.Equal(new[] { (int)Global.ChestGachaBuyType.Free, (int)Global.ChestGachaBuyType.Single },
+			Sent("Cs_Chest_Gacha").ConvertAll(c => c.Parameters.GetInt("gachaBuyType")));
+		Assert.Equal(0, LobbyNetworkManager.playerGacha.GetChests1RemainFreeCount());
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// A gold ten-pull's result: the ten slots show the won items (GachaLotterySetting rows the server names) with their
 	// icons and counts.
 	[Fact]

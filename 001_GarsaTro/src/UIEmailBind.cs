@@ -74,9 +74,9 @@ public class UIEmailBind : UIControl {					// Inherit from UIControl.
 		}
 		else if(Active == (int)Global.LoginPlatformType.Facebook)
 		{
-			// A saved Facebook platform shows the e-mail panel filled from the server-bound
-			// e-mail, and a saved GameCenter platform shows the Facebook panel.
-			ShowEmailInfo();
+			// A saved Facebook platform shows the Facebook account panel, and a saved
+			// GameCenter platform shows the Facebook panel.
+			ShowFacebookInfo();
 		}
 		else if(Active == (int)Global.LoginPlatformType.Visitor)
 		{

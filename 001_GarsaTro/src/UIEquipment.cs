@@ -4443,6 +4443,11 @@ public class UIEquipment : UIControl
     /// </summary>
     private void UpdateRefineCountdown()
     {
+        if (m_currentEquipItem == null)
+        {
+            CancelInvoke("UpdateRefineCountdown");
+            return;
+        }
         int leftTime = 0;
         CommandSlot commandSlot = LobbyNetworkManager.playerCommandSlot.GetCommandSlotByParam(
             Global.CommandSlotType.EquipRefine, 0, 0, 0, 0,

@@ -763,6 +763,8 @@ public class UIExploreControl : UIControl
     {
         if (isTutorialDialog)
         {
+            this.CancelInvoke("AutoDoFunction");
+
             if (bubbleInst != null)
             {
                 Destroy(bubbleInst);

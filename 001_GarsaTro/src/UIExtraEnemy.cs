@@ -260,6 +260,7 @@ public class UIExtraEnemy : UIControl
         if (enableList.Count > 0)
         {
             boss.SetActive(true);
+            curExtraEnemyId = enableList[curIndex].id;
             // updateTimeList is rebuilt on each refresh so the per-frame timer only touches the
             // enemy currently shown.
             updateTimeList.Clear();
@@ -620,7 +621,11 @@ public class UIExtraEnemy : UIControl
             }
         }
 
-        // A rank above the largest bound leaves enemyBonus null, and the Split below then throws.
+        // A rank above the largest bound falls into the last, open-ended bracket.
+        if (enemyBonus == null && rankList.Count > 0)
+        {
+            enemyBonus = TableManager.GetExtraEnemyBonusByID(rankDic[rankList[rankList.Count - 1]]);
+        }
         List<int> giftIdList = new List<int>();
 
         string[] giftIdStrList = enemyBonus.GiftID.Split('|');
@@ -635,6 +640,11 @@ public class UIExtraEnemy : UIControl
 
     private void RefreshTopInfo()
     {
+        if (NetworkExtraEnemy.GetEnableExtraEnemyList().Count == 0)
+        {
+            return;
+        }
+
         ServerExtraEnemy curData = GetCurExtraEnemy();
 
         List<NwPlayerExtraEnemy> topList = curData.topList;

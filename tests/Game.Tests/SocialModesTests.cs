@@ -694,6 +694,24 @@ public class SocialModesTests : SocialTest
 		Assert.True(screen.rewardGrid.transform.GetChild(1).FindChild("myBG").gameObject.activeSelf);
 	}
 
+	// The only enemy leaves while its screen is open: the screen hides the enemy's card and the rest of its refresh goes on.
+	[Fact]
+	public void TheOnlyEnemyLeavingWhileItsScreenIsOpenHidesItsCard()
+	{
+		SFSObject enemy = Enemy(6, 1, GameDefineGuild.ExtraEnemyStatus.Soldier, 1);
+		enemy.PutInt("groupId", 1);
+		Reply("Sc_ExtraEnemy", Obj("array", Arr(enemy)));
+		UIExtraEnemy screen = BuildExtraEnemy();
+		HoldWindow(42, screen.gameObject);
+		UIExtraEnemy.Show();
+
+		enemy.PutInt("status", (int)GameDefineGuild.ExtraEnemyStatus.Leave);
+		Reply("Sc_ExtraEnemy_Update", Obj("array", Arr(enemy)));
+
+		Assert.False(screen.boss.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// GameConfig 94: an extra enemy attack cools down for 300 s, and skipping the rest costs 10 gems; NewVip 2 lists the
 	// skip (NewPrivilege 38302). A minute after my last attack the attack button shows the skip's price; at VIP 0 the
 	// attack opens the VIP panel (window 58), which names VIP 2; at VIP 2 it buys the skip.

@@ -243,8 +243,8 @@ public class UIGlobalManager : MonoBehaviour
 	#endregion
 
 	/// <summary>
-	/// The first instance becomes Active and is kept across scene loads. Any later instance only
-	/// logs an error and is not torn down here, so a scene copy can sit beside the kept one.
+	/// The first instance becomes Active and is kept across scene loads. Any later instance logs
+	/// an error and is destroyed, so a scene copy does not sit beside the kept one.
 	/// </summary>
 	void Awake()
 	{
@@ -261,6 +261,7 @@ public class UIGlobalManager : MonoBehaviour
 			InitRMBWaring();
 		} else if (Active != this) {
 			Debug.LogError("Error! Destroyed a second UIGloableManager.");
+			Destroy(this.gameObject);
 		}
 	}
 	

@@ -59,24 +59,22 @@ public class UIGuildInvite : MonoBehaviour
         List<UIGuildInviteFriendItem> canUseItemList = UITools.GetCanUseItemList<UIGuildInviteFriendItem>(friendGrid.gameObject);
         for (int i = 0; i < FriendLogic.m_friendInfoList.Count; i++)
         {
-            // Paging is applied to the whole friend list before the invitable filter, so a page
-            // can show fewer than a full page of friends, while GetTotalPage counts only invitable
-            // ones.
-            if (i < beginIndex)
-            {
-                continue;
-            }
-            index++;
-            if (index >= GameDefineGuild.GUILD_MEMBER_PER_PAGE)
-            {
-                break;
-            }
             FriendInfo friendInfo = FriendLogic.m_friendInfoList[i];
 
             GameDefineGuild.InviteFriendResult result = GuildLogic.CanInvitePlayer(friendInfo.uuid);
             if (result != GameDefineGuild.InviteFriendResult.Ok)
             {
                 continue;
+            }
+            // Paging counts only invitable friends, matching GetTotalPage.
+            index++;
+            if (index < beginIndex)
+            {
+                continue;
+            }
+            if (index >= beginIndex + GameDefineGuild.GUILD_MEMBER_PER_PAGE)
+            {
+                break;
             }
 
             // Reuses child items left in the grid from the last refresh; any that go unused are

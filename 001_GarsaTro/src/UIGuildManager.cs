@@ -1401,8 +1401,11 @@ public class UIGuildManager : UIControl
         ServerGuildInviteData inviteData = this.FindInviteDataWithGuildId(guildId, inviterUuid);
         bool hasGuild = LobbyNetworkManager.playerGuild.guildStatus == GameDefineGuild.PlayerGuildStatus.AlreadyHave;
         int stringId = hasGuild ? 19424 : 19422;
-        // inviteData is dereferenced without a null check, so this expects the invite to still be
-        // in the list.
+        // An invite that is no longer in the list opens no dialog.
+        if (inviteData == null)
+        {
+            return;
+        }
         UIGuildWarning.ShowWarning(base.gameObject, "Confirm_OnRefusalInvite", param, string.Format(Global.GetString(stringId), inviteData.guildName), false);
     }
 
@@ -1437,6 +1440,10 @@ public class UIGuildManager : UIControl
         ServerGuildInviteData inviteData = this.FindInviteDataWithGuildId(guildId, inviterUuid);
         bool hasGuild = LobbyNetworkManager.playerGuild.guildStatus == GameDefineGuild.PlayerGuildStatus.AlreadyHave;
         int stringId = hasGuild ? 19425 : 19423;
+        if (inviteData == null)
+        {
+            return;
+        }
         // A player who already has a guild gets an extra confirmation step through
         // Confirm_OnAcceptInvite2 before the accept is sent.
         string methodName = hasGuild ? "Confirm_OnAcceptInvite2" : "Confirm_OnAcceptInvite";

@@ -23,6 +23,7 @@ public class UIGuildManager : UIControl
     private int m_selctFlagBgId = 0;
     private int m_selctFlagFgId = 0;
     private UIGuildManager.GuildUiState m_state = UIGuildManager.GuildUiState.Normal_Default;
+    private bool m_applyInfoRequested = false;
     public GameObject Model_MainCity;
 
     public List<UICheckbox> FlagList;
@@ -470,16 +471,23 @@ public class UIGuildManager : UIControl
         GameObject applicationObj = this.NormalObj.GetComponent<WalnutUiStructure>().GetObj<GameObject>("Application");
         WalnutUiStructure structure = applicationObj.GetComponent<WalnutUiStructure>();
         UILabel limitTimeLabel = structure.GetObj<UILabel>("limitTime");
-        // When the application time runs out, the guild info is requested again. Update calls this
-        // every frame, so the request repeats until the reply moves the UI out of the application
-        // state.
+        // When the application time runs out, the guild info is requested again, once until the
+        // time is ahead again.
         int leftTime = (int)(LobbyNetworkManager.playerGuild.time - global::Global.GetCurServerTime());
         if (leftTime < 0)
         {
             leftTime = 0;
-            NetworkGuild.UpdatePlayerGuildInfo();
-            UIGlobalManager.Active.ShowReconnectWaiting(0f);
-            UIWaiting.AddHideMessage(GameMessageDefine.CMD_Lobby_S_C_GUILD_UpdatePlayerGuildInfo);
+            if (!this.m_applyInfoRequested)
+            {
+                this.m_applyInfoRequested = true;
+                NetworkGuild.UpdatePlayerGuildInfo();
+                UIGlobalManager.Active.ShowReconnectWaiting(0f);
+                UIWaiting.AddHideMessage(GameMessageDefine.CMD_Lobby_S_C_GUILD_UpdatePlayerGuildInfo);
+            }
+        }
+        else
+        {
+            this.m_applyInfoRequested = false;
         }
         limitTimeLabel.text = GlobalFunction.GetTimeStr(leftTime);
     }

@@ -397,9 +397,17 @@ Temporary_Label.text = temp;
 if(endTime < 0)
 {
 endTime = 0;
+if(!guildInfoRequested)
+{
+guildInfoRequested = true;
 NetworkGuild.UpdatePlayerGuildInfo();
 UIGlobalManager.Active.ShowReconnectWaiting(0.0f);
 UIWaiting.AddHideMessage(GameMessageDefine.CMD_Lobby_S_C_GUILD_UpdatePlayerGuildInfo);
+}
+}
+else
+{
+guildInfoRequested = false;
 }
 
 if(endTime >= 0)
@@ -505,6 +513,7 @@ GlobalFunction.ChangeFlagIcon(Active.flagIcon, Active.flagBg, serverGuildData.fl
 #region about_Status
 
 int needMember = 0;
+bool guildInfoRequested = false;
 
 #endregion
 }

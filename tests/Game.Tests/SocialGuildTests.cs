@@ -498,6 +498,26 @@ public class SocialGuildTests : SocialTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// A dismissal due a minute ago ends the setting tab's countdown: the tab asks for the guild info once, not on every
+	// frame, until the answer comes.
+	[Fact]
+	public void APassedDismissalAsksForTheGuildInfoOnce()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		StartupStage.GlobalUi();
+		BuildWaitingOverlay();
+		UIGuildSetting tab = BuildSettingTab();
+		tab.Init();
+
+		Reply("Sc_g_Dismiss", Obj("self", true, "result", true, "dismiss", true, "time", (int)Global.GetCurServerTime() - 60));
+		EngineLoop.RunFrames(10);
+		Assert.Equal(1, SentCount("Cs_g_UpdatePlayerGuildInfo"));
+
+		// The server's answer, a guild no longer dismissing, closes the waiting overlay.
+		JoinGuild(Member("me", "Me", 0));
+		Assert.Equal(1, SentCount("Cs_g_UpdatePlayerGuildInfo"));
+	}
+
 	[Theory]
 	[InlineData(true, "19403")]
 	[InlineData(false, "19404")]

@@ -584,17 +584,17 @@ public class UIItemShop : UIControl
 	private void CheckAndSendEquipSkillItem()
 	{
 		NwFoothold foothold = LobbyNetworkManager.playerCity.GetFootholdInfoByKind(DataTables.GameConst.TurretBuildingKind);
-		int arrowEquipItemId = LobbyNetworkManager.playerMisc.GetBuildEquipItemId(foothold.m_id);
+		int arrowEquipItemId = foothold != null ? LobbyNetworkManager.playerMisc.GetBuildEquipItemId(foothold.m_id) : 0;
 		// The equip request is sent only for a real selection that differs from what the server
 		// currently reports.
-		if (ChangeAssistantFinalArrowSelectItemId > 0 && ChangeAssistantFinalArrowSelectItemId != arrowEquipItemId)
+		if (foothold != null && ChangeAssistantFinalArrowSelectItemId > 0 && ChangeAssistantFinalArrowSelectItemId != arrowEquipItemId)
 		{
 			NetworkBuildSkill.SendEquipItem(foothold.m_id, ChangeAssistantFinalArrowSelectItemId);
 		}
 
 		foothold = LobbyNetworkManager.playerCity.GetFootholdInfoByKind(DataTables.GameConst.CureFountainBuildingKind);
-		int cureEquipItemId = LobbyNetworkManager.playerMisc.GetBuildEquipItemId(foothold.m_id);
-		if (ChangeAssistantFinalCureSelectItemId > 0 && ChangeAssistantFinalCureSelectItemId != cureEquipItemId)
+		int cureEquipItemId = foothold != null ? LobbyNetworkManager.playerMisc.GetBuildEquipItemId(foothold.m_id) : 0;
+		if (foothold != null && ChangeAssistantFinalCureSelectItemId > 0 && ChangeAssistantFinalCureSelectItemId != cureEquipItemId)
 		{
 			NetworkBuildSkill.SendEquipItem(foothold.m_id, ChangeAssistantFinalCureSelectItemId);
 		}

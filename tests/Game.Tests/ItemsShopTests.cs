@@ -265,6 +265,45 @@ public class ItemsShopTests : ItemsTestBase
 		LobbyNetworkManager.playerMisc.UpdateBuildEquipItem(string.Empty);
 	}
 
+	// A territory with the turret (level 2, volley 62500 equipped) and no cure fountain: the change panel's chosen volley
+	// (62501) is equipped as the panel closes, and the panel closes.
+	[Fact]
+	public void WithoutAFountainTheChangePanelEquipsTheChosenVolleyAndCloses()
+	{
+		StartWith(100);
+		LobbyNetworkManager.playerCity.FromSFSArray(Arr(CombatTest.Foothold(5, 8912)));
+		ISFSObject misc = Misc();
+		misc.PutUtfString("buildEquipItem", "5,62500");
+		LobbyNetworkManager.playerMisc.FromSFSObject(misc);
+		UIItemShop itemShop = BuildItemShop();
+		GameObject panel = itemShop.ChangeAssistantSkillPanel;
+		itemShop.ChangeAssistantSkillAnimation = panel.AddComponent<Animation>();
+		itemShop.AssistantAllGrid = Child(panel, "AllGrid").AddComponent<UIGrid>();
+		itemShop.AssistantLine1Grid = Child(panel, "Line1").AddComponent<UIGrid>();
+		itemShop.AssistantLine2Grid = Child(panel, "Line2").AddComponent<UIGrid>();
+		itemShop.AssistantItem.AddComponent<WalnutUiStructure>();
+		itemShop.AssistantItem.AddComponent<UICheckbox>();
+		itemShop.AssistantItem.AddComponent<UIButtonMessage>();
+		Child(itemShop.AssistantItem, "icon").AddComponent<UISprite>();
+		Child(itemShop.AssistantItem, "lv").AddComponent<UILabel>();
+		Child(itemShop.AssistantItem, "num").AddComponent<UILabel>();
+		OpenWindow(70, itemShop.gameObject);
+		EngineLoop.RunFrames(2);
+
+		itemShop.gameObject.SendMessage("OnShowAssistantSkillPanel", "1");
+		itemShop.gameObject.SendMessage("OnSelectSkill", "62501|1");
+		itemShop.gameObject.SendMessage("OnCloseAssistantSkillPanel");
+		EngineLoop.RunFrames(2);
+
+		ISFSObject equip = SentOnce("Cs_BuildSkill_EquipItem");
+		Assert.Equal(5, equip.GetInt("fhId"));
+		Assert.Equal(62501, equip.GetInt("itemId"));
+		Assert.False(panel.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
+		LobbyNetworkManager.playerCity.FromSFSArray(new SFSArray());
+		LobbyNetworkManager.playerMisc.UpdateBuildEquipItem(string.Empty);
+	}
+
 	[Fact]
 	public void ARefusedPurchaseHidesTheWaitingOverlayAndChangesNothing()
 	{

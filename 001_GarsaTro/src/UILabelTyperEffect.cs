@@ -46,9 +46,8 @@ public class UILabelTyperEffect : MonoBehaviour
                 delay = (this.totalTime * 1f) / (this.splitStrings.Length - 1f);
             }
             this.mNextPart = Time.time + delay;
-            // Parts 0 and 1 each replace the text and only later parts append, so part 0 is shown
-            // and then overwritten by part 1.
-            this.mLabel.text = (this.partIndex <= 1) ? this.splitStrings[this.partIndex] : (this.mLabel.text + this.splitStrings[this.partIndex]);
+            // Part 0 replaces the text and every later part is appended to it.
+            this.mLabel.text = (this.partIndex == 0) ? this.splitStrings[this.partIndex] : (this.mLabel.text + this.splitStrings[this.partIndex]);
             this.partIndex++;
         }
         if (this.partIndex >= this.splitStrings.Length)

@@ -182,10 +182,10 @@ public class UILibrary : UIControl
 
         if (GlobalFunction.CheckTurretUnlock())
         {
-            skill1.gameObject.SetActive(true);
             NwFoothold fh = LobbyNetworkManager.playerCity.GetFootholdInfoByKind(DataTables.GameConst.TurretBuildingKind);
-            // When the slot is unlocked but no foothold of that kind exists, the slot is shown but
-            // not registered in the lists, so it keeps its old count and strParam.
+            // When the slot is unlocked but no foothold of that kind exists, the slot is hidden
+            // because it is not registered in the lists.
+            skill1.gameObject.SetActive(fh != null);
             if (fh != null)
             {
                 int skillId = LobbyNetworkManager.playerMisc.GetBuildEquipItemId(fh.m_id);
@@ -199,8 +199,8 @@ public class UILibrary : UIControl
 
         if(GlobalFunction.CheckCureFountainUnlock())
         {
-            skill2.gameObject.SetActive(true);
             NwFoothold fh = LobbyNetworkManager.playerCity.GetFootholdInfoByKind(DataTables.GameConst.CureFountainBuildingKind);
+            skill2.gameObject.SetActive(fh != null);
             if (fh != null)
             {
                 int skillId = LobbyNetworkManager.playerMisc.GetBuildEquipItemId(fh.m_id);

@@ -13,8 +13,7 @@ public class UILotteryItemAni : MonoBehaviour
     private List<int> selectList;
     private int selectId;
     /// <summary>
-    /// Starts at 0 and is set to 1 only in ChangeItemToOver; nothing shown resets it, so a reused
-    /// card reports finished from then on.
+    /// Starts at 0, is set back to 0 when a flip starts, and is set to 1 only in ChangeItemToOver.
     /// </summary>
     private int state;//0 doing 1done
     /// <summary>
@@ -43,6 +42,7 @@ public class UILotteryItemAni : MonoBehaviour
         selectList = new List<int>();
         selectList.Add(_selectId);
         selectId = _selectId;
+        state = 0;
         wus.GetObj<GameObject>("LotteryMeAni").animation.Stop();
         ActiveAnimation.Play(wus.GetObj<GameObject>("BoardRotate").animation, "Rotate", AnimationOrTween.Direction.Forward);
         // These Invoke timings are tied to the Rotate animation and swap the face at mid-turn;
@@ -57,6 +57,7 @@ public class UILotteryItemAni : MonoBehaviour
         // cards show as picked.
         selectList = _selectList;
         selectId = _selectId;
+        state = 0;
         wus.GetObj<GameObject>("LotteryMeAni").animation.Stop();
         wus.GetObj<GameObject>("BoardRotate").animation.Play("Rotate");
 
@@ -103,7 +104,7 @@ public class UILotteryItemAni : MonoBehaviour
             if (wus.GetObj<GameObject>("Yours") != null)
                 NGUITools.SetActive(wus.GetObj<GameObject>("Yours"), true);
         }
-        // Marks the card as finished for IsAnimationOver; nothing shown resets it.
+        // Marks the card as finished for IsAnimationOver; it is cleared when the next flip starts.
         state = 1;
 
     }

@@ -1597,9 +1597,9 @@ public class UINVNInfoManager : UIControl
                 }
                 else
                 {
-                    // On reaching the holding limit, the count is set to the limit itself, not to
-                    // the limit minus what is already held.
-                    ItemAddNum = HoldLimitValue;
+                    // On reaching the holding limit, the count is set to the limit minus what is
+                    // already held.
+                    ItemAddNum = HoldLimitValue - GoodNumValue;
                     ShowAlertMsg(671, false);
                 }
             }
@@ -1874,7 +1874,7 @@ public class UINVNInfoManager : UIControl
                 }
                 else
                 {
-                    ResourceAddNum = HoldLimitValue;
+                    ResourceAddNum = (HoldLimitValue - GoodNumValue) / ResourceBaseNum * ResourceBaseNum;
                     ShowAlertMsg(671, false);
                 }
             }
@@ -1975,6 +1975,10 @@ public class UINVNInfoManager : UIControl
     {
         // This needs m_currentEquip to be set. It is cleared after a claim and whenever the panel
         // reopens.
+        if (m_currentEquip == null)
+        {
+            return;
+        }
         Tab_Item itemTab = TableManager.GetItemByID(m_currentEquip.id);
         if (itemTab == null)
         {

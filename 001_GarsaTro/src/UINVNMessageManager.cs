@@ -729,8 +729,12 @@ public class UINVNMessageManager : UIControl
 
     private void EquipRewardAnimationFinished(ActiveAnimation anim)
     {
-        // m_currentEquip must have been set before the animation ends. Otherwise this dereferences
-        // null.
+        // m_currentEquip is cleared when the reward info closes, which can come before the animation
+        // ends; then nothing is shown.
+        if (m_currentEquip == null)
+        {
+            return;
+        }
         Tab_Item item = TableManager.GetItemByID(m_currentEquip.id);
         if (item == null)
         {

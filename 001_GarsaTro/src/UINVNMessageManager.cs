@@ -160,8 +160,8 @@ public class UINVNMessageManager : UIControl
 		if( !bMyInTopRank && playernvnInfo != null )
 		{
 			topName[3].text = LobbyNetworkManager.playerInfo.GetNickName();
-			// The contribution column of the player's own row is filled from killArmy.
-			topContribute[3].text = playernvnInfo.killArmy.ToString() ;
+			// The contribution column of the player's own row is filled from the passed contribution.
+			topContribute[3].text = contribute.ToString() ;
 
 			GlobalFunction.ChangeSpriteAtlas(topIcon[3], LobbyNetworkManager.playerArmy.GetHeroId());
 
@@ -479,9 +479,9 @@ public class UINVNMessageManager : UIControl
                 }
                 else
                 {
-                    // Clamps to the full hold limit. The amount already owned is not subtracted
-                    // here.
-                    ItemAddNum = materialCanHold;
+                    // Clamps to the room left under the hold limit, after the amount already
+                    // owned.
+                    ItemAddNum = materialCanHold - materialNum;
                     ShowAlertMsg((int)GameMessageDefine.MSG.UI_NVN_ITEM_MAX_HOLD_LIMIT);
                 }
             }
@@ -664,9 +664,9 @@ public class UINVNMessageManager : UIControl
                 }
                 else
                 {
-                    // Clamps to the cap itself. This value may not be a multiple of
+                    // Clamps to the room left under the cap. This value may not be a multiple of
                     // ResourceBaseNum, so the pack count sent later is rounded down.
-                    ResourceAddNum = resCanHold;
+                    ResourceAddNum = resCanHold - currentRes;
                     ShowAlertMsg((int)GameMessageDefine.MSG.UI_NVN_ITEM_MAX_HOLD_LIMIT);
                 }
             }

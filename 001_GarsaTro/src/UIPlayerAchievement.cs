@@ -424,9 +424,10 @@ public class UIPlayerAchievement : UIControl
 
     public static void UpdateAchievementUI(int _achievementID)
     {
-        // The dictionary is rebuilt and the item map cleared here, so the row lookup below finds a
-        // row only once UpdateAchievementUI has rebuilt the map.
+        // The dictionary is rebuilt and the item map cleared here, then UpdateAchievementUI rebuilds
+        // the map so the row lookup below can find the row.
         InitDictionary();
+        UpdateAchievementUI(false);
         Tab_Achievements tabAchievement = TableManager.GetAchievementsByID(_achievementID);
         if (tabAchievement != null)
         {

@@ -15,7 +15,7 @@ public class UIPlayerAchievementReminder : UIControl
     /// Static so UpdateNewAchievement can queue ids before or without an instance; Awake replaces
     /// it with an empty list, dropping anything queued earlier.
     /// </summary>
-    static List<int> newAchievementList;
+    static List<int> newAchievementList = new List<int>();
 
     static UIPlayerAchievementReminder Inst;
 
@@ -253,10 +253,10 @@ public class UIPlayerAchievementReminder : UIControl
             }
         }
 
-        if (hasNewAchievement)
+        if (hasNewAchievement && Inst != null)
         {
-            // Needs Inst to be set; after ReleaseMemory nulls it, a call that finds a new
-            // achievement would dereference null.
+            // Needs Inst to be set; after ReleaseMemory nulls it, the ids stay queued and no
+            // pop-up is activated.
             NGUITools.SetActive(Inst.gameObject, hasNewAchievement);
         }
         firstProcess = false;

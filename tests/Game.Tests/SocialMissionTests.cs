@@ -256,6 +256,27 @@ public class SocialMissionTests : SocialTest
 		Assert.Empty(PlayerAchievement.Inst.dyndata);
 	}
 
+	// The achievement pop-up sits on the UI manager, which lets its screens go when it is destroyed (as a scene switch
+	// does). An achievement change that brings a new achievement (9201, scored) after that is still taken in whole.
+	[Fact]
+	public void AnAchievementChangeAfterTheUiManagerWentIsTakenInWhole()
+	{
+		Reply("Sc_Achievement_Change", Obj("doing", new int[0], "done", new int[0], "dyndata", ""));
+		GameObject reminder = new GameObject("AchievementReminder");
+		reminder.SetActive(false);
+		reminder.AddComponent<WalnutUiStructure>();
+		Child(reminder, "animationObj").AddComponent<BoxCollider>();
+		reminder.AddComponent<UIPlayerAchievementReminder>();
+		reminder.transform.parent = HoldWindow(0, reminder).transform;
+		reminder.SetActive(true);
+		GlobalFunction.DestroyUIManager();
+
+		Reply("Sc_Achievement_Change", Obj("doing", new[] { 9201 }, "done", new int[0], "dyndata", ""));
+
+		Assert.Equal(new[] { 9201 }, PlayerAchievement.Inst.doing);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Fact]
 	public void AnUnlockIsReportedAndTheServerStateReplacesTheLists()
 	{

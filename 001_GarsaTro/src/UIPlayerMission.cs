@@ -351,8 +351,12 @@ public class UIPlayerMission : UIControl
         switch (dailyMissionType)
         {
             case DailyMissionType.Nvn:
-                // FindFirstPortal is used without a null check here, unlike in the Raid branch.
+                // FindFirstPortal can return null, so nothing changes when no portal is found.
                 NwFoothold nvnFoothold = GlobalFunction.FindFirstPortal();
+                if (nvnFoothold == null)
+                {
+                    break;
+                }
                 if (UIWorldMapManager.Active)
                 {
                    UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.NVN);
@@ -362,6 +366,10 @@ public class UIPlayerMission : UIControl
                 break;
             case DailyMissionType.Pve:
                 NwFoothold foothold = GlobalFunction.FindFirstPortal();
+                if (foothold == null)
+                {
+                    break;
+                }
                 SlgCameraControl.Active.DisableCamera();
                 if (UIWorldMapManager.Active)
                 {

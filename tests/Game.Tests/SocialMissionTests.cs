@@ -20,6 +20,7 @@ public class SocialMissionTests : SocialTest
 		{
 			GlobalFunction.DestroyUIManager();
 		}
+		CombatTest.LeaveMap();
 		base.Dispose();
 	}
 
@@ -202,6 +203,26 @@ public class SocialMissionTests : SocialTest
 		window.missionCheckBox.GetComponent<UIButtonMessage>().OnClick();
 		Assert.Equal(new[] { "A gift of gems" }, Listed(missions.missionItemGrid, r => r.GetComponent<UIPlayerMissionItem>().title.text));
 		Assert.Equal("Claim your gift of gems", missions.missionDescription.text);
+	}
+
+	// On the own territory with no portal (only the barracks, BuildingBase 8901), the go button of the daily PvE mission
+	// 38250 has no world map to open: the missions stay open and the map's camera keeps running.
+	[Fact]
+	public void WithoutAPortalTheDailyPveMissionsGoLeavesTheMapAsItWas()
+	{
+		Reply("Sc_Mission", Missions(new int[0], new int[0], new[] { 38250 }));
+		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(3, 8901) });
+		UIMissionAchievement window = OpenMissionsAndAchievements();
+		UIPlayerMission missions = (UIPlayerMission)window.mission;
+		missions.dailyGo.target = missions.gameObject;
+		missions.dailyGo.functionName = "OnDailyMission";
+		Assert.True(missions.dailyGo.gameObject.activeSelf);
+
+		missions.dailyGo.OnClick();
+
+		Assert.True(SlgCameraControl.Active.enabled);
+		Assert.True(window.gameObject.activeSelf);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	// Each achievement that is no star of a chain stands in its own group, so the achievement tab lists one row for

@@ -26,7 +26,7 @@ public class UIPopupMsgManager : UIControl
     public UILabel pveMissionMapName;
 
     /// <summary>
-    /// Keyed by relic id, so adding the same relic twice before it is shown throws.
+    /// Keyed by relic id, so adding the same relic again before it is shown replaces the earlier entry.
     /// </summary>
     public Dictionary<int, int> relicList = new Dictionary<int, int>();
     public List<int> missionList = new List<int>();
@@ -103,7 +103,7 @@ public class UIPopupMsgManager : UIControl
     {
         if (Active != null)
         {
-            Active.relicList.Add(relicID, unitID);
+            Active.relicList[relicID] = unitID;
         }
     }
 

@@ -291,6 +291,23 @@ public class ItemsArmyTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// Two troops carrying the same relic both lose it in one update: the relic's broken popup is queued once and both
+	// troops are updated.
+	[Fact]
+	public void TwoTroopsLosingTheSameRelicQueueItsPopupOnceAndBothAreUpdated()
+	{
+		UIPopupMsgManager popup = new GameObject("PopupMsgManager").AddComponent<UIPopupMsgManager>();
+		LobbyNetworkManager.playerArmyTroop.FromSFSArray(Arr(Troop(1, 1, 2801, 501, 2), Troop(2, 1, 7201, 501, 2)));
+
+		Reply("S_c_Army_Troop_SacristyCount_Update", Obj(
+			("armytroops", Arr(Troop(1, 1, 2801, 501, 0), Troop(2, 1, 7201, 501, 0))),
+			("sacristycount", Obj(("sacristycount", Arr())))));
+
+		Assert.Equal(0, LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(2).itemSacristyCount);
+		Assert.Single(popup.relicList);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	[Fact]
 	public void ArmyUpdateReplacesResourcesAndArmies()
 	{

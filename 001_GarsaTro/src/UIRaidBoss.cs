@@ -413,13 +413,13 @@ public class UIRaidBoss : UIControl
     }
 
     /// <summary>
-    /// Stops both shows by name and closes UI 41, then resumes the game. A coroutine started from
-    /// an IEnumerator is not stopped by a name, so a running show may go on.
+    /// Stops any running show and closes UI 41, then resumes the game.
     /// </summary>
     public void RaidBossKillShowOK()
     {
         StopCoroutine("RaidBossKillShow");
         StopCoroutine("RaidBossRunShow");
+        StopAllCoroutines();
 
         UIManager m = GlobalFunction.GetUIManager();
 
@@ -625,6 +625,7 @@ public class UIRaidBoss : UIControl
 
         bool result1 = TestCreateActor(unit1, unit1Prefab, out raidBossKillInfo.myActor1);
         bool result2 = TestCreateActor(unit2, unit2Prefab, out raidBossKillInfo.myActor2);
+        bool started = false;
 
         if (result1 || result2)
         {
@@ -633,12 +634,19 @@ public class UIRaidBoss : UIControl
                 if (type == ShowType.BossKill)
                 {
                     StartCoroutine(RaidBossKillShow(raidBossKillInfo));
+                    started = true;
                 }
                 else if (type == ShowType.BossRun)
                 {
                     StartCoroutine(RaidBossRunShow(raidBossKillInfo));
+                    started = true;
                 }
             }
+        }
+
+        if (!started)
+        {
+            RaidBossKillShowOK();
         }
     }
 

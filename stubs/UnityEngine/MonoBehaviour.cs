@@ -35,6 +35,11 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines(this, c => c.m_MethodName == methodName);
 		}
 
+		public void StopAllCoroutines()
+		{
+			EngineLoop.StopCoroutines(this, c => true);
+		}
+
 		public void Invoke(string methodName, float time)
 		{
 			EngineLoop.AddInvoke(this, methodName, time, -1f);

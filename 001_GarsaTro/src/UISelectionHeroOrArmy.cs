@@ -33,8 +33,8 @@ public class UISelectionHeroOrArmy : UIControl
     private int m_RaceCount = 5;
 
     /// <summary>
-    /// Filled in troop order after de-duplication, so row N's race icon is the Nth distinct
-    /// Portrait met in the troop list; fewer than m_RaceCount distinct values would make the row
+    /// Filled in race-sorted troop order after de-duplication, so row N's race icon is the Nth distinct
+    /// Portrait met in the sorted troop list; fewer than m_RaceCount distinct values would make the row
     /// loop index past the end.
     /// </summary>
     private List<int> m_RaceIconList = new List<int>();
@@ -60,7 +60,8 @@ public class UISelectionHeroOrArmy : UIControl
         // shift every race row.
         m_RaceIconList.Clear();
 
-        List<NwArmyTroop> armys = LobbyNetworkManager.playerArmyTroop.GetArmyTroopList();
+        List<NwArmyTroop> armys = new List<NwArmyTroop>(LobbyNetworkManager.playerArmyTroop.GetArmyTroopList());
+        armys.Sort(GlobalFunction.SortArmyTroopRaceFunc);
         for (int troopIndex = 0; troopIndex < armys.Count; troopIndex++)
         {
             Tab_UnitAttribute attribute = TableManager.GetUnitAttributeByID((int)armys[troopIndex].m_UnitAttributeid);

@@ -940,7 +940,7 @@ public class UITrainControl : UIControl
         RefreshUnitChange();
         RefreshSkillSprite();
         UpdateCostumeUI();
-        if (costumePanel.activeInHierarchy)
+        if (costumePanel.activeInHierarchy && prefabList.Count > 0)
         {
             OpenCostume();
         }
@@ -1034,7 +1034,7 @@ public class UITrainControl : UIControl
     }
 
     /// <summary>
-    /// Compares with the server record, not the cached isHave. It needs the troop record to exist.
+    /// Compares with the server record, not the cached isHave. A missing troop record counts as not owned.
     /// </summary>
     public bool IsCurrUnitHave()
     {
@@ -1044,7 +1044,8 @@ public class UITrainControl : UIControl
         }
         else
         {
-            return LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(m_unitDataList[m_currIndex].data.DBSaveId).m_enable == 1;
+            NwArmyTroop armyTroop = LobbyNetworkManager.playerArmyTroop.GetArmyTroopById(m_unitDataList[m_currIndex].data.DBSaveId);
+            return armyTroop != null && armyTroop.m_enable == 1;
         }
     }
 

@@ -596,9 +596,9 @@ public class UITroopControl : UIControl
 
         if (m_ChooseUnitMap.ContainsKey(m_currClass))
         {
-            // The caller's list is cleared before being replaced by a reference to the shared
-            // class list, so later edits by the caller change the chooser's own data.
-            unitList = m_ChooseUnitMap[m_currClass];
+            // The caller's list is cleared and filled with the class units, so the caller never
+            // holds the shared class list itself.
+            unitList.AddRange(m_ChooseUnitMap[m_currClass]);
         }
     }
 

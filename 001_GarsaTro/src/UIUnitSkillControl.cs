@@ -631,10 +631,18 @@ public class UIUnitSkillControl : UIControl
 			GetSkillData(ref autoItemList, ref commandItemList);
 			if (m_selectAutoSkill)
 			{
+                if (m_selectedSkill >= autoItemList.Count)
+                {
+                    return;
+                }
                 curSkillItemId = autoItemList[m_selectedSkill];
 			}
 			else
 			{
+                if (m_selectedSkill >= commandItemList.Count)
+                {
+                    return;
+                }
                 curSkillItemId = commandItemList[m_selectedSkill];
 			}
 		}

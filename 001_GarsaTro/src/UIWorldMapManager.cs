@@ -2286,7 +2286,11 @@ public class UIWorldMapManager : UIControl
 			if (mapAtlas.id != NVNTutorial.NVNTutorialSceneMapAtlasId && mapAtlas.GetAtlasType() == MapAtlas.ATLAS_TYPE.WORLD_NVN)
 			{
 				ActiveAnimation.Play(mapAtlas.transform.GetChild(0).animation, "NvN_Appear", AnimationOrTween.Direction.Forward);
-				mapAtlas.transform.GetChild(0).FindChild("Effect").gameObject.SetActive(true);
+				Transform effect = mapAtlas.transform.GetChild(0).FindChild("Effect");
+				if (effect != null)
+				{
+					effect.gameObject.SetActive(true);
+				}
 			}
 		}
 		Invoke("EndNvNTutorialDialog", 2f);

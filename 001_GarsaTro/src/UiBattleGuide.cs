@@ -272,7 +272,7 @@ public class UiBattleGuide : UIControl
 
     void OnStronger()
     {
-        ShowMoreEquipUI();
+        ShowStrongerUI();
     }
 
 	void ShowMoreResUI()

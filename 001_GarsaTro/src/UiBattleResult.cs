@@ -981,7 +981,7 @@ public class UiBattleResult : UIControl
 			if (TableManager.GetUnitAttributeByID(list[i]) != null)
 			{
 				GameObject gameObject;
-				if (i == 0)
+				if (i == 0 && nwSlgArmy.m_newHero.UnitId > 0)
 				{
 					gameObject = (GameObject)UnityEngine.Resources.Load("Actor/" + TableManager.GetActorPrefabByID(nwSlgArmy.m_newHero.PerfabId).ActorPrefab);
 				}
@@ -998,7 +998,7 @@ public class UiBattleResult : UIControl
 					// off so they stay on their markers.
 					component.rigidbody.isKinematic = true;
 					component.GetComponent<NavMeshAgent>().enabled = false;
-					if (i == 0)
+					if (i == 0 && nwSlgArmy.m_newHero.UnitId > 0)
 					{
 						component.m_isHero = true;
 					}

@@ -403,7 +403,7 @@ public class UiBattleScene : UIControl
 
 	public void CloseBalanceTutorialDialogDelay()
 	{
-		Invoke("CloseMoraleTutorialDialog", 0.01f);
+		Invoke("CloseBalanceTutorialDialog", 0.01f);
 	}
 
 	private void CloseBalanceTutorialDialog()

@@ -1075,9 +1075,7 @@ public class ExcelUtil
 					sheetCells11.Add(1,5,"Item List");
 					sheetCells11.Add(1,6,"Attacker");
 				}
-				// raidName is parsed as an integer, and the number itself is written to the
-				// Attacker column.
-				int raidInfo11 = int.Parse(detailInfoDic["raidName"].ToString());
+				string raidInfo11 = detailInfoDic["raidName"].ToString();
 				sheetCells11.Add(line11 + 2,1,strTime);
 				sheetCells11.Add(line11 + 2,2,infoList[i].nickName);
 				sheetCells11.Add(line11 + 2,3,UiGm.Active.resItemDic[infoList[i].opType]);

@@ -1871,7 +1871,7 @@ public class UiGm : MonoBehaviour
 		}
 		case GmDefine.GameLogResItemOpType.RaidByOther:
 		{
-			int num10 = int.Parse(dictionary["raidName"].ToString());
+			string num10 = dictionary["raidName"].ToString();
 			text = text + Global.GetString(101502) + ":" + num10;
 			break;
 		}

@@ -128,6 +128,32 @@ public class GmExcelTests : GmScreenTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// A raid by another player: the record names the raider, who shows on the screen and on the raid sheet.
+	[Fact]
+	public void ARaidByOtherRecordShowsAndExportsTheRaidersName()
+	{
+		StandInConnection c = LogIn();
+		GmStage.Press(gm, "ShowPlayerStats");
+		gm.PlayerStatsName.text = "bob";
+		GmStage.Press(gm, "OnChoosePSLogType", ((int)GmDefine.GameLogType.RES_ITEM_CONSUME).ToString());
+		GmStage.Press(gm, "OnGetPlayerStats");
+		Assert.True(RunUntil(() => GmStage.Last(c, "Cs_GM_Player_Stats") != null));
+
+		SFSArray rows = new SFSArray();
+		rows.AddSFSObject(Reply("uuid", "u1", "nickName", "bob", "opType", (int)GmDefine.GameLogResItemOpType.RaidByOther,
+			"resList", "", "itemList", "", "detailInfo", "{\"raidName\":\"carol\"}", "time", 1400000000123L));
+		c.QueueExtensionResponse("Sc_GM_Player_Stats_Response",
+			Reply("logType", (int)GmDefine.GameLogType.RES_ITEM_CONSUME, "curPageNum", 1, "rowNum", 1L, "result", rows));
+		Assert.True(RunUntil(() => gm.PlayerStatsResult.activeSelf));
+		Assert.Contains(Global.GetString(101502) + ":carol)", gm.resultLabel.text);
+
+		GmStage.Press(gm, "OnExportPlayerStatsToExcel");
+
+		HSSFWorkbook book = Exported(Global.GetString(101531) + "-bob");
+		Assert.Equal("carol", Row(book.GetSheet(Global.GetString(101611)), 1)[5]);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// The export follows the chosen log type; sheets and file are named from the language rows.
 	[Theory]
 	[InlineData(0, 101531, new[] { 101601, 101602, 101603, 101604, 101605, 101606, 101607, 101608, 101609, 101610, 101611, 101612, 101613 })]

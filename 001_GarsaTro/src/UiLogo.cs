@@ -55,9 +55,9 @@ public class UiLogo : MonoBehaviour {
 
                 // Checked in a fixed order, so if several logos were active only the first would
                 // be marked done.
-                if (RenlarenLogo.activeInHierarchy)
+                if (RenlarenLogo != null && RenlarenLogo.activeInHierarchy)
                     renlarenLogoDone = true;
-                else if (BranoLixLogo.activeInHierarchy)
+                else if (BranoLixLogo != null && BranoLixLogo.activeInHierarchy)
                     branoLixLogoDone = true;
                 else if (GarleRaLogo != null && GarleRaLogo.activeInHierarchy)
                     garleRaLogoDone = true;

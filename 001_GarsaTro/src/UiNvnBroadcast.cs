@@ -150,8 +150,7 @@ public class UiNvnBroadcast : UIControl
 				UILabel name = this.shadowLoseWus.GetObj<UILabel> ("name");
 				UISprite icon = this.shadowLoseWus.GetObj<UISprite> ("icon");
 				VelbeRio.Table.Tab_HeroAttribute simple = VelbeRio.Table.TableManager.GetHeroAttributeByID(shadowMessage.enemyPlayerHeroId);
-				// If the hero is not in the table the message stays at the head of the queue and
-				// is retried every frame, with the sound replaying each time.
+				// If the hero is not in the table the message is dropped without being shown.
 				if (null != simple) {
 					GlobalFunction.ChangeSpriteAtlas (icon, simple.Icon);
 					name.text = string.Format (Global.GetString (679), shadowMessage.enemyPlayerName);
@@ -160,8 +159,10 @@ public class UiNvnBroadcast : UIControl
 					activeAni = ActiveAnimation.Play (this.UiPanleObj.animation,"Broadcast", AnimationOrTween.Direction.Forward);	
 					shadowMsgState = 1;
 					m_Timer = 0;
+					GlobalFunction.GetSoundManager().PlaySoundEffect("UI_Pop_menu_Bad");
+				} else {
+					ShadowMsgList.RemoveAt (0);
 				}
-				GlobalFunction.GetSoundManager().PlaySoundEffect("UI_Pop_menu_Bad");
 			} else if (shadowMessage.messageType == 2) {
 				this.shadowFailWus.gameObject.SetActive (false);
 				this.shadowWinWus.gameObject.SetActive (true);

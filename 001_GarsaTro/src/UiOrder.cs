@@ -819,11 +819,13 @@ public class UiOrder : UIControl
                             lblBuildTip.text = Global.GetString(buildingNextInfo.Briefing);
                             UILabel lblUpgradeTip = wus.GetObj<UILabel>("upgrade_tip");
                             lblUpgradeTip.text = string.Format(Global.GetString(20947), buildingNextInfo.Level);
+                            lblUpgradeTip.gameObject.SetActive(true);
                             GameObject arrow = wus.GetObj<GameObject>("arrow");
                             arrow.SetActive(true);
 
                             UIButtonMessage btnS = wus.GetObj<UIButtonMessage>("start_button");
                             btnS.strParam = fh.m_id.ToString();
+                            btnS.gameObject.SetActive(true);
                         }
 
                         UISprite icon = wus.GetObj<UISprite>("icon");

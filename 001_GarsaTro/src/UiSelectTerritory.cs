@@ -48,9 +48,10 @@ public class UiSelectTerritory : MonoBehaviour {
             if (UiCamera != null && UiCamera.isOrthoGraphic)
             {
                 float ratio = GlobalFunction.GetResolutionRatio();
-                // lastRatio stays 1, so each call multiplies the camera scale again by the full
-                // ratio rather than by the change.
+                // lastRatio holds the ratio last applied, so each call multiplies the camera scale
+                // by the change rather than by the full ratio.
                 float scale = ratio / lastRatio;
+                lastRatio = ratio;
                 Vector3 oldScale = UiCamera.transform.localScale;
                 UiCamera.transform.localScale = new Vector3(oldScale.x * scale, oldScale.y * scale, oldScale.z);
             }

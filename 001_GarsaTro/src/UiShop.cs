@@ -430,7 +430,7 @@ public class UiShop : UIControl
             for (int j = 0; j < m_shopPackages[i].GetItemCount(); j++)
             {
                 VelbeRio.Table.Tab_ShopItem item = VelbeRio.Table.TableManager.GetShopItemByID(m_shopPackages[i].GetItembyIndex(j));
-                if (item != null)
+                if (item != null && !LobbyNetworkManager.playerGameInfo.freePackage.Contains(item.ID))
                 {
                     count++;
                 }
@@ -480,7 +480,7 @@ public class UiShop : UIControl
             {
                 VelbeRio.Table.Tab_ShopItem item = VelbeRio.Table.TableManager.GetShopItemByID(m_shopPackages[i].GetItembyIndex(j));
                 // Items in the player's free-package list do not count here. The single-package
-                // check does not exclude them, so a package can appear in both lists.
+                // check excludes them the same way, so each package falls into exactly one list.
                 if (item != null && !LobbyNetworkManager.playerGameInfo.freePackage.Contains(item.ID))
                 {
                     count++;

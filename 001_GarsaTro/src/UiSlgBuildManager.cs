@@ -1544,7 +1544,11 @@ public class UiSlgBuildManager : MonoBehaviour
         float curHeight = BuildPreListObj.GetComponent<UIRoot>().activeHeight;
         float realScale = 768f / curHeight;
         DemolishEffect.SetActive(true);
-        DemolishEffect.transform.localScale *= realScale;
+        if (DemolishEffectScale == Vector3.zero)
+        {
+            DemolishEffectScale = DemolishEffect.transform.localScale;
+        }
+        DemolishEffect.transform.localScale = DemolishEffectScale * realScale;
         realScale *= resolutionRatio;
 
         if (BreakOutCurrentBuilding == null)
@@ -1578,6 +1582,7 @@ public class UiSlgBuildManager : MonoBehaviour
 
     Vector3 BreakOutCurrentBuildingScale = Vector3.zero;
     Vector3 BreakOutNextBuildingScale = Vector3.zero;
+    Vector3 DemolishEffectScale = Vector3.zero;
 
     /// <summary>
     /// Fills the upgrade panel for the plot's current building. The next level is the LevelUp id in

@@ -390,7 +390,8 @@ public class Unit
 				AnimationAndBindViewer temp = iconActor.m_uiPivotObject.GetComponentInChildren<AnimationAndBindViewer>();
 				if(temp)
 				{
-					GameObject lookAtObj = temp.gameObject.transform.FindChild("CameraTarget").gameObject;
+					Transform lookAtTrans = temp.gameObject.transform.FindChild("CameraTarget");
+					GameObject lookAtObj = lookAtTrans != null ? lookAtTrans.gameObject : null;
 					if (lookAtObj != null)
 					{
 						iconActor.m_iconCameraObj.GetComponent<CameraLookAt>().lookObj = lookAtObj;
@@ -487,7 +488,8 @@ public class Unit
                 AnimationAndBindViewer temp = iconActor.m_uiPivotObject.GetComponentInChildren<AnimationAndBindViewer>();
                 if (temp)
                 {
-                    GameObject lookAtObj = temp.gameObject.transform.FindChild("CameraTarget").gameObject;
+                    Transform lookAtTrans = temp.gameObject.transform.FindChild("CameraTarget");
+                    GameObject lookAtObj = lookAtTrans != null ? lookAtTrans.gameObject : null;
                     if (lookAtObj != null)
                     {
                         iconActor.m_iconCameraObj.GetComponent<CameraLookAt>().lookObj = lookAtObj;

@@ -96,7 +96,7 @@ public class WeatherUtil {
 			{
 				var unitAttribute = TableManager.GetUnitAttributeByID(army.m_newHero.UnitId);
 				// Only DBSaveId values 31, 32 and 33 select a dragon scene. Any other dragon
-				// leaves tabBattleScene null, and the SenceName read below then throws.
+				// falls back to the boss or normal tower scene.
 				if(unitAttribute.DBSaveId == 31)
 				{
 					tabBattleScene = TableManager.GetBattleSenceByID(Global.ANCIENT_TOWER_BATTLE_SCENE_BOSS_DRAGON_GREEN);
@@ -108,6 +108,14 @@ public class WeatherUtil {
 				else if(unitAttribute.DBSaveId == 33)
 				{
 					tabBattleScene = TableManager.GetBattleSenceByID(Global.ANCIENT_TOWER_BATTLE_SCENE_BOSS_DRAGON_BLACK);
+				}
+				else if(LobbyNetworkManager.playerAncientTower.GetCurEnemy().isBoss == 1)
+				{
+					tabBattleScene = TableManager.GetBattleSenceByID(Global.ANCIENT_TOWER_BATTLE_SCENE_BOSS);
+				}
+				else
+				{
+					tabBattleScene = TableManager.GetBattleSenceByID(Global.ANCIENT_TOWER_BATTLE_SCENE_NORMAL);
 				}
 			}
 			else if(LobbyNetworkManager.playerAncientTower.GetCurEnemy().isBoss == 1)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using VelbeRio.Table;
@@ -410,23 +411,23 @@ public class EffectOperater : MonoBehaviour
             {
                 case 1:
                     param.actionName = infoStr;
-                    param.delayTime = float.Parse(infoStr1);
+                    param.delayTime = float.Parse(infoStr1, CultureInfo.InvariantCulture);
                     break;
                 case 2:
                     param.actionName = infoStr;
-                    param.delayTime = float.Parse(infoStr1);
+                    param.delayTime = float.Parse(infoStr1, CultureInfo.InvariantCulture);
                     break;
                 case 3:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 4:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 5:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 6:
-                    param.effectTime = float.Parse(infoStr);
+                    param.effectTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 7:
                     // Id 7 is a group. Its four params are further operater ids, each built
@@ -454,19 +455,19 @@ public class EffectOperater : MonoBehaviour
                     }
                     break;
                 case 10:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 11:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 12:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 14:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
                 case 15:
-                    param.delayTime = float.Parse(infoStr);
+                    param.delayTime = float.Parse(infoStr, CultureInfo.InvariantCulture);
                     break;
             }
             if (data.OperaterId != 7)

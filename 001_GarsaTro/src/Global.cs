@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using VelbeRio.Table;
 using LitJson;
 using System.Collections.Generic;
@@ -830,7 +831,7 @@ public class Global
         Tab_GameConfig config = TableManager.GetGameConfigByID((int)type);
         if (config != null)
         {
-            return float.Parse(config.GetParambyIndex(index));
+            return float.Parse(config.GetParambyIndex(index), CultureInfo.InvariantCulture);
         }
         return 0;
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 
@@ -124,7 +125,7 @@ public static partial class GlobalFunction {
 				{
 					float time = 0;
 
-					float.TryParse(paras[1],out time);
+					float.TryParse(paras[1],NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out time);
 
 					actorSender.FlashActorWithColor(paras[0],time);
 				}else if( paras.Length == 1)
@@ -987,7 +988,7 @@ public static partial class GlobalFunction {
 		
 		float speed = 0.0f;
 		
-		float.TryParse(param2 , out speed);
+		float.TryParse(param2 , NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out speed);
 		
 		// 抛物线时间
 		float flyTime = 0;
@@ -1010,7 +1011,7 @@ public static partial class GlobalFunction {
 		// xz修正距离
 		float xzCorrect = 0;
 
-		float.TryParse(param3 , out flyTime);
+		float.TryParse(param3 , NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out flyTime);
 
 		int.TryParse(param4 , out initParam1);
 		
@@ -1020,14 +1021,14 @@ public static partial class GlobalFunction {
 
 
 
-		float.TryParse(param7 , out yAngle);
+		float.TryParse(param7 , NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out yAngle);
 		
-		float.TryParse(param8 , out offSetAngle);
+		float.TryParse(param8 , NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out offSetAngle);
 		
-		float.TryParse(param9 , out xAngle);
+		float.TryParse(param9 , NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out xAngle);
 
 
-		float.TryParse(param10,out xzCorrect);
+		float.TryParse(param10,NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out xzCorrect);
 
 
 					Vector3 pos = Vector3.zero;

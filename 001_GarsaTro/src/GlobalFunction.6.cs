@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using VelbeRio.Table;
@@ -148,7 +149,7 @@ public static partial class GlobalFunction
             Tab_Activity activity = TableManager.GetActivityByID(serverActivity.tableId);
             if (activity != null)
             {
-                num = float.Parse(activity.GetActivityParbyIndex(0));
+                num = float.Parse(activity.GetActivityParbyIndex(0), CultureInfo.InvariantCulture);
 
                 // The activity parameter is a percentage of the price, rounded up. Example: a
                 // price of 7 at 15 gives ceil(1.05) = 2 off.
@@ -802,7 +803,7 @@ public static partial class GlobalFunction
                         int resType = int.Parse(giftTab.GetGiftParbyIndex(0));
                         // Gift parameter 1 is a percentage of the resource cap. Example: 25 on a
                         // cap of 8000 gives 2000.
-                        float resVal = float.Parse(giftTab.GetGiftParbyIndex(1)) / 100f;
+                        float resVal = float.Parse(giftTab.GetGiftParbyIndex(1), CultureInfo.InvariantCulture) / 100f;
                         int playerMaxLevel = LobbyNetworkManager.playerInfo.GetLordLevel();
                         int cityLv = GlobalFunction.GetMainCityLv();
                         // The warehouse level is taken from the first entry of the barrack-kind

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using VelbeRio.Table;
 
@@ -404,8 +405,8 @@ public static partial class GlobalFunction
 	{
 		float cure = 0f;
 		float percent = 0f;
-		float.TryParse(Param1, out cure);
-		float.TryParse(Param2, out percent);
+		float.TryParse(Param1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out cure);
+		float.TryParse(Param2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out percent);
 		if(accepter)
 		{
 			// Param2 is a percent: "50" is passed on as 0.5. Unparsable strings become 0.
@@ -453,9 +454,9 @@ public static partial class GlobalFunction
             float gotSpFactor = 0f;
             float gotSpHitFactor = 0f;
 
-			float.TryParse(Param1, out damage);
+			float.TryParse(Param1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out damage);
 			int.TryParse(Param2, out damageType);
-			float.TryParse(Param3, out factor);
+			float.TryParse(Param3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out factor);
 			int.TryParse(Param4, out attackType);
 
 			int.TryParse(Param5, out critical);
@@ -464,8 +465,8 @@ public static partial class GlobalFunction
 			int.TryParse(Param8, out shield);
 			int.TryParse(Param9, out reboundDamage);
 			int.TryParse(Param10, out applyDamageType);
-            float.TryParse(Param11, out gotSpHitFactor);
-            float.TryParse(Param12, out gotSpFactor);
+            float.TryParse(Param11, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out gotSpHitFactor);
+            float.TryParse(Param12, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out gotSpFactor);
 			
 			// Overwritten on every call, so values from an earlier hit on the same data do not
 			// carry over into OnApplyDamage.
@@ -652,9 +653,9 @@ public static partial class GlobalFunction
 			
 			// Only the listed params are read. Unparsable strings become 0, and damage types other
 			// than 1 to 3 leave the flat cure unscaled.
-			float.TryParse(Param1, out cure);
+			float.TryParse(Param1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out cure);
 			int.TryParse(Param2, out damageType);
-			float.TryParse(Param3, out factor);
+			float.TryParse(Param3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out factor);
 			int.TryParse(Param5, out critical);
 			int.TryParse(Param6, out rand);
 			
@@ -758,9 +759,9 @@ public static partial class GlobalFunction
 			float flyback = 0f;
 			float time = 0f;
 			float damagePer = 0f;
-			float.TryParse(param1, out flyback);
-			float.TryParse(param2, out time);
-			float.TryParse(param3, out damagePer);
+			float.TryParse(param1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out flyback);
+			float.TryParse(param2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out time);
+			float.TryParse(param3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out damagePer);
 			accepter.ApplyKnockFlyOrBack(flyback, time, damagePer, sender);
 			// Returns true once the call is made, whatever the accepter does with it.
 			return true;
@@ -778,9 +779,9 @@ public static partial class GlobalFunction
 			float lift = 0f;
 			float time = 0f;
 			float damagePer = 0f;
-			float.TryParse(param1, out lift);
-			float.TryParse(param2, out time);
-			float.TryParse(param3, out damagePer);
+			float.TryParse(param1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out lift);
+			float.TryParse(param2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out time);
+			float.TryParse(param3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out damagePer);
 			accepter.ApplyKnockUp(lift, time, damagePer, sender);
 			return true;
 		}
@@ -829,8 +830,8 @@ public static partial class GlobalFunction
 		{
 			float distance = 0f;
 			float angle = 0f;
-			float.TryParse(param1, out distance);
-			float.TryParse(param2, out angle);
+			float.TryParse(param1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out distance);
+			float.TryParse(param2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out angle);
 			accepter.Teleport(distance, angle);
 		}
 	}
@@ -899,7 +900,7 @@ public static partial class GlobalFunction
 		int targetType = 0;
 		float stealSpPercent = 0f;
 		int.TryParse(param1, out targetType);
-		float.TryParse(param2, out stealSpPercent);
+		float.TryParse(param2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out stealSpPercent);
 		// Spawner.Active and actorData.m_ownerActor must be non-null here.
 		if(Spawner.Active.IsLadderBattle)
 			stealSpPercent *= DataTables.GameConst.LadderSpGotFixedNum;

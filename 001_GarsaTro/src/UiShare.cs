@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 
 public class UiShare : UIControl
@@ -210,7 +211,7 @@ public class UiShare : UIControl
 					int resID2 = int.Parse(tabGift.GetGiftParbyIndex(0));
 					// The table holds a whole-number percent, e.g. "25" becomes 0.25, so a cap of
 					// 10000 shows 2500.
-					float percent = float.Parse(tabGift.GetGiftParbyIndex(1)) / 100;
+					float percent = float.Parse(tabGift.GetGiftParbyIndex(1), CultureInfo.InvariantCulture) / 100;
 					
 					int spriteID2 = VelbeRio.Table.TableManager.GetResourcesSettingByID(resID2).BonusIcon;
 					int nameID2 = VelbeRio.Table.TableManager.GetResourcesSettingByID(resID2).Name;

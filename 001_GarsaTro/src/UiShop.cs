@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using static DataTables;
 using UnityEngine;
@@ -1918,7 +1919,7 @@ public class UiShop : UIControl
                 VelbeRio.Table.Tab_Activity tabActivity = VelbeRio.Table.TableManager.GetActivityByID(hcOffActivity.tableId);
                 if (tabActivity != null)
                 {
-                    float offValue = float.Parse(tabActivity.GetActivityParbyIndex(0));
+                    float offValue = float.Parse(tabActivity.GetActivityParbyIndex(0), CultureInfo.InvariantCulture);
                     int num = GlobalFunction.GetShopPackageNum(package);
                     // The extra amount is the package amount times the activity percentage,
                     // rounded up. Example: 105 × 15 / 100 = 15.75, so the bonus is 16.
@@ -2347,7 +2348,7 @@ public class UiShop : UIControl
                                     // The building-resource reward is stored as a percentage of
                                     // the cap at the levels recorded in the gift. Example: a value
                                     // of 25 with a cap of 8000 shows 2000.
-                                    float resValue = (float.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftGoodsInfo.RESCOUNT)) / 100);
+                                    float resValue = (float.Parse(itemTab.GetGiftParbyIndex((int)Global.GiftGoodsInfo.RESCOUNT), CultureInfo.InvariantCulture) / 100);
                                     int resIcon = VelbeRio.Table.TableManager.GetResourcesSettingByID(resType).BonusIcon;
                                     int resName = VelbeRio.Table.TableManager.GetResourcesSettingByID(resType).Name;
 

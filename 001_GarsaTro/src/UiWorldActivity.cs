@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using VelbeRio.Table;
@@ -510,7 +511,7 @@ public class UiWorldActivity : UIControl
                         case 2:
                             {
                                 int resourceIndex = int.Parse(tableGift.GetGiftParbyIndex(0));
-                                float resourcePercent = float.Parse(tableGift.GetGiftParbyIndex(1)) / 100f;
+                                float resourcePercent = float.Parse(tableGift.GetGiftParbyIndex(1), CultureInfo.InvariantCulture) / 100f;
                                 int resourceIcon = TableManager.GetResourcesSettingByID(resourceIndex).BonusIcon;
                                 int resourceName = TableManager.GetResourcesSettingByID(resourceIndex).Name;
                                 int resourceNumMax = GlobalFunction.GetResMaxNum((PlayerRes.RES_TYPE)resourceIndex, giftPackage.lordLevel, giftPackage.cityLevel, giftPackage.barrackLevel);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -47,6 +48,25 @@ public class StartupTableTests : GameTest
 		Assert.Equal(new[] { 20, 300, 5 }, new[] { lord.Command, lord.CommandRestore, lord.CraftsmanPower });
 		Assert.Equal(9302, TableManager.GetShopByID(9301).GetItembyIndex(2));
 		Assert.Null(TableManager.GetLordLvAttributeByID(-37));
+	}
+
+	// A device whose locale writes decimals with a comma reads the tables' decimal points as points.
+	[Fact]
+	public void DecimalCellsReadTheSameUnderACommaCulture()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.True(TableManager.InitTable());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+
+		Assert.Equal(1.5f, TableManager.GetSkillShapeByID(8102).GetParabyIndex(0));
+		Assert.Equal(1.1f, TableManager.GetEquipmentProvideExpByID(1).GetRatiobyIndex(0));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -93,13 +94,13 @@ public class Tab_CareerFeature
 			throw TableException.ErrorReader("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), (int)_ID.MAX_RECORD, valuesList.Count);
 		}
 		Tab_CareerFeature table 	= new Tab_CareerFeature();
-		// ToSingle parses with the current culture. A non-numeric cell throws FormatException, and
+		// ToSingle parses with the invariant culture. A non-numeric cell throws FormatException, and
 		// a null cell gives 0.
-		table.m_AdditionalAttack 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_ADDITIONALATTACK] as string);
-		table.m_AttackTime 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_ATTACKTIME] as string);
-		table.m_HitTargetNumber 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_HITTARGETNUMBER] as string);
+		table.m_AdditionalAttack 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_ADDITIONALATTACK] as string, CultureInfo.InvariantCulture);
+		table.m_AttackTime 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_ATTACKTIME] as string, CultureInfo.InvariantCulture);
+		table.m_HitTargetNumber 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_HITTARGETNUMBER] as string, CultureInfo.InvariantCulture);
 		table.m_ID 		= System.Convert.ToInt32 (valuesList[(int)_ID.ID_ID] as string);
-		table.m_Speed 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_SPEED] as string);
+		table.m_Speed 		= System.Convert.ToSingle (valuesList[(int)_ID.ID_SPEED] as string, CultureInfo.InvariantCulture);
 		// A duplicate key is logged here and then rejected by Add with an exception.
 		if(_object.ContainsKey(nkey)){
 			Debug.Log(nkey.ToString());

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -145,16 +146,16 @@ namespace VelbeRio.Table
 			_instance_tmp.m_Item[0] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ITEM_1] as string);
 			_instance_tmp.m_Item[1] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ITEM_2] as string);
 			_instance_tmp.m_Item[2] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ITEM_3] as string);
-			// ToSingle parses with the current culture, so the decimal separator in the file must
-			// match it.
-			_instance_tmp.m_Num[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_1] as string);
-			_instance_tmp.m_Num[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_2] as string);
-			_instance_tmp.m_Num[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_3] as string);
-			_instance_tmp.m_Num[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_4] as string);
-			_instance_tmp.m_Num[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_5] as string);
-			_instance_tmp.m_Pro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_1] as string);
-			_instance_tmp.m_Pro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_2] as string);
-			_instance_tmp.m_Pro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_3] as string);
+			// ToSingle parses with the invariant culture, so the file's decimal point reads the same
+			// on every locale.
+			_instance_tmp.m_Num[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_1] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Num[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_2] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Num[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_3] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Num[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_4] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Num[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_NUM_5] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Pro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_1] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Pro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_2] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_Pro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_3] as string, CultureInfo.InvariantCulture);
 			_instance_tmp.m_Res[0] = System.Convert.ToInt32(valuesList[(int)_ID.ID_RES_1] as string);
 			_instance_tmp.m_Res[1] = System.Convert.ToInt32(valuesList[(int)_ID.ID_RES_2] as string);
 			_instance_tmp.m_Res[2] = System.Convert.ToInt32(valuesList[(int)_ID.ID_RES_3] as string);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -90,11 +91,11 @@ namespace VelbeRio.Table
 			if ((int)_ID.MAX_RECORD > valuesList.Count)
 				throw TableException.ErrorReader("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), _ID.MAX_RECORD, valuesList.Count);
 			Tab_DropSetting _instance_tmp = new Tab_DropSetting();
-			// The three coefficients are parsed with the current culture, so a period or a comma
-			// as the decimal separator must match the running locale.
-			_instance_tmp.m_CoefficientIS = System.Convert.ToSingle(valuesList[(int)_ID.ID_COEFFICIENT_IS] as string);
-			_instance_tmp.m_CoefficientP = System.Convert.ToSingle(valuesList[(int)_ID.ID_COEFFICIENT_P] as string);
-			_instance_tmp.m_CoefficientRS = System.Convert.ToSingle(valuesList[(int)_ID.ID_COEFFICIENT_RS] as string);
+			// The three coefficients are parsed with the invariant culture, so the file's decimal
+			// point reads the same on every locale.
+			_instance_tmp.m_CoefficientIS = System.Convert.ToSingle(valuesList[(int)_ID.ID_COEFFICIENT_IS] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_CoefficientP = System.Convert.ToSingle(valuesList[(int)_ID.ID_COEFFICIENT_P] as string, CultureInfo.InvariantCulture);
+			_instance_tmp.m_CoefficientRS = System.Convert.ToSingle(valuesList[(int)_ID.ID_COEFFICIENT_RS] as string, CultureInfo.InvariantCulture);
 			// A null ID cell converts to 0, and non-numeric text throws FormatException. The
 			// stored ID comes from the row, while the dictionary key is nkey.
 			_instance_tmp.m_ID = System.Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -75,11 +76,11 @@ namespace VelbeRio.Table{
 			// [!keyname:int]
 			inst.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);		// ID
 			// [refine:float]
-			inst.m_Refine[0] = Convert.ToSingle(valuesList[(int)_ID.ID_REFINE_1] as string);		// 强化1等级提升的额外属性数值
+			inst.m_Refine[0] = Convert.ToSingle(valuesList[(int)_ID.ID_REFINE_1] as string, CultureInfo.InvariantCulture);		// 强化1等级提升的额外属性数值
 			// [refine:float]
-			inst.m_Refine[1] = Convert.ToSingle(valuesList[(int)_ID.ID_REFINE_2] as string);		// 强化2等级提升的额外属性数值
+			inst.m_Refine[1] = Convert.ToSingle(valuesList[(int)_ID.ID_REFINE_2] as string, CultureInfo.InvariantCulture);		// 强化2等级提升的额外属性数值
 			// [refine:float]
-			inst.m_Refine[2] = Convert.ToSingle(valuesList[(int)_ID.ID_REFINE_3] as string);		// 强化3等级提升的额外属性数值
+			inst.m_Refine[2] = Convert.ToSingle(valuesList[(int)_ID.ID_REFINE_3] as string, CultureInfo.InvariantCulture);		// 强化3等级提升的额外属性数值
 
 			// A duplicate key is only logged here. The Add below still throws ArgumentException,
 			// so loading stops on the second row with the same key.

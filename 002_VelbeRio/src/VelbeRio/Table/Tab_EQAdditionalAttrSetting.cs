@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -93,25 +94,25 @@ namespace VelbeRio.Table{
 			// [!keyname:int]
 			inst.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);		// ID
 			// [ranklowerlimit:float]
-			inst.m_RankLowerLimit[0] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_1] as string);
+			inst.m_RankLowerLimit[0] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_1] as string, CultureInfo.InvariantCulture);
 			// [rankupperlimit:float]
-			inst.m_RankUpperLimit[0] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_1] as string);
+			inst.m_RankUpperLimit[0] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_1] as string, CultureInfo.InvariantCulture);
 			// [ranklowerlimit:float]
-			inst.m_RankLowerLimit[1] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_2] as string);
+			inst.m_RankLowerLimit[1] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_2] as string, CultureInfo.InvariantCulture);
 			// [rankupperlimit:float]
-			inst.m_RankUpperLimit[1] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_2] as string);
+			inst.m_RankUpperLimit[1] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_2] as string, CultureInfo.InvariantCulture);
 			// [ranklowerlimit:float]
-			inst.m_RankLowerLimit[2] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_3] as string);
+			inst.m_RankLowerLimit[2] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_3] as string, CultureInfo.InvariantCulture);
 			// [rankupperlimit:float]
-			inst.m_RankUpperLimit[2] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_3] as string);
+			inst.m_RankUpperLimit[2] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_3] as string, CultureInfo.InvariantCulture);
 			// [ranklowerlimit:float]
-			inst.m_RankLowerLimit[3] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_4] as string);
+			inst.m_RankLowerLimit[3] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_4] as string, CultureInfo.InvariantCulture);
 			// [rankupperlimit:float]
-			inst.m_RankUpperLimit[3] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_4] as string);
+			inst.m_RankUpperLimit[3] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_4] as string, CultureInfo.InvariantCulture);
 			// [ranklowerlimit:float]
-			inst.m_RankLowerLimit[4] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_5] as string);
+			inst.m_RankLowerLimit[4] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKLOWERLIMIT_5] as string, CultureInfo.InvariantCulture);
 			// [rankupperlimit:float]
-			inst.m_RankUpperLimit[4] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_5] as string);
+			inst.m_RankUpperLimit[4] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKUPPERLIMIT_5] as string, CultureInfo.InvariantCulture);
 
 			// A duplicate key is logged, and then Dictionary.Add throws on it.
 			if(_object.ContainsKey(nkey))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -247,19 +248,19 @@ namespace VelbeRio.Table{
 			// [mainweight:int32]
 			inst.m_MainWeight[0] = Convert.ToInt32(valuesList[(int)_ID.ID_MAINWEIGHT_1] as string);		// 级别1主属性类型权重
 			// [mainratio:float]
-			inst.m_MainRatio[0] = Convert.ToSingle(valuesList[(int)_ID.ID_MAINRATIO_1] as string);		// 级别1主属性随机数值波动范围
+			inst.m_MainRatio[0] = Convert.ToSingle(valuesList[(int)_ID.ID_MAINRATIO_1] as string, CultureInfo.InvariantCulture);		// 级别1主属性随机数值波动范围
 			// [maintype:int32]
 			inst.m_MainType[1] = Convert.ToInt32(valuesList[(int)_ID.ID_MAINTYPE_2] as string);		// 级别2主属性类型ID
 			// [mainweight:int32]
 			inst.m_MainWeight[1] = Convert.ToInt32(valuesList[(int)_ID.ID_MAINWEIGHT_2] as string);		// 级别2主属性类型权重
 			// [mainratio:float]
-			inst.m_MainRatio[1] = Convert.ToSingle(valuesList[(int)_ID.ID_MAINRATIO_2] as string);		// 级别2主属性随机数值波动范围
+			inst.m_MainRatio[1] = Convert.ToSingle(valuesList[(int)_ID.ID_MAINRATIO_2] as string, CultureInfo.InvariantCulture);		// 级别2主属性随机数值波动范围
 			// [maintype:int32]
 			inst.m_MainType[2] = Convert.ToInt32(valuesList[(int)_ID.ID_MAINTYPE_3] as string);		// 级别3主属性类型ID
 			// [mainweight:int32]
 			inst.m_MainWeight[2] = Convert.ToInt32(valuesList[(int)_ID.ID_MAINWEIGHT_3] as string);		// 级别3主属性类型权重
 			// [mainratio:float]
-			inst.m_MainRatio[2] = Convert.ToSingle(valuesList[(int)_ID.ID_MAINRATIO_3] as string);		// 级别3主属性随机数值波动范围
+			inst.m_MainRatio[2] = Convert.ToSingle(valuesList[(int)_ID.ID_MAINRATIO_3] as string, CultureInfo.InvariantCulture);		// 级别3主属性随机数值波动范围
 			// [ad_number:int32]
 			inst.m_RankADNumber[0] = Convert.ToInt32(valuesList[(int)_ID.ID_RANKADNUMBER_1] as string);		// 0:级别1装备的附加属性增加次数;1：级别2装备的附加属性增加次数;2：级别3装备的附加属性增加次数;3：级别4装备的附加属性增加次数;4：级别5装备的附加属性增加次数;
 			// [ad_number:int32]
@@ -273,101 +274,101 @@ namespace VelbeRio.Table{
 			// [inherenttype:int32]
 			inst.m_InherentType[0] = Convert.ToInt32(valuesList[(int)_ID.ID_INHERENTTYPE_1] as string);		// 级别1天赋属性类型
 			// [inherentratio:float]
-			inst.m_InherentRatio[0] = Convert.ToSingle(valuesList[(int)_ID.ID_INHERENTRATIO_1] as string);		// 级别1天赋属性波动范围
+			inst.m_InherentRatio[0] = Convert.ToSingle(valuesList[(int)_ID.ID_INHERENTRATIO_1] as string, CultureInfo.InvariantCulture);		// 级别1天赋属性波动范围
 			// [inherenttype:int32]
 			inst.m_InherentType[1] = Convert.ToInt32(valuesList[(int)_ID.ID_INHERENTTYPE_2] as string);		// 级别2天赋属性类型
 			// [inherentratio:float]
-			inst.m_InherentRatio[1] = Convert.ToSingle(valuesList[(int)_ID.ID_INHERENTRATIO_2] as string);		// 级别2天赋属性波动范围
+			inst.m_InherentRatio[1] = Convert.ToSingle(valuesList[(int)_ID.ID_INHERENTRATIO_2] as string, CultureInfo.InvariantCulture);		// 级别2天赋属性波动范围
 			// [additionaltype:int32]
 			inst.m_AdditionalType[0] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_1] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[0] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_1] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[0] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_1] as string);
+			inst.m_AdditionalRatio[0] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_1] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[1] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_2] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[1] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_2] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[1] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_2] as string);
+			inst.m_AdditionalRatio[1] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_2] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[2] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_3] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[2] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_3] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[2] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_3] as string);
+			inst.m_AdditionalRatio[2] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_3] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[3] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_4] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[3] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_4] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[3] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_4] as string);
+			inst.m_AdditionalRatio[3] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_4] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[4] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_5] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[4] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_5] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[4] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_5] as string);
+			inst.m_AdditionalRatio[4] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_5] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[5] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_6] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[5] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_6] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[5] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_6] as string);
+			inst.m_AdditionalRatio[5] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_6] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[6] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_7] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[6] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_7] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[6] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_7] as string);
+			inst.m_AdditionalRatio[6] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_7] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[7] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_8] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[7] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_8] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[7] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_8] as string);
+			inst.m_AdditionalRatio[7] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_8] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[8] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_9] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[8] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_9] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[8] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_9] as string);
+			inst.m_AdditionalRatio[8] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_9] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[9] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_10] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[9] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_10] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[9] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_10] as string);
+			inst.m_AdditionalRatio[9] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_10] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[10] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_11] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[10] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_11] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[10] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_11] as string);
+			inst.m_AdditionalRatio[10] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_11] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[11] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_12] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[11] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_12] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[11] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_12] as string);
+			inst.m_AdditionalRatio[11] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_12] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[12] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_13] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[12] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_13] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[12] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_13] as string);
+			inst.m_AdditionalRatio[12] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_13] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[13] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_14] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[13] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_14] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[13] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_14] as string);
+			inst.m_AdditionalRatio[13] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_14] as string, CultureInfo.InvariantCulture);
 			// [additionaltype:int32]
 			inst.m_AdditionalType[14] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALTYPE_15] as string);
 			// [additionalweight:int32]
 			inst.m_AdditionalWeight[14] = Convert.ToInt32(valuesList[(int)_ID.ID_ADDITIONALWEIGHT_15] as string);
 			// [additionalratio:float]
-			inst.m_AdditionalRatio[14] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_15] as string);
+			inst.m_AdditionalRatio[14] = Convert.ToSingle(valuesList[(int)_ID.ID_ADDITIONALRATIO_15] as string, CultureInfo.InvariantCulture);
 
 			// A duplicate key is logged, and then Add throws ArgumentException.
 			if(_object.ContainsKey(nkey))

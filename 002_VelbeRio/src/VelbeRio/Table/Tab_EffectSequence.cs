@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Collections;
@@ -149,12 +150,12 @@ namespace VelbeRio.Table
 			}
 			
 			Tab_EffectSequence temp							= new Tab_EffectSequence();
-			// Convert.ToSingle parses with the current culture, so a decimal comma or point in the
-			// file must match the machine's locale.
-			temp.m_DelayTime[0]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME1] as string);
-			temp.m_DelayTime[1]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME2] as string);
-			temp.m_DelayTime[2]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME3] as string);
-			temp.m_DelayTime[3]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME4] as string);
+			// Convert.ToSingle parses with the invariant culture, so the file's decimal point reads
+			// the same on every locale.
+			temp.m_DelayTime[0]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME1] as string, CultureInfo.InvariantCulture);
+			temp.m_DelayTime[1]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME2] as string, CultureInfo.InvariantCulture);
+			temp.m_DelayTime[2]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME3] as string, CultureInfo.InvariantCulture);
+			temp.m_DelayTime[3]								= Convert.ToSingle(valuesList[(int)_ID.ID_DELAYTIME4] as string, CultureInfo.InvariantCulture);
 			temp.m_EffectId[0]								= Convert.ToInt32(valuesList[(int)_ID.ID_EFFECTID1] as string);
 			temp.m_EffectId[1]								= Convert.ToInt32(valuesList[(int)_ID.ID_EFFECTID2] as string);
 			temp.m_EffectId[2]								= Convert.ToInt32(valuesList[(int)_ID.ID_EFFECTID3] as string);

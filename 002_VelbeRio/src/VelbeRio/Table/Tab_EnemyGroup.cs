@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Collections;
@@ -170,9 +171,9 @@ namespace VelbeRio.Table
 			temp.m_GroupId							= Convert.ToInt32(valuesList[(int)_ID.ID_GROUP_ID] as string);
 			temp.m_Hero							= Convert.ToInt32(valuesList[(int)_ID.ID_HERO] as string);
 			temp.m_HeroGoFight							= Convert.ToInt32(valuesList[(int)_ID.ID_HEROGOFIGHT] as string);
-			// Parsing follows the current culture's decimal separator.
-			temp.m_Percentage[0]								= Convert.ToSingle(valuesList[(int)_ID.ID_PERCENTAGE_1] as string);
-			temp.m_Percentage[1]								= Convert.ToSingle(valuesList[(int)_ID.ID_PERCENTAGE_2] as string);
+			// Parsing uses the invariant culture's decimal point.
+			temp.m_Percentage[0]								= Convert.ToSingle(valuesList[(int)_ID.ID_PERCENTAGE_1] as string, CultureInfo.InvariantCulture);
+			temp.m_Percentage[1]								= Convert.ToSingle(valuesList[(int)_ID.ID_PERCENTAGE_2] as string, CultureInfo.InvariantCulture);
 			
 			
 			// Duplicate GroupId keys are logged, then Add throws.

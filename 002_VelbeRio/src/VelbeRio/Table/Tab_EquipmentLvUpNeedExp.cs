@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Collections;
@@ -121,20 +122,20 @@ namespace VelbeRio.Table
 			temp.m_RankBaseExp[2]								= Convert.ToInt32(valuesList[(int)_ID.ID_RANKBASEEXP_3] as string);
 			temp.m_RankBaseExp[3]								= Convert.ToInt32(valuesList[(int)_ID.ID_RANKBASEEXP_4] as string);
 			temp.m_RankBaseExp[4]								= Convert.ToInt32(valuesList[(int)_ID.ID_RANKBASEEXP_5] as string);
-			// Ratios are parsed with Convert.ToSingle using the current culture; a locale that
-			// uses a decimal comma misreads "1.5".
-			temp.m_Ratio[0]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_1] as string);
-			temp.m_Ratio[1]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_2] as string);
-			temp.m_Ratio[2]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_3] as string);
-			temp.m_Ratio[3]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_4] as string);
-			temp.m_Ratio[4]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_5] as string);
-			temp.m_Ratio[5]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_6] as string);
-			temp.m_Ratio[6]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_7] as string);
-			temp.m_Ratio[7]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_8] as string);
-			temp.m_Ratio[8]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_9] as string);
-			temp.m_Ratio[9]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_10] as string);
-			temp.m_Ratio[10]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_11] as string);
-			temp.m_Ratio[11]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_12] as string);
+			// Ratios are parsed with Convert.ToSingle using the invariant culture, so "1.5" reads
+			// the same on every locale.
+			temp.m_Ratio[0]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_1] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[1]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_2] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[2]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_3] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[3]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_4] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[4]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_5] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[5]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_6] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[6]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_7] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[7]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_8] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[8]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_9] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[9]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_10] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[10]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_11] as string, CultureInfo.InvariantCulture);
+			temp.m_Ratio[11]								= Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_12] as string, CultureInfo.InvariantCulture);
 			
 			
 			// A duplicate key is logged, and Add then throws for it.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace VelbeRio.Table
@@ -81,20 +82,20 @@ namespace VelbeRio.Table
 			kIntence.m_RankBaseExp[2] = System.Convert.ToInt32(valuesList[(int)_ID.ID_RANKBASEEXP_3] as string);
 			kIntence.m_RankBaseExp[3] = System.Convert.ToInt32(valuesList[(int)_ID.ID_RANKBASEEXP_4] as string);
 			kIntence.m_RankBaseExp[4] = System.Convert.ToInt32(valuesList[(int)_ID.ID_RANKBASEEXP_5] as string);
-			// Convert.ToSingle parses with the current culture, so a decimal separator in the data
-			// must match the device locale.
-			kIntence.m_Ratio[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_1] as string);
-			kIntence.m_Ratio[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_2] as string);
-			kIntence.m_Ratio[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_3] as string);
-			kIntence.m_Ratio[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_4] as string);
-			kIntence.m_Ratio[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_5] as string);
-			kIntence.m_Ratio[5] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_6] as string);
-			kIntence.m_Ratio[6] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_7] as string);
-			kIntence.m_Ratio[7] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_8] as string);
-			kIntence.m_Ratio[8] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_9] as string);
-			kIntence.m_Ratio[9] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_10] as string);
-			kIntence.m_Ratio[10] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_11] as string);
-			kIntence.m_Ratio[11] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_12] as string);
+			// Convert.ToSingle parses with the invariant culture, so the data's decimal point reads
+			// the same on every device locale.
+			kIntence.m_Ratio[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_1] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_2] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_3] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_4] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_5] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[5] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_6] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[6] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_7] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[7] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_8] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[8] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_9] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[9] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_10] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[10] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_11] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Ratio[11] = System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO_12] as string, CultureInfo.InvariantCulture);
 			
 
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace VelbeRio.Table
@@ -85,20 +86,20 @@ namespace VelbeRio.Table
 			kIntence.m_LotteryPackage[6] = System.Convert.ToInt32(valuesList[(int)_ID.ID_LOTTERYPACKAGE_7] as string);
 			kIntence.m_LotteryPackage[7] = System.Convert.ToInt32(valuesList[(int)_ID.ID_LOTTERYPACKAGE_8] as string);
 			kIntence.m_LotteryPackage[8] = System.Convert.ToInt32(valuesList[(int)_ID.ID_LOTTERYPACKAGE_9] as string);
-			kIntence.m_Multiplier[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_MULTIPLIER_1] as string);
-			kIntence.m_Multiplier[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_MULTIPLIER_2] as string);
-			kIntence.m_Multiplier[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_MULTIPLIER_3] as string);
-			// Convert.ToSingle uses the current culture, so decimal text depends on the device
-			// locale.
-			kIntence.m_Pro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_1] as string);
-			kIntence.m_Pro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_2] as string);
-			kIntence.m_Pro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_3] as string);
-			kIntence.m_Pro[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_4] as string);
-			kIntence.m_Pro[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_5] as string);
-			kIntence.m_Pro[5] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_6] as string);
-			kIntence.m_Pro[6] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_7] as string);
-			kIntence.m_Pro[7] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_8] as string);
-			kIntence.m_Pro[8] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_9] as string);
+			kIntence.m_Multiplier[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_MULTIPLIER_1] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Multiplier[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_MULTIPLIER_2] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Multiplier[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_MULTIPLIER_3] as string, CultureInfo.InvariantCulture);
+			// Convert.ToSingle uses the invariant culture, so decimal text does not depend on the
+			// device locale.
+			kIntence.m_Pro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_1] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_2] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_3] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_4] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_5] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[5] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_6] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[6] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_7] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[7] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_8] as string, CultureInfo.InvariantCulture);
+			kIntence.m_Pro[8] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PRO_9] as string, CultureInfo.InvariantCulture);
 			
 
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace VelbeRio.Table
@@ -103,19 +104,19 @@ namespace VelbeRio.Table
 			// so the order has no effect.
 			kIntence.m_ActorPrefab[0] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ACTORPREFAB_1] as string);
 			kIntence.m_ActorPrefab[1] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ACTORPREFAB_2] as string);
-			kIntence.m_BOSSPro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_1] as string);
-			kIntence.m_BOSSPro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_2] as string);
-			kIntence.m_BOSSPro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_3] as string);
-			kIntence.m_BOSSPro[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_4] as string);
-			kIntence.m_BOSSPro[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_5] as string);
+			kIntence.m_BOSSPro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_1] as string, CultureInfo.InvariantCulture);
+			kIntence.m_BOSSPro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_2] as string, CultureInfo.InvariantCulture);
+			kIntence.m_BOSSPro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_3] as string, CultureInfo.InvariantCulture);
+			kIntence.m_BOSSPro[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_4] as string, CultureInfo.InvariantCulture);
+			kIntence.m_BOSSPro[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_BOSSPRO_5] as string, CultureInfo.InvariantCulture);
 			// DropShow stays as raw text and is the only string field; it is null if the cell is
 			// not a string.
 			kIntence.m_DropShow = valuesList[(int)_ID.ID_DROPSHOW] as string;
-			kIntence.m_ElitePro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_1] as string);
-			kIntence.m_ElitePro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_2] as string);
-			kIntence.m_ElitePro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_3] as string);
-			kIntence.m_ElitePro[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_4] as string);
-			kIntence.m_ElitePro[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_5] as string);
+			kIntence.m_ElitePro[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_1] as string, CultureInfo.InvariantCulture);
+			kIntence.m_ElitePro[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_2] as string, CultureInfo.InvariantCulture);
+			kIntence.m_ElitePro[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_3] as string, CultureInfo.InvariantCulture);
+			kIntence.m_ElitePro[3] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_4] as string, CultureInfo.InvariantCulture);
+			kIntence.m_ElitePro[4] = System.Convert.ToSingle(valuesList[(int)_ID.ID_ELITEPRO_5] as string, CultureInfo.InvariantCulture);
 			kIntence.m_Elite[0] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ELITE_1] as string);
 			kIntence.m_Elite[1] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ELITE_2] as string);
 			kIntence.m_Elite[2] = System.Convert.ToInt32(valuesList[(int)_ID.ID_ELITE_3] as string);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace VelbeRio.Table
 {
@@ -525,10 +526,9 @@ namespace VelbeRio.Table
 			_t1.m_FogColorB = System.Convert.ToInt32(valuesList[(int)_ID.ID_FOGCOLOR_B] as string);
 			_t1.m_FogColorG = System.Convert.ToInt32(valuesList[(int)_ID.ID_FOGCOLOR_G] as string);
 			_t1.m_FogColorR = System.Convert.ToInt32(valuesList[(int)_ID.ID_FOGCOLOR_R] as string);
-			// Convert.ToSingle parses using the current culture. A density written with a dot as
-			// the decimal separator may therefore fail to parse, or parse differently, on a
-			// machine whose locale uses a comma.
-			_t1.m_FogDensity = System.Convert.ToSingle(valuesList[(int)_ID.ID_FOGDENSITY] as string);
+			// Convert.ToSingle parses using the invariant culture, so a density written with a dot
+			// as the decimal separator parses the same on every machine.
+			_t1.m_FogDensity = System.Convert.ToSingle(valuesList[(int)_ID.ID_FOGDENSITY] as string, CultureInfo.InvariantCulture);
 			_t1.m_FogMode = System.Convert.ToInt32(valuesList[(int)_ID.ID_FOGMODE] as string);
 			_t1.m_ID = System.Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
 			_t1.m_LinearFogEnd = System.Convert.ToInt32(valuesList[(int)_ID.ID_LINEAR_FOGEND] as string);

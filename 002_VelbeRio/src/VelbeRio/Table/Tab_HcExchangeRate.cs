@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -58,9 +59,9 @@ public class Tab_HcExchangeRate
 		
 		Tab_HcExchangeRate _obj = new Tab_HcExchangeRate();
 
-		// Convert.ToSingle parses with the current culture. Under a culture that uses a decimal
-		// comma, "1.5" may be read differently or may throw. A null cell gives 0.
-		_obj.m_ExchangeRate = Convert.ToSingle(valuesList[(int)_ID.ID_EXCHANGERATE] as string);
+		// Convert.ToSingle parses with the invariant culture, so "1.5" reads the same on every
+		// locale. A null cell gives 0.
+		_obj.m_ExchangeRate = Convert.ToSingle(valuesList[(int)_ID.ID_EXCHANGERATE] as string, CultureInfo.InvariantCulture);
 		_obj.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
 
 		// A duplicate key is logged, and then Add throws ArgumentException.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -83,7 +84,7 @@ public class Tab_HeroLimitPowerCost
 
 
 	/// <summary>
-	/// The float chances are parsed with the current culture, and a null cell becomes 0. Nothing
+	/// The float chances are parsed with the invariant culture, and a null cell becomes 0. Nothing
 	/// here checks the range of the chances or their sum.
 	/// </summary>
 	public static void SerializableTable (ArrayList valuesList, int nkey, Dictionary<int, object> _object)
@@ -98,10 +99,10 @@ public class Tab_HeroLimitPowerCost
 		_obj.m_CostCion[(int)2] = Convert.ToInt32(valuesList[(int)_ID.ID_COSTCION_3] as string);
 		_obj.m_CostCion[(int)3] = Convert.ToInt32(valuesList[(int)_ID.ID_COSTCION_4] as string);
 		_obj.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
-		_obj.m_Pro[(int)0] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_1] as string);
-		_obj.m_Pro[(int)1] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_2] as string);
-		_obj.m_Pro[(int)2] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_3] as string);
-		_obj.m_Pro[(int)3] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_4] as string);
+		_obj.m_Pro[(int)0] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_1] as string, CultureInfo.InvariantCulture);
+		_obj.m_Pro[(int)1] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_2] as string, CultureInfo.InvariantCulture);
+		_obj.m_Pro[(int)2] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_3] as string, CultureInfo.InvariantCulture);
+		_obj.m_Pro[(int)3] = Convert.ToSingle(valuesList[(int)_ID.ID_PRO_4] as string, CultureInfo.InvariantCulture);
 
 		// A duplicate key is logged, and then Add throws ArgumentException.
 		if (_object.ContainsKey(nkey))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Resources;
@@ -81,16 +82,16 @@ public class Tab_HeroRecruitQuality
 
 		Tab_HeroRecruitQuality tableItem = new Tab_HeroRecruitQuality();
 
-		// Convert.ToSingle parses with the current culture, so a decimal rate such as 0.25 depends
-		// on the device locale using a dot separator.
-		tableItem.m_BlueRate = Convert.ToSingle( valuesList[(int)_ID.ID_BLUE_RATE] as string );
+		// Convert.ToSingle parses with the invariant culture, so a decimal rate such as 0.25 reads
+		// the same whatever the device locale.
+		tableItem.m_BlueRate = Convert.ToSingle( valuesList[(int)_ID.ID_BLUE_RATE] as string, CultureInfo.InvariantCulture );
 		tableItem.m_ButtonID = Convert.ToInt32( valuesList[(int)_ID.ID_BUTTON_ID] as string );
-		tableItem.m_GoldRate = Convert.ToSingle( valuesList[(int)_ID.ID_GOLD_RATE] as string );
+		tableItem.m_GoldRate = Convert.ToSingle( valuesList[(int)_ID.ID_GOLD_RATE] as string, CultureInfo.InvariantCulture );
 		tableItem.m_HCPrice = Convert.ToInt32( valuesList[(int)_ID.ID_HC_PRICE] as string );
-		tableItem.m_PurpleRate = Convert.ToSingle( valuesList[(int)_ID.ID_PURPLE_RATE] as string );
+		tableItem.m_PurpleRate = Convert.ToSingle( valuesList[(int)_ID.ID_PURPLE_RATE] as string, CultureInfo.InvariantCulture );
 		tableItem.m_SCPrice = Convert.ToInt32( valuesList[(int)_ID.ID_SC_PRICE] as string );
-		tableItem.m_WaitTime = Convert.ToSingle( valuesList[(int)_ID.ID_WAIT_TIME] as string );
-		tableItem.m_WhiteRate = Convert.ToSingle( valuesList[(int)_ID.ID_WHITE_RATE] as string );
+		tableItem.m_WaitTime = Convert.ToSingle( valuesList[(int)_ID.ID_WAIT_TIME] as string, CultureInfo.InvariantCulture );
+		tableItem.m_WhiteRate = Convert.ToSingle( valuesList[(int)_ID.ID_WHITE_RATE] as string, CultureInfo.InvariantCulture );
 
 		// A duplicate key is logged first, then Dictionary.Add throws ArgumentException for it.
 		if (_object.ContainsKey(nkey)) { Debug.Log(nkey.ToString());}

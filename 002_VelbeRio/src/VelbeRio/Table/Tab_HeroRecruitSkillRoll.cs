@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Resources;
@@ -83,7 +84,7 @@ public class Tab_HeroRecruitSkillRoll
 
 		Tab_HeroRecruitSkillRoll tableItem = new Tab_HeroRecruitSkillRoll();
 
-		tableItem.m_AutoSkillRollRate = Convert.ToSingle( valuesList[(int)_ID.ID_AUTOSKILL_ROLL_RATE] as string );
+		tableItem.m_AutoSkillRollRate = Convert.ToSingle( valuesList[(int)_ID.ID_AUTOSKILL_ROLL_RATE] as string, CultureInfo.InvariantCulture );
 		tableItem.m_AutoSkillRollTime = Convert.ToInt32( valuesList[(int)_ID.ID_AUTOSKILL_ROLL_TIME] as string );
 		tableItem.m_HeroIconFrame = Convert.ToInt32( valuesList[(int)_ID.ID_HERO_ICON_FRAME] as string );
 		// The string columns are stored without parsing, so an empty cell stays an empty string.
@@ -91,7 +92,7 @@ public class Tab_HeroRecruitSkillRoll
 		tableItem.m_ID = Convert.ToInt32( valuesList[(int)_ID.ID_ID] as string );
 		tableItem.m_Quality = valuesList[(int)_ID.ID_QUALITY] as string;
 		tableItem.m_TiggerSkillRollTime = Convert.ToInt32( valuesList[(int)_ID.ID_TIGGERSKILL_ROLL_TIME] as string );
-		tableItem.m_TriggerSkillRollRate = Convert.ToSingle( valuesList[(int)_ID.ID_TRIGGERSKILL_ROLL_RATE] as string );
+		tableItem.m_TriggerSkillRollRate = Convert.ToSingle( valuesList[(int)_ID.ID_TRIGGERSKILL_ROLL_RATE] as string, CultureInfo.InvariantCulture );
 
 		// A repeated key is logged, and the Add below then throws on it.
 		if (_object.ContainsKey(nkey)) { Debug.Log(nkey.ToString());}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Resources;
@@ -306,11 +307,11 @@ public class Tab_Item
 		tableItem.m_EquipEffectPro[2] = Convert.ToInt32( valuesList[(int)_ID.ID_EQUIPEFFECTPRO_3] as string );
 		tableItem.m_EquipEffectType = Convert.ToInt32( valuesList[(int)_ID.ID_EQUIPEFFECTTYPE] as string );
 		tableItem.m_Explain = Convert.ToInt32( valuesList[(int)_ID.ID_EXPLAIN] as string );
-		// ExplainPar and IAPExchange parse as floats in the current culture, while every other
+		// ExplainPar and IAPExchange parse as floats in the invariant culture, while every other
 		// numeric column parses as Int32.
-		tableItem.m_ExplainPar[0] = Convert.ToSingle( valuesList[(int)_ID.ID_EXPLAINPAR_1] as string );
-		tableItem.m_ExplainPar[1] = Convert.ToSingle( valuesList[(int)_ID.ID_EXPLAINPAR_2] as string );
-		tableItem.m_ExplainPar[2] = Convert.ToSingle( valuesList[(int)_ID.ID_EXPLAINPAR_3] as string );
+		tableItem.m_ExplainPar[0] = Convert.ToSingle( valuesList[(int)_ID.ID_EXPLAINPAR_1] as string, CultureInfo.InvariantCulture );
+		tableItem.m_ExplainPar[1] = Convert.ToSingle( valuesList[(int)_ID.ID_EXPLAINPAR_2] as string, CultureInfo.InvariantCulture );
+		tableItem.m_ExplainPar[2] = Convert.ToSingle( valuesList[(int)_ID.ID_EXPLAINPAR_3] as string, CultureInfo.InvariantCulture );
 		tableItem.m_GetNeedItem[0] = Convert.ToInt32( valuesList[(int)_ID.ID_GETNEEDITEM_1] as string );
 		tableItem.m_GetNeedItem[1] = Convert.ToInt32( valuesList[(int)_ID.ID_GETNEEDITEM_2] as string );
 		tableItem.m_GetNeedRes[0] = Convert.ToInt32( valuesList[(int)_ID.ID_GETNEEDRES_1] as string );
@@ -321,7 +322,7 @@ public class Tab_Item
 		tableItem.m_HabitatMap = valuesList[(int)_ID.ID_HABITATMAP] as string;
 		tableItem.m_HaveIcon = Convert.ToInt32( valuesList[(int)_ID.ID_HAVEICON] as string );
 		tableItem.m_HoldLimit = Convert.ToInt32( valuesList[(int)_ID.ID_HOLDLIMIT] as string );
-		tableItem.m_IAPExchange = Convert.ToSingle( valuesList[(int)_ID.ID_IAPEXCHANGE] as string );
+		tableItem.m_IAPExchange = Convert.ToSingle( valuesList[(int)_ID.ID_IAPEXCHANGE] as string, CultureInfo.InvariantCulture );
 		tableItem.m_ID = Convert.ToInt32( valuesList[(int)_ID.ID_ID] as string );
 		tableItem.m_ItemNextLv = Convert.ToInt32( valuesList[(int)_ID.ID_ITEMNEXTLV] as string );
 		tableItem.m_ItemNumber[0] = Convert.ToInt32( valuesList[(int)_ID.ID_ITEMNUMBER_1] as string );

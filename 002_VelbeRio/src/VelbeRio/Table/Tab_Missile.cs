@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -133,13 +134,13 @@ namespace VelbeRio.Table
 			// true/false.
 			insData.m_IsReboundShot = System.Convert.ToInt32(valuesList[(int)_ID.ID_ISREBOUNDSHOT] as string);
 			insData.m_MovePath = System.Convert.ToInt32(valuesList[(int)_ID.ID_MOVEPATH] as string);
-			// Convert.ToSingle uses the current culture. Under a comma-decimal culture, "1.5" does
-			// not parse as 1.5.
-			insData.m_Param[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PARAM1] as string);
-			insData.m_Param[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PARAM2] as string);
-			insData.m_Param[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PARAM3] as string);
+			// Convert.ToSingle uses the invariant culture, so "1.5" parses as 1.5 under every
+			// culture.
+			insData.m_Param[0] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PARAM1] as string, CultureInfo.InvariantCulture);
+			insData.m_Param[1] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PARAM2] as string, CultureInfo.InvariantCulture);
+			insData.m_Param[2] = System.Convert.ToSingle(valuesList[(int)_ID.ID_PARAM3] as string, CultureInfo.InvariantCulture);
 			insData.m_Penetrate = System.Convert.ToInt32(valuesList[(int)_ID.ID_PENETRATE] as string);
-			insData.m_Radius = System.Convert.ToSingle(valuesList[(int)_ID.ID_RADIUS] as string);
+			insData.m_Radius = System.Convert.ToSingle(valuesList[(int)_ID.ID_RADIUS] as string, CultureInfo.InvariantCulture);
 			insData.m_ReboundBehavior = System.Convert.ToInt32(valuesList[(int)_ID.ID_REBOUNDBEHAVIOR] as string);
 			insData.m_ReboundCount = System.Convert.ToInt32(valuesList[(int)_ID.ID_REBOUNDCOUNT] as string);
 			// Add throws on a repeated key. The key is logged first.

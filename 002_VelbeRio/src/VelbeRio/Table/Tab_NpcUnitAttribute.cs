@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,9 +78,8 @@ namespace VelbeRio.Table
 		}
 
 		/// <summary>
-		/// Requires at least 9 columns. The ratios use Convert.ToSingle, which follows the current
-		/// culture's decimal separator, so "1.5" can fail or misparse under a culture that uses a
-		/// comma.
+		/// Requires at least 9 columns. The ratios use Convert.ToSingle with the invariant culture,
+		/// so "1.5" reads the same under every culture.
 		/// </summary>
 		public static void SerializableTable( ArrayList valuesList, int nkey, Dictionary<int, object> _object )
 		{
@@ -93,12 +93,12 @@ namespace VelbeRio.Table
 			_obj.m_BaseHp = Convert.ToInt32(valuesList[(int)_ID.ID_BASEHP] as string);
 			_obj.m_BasePower = Convert.ToInt32(valuesList[(int)_ID.ID_BASEPOWER] as string);
 			// A null cell parses to 0 and a blank cell throws, as with the integer columns.
-			_obj.m_ER = Convert.ToSingle(valuesList[(int)_ID.ID_ER] as string);
-			_obj.m_HeroR = Convert.ToSingle(valuesList[(int)_ID.ID_HEROR] as string);
+			_obj.m_ER = Convert.ToSingle(valuesList[(int)_ID.ID_ER] as string, CultureInfo.InvariantCulture);
+			_obj.m_HeroR = Convert.ToSingle(valuesList[(int)_ID.ID_HEROR] as string, CultureInfo.InvariantCulture);
 			_obj.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
-			_obj.m_SR = Convert.ToSingle(valuesList[(int)_ID.ID_SR] as string);
-			_obj.m_TSR = Convert.ToSingle(valuesList[(int)_ID.ID_TSR] as string);
-			_obj.m_TroopR = Convert.ToSingle(valuesList[(int)_ID.ID_TROOPR] as string);
+			_obj.m_SR = Convert.ToSingle(valuesList[(int)_ID.ID_SR] as string, CultureInfo.InvariantCulture);
+			_obj.m_TSR = Convert.ToSingle(valuesList[(int)_ID.ID_TSR] as string, CultureInfo.InvariantCulture);
+			_obj.m_TroopR = Convert.ToSingle(valuesList[(int)_ID.ID_TROOPR] as string, CultureInfo.InvariantCulture);
 			// On a duplicate key, the key is logged and then Add throws.
 			if ( _object.ContainsKey( nkey ) )
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -208,8 +209,8 @@ namespace VelbeRio.Table
 			_obj.m_CommondSkillLv = Convert.ToInt32(valuesList[(int)_ID.ID_COMMONDSKILLLV] as string);
 			_obj.m_DBSaveID = Convert.ToInt32(valuesList[(int)_ID.ID_DBSAVEID] as string);
 			_obj.m_HpBarType = Convert.ToInt32(valuesList[(int)_ID.ID_HPBARTYPE] as string);
-			// The culture-dependent decimal parsing also applies to PowerCoefficient below.
-			_obj.m_HpCoefficient = Convert.ToSingle(valuesList[(int)_ID.ID_HPCOEFFICIENT] as string);
+			// The invariant-culture decimal parsing also applies to PowerCoefficient below.
+			_obj.m_HpCoefficient = Convert.ToSingle(valuesList[(int)_ID.ID_HPCOEFFICIENT] as string, CultureInfo.InvariantCulture);
 			_obj.m_HpExtraLv = Convert.ToInt32(valuesList[(int)_ID.ID_HPEXTRALV] as string);
 			_obj.m_HpLvLimit = Convert.ToInt32(valuesList[(int)_ID.ID_HPLVLIMIT] as string);
 			_obj.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
@@ -218,7 +219,7 @@ namespace VelbeRio.Table
 			_obj.m_PassiveSkillLv = Convert.ToInt32(valuesList[(int)_ID.ID_PASSIVESKILLLV] as string);
 			_obj.m_Point = Convert.ToInt32(valuesList[(int)_ID.ID_POINT] as string);
 			_obj.m_Portrait = Convert.ToInt32(valuesList[(int)_ID.ID_PORTRAIT] as string);
-			_obj.m_PowerCoefficient = Convert.ToSingle(valuesList[(int)_ID.ID_POWERCOEFFICIENT] as string);
+			_obj.m_PowerCoefficient = Convert.ToSingle(valuesList[(int)_ID.ID_POWERCOEFFICIENT] as string, CultureInfo.InvariantCulture);
 			_obj.m_PowerExtraLv = Convert.ToInt32(valuesList[(int)_ID.ID_POWEREXTRALV] as string);
 			_obj.m_PowerLvLimit = Convert.ToInt32(valuesList[(int)_ID.ID_POWERLVLIMIT] as string);
 			_obj.m_Prefab = valuesList[(int)_ID.ID_PREFAB] as string;

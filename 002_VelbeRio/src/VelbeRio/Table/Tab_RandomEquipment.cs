@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
@@ -59,7 +60,7 @@ namespace VelbeRio.Table
         private int m_ID;
         private int m_PowerAdjust;
         /// <summary>
-        /// The only float column. It is parsed with Convert.ToSingle, which follows the current
+        /// The only float column. It is parsed with Convert.ToSingle, which uses the invariant
         /// culture's decimal separator.
         /// </summary>
         private float[] m_RankGetSkillPro = new float[5];
@@ -203,12 +204,12 @@ namespace VelbeRio.Table
             _insTable.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
             _insTable.m_PowerAdjust = Convert.ToInt32(valuesList[(int)_ID.ID_POWERADJUST] as string);
 
-            // A null cell becomes 0f. Text that does not parse in the current culture throws.
-            _insTable.m_RankGetSkillPro[0] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_1] as string);
-            _insTable.m_RankGetSkillPro[1] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_2] as string);
-            _insTable.m_RankGetSkillPro[2] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_3] as string);
-            _insTable.m_RankGetSkillPro[3] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_4] as string);
-            _insTable.m_RankGetSkillPro[4] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_5] as string);
+            // A null cell becomes 0f. Text that does not parse in the invariant culture throws.
+            _insTable.m_RankGetSkillPro[0] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_1] as string, CultureInfo.InvariantCulture);
+            _insTable.m_RankGetSkillPro[1] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_2] as string, CultureInfo.InvariantCulture);
+            _insTable.m_RankGetSkillPro[2] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_3] as string, CultureInfo.InvariantCulture);
+            _insTable.m_RankGetSkillPro[3] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_4] as string, CultureInfo.InvariantCulture);
+            _insTable.m_RankGetSkillPro[4] = Convert.ToSingle(valuesList[(int)_ID.ID_RANKGETSKILLPRO_5] as string, CultureInfo.InvariantCulture);
 
             _insTable.m_RankWeight[0] = Convert.ToInt32(valuesList[(int)_ID.ID_RANKWEIGHT_1] as string);
             _insTable.m_RankWeight[1] = Convert.ToInt32(valuesList[(int)_ID.ID_RANKWEIGHT_2] as string);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -222,14 +223,14 @@ namespace VelbeRio.Table
 			tab_ReinforcedItem.m_IAPReinforced = Convert.ToInt32(valuesList[30] as string);
 			tab_ReinforcedItem.m_ID = Convert.ToInt32(valuesList[0] as string);
 			tab_ReinforcedItem.m_MainItem = Convert.ToInt32(valuesList[2] as string);
-			// Convert.ToSingle parses using the current culture, so a decimal separator that does
-			// not match the culture may throw or misread.
-			tab_ReinforcedItem.m_SuccessRate[0] = Convert.ToSingle(valuesList[6] as string);
-			tab_ReinforcedItem.m_SuccessRate[1] = Convert.ToSingle(valuesList[10] as string);
-			tab_ReinforcedItem.m_SuccessRate[2] = Convert.ToSingle(valuesList[14] as string);
-			tab_ReinforcedItem.m_SuccessRate[3] = Convert.ToSingle(valuesList[18] as string);
-			tab_ReinforcedItem.m_SuccessRate[4] = Convert.ToSingle(valuesList[22] as string);
-			tab_ReinforcedItem.m_SuccessRate[5] = Convert.ToSingle(valuesList[26] as string);
+			// Convert.ToSingle parses using the invariant culture, so the file's decimal point reads
+			// the same on every locale.
+			tab_ReinforcedItem.m_SuccessRate[0] = Convert.ToSingle(valuesList[6] as string, CultureInfo.InvariantCulture);
+			tab_ReinforcedItem.m_SuccessRate[1] = Convert.ToSingle(valuesList[10] as string, CultureInfo.InvariantCulture);
+			tab_ReinforcedItem.m_SuccessRate[2] = Convert.ToSingle(valuesList[14] as string, CultureInfo.InvariantCulture);
+			tab_ReinforcedItem.m_SuccessRate[3] = Convert.ToSingle(valuesList[18] as string, CultureInfo.InvariantCulture);
+			tab_ReinforcedItem.m_SuccessRate[4] = Convert.ToSingle(valuesList[22] as string, CultureInfo.InvariantCulture);
+			tab_ReinforcedItem.m_SuccessRate[5] = Convert.ToSingle(valuesList[26] as string, CultureInfo.InvariantCulture);
 			tab_ReinforcedItem.m_SuiteVoidIcon = Convert.ToInt32(valuesList[3] as string);
 			tab_ReinforcedItem.m_TargetItem[0] = Convert.ToInt32(valuesList[7] as string);
 			tab_ReinforcedItem.m_TargetItem[1] = Convert.ToInt32(valuesList[11] as string);

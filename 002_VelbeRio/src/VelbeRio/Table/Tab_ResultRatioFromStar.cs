@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic; 
 using VelbeRio.Table;
@@ -72,9 +73,9 @@ namespace VelbeRio.Table
 		}
 		Tab_ResultRatioFromStar _var = new Tab_ResultRatioFromStar();
 		_var.m_ID= System.Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
-		// Parsed with the current culture, so "1.5" can fail or misparse where the decimal
+		// Parsed with the invariant culture, so "1.5" reads the same where the locale's decimal
 		// separator is a comma.
-		_var.m_Ratio= System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO] as string);
+		_var.m_Ratio= System.Convert.ToSingle(valuesList[(int)_ID.ID_RATIO] as string, CultureInfo.InvariantCulture);
 		// A duplicate key is logged, then Add throws.
 		if (_object.ContainsKey(nkey))
 		{

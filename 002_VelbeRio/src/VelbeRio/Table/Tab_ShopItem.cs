@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -100,14 +101,14 @@ namespace VelbeRio.Table
                 throw TableException.ErrorReader("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), (int)_ID.MAX_RECORD, valuesList.Count);
             }
             var instance = new Tab_ShopItem();
-            // The four float columns use Convert.ToSingle with the current culture. Changing the
-            // locale can change how "1.5" parses.
-            instance.m_FixSellNum = Convert.ToSingle(valuesList[(int)_ID.ID_FIXSELLNUM] as string);
-            instance.m_FixSellPrice = Convert.ToSingle(valuesList[(int)_ID.ID_FIXSELLPRICE] as string);
+            // The four float columns use Convert.ToSingle with the invariant culture, so the locale
+            // does not change how "1.5" parses.
+            instance.m_FixSellNum = Convert.ToSingle(valuesList[(int)_ID.ID_FIXSELLNUM] as string, CultureInfo.InvariantCulture);
+            instance.m_FixSellPrice = Convert.ToSingle(valuesList[(int)_ID.ID_FIXSELLPRICE] as string, CultureInfo.InvariantCulture);
             instance.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
             instance.m_ItemType = Convert.ToInt32(valuesList[(int)_ID.ID_ITEMTYPE] as string);
-            instance.m_SellNum = Convert.ToSingle(valuesList[(int)_ID.ID_SELLNUM] as string);
-            instance.m_SellPrice = Convert.ToSingle(valuesList[(int)_ID.ID_SELLPRICE] as string);
+            instance.m_SellNum = Convert.ToSingle(valuesList[(int)_ID.ID_SELLNUM] as string, CultureInfo.InvariantCulture);
+            instance.m_SellPrice = Convert.ToSingle(valuesList[(int)_ID.ID_SELLPRICE] as string, CultureInfo.InvariantCulture);
             // A duplicate key is only logged. Add then throws ArgumentException.
             if (_object.ContainsKey(nkey))
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -131,12 +132,12 @@ namespace VelbeRio.Table
             instance.m_Damp = Convert.ToInt32(valuesList[(int)_ID.ID_DAMP] as string);
             instance.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
             instance.m_MotionCurveType = Convert.ToInt32(valuesList[(int)_ID.ID_MOTIONCURVETYPE] as string);
-            // The float columns are parsed with the current culture by Convert.ToSingle.
-            instance.m_MoveSpeed = Convert.ToSingle(valuesList[(int)_ID.ID_MOVESPEED] as string);
+            // The float columns are parsed with the invariant culture by Convert.ToSingle.
+            instance.m_MoveSpeed = Convert.ToSingle(valuesList[(int)_ID.ID_MOVESPEED] as string, CultureInfo.InvariantCulture);
             instance.m_MoveType = Convert.ToInt32(valuesList[(int)_ID.ID_MOVETYPE] as string);
             // Name is kept as text. A non-string cell yields null.
             instance.m_Name = valuesList[(int)_ID.ID_NAME] as string;
-            instance.m_Rate = Convert.ToSingle(valuesList[(int)_ID.ID_RATE] as string);
+            instance.m_Rate = Convert.ToSingle(valuesList[(int)_ID.ID_RATE] as string, CultureInfo.InvariantCulture);
             instance.m_TargetLock = Convert.ToInt32(valuesList[(int)_ID.ID_TARGETLOCK] as string);
             // A duplicate key is only logged. Add then throws ArgumentException.
             if (_object.ContainsKey(nkey))

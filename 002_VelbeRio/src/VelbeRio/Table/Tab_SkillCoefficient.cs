@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,11 +83,11 @@ namespace VelbeRio.Table
                 throw TableException.ErrorReader("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), (int)_ID.MAX_RECORD, valuesList.Count);
             }
             var instance = new Tab_SkillCoefficient();
-            // Convert.ToSingle uses the current culture. An empty cell throws and aborts the load.
-            instance.m_AutoSkill = Convert.ToSingle(valuesList[(int)_ID.ID_AUTOSKILL] as string);
-            instance.m_CommondSkill = Convert.ToSingle(valuesList[(int)_ID.ID_COMMONDSKILL] as string);
+            // Convert.ToSingle uses the invariant culture. An empty cell throws and aborts the load.
+            instance.m_AutoSkill = Convert.ToSingle(valuesList[(int)_ID.ID_AUTOSKILL] as string, CultureInfo.InvariantCulture);
+            instance.m_CommondSkill = Convert.ToSingle(valuesList[(int)_ID.ID_COMMONDSKILL] as string, CultureInfo.InvariantCulture);
             instance.m_ID = Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);
-            instance.m_PassiveSkill = Convert.ToSingle(valuesList[(int)_ID.ID_PASSIVESKILL] as string);
+            instance.m_PassiveSkill = Convert.ToSingle(valuesList[(int)_ID.ID_PASSIVESKILL] as string, CultureInfo.InvariantCulture);
             // A duplicate key is only logged. Add then throws ArgumentException.
             if (_object.ContainsKey(nkey))
             {

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace VelbeRio.Table
@@ -185,9 +186,9 @@ public class Tab_ToyRefreshSetting
 		_temp.m_LV[27] = System.Convert.ToInt32(valuesList[31] as string);
 		_temp.m_LV[28] = System.Convert.ToInt32(valuesList[32] as string);
 		_temp.m_LV[29] = System.Convert.ToInt32(valuesList[33] as string);
-		// Convert.ToSingle parses with the current culture, so the decimal separator in the file
-		// must match it. A null cell gives 0.
-		_temp.m_RefreshCoefficient = System.Convert.ToSingle(valuesList[2] as string);
+		// Convert.ToSingle parses with the invariant culture, so the file's decimal point reads
+		// the same on every locale. A null cell gives 0.
+		_temp.m_RefreshCoefficient = System.Convert.ToSingle(valuesList[2] as string, CultureInfo.InvariantCulture);
 
 		// A repeated key is logged, and then Add throws ArgumentException.
 		if(_object.ContainsKey(nkey) )

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,14 +83,14 @@ namespace VelbeRio.Table
             // rejected.
             obj.m_EffectPath = valuesList[(int)(_ID.ID_EFFECTPATH)] as string;
             obj.m_ID = System.Convert.ToInt32(valuesList[(int)(_ID.ID_ID)] as string);
-            // Convert.ToSingle parses with the current culture, so the decimal separator in the
-            // file must match it.
-            obj.m_Px = System.Convert.ToSingle(valuesList[(int)(_ID.ID_PX)] as string);
-            obj.m_Py = System.Convert.ToSingle(valuesList[(int)(_ID.ID_PY)] as string);
-            obj.m_Pz = System.Convert.ToSingle(valuesList[(int)(_ID.ID_PZ)] as string);
-            obj.m_Rx = System.Convert.ToSingle(valuesList[(int)(_ID.ID_RX)] as string);
-            obj.m_Ry = System.Convert.ToSingle(valuesList[(int)(_ID.ID_RY)] as string);
-            obj.m_Rz = System.Convert.ToSingle(valuesList[(int)(_ID.ID_RZ)] as string);
+            // Convert.ToSingle parses with the invariant culture, so the file's decimal point reads
+            // the same on every locale.
+            obj.m_Px = System.Convert.ToSingle(valuesList[(int)(_ID.ID_PX)] as string, CultureInfo.InvariantCulture);
+            obj.m_Py = System.Convert.ToSingle(valuesList[(int)(_ID.ID_PY)] as string, CultureInfo.InvariantCulture);
+            obj.m_Pz = System.Convert.ToSingle(valuesList[(int)(_ID.ID_PZ)] as string, CultureInfo.InvariantCulture);
+            obj.m_Rx = System.Convert.ToSingle(valuesList[(int)(_ID.ID_RX)] as string, CultureInfo.InvariantCulture);
+            obj.m_Ry = System.Convert.ToSingle(valuesList[(int)(_ID.ID_RY)] as string, CultureInfo.InvariantCulture);
+            obj.m_Rz = System.Convert.ToSingle(valuesList[(int)(_ID.ID_RZ)] as string, CultureInfo.InvariantCulture);
             // Only logged; the Add below still throws on a duplicate key.
             if (_object.ContainsKey(nkey) == true)
             {

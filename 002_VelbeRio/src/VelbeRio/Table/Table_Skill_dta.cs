@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
@@ -970,21 +971,20 @@ namespace VelbeRio.Table
             }
 				Tab_SkillShape _SkillShape = new Tab_SkillShape();
 					_SkillShape.m_ID = Convert.ToInt32((valuesList[(int)Tab_SkillShape._ID.ID_ID] as string));
-						// Convert.ToSingle with no format provider uses the current culture, so a
-						// decimal point may be read differently on systems that use a comma. A
-						// null value gives 0.
+						// Convert.ToSingle with the invariant culture reads a decimal point the same on
+						// systems that use a comma. A null value gives 0.
 						string sPar1 = valuesList[(int)Tab_SkillShape._ID.ID_PAR_1] as string;
-					_SkillShape.m_Par[0] = Convert.ToSingle(  sPar1  );
+					_SkillShape.m_Par[0] = Convert.ToSingle(  sPar1, CultureInfo.InvariantCulture  );
 						string sPar2 = valuesList[(int)Tab_SkillShape._ID.ID_PAR_2] as string;
-					_SkillShape.m_Par[1] = Convert.ToSingle(  sPar2  );
+					_SkillShape.m_Par[1] = Convert.ToSingle(  sPar2, CultureInfo.InvariantCulture  );
 						string sPar3 = valuesList[(int)Tab_SkillShape._ID.ID_PAR_3] as string;
-					_SkillShape.m_Par[2] = Convert.ToSingle(  sPar3  );
+					_SkillShape.m_Par[2] = Convert.ToSingle(  sPar3, CultureInfo.InvariantCulture  );
 						string sPara1 = valuesList[(int)Tab_SkillShape._ID.ID_PARA1] as string;
-					_SkillShape.m_Para[0] = Convert.ToSingle(  sPara1  );
+					_SkillShape.m_Para[0] = Convert.ToSingle(  sPara1, CultureInfo.InvariantCulture  );
 						string sPara2 = valuesList[(int)Tab_SkillShape._ID.ID_PARA2] as string;
-					_SkillShape.m_Para[1] = Convert.ToSingle(  sPara2  );
+					_SkillShape.m_Para[1] = Convert.ToSingle(  sPara2, CultureInfo.InvariantCulture  );
 						string sPara3 = valuesList[(int)Tab_SkillShape._ID.ID_PARA3] as string;
-					_SkillShape.m_Para[2] = Convert.ToSingle(  sPara3  );
+					_SkillShape.m_Para[2] = Convert.ToSingle(  sPara3, CultureInfo.InvariantCulture  );
 					_SkillShape.m_ShapeType = Convert.ToInt32((valuesList[(int)Tab_SkillShape._ID.ID_SHAPETYPE] as string));
 
             // Only logged; the Add below throws on a duplicate key.
@@ -1219,18 +1219,18 @@ namespace VelbeRio.Table
 					_SuiteItem.m_ItemNumber[4] = Convert.ToInt32(  sItemNumber5  );
 					_SuiteItem.m_MainItem = Convert.ToInt32((valuesList[(int)Tab_SuiteItem._ID.ID_MAINITEM] as string));
 					_SuiteItem.m_NecessaryItemNum = Convert.ToInt32((valuesList[(int)Tab_SuiteItem._ID.ID_NECESSARYITEMNUM] as string));
-						// The rates are parsed with the current culture, the same as the shape
+						// The rates are parsed with the invariant culture, the same as the shape
 						// parameters.
 						string sSuccessRateAdd1 = valuesList[(int)Tab_SuiteItem._ID.ID_SUCCESSRATEADD_1] as string;
-					_SuiteItem.m_SuccessRateAdd[0] = Convert.ToSingle(  sSuccessRateAdd1  );
+					_SuiteItem.m_SuccessRateAdd[0] = Convert.ToSingle(  sSuccessRateAdd1, CultureInfo.InvariantCulture  );
 						string sSuccessRateAdd2 = valuesList[(int)Tab_SuiteItem._ID.ID_SUCCESSRATEADD_2] as string;
-					_SuiteItem.m_SuccessRateAdd[1] = Convert.ToSingle(  sSuccessRateAdd2  );
+					_SuiteItem.m_SuccessRateAdd[1] = Convert.ToSingle(  sSuccessRateAdd2, CultureInfo.InvariantCulture  );
 						string sSuccessRateAdd3 = valuesList[(int)Tab_SuiteItem._ID.ID_SUCCESSRATEADD_3] as string;
-					_SuiteItem.m_SuccessRateAdd[2] = Convert.ToSingle(  sSuccessRateAdd3  );
+					_SuiteItem.m_SuccessRateAdd[2] = Convert.ToSingle(  sSuccessRateAdd3, CultureInfo.InvariantCulture  );
 						string sSuccessRateAdd4 = valuesList[(int)Tab_SuiteItem._ID.ID_SUCCESSRATEADD_4] as string;
-					_SuiteItem.m_SuccessRateAdd[3] = Convert.ToSingle(  sSuccessRateAdd4  );
+					_SuiteItem.m_SuccessRateAdd[3] = Convert.ToSingle(  sSuccessRateAdd4, CultureInfo.InvariantCulture  );
 						string sSuccessRateAdd5 = valuesList[(int)Tab_SuiteItem._ID.ID_SUCCESSRATEADD_5] as string;
-					_SuiteItem.m_SuccessRateAdd[4] = Convert.ToSingle(  sSuccessRateAdd5  );
+					_SuiteItem.m_SuccessRateAdd[4] = Convert.ToSingle(  sSuccessRateAdd5, CultureInfo.InvariantCulture  );
 					_SuiteItem.m_SuiteVoidIcon = Convert.ToInt32((valuesList[(int)Tab_SuiteItem._ID.ID_SUITEVOIDICON] as string));
 					_SuiteItem.m_TargetItem = Convert.ToInt32((valuesList[(int)Tab_SuiteItem._ID.ID_TARGETITEM] as string));
 					_SuiteItem.m_UseResourceNumber = Convert.ToInt32((valuesList[(int)Tab_SuiteItem._ID.ID_USERESOURCENUMBER] as string));

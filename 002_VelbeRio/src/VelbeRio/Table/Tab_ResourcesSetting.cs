@@ -41,8 +41,8 @@ namespace VelbeRio.Table
 		private int 		m_CapacityIcon;		// 容量提升图标ID
 		private int 		m_Effect;		// 特效
 		/// <summary>
-		/// This is the only float in the row. It is parsed with Convert.ToSingle, which follows the
-		/// current culture's decimal separator.
+		/// This is the only float in the row. It is parsed with Convert.ToSingle, which uses the
+		/// invariant culture's decimal separator.
 		/// </summary>
 		private float 		m_ExchangeNumber;		// 兑换参数量
 		private int 		m_ExchangeRes;		// 兑换资源
@@ -129,7 +129,7 @@ namespace VelbeRio.Table
 		_var.m_BonusIcon= System.Convert.ToInt32(valuesList[(int)_ID.ID_BONUSICON] as string);
 		_var.m_CapacityIcon= System.Convert.ToInt32(valuesList[(int)_ID.ID_CAPACITYICON] as string);
 		_var.m_Effect= System.Convert.ToInt32(valuesList[(int)_ID.ID_EFFECT] as string);
-		_var.m_ExchangeNumber= System.Convert.ToSingle(valuesList[(int)_ID.ID_EXCHANGENUMBER] as string);
+		_var.m_ExchangeNumber= System.Convert.ToSingle(valuesList[(int)_ID.ID_EXCHANGENUMBER] as string, System.Globalization.CultureInfo.InvariantCulture);
 		_var.m_ExchangeRes= System.Convert.ToInt32(valuesList[(int)_ID.ID_EXCHANGERES] as string);
 		// Any int field that is not a string becomes 0, and non-numeric text throws.
 		_var.m_ID= System.Convert.ToInt32(valuesList[(int)_ID.ID_ID] as string);

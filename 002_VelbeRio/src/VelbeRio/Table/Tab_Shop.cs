@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace VelbeRio.Table
@@ -183,9 +184,9 @@ namespace VelbeRio.Table
                 throw TableException.ErrorReader("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), (int)_ID.MAX_RECORD, valuesList.Count);
             }
             var instance = new Tab_Shop();
-            // Convert.ToSingle parses with the current culture, so a decimal separator in the file
-            // that does not match the locale throws or misreads.
-            instance.m_BuyCd = Convert.ToSingle(valuesList[(int)_ID.ID_BUYCD] as string);
+            // Convert.ToSingle parses with the invariant culture, so the file's decimal separator
+            // is read the same on every locale.
+            instance.m_BuyCd = Convert.ToSingle(valuesList[(int)_ID.ID_BUYCD] as string, CultureInfo.InvariantCulture);
             instance.m_Class = Convert.ToInt32(valuesList[(int)_ID.ID_CLASS] as string);
             instance.m_Desc = Convert.ToInt32(valuesList[(int)_ID.ID_DESC] as string);
             instance.m_Hot = Convert.ToInt32(valuesList[(int)_ID.ID_HOT] as string);

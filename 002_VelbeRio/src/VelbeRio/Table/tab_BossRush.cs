@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 namespace VelbeRio.Table
 {
@@ -45,8 +46,8 @@ namespace VelbeRio.Table
 			MAX_RECORD,
 		};
 		/// <summary>
-		/// Read with Convert.ToSingle, which parses by the current culture, so a decimal comma or
-		/// point in the file must match that culture.
+		/// Read with Convert.ToSingle using the invariant culture, so the file must use a decimal
+		/// point whatever the device culture.
 		/// </summary>
 		private float m_ArmyNumberRatioBottom;
 		public float ArmyNumberRatioBottom
@@ -263,8 +264,8 @@ namespace VelbeRio.Table
 			// Convert.ToInt32(null) gives 0. An empty or non-numeric string throws
 			// FormatException, and the whole load stops.
 			Tab_BossRush temp = new Tab_BossRush();
-			temp.m_ArmyNumberRatioBottom	= Convert.ToSingle(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_ARMYNUMBERRATIOBOTTOM	 ]	as string);
-			temp.m_ArmyNumberRatioTop	= Convert.ToSingle(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_ARMYNUMBERRATIOTOP	 ]	as string);
+			temp.m_ArmyNumberRatioBottom	= Convert.ToSingle(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_ARMYNUMBERRATIOBOTTOM	 ]	as string, CultureInfo.InvariantCulture);
+			temp.m_ArmyNumberRatioTop	= Convert.ToSingle(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_ARMYNUMBERRATIOTOP	 ]	as string, CultureInfo.InvariantCulture);
 			temp.m_BattleSence	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_BATTLESENCE	 ]	as string);
 			temp.m_BossUnitID	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_BOSSUNITID	 ]	as string);
 			temp.m_ButtonCondition	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_BossRush._ID.ID_BUTTONCONDITION	 ]	as string);

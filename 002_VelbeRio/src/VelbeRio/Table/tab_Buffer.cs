@@ -108,8 +108,8 @@ namespace VelbeRio.Table
 			}
 		}
 		/// <summary>
-		/// Parsed with Convert.ToSingle under the current culture, so the decimal separator in the
-		/// file must match it.
+		/// Parsed with Convert.ToSingle under the invariant culture, so the file must use a point
+		/// as the decimal separator.
 		/// </summary>
 		private float m_BuffTime;
 		public float BuffTime
@@ -287,7 +287,7 @@ namespace VelbeRio.Table
 			temp.m_BuffDestroySuceefullEffect	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_BUFFDESTROYSUCEEFULLEFFECT	 ]	as string);
 			temp.m_BuffEffectType	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_BUFFEFFECTTYPE	 ]	as string);
 			temp.m_BuffGroupID	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_BUFFGROUPID	 ]	as string);
-			temp.m_BuffTime	= Convert.ToSingle(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_BUFFTIME	 ]	as string);
+			temp.m_BuffTime	= Convert.ToSingle(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_BUFFTIME	 ]	as string, System.Globalization.CultureInfo.InvariantCulture);
 			temp.m_BuffType	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_BUFFTYPE	 ]	as string);
 			temp.m_DOTDetonateEffect	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_DOTDETONATEEFFECT	 ]	as string);
 			temp.m_DOTEffect	= Convert.ToInt32(valuesList[ (int)global::VelbeRio.Table.Tab_Buffer._ID.ID_DOTEFFECT	 ]	as string);

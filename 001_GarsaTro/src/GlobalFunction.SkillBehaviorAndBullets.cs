@@ -1299,7 +1299,7 @@ public static partial class GlobalFunction {
 		//类型为对战不需要关闭建筑框
 		if(buildFunction.m_TableData.FunctionID != 75 && buildFunction.m_TableData.FunctionID != 72)
 		{
-			GetUIManager().CloseUI(14, true);
+			GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
 		}
 				
 		//做具体的表格功能

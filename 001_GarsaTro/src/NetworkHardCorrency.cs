@@ -167,11 +167,11 @@ public class NetworkHardCorrency
                 case UIGlobalManager.ExchangeNextOperation.CheckCommand:
                     if (GlobalFunction.CheckSearchCommand())
                     {
-                        GlobalFunction.GetUIManager().SetUIActive(7);
+                        GlobalFunction.GetUIManager().SetUIActive(UIInfo.ERT_SEARCH);
                     }
                     break;
                 case UIGlobalManager.ExchangeNextOperation.ShowRaidSearch:
-                    GlobalFunction.GetUIManager().SetUIActive(7);
+                    GlobalFunction.GetUIManager().SetUIActive(UIInfo.ERT_SEARCH);
                     break;
                 default:
                     break;

@@ -48,7 +48,7 @@ public class NetworkMisc
             anotherInfo.FromSFSObject(dt);
             // UI id 69 is switched off before the lord info is shown; its meaning comes from the
             // UI manager's table.
-            GlobalFunction.GetUIManager().SetUIActive(69, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.Window_HeroAttributeInfo, false, true);
             if (UIHeroInfo.Active != null)
             {
                 // The hero info screen may exist but be hidden, and then the reply is dropped

@@ -910,7 +910,7 @@ public partial class SlgManager : MonoBehaviour
 	#region Other Modes
 	public static void ProcessAncientTowerUIBattleEnd()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(49, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIFeature_Ancient_Tower_Main, false, true);
 	}
 
 	public static void ClearAncientTower()
@@ -935,7 +935,7 @@ public partial class SlgManager : MonoBehaviour
 
 	public static void ProcessLadderUIBattleEnd()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(47, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(UIInfo.Slg_Ladder, false, true);
 	}
 
 	public static bool IsNewCityMap()

@@ -1050,7 +1050,7 @@ public class UIAncientTower : UIControl {
         UITroopControl.DefaultSelectIndex = curSelArmy - 1;
         AncientTowerEnemy ate = LobbyNetworkManager.playerAncientTower.GetEnemyByFloorNum(curSelFloor);
         UITroopControl.CurEnemyRaceID = ate.armyData.m_newHero.Race;
-        GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
         HideArmyRecruit();
     }
 
@@ -1065,7 +1065,7 @@ public class UIAncientTower : UIControl {
         Debug.Log(id);
         HideUI();
         UITroopControl.SetAncientTowerHeroOpen(id);
-        GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
     }
 
     void OnNextFloor()
@@ -1267,7 +1267,7 @@ public class UIAncientTower : UIControl {
 
     void CloseUI()
     {
-        GlobalFunction.GetUIManager().CloseUI(49, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Ancient_Tower_Main, true);
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
 
         if (UiBattleGuide.EntryFormBattleGuild && UiBattleGuide.Active)
@@ -1334,13 +1334,13 @@ public class UIAncientTower : UIControl {
 
     void OpenItemShop()
     {
-        UIManager.Active.SetUIActive(70, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_ITEM_SHOP, false, true);
         HideUI();
     }
 
     void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive(66, false, true);
+        UIManager.Active.SetUIActive(UIInfo.Inside_HeroGeneral_Person, false, true);
         HideUI();
     }
     #endregion

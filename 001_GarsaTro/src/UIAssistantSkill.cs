@@ -748,7 +748,7 @@ public class UIAssistantSkill : UIControl
 
     private void CloseUI()
     {
-        GlobalFunction.GetUIManager().CloseUI(65, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_AssistTool, true);
     }
 
     /// <summary>

@@ -895,7 +895,7 @@ public class UIChannelManager : UIControl
     {
         OnCloseDetailedInfoUI();
         UIGuildManager.startState = UIGuildManager.GuildUiState.Guild_Boss;
-        GlobalFunction.GetUIManager().SetUIActive(40, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_POPUP_GUILD, false, true);
     }
     #endregion
     #region Common method

@@ -113,7 +113,7 @@ public class UIEquipment : UIControl
     void OnBtnClose()
     {
         ShowCheckBox(true);
-        GlobalFunction.GetUIManager().CloseUI(63, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_EQUIPMENT_ENHANCE, true);
         m_isAutoStrengthenAfterRefine = false;
         HideRefiningEffect();
 
@@ -131,7 +131,7 @@ public class UIEquipment : UIControl
     /// </summary>
     void OnSwitchHero()
     {
-        GlobalFunction.GetUIManager().SetUIActive(71, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SelectionHeroOrArmy, false, true);
         UISelectionHeroOrArmy.Active.ShowHeroList();
     }
 

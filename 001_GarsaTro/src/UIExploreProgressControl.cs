@@ -395,7 +395,7 @@ public class UIExploreProgressControl : UIControl {
 	{
 		cancelBtn.SetActive(true);
 		// 20 is the id this screen is closed under in the UI manager.
-		GlobalFunction.GetUIManager().CloseUI(20, true);
+		GlobalFunction.GetUIManager().CloseUI(UIInfo.PVEResultUI, true);
 	}
 	
 	public override void ReleaseUIData ()

@@ -434,7 +434,7 @@ public class UIExtraEnemy : UIControl
 
     private void GoToShopGift()
     {
-        GlobalFunction.GetUIManager().SetUIActive(28, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_TYPE_SECOND, false, true);
         UiShop.Active.ShowPackagePanel(UiShop.Category.Award);
     }
 
@@ -1199,7 +1199,7 @@ public class UIExtraEnemy : UIControl
     private void OnRecruit()
     {
         UITroopControl.DefaultSelectIndex = curSelArmy - 1;
-        GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
         EnableCamera(false);
         HideArmyRecruit();
     }
@@ -1390,13 +1390,13 @@ public class UIExtraEnemy : UIControl
 
     private void OpenItemShop()
     {
-        UIManager.Active.SetUIActive(70, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_ITEM_SHOP, false, true);
         EnableCamera(false);
     }
 
     private void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive(66, false, true);
+        UIManager.Active.SetUIActive(UIInfo.Inside_HeroGeneral_Person, false, true);
         EnableCamera(false);
     }
 

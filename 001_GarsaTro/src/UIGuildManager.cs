@@ -803,7 +803,7 @@ public class UIGuildManager : UIControl
 
     private void OnQuit()
     {
-        GlobalFunction.GetUIManager().CloseUI(40, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_POPUP_GUILD, true);
         UIExtraEnemy.Hide();
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
     }

@@ -422,22 +422,22 @@ public class UIHeroExp : UIControl
     void CloseUI(ActiveAnimation aa)
     {
 
-        UIManager.Active.CloseUI(72, true);
+        UIManager.Active.CloseUI(UIInfo.Hero_Add_Exp_Panel, true);
 
 
     }
     void GoToGacha()
     {
-        GlobalFunction.GetUIManager().CloseUI(72, true);
-        GlobalFunction.GetUIManager().CloseUI(61, true);
-        GlobalFunction.GetUIManager().CloseUI(66, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.Hero_Add_Exp_Panel, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_HeroPanel, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.Inside_HeroGeneral_Person, true);
         GlobalFunction.GetUIManager().SetUIActive(48, false, true);
     }
 
 
     void OnChangeHero()
     {
-        GlobalFunction.GetUIManager().SetUIActive(71, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SelectionHeroOrArmy, false, true);
         UISelectionHeroOrArmy.Active.ShowHeroList();
     }
 
@@ -479,7 +479,7 @@ public class UIHeroExp : UIControl
     }
     void EndExpPotionInfoTutorial()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.ExpPotionInfo);
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.ExpPotionGuide);
     }

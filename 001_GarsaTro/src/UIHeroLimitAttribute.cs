@@ -199,7 +199,7 @@ public class UIHeroLimitAttribute : UIControl
 
     public void OnClose()
     {
-        UIManager.Active.CloseUI(73, true);
+        UIManager.Active.CloseUI(UIInfo.Hero_Limit_Attr_Panel, true);
 
         if (UIHeroPanel.Active != null)
         {
@@ -682,7 +682,7 @@ public class UIHeroLimitAttribute : UIControl
 
     void OnSelectHero()
     {
-        GlobalFunction.GetUIManager().SetUIActive(71, false,true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_SelectionHeroOrArmy, false,true);
         UISelectionHeroOrArmy.Active.ShowHeroList();
     }
 

@@ -548,7 +548,7 @@ public class UIItemShop : UIControl
 
 	private void OnClose()
 	{
-		UIManager.Active.CloseUI(70, true);
+		UIManager.Active.CloseUI(UIInfo.UI_ITEM_SHOP, true);
 		UIAncientTower.RecoveryUI();
 		UIBossRush.RecoveryUI();
 		UIExtraEnemy.EnableCamera(true);

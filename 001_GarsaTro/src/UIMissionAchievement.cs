@@ -71,7 +71,7 @@ public class UIMissionAchievement : UIControl
 
     private void OnQuit()
     {
-        GlobalFunction.GetUIManager().CloseUI(19, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
         if (UITrainControl.Active)
         {
             UITrainControl.Active.EnableCamera(true);

@@ -51,7 +51,7 @@ public class UIPlayerAchievement : UIControl
 
     public void CloseAchievement()
     {
-        GlobalFunction.GetUIManager().CloseUI(19, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
     }
 
     private static void InitDictionary()

@@ -397,25 +397,25 @@ public class UIPlayerMission : UIControl
             case DailyMissionType.DailyAncientTower:
             {
                 ShowAncientTower();
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             }
             case DailyMissionType.DailySkillUpgrade:
                 ShowHero(UIHeroPanel.ArrowType.Skill);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyEquipStrengthen:
                 ShowHero(UIHeroPanel.ArrowType.Equip);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyEquipRefine:
                 ShowHero(UIHeroPanel.ArrowType.Equip);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             // The gacha shortcut only closes this screen and opens nothing.
             case DailyMissionType.DailyGacha:
             {
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             }
             case DailyMissionType.DailyBuildingLevelNum:
@@ -425,26 +425,26 @@ public class UIPlayerMission : UIControl
                     if (UiOrder.Active != null && UiOrder.Active.gameObject.activeInHierarchy)
                         UiOrder.Active.SelectOrderTerritory();
                 }
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyHeroLevelNum:
                 ShowHero(UIHeroPanel.ArrowType.Exp);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyArmyLevelNum:
                 ShowArmy();
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyConsumeItem:
                 ShowBuildingByKind(DataTables.GameConst.TurretBuildingKind);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyResources:
                 if (UiSlgManager.Active && UiSlgManager.Active.gameObject.activeInHierarchy)
                 {
                     UiSlgManager.Active.OpenStore();
                 }
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyGiveCommandPoint:
                 if (UiSlgManager.Active && UiSlgManager.Active.gameObject.activeInHierarchy)
@@ -455,7 +455,7 @@ public class UIPlayerMission : UIControl
                         UiAllyManager.Active.OpenAllyList();
                     }
                 }
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyGift:
                 if (UiSlgManager.Active && UiSlgManager.Active.gameObject.activeInHierarchy)
@@ -477,23 +477,23 @@ public class UIPlayerMission : UIControl
                         UiSlgManager.Active.GotoShop();
                     }
                 }
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyConsumeCommandPoint:
                 ShowBuildingByKind(DataTables.GameConst.PortalBuildingKind, true);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyBossRush:
                 ShowBuildingByKind(DataTables.GameConst.BossRushBuildingKind, true);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyHeroProperty:
                 ShowHero(UIHeroPanel.ArrowType.AttributeArrow);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             case DailyMissionType.DailyLadder:
                 ShowBuildingByKind(DataTables.GameConst.ArenaBuildingKind, true);
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             default:
                 dailyMissionType = DailyMissionType.None;
@@ -751,7 +751,7 @@ public class UIPlayerMission : UIControl
                         }
                     }
                 }
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             }
         }
@@ -779,7 +779,7 @@ public class UIPlayerMission : UIControl
                         UiSlgManager.Active.OnButtonUse();
                     }
                 }
-                GlobalFunction.GetUIManager().CloseUI(19, true);
+                GlobalFunction.GetUIManager().CloseUI(UIInfo.UIFeature_Mission, true);
                 break;
             }
         }

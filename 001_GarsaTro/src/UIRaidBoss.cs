@@ -425,7 +425,7 @@ public class UIRaidBoss : UIControl
 
         if (m != null)
         {
-            m.CloseUI(41, true);
+            m.CloseUI(UIInfo.RaidBossBattle, true);
 
             // The battle is moved to its end wait only when a UI manager exists.
             if (BattleProcess.Active != null)
@@ -614,7 +614,7 @@ public class UIRaidBoss : UIControl
     /// </summary>
     public void StartBossShow(int unit1, int unit1Prefab, int unit2, int unit2Prefab, int unitBoss, ShowType type, string specName = "")
     {
-        GlobalFunction.GetUIManager().SetUIActive(41, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.RaidBossBattle, false, true);
 
         RaidBossKillInfo raidBossKillInfo = new RaidBossKillInfo();
 

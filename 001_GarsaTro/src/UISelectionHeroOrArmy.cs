@@ -499,7 +499,7 @@ public class UISelectionHeroOrArmy : UIControl
 
     private void CloseUi()
     {
-        GlobalFunction.GetUIManager().CloseUI(71, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_SelectionHeroOrArmy, true);
     }
 
     #endregion

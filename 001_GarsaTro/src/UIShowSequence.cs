@@ -154,6 +154,6 @@ public class UIShowSequence : MonoBehaviour
         }
 
         RaidHistoryLogic.ShowHistoryFlag = false;
-        GlobalFunction.GetUIManager().SetUIActive(21, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_POPUP_RAID_HISTORY_LIST, false, true);
     }
 }

@@ -1718,7 +1718,7 @@ public class UITrainControl : UIControl
     #region 按钮方法
     public void OpenSkill()
     {
-        GlobalFunction.GetUIManager().SetUIActive(12, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_U0208_UnitSkillPanel, false, true);
         EnableCamera(false);
     }
 
@@ -1784,7 +1784,7 @@ public class UITrainControl : UIControl
     {
         UiSlgBuildManager.SetState(UiSlgBuildManager.State.None);
         GlobalFunction.GetUIManager().CloseUI(1, true);
-        GlobalFunction.GetUIManager().CloseUI(12, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_U0208_UnitSkillPanel, true);
 
         UIUnitGeneral.RecoverUI();
     }

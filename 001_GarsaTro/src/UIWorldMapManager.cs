@@ -634,11 +634,11 @@ public class UIWorldMapManager : UIControl
 		GlobalFunction.GetUIManager().CloseAllUI();
 		if (SlgManager.IsNewCityMap())
 		{
-			GlobalFunction.GetUIManager().SetUIActive(53, true, true);	
+			GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIBASE_SLG_BASE_NEW, true, true);	
 		}
 		else
 		{
-			GlobalFunction.GetUIManager().SetUIActive(0, true, true);
+			GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIBASE_SLG_BASE, true, true);
 		}
 
 		if (UiSlgBuildManager.Active)
@@ -2316,7 +2316,7 @@ public class UIWorldMapManager : UIControl
 
 	public void OnRecruit()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
 		HideArmyRecruit();
 	}
 	
@@ -2340,7 +2340,7 @@ public class UIWorldMapManager : UIControl
 	/// </summary>
 	void OpenItemShop()
 	{
-		UIManager.Active.SetUIActive(70, false, true);
+		UIManager.Active.SetUIActive(UIInfo.UI_ITEM_SHOP, false, true);
 	}
 	
 	/// <summary>

@@ -1125,7 +1125,7 @@ public class UiBattleResult : UIControl
 				{
 					// The raid is not over yet, so this UI is closed and play returns to the raid
 					// view.
-					UIManager.Active.CloseUI(4, true);
+					UIManager.Active.CloseUI(UIInfo.BattleResult, true);
 					UIManager.Active.SetUIActive(0, 1, 7, false, true);
 				}
 			}
@@ -1145,7 +1145,7 @@ public class UiBattleResult : UIControl
 			UiSlgBaseManager.Active.DestroyBriefCombatResult();
 			if (SlgManager.IsInPvEMode())
 			{
-				GlobalFunction.GetUIManager().SetUIActive(11, true, true);
+				GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_PVE, true, true);
 			}
 			else if (SlgManager.IsInNVNMode())
 			{
@@ -1159,11 +1159,11 @@ public class UiBattleResult : UIControl
 			{
 				if (SlgManager.IsNewCityMap())
 				{
-					GlobalFunction.GetUIManager().SetUIActive(53, true, true);
+					GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIBASE_SLG_BASE_NEW, true, true);
 				}
 				else
 				{
-					GlobalFunction.GetUIManager().SetUIActive(0, true, true);
+					GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIBASE_SLG_BASE, true, true);
 				}
 			}
 			else if (SlgManager.IsInRaidMode())

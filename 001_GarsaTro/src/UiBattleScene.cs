@@ -1852,7 +1852,7 @@ public class UiBattleScene : UIControl
         {
             BattleScene.Active.GameResume();
         }
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         ControlBtnTutorial.SetActive(false);
         CheckPlayerControlTutorial();
     }

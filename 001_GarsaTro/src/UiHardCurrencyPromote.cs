@@ -46,7 +46,7 @@ public class UiHardCurrencyPromote : UIControl {
 
         if ( m_IsFromShop)
         {
-            GlobalFunction.GetUIManager().SetUIActive(28, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_TYPE_SECOND, false, true);
             m_IsFromShop = false;
         }
     }

@@ -1733,18 +1733,18 @@ public class UiNVNManager : UiSlgBaseManager
 
     private void OpenAllyManager()
     {
-        GlobalFunction.GetUIManager().SetUIActive(10, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.AllyManager, false, true);
     }
 
     public void OnRecruit()
     {
         HideArmyRecruit();
-        GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
     }
 
     public void OnOpenGuild()
     {
-        GlobalFunction.GetUIManager().SetUIActive(40, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_POPUP_GUILD, false, true);
     }
 
     /// <summary>
@@ -2197,7 +2197,7 @@ public class UiNVNManager : UiSlgBaseManager
 
     private void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive(66, false, true);
+        UIManager.Active.SetUIActive(UIInfo.Inside_HeroGeneral_Person, false, true);
     }
 
     #endregion
@@ -2220,7 +2220,7 @@ public class UiNVNManager : UiSlgBaseManager
         activeInfo2Btn.collider.enabled = true;
         isEnemyMove = false;
 
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
 
         CancelInvoke();
         Tutorial.IgnoreOperation = false;
@@ -2354,7 +2354,7 @@ public class UiNVNManager : UiSlgBaseManager
     public void EnterBattle()
     {
         SlgGame.Active.HideFootholdIndicator();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         FeatureTutorial.NextStep += ShowBalance;
     }
 	
@@ -2413,7 +2413,7 @@ public class UiNVNManager : UiSlgBaseManager
         if (ta)
             ta.DestroySelf();
 
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         UINVNInfoManager.Active.teach1.SetActive(false);
 
         NVNTutorial.GainActiveReward();
@@ -2443,7 +2443,7 @@ public class UiNVNManager : UiSlgBaseManager
 
     public void ClickBattle2()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         FeatureTutorial.NextStep += EnterBattle2;
     }
 
@@ -2512,7 +2512,7 @@ public class UiNVNManager : UiSlgBaseManager
     {
         if (ta)
             ta.DestroySelf();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         UINVNInfoManager.Active.teach4.SetActive(false);
         UINVNInfoManager.Active.teach5.SetActive(true);
         ta = UITutorialArrow.Create(UINVNInfoManager.Active.contributeCloseBtn2, UINVNInfoManager.Active.transform);
@@ -2603,7 +2603,7 @@ public class UiNVNManager : UiSlgBaseManager
 
     public void EndEnemyTutorial()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         FeatureTutorial.EndTutorial(FeatureTutorial.Type.NVNEnemyAttack);
         
         NVNTutorial.FinishTutorial(NVNTutorial.NvNTutorialStep.ENEMY_ATTACK);
@@ -2627,7 +2627,7 @@ public class UiNVNManager : UiSlgBaseManager
     public void BeginJudgement()
     {
         NVNTutorial.StartJudgement = true;
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
 
         NwServerNvnInfo serverInfo = NetworkNVN.serverNvnInfo.GetNwServerNvnInfo(SlgManager.NVN_MAP_ATLARS);
         Tab_Map gameMapData = TableManager.GetMapByID(SlgManager.NVN_MAP_ID);
@@ -2700,7 +2700,7 @@ public class UiNVNManager : UiSlgBaseManager
     #region More Button Callback
     private void OpenItemShop()
     {
-        UIManager.Active.SetUIActive(70, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_ITEM_SHOP, false, true);
     }
     #endregion
 

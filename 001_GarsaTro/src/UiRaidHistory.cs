@@ -56,7 +56,7 @@ public class UiRaidHistory : UIControl
 	{
 		// Closes UI id 21 in the manager and also removes it from the show sequence; calling only
 		// one leaves the other out of step.
-		GlobalFunction.GetUIManager().CloseUI(21, true);
+		GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_POPUP_RAID_HISTORY_LIST, true);
 		UIShowSequence.CloseUI(21);
 	}
 
@@ -318,7 +318,7 @@ public class UiRaidHistory : UIControl
 
 	public void OnRecruit()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
 		UIGlobalManager.Active.CloseWarningMsg();
 	}
 
@@ -381,7 +381,7 @@ public class UiRaidHistory : UIControl
 				}
 				if (flag)
 				{
-					UIManager.Active.SetUIActive(7, false, true);
+					UIManager.Active.SetUIActive(UIInfo.ERT_SEARCH, false, true);
 					UiRaidSearch.revengeUUID = string.Empty;
 				}
 			}

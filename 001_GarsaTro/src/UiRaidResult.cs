@@ -218,7 +218,7 @@ public class UiRaidResult : UIControl
 		}
 		else
 		{
-			GlobalFunction.GetUIManager().CloseUI(64, true);
+			GlobalFunction.GetUIManager().CloseUI(UIInfo.UIBASE_RAID_RESULT, true);
 			GlobalFunction.GetUIManager().SetUIActive(7, 0, 9, false, true);
 		}
 	}

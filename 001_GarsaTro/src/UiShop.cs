@@ -203,7 +203,7 @@ public class UiShop : UIControl
         }
 		
         // Closes the shop and the second screen it opens with, both by UI id.
-        GlobalFunction.GetUIManager().CloseUI(28, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_TYPE_SECOND, true);
         GlobalFunction.GetUIManager().CloseUI(33, true);
     }
 
@@ -216,7 +216,7 @@ public class UiShop : UIControl
     {
         if (CategoryPanel.activeInHierarchy)
         {
-            GlobalFunction.GetUIManager().CloseUI(28, true);
+            GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_TYPE_SECOND, true);
         }
         else
         {
@@ -961,7 +961,7 @@ public class UiShop : UIControl
         if (category == Category.VipAndPrivilege)
         {
             UIGlobalManager.Active.GoToVipHCShop();
-            GlobalFunction.GetUIManager().CloseUI(28, true);
+            GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_TYPE_SECOND, true);
             UiHardCurrencyPromote.Active.SetIsFromShop(true);
         }
         else

@@ -1144,7 +1144,7 @@ public class UiSlgManager : UiSlgBaseManager
     public void OnRecruit()
     {
         // Opening the recruit UI also moves the recruit tutorial to step 1.
-        GlobalFunction.GetUIManager().SetUIActive(6, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_TROOPCONTROL, false, true);
         HideArmyRecruit();
         FeatureTutorial.DoNextStep(FeatureTutorial.Type.Recruit, FeatureTutorial.Step.Step1);
     }
@@ -1927,7 +1927,7 @@ public class UiSlgManager : UiSlgBaseManager
 
     public void OpenAllyManager()
     {
-        GlobalFunction.GetUIManager().SetUIActive(10, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.AllyManager, false, true);
     }
 
     /// <summary>
@@ -1989,7 +1989,7 @@ public class UiSlgManager : UiSlgBaseManager
     {
         if (NeedTutorialUIDisable())
             return;
-        GlobalFunction.GetUIManager().SetUIActive(19, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIFeature_Mission, false, true);
     }
     #endregion
 
@@ -2007,7 +2007,7 @@ public class UiSlgManager : UiSlgBaseManager
             return;
         }
 
-        GlobalFunction.GetUIManager().SetUIActive(28, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_TYPE_SECOND, false, true);
     }
     #endregion
 
@@ -2572,7 +2572,7 @@ public class UiSlgManager : UiSlgBaseManager
     private void OpenPortal()
     {
 		FeatureTutorial.DoNextStep(FeatureTutorial.Type.BattleGuide, FeatureTutorial.Step.Step1);
-        UIManager.Active.SetUIActive(77, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UIFeature_Battle_Guide, false, true);
     }
 
     public GameObject armyRecuitTips;
@@ -2694,7 +2694,7 @@ public class UiSlgManager : UiSlgBaseManager
 
     public void OpenUnitGeneral()
     {
-        GlobalFunction.GetUIManager().SetUIActive(54, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UI_UNIT_GENERAL, false, true);
     }
     #region ExtraEnemy
 
@@ -2836,23 +2836,23 @@ public class UiSlgManager : UiSlgBaseManager
     LayerMask cameraMaskCache;
     public void OpenBuild()
     {
-        UIManager.Active.SetUIActive(57, false, true);
+        UIManager.Active.SetUIActive(UIInfo.Order, false, true);
     }
     void OpenOperations()
     {
-        UIManager.Active.SetUIActive(10, false, true);
+        UIManager.Active.SetUIActive(UIInfo.AllyManager, false, true);
     }
 
     public void OpenHeroGeneral()
     {
-        UIManager.Active.SetUIActive(66, false, true);
+        UIManager.Active.SetUIActive(UIInfo.Inside_HeroGeneral_Person, false, true);
         FeatureTutorial.DoNextStep(FeatureTutorial.Type.WeaponEquip, FeatureTutorial.Step.Step1);
         FeatureTutorial.DoNextStep(FeatureTutorial.Type.EquipEnhance, FeatureTutorial.Step.Step1);
     }
 
     void OpenItemShop()
     {
-        UIManager.Active.SetUIActive(70, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_ITEM_SHOP, false, true);
     }
     public GameObject heroReminder;
     public GameObject troopReminder;
@@ -3117,14 +3117,14 @@ public class UiSlgManager : UiSlgBaseManager
 
     void OpenActivityUI()
     {
-        UIManager.Active.SetUIActive(78, false, true);
+        UIManager.Active.SetUIActive(UIInfo.UI_WORLD_ACTIVITY, false, true);
     }
     #endregion
 
     #region BillBoard
     void OpenBillboardUI()
     {
-        GlobalFunction.GetUIManager().SetUIActive(27, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIBillboard, false, true);
         NetworkMission.MissionUI(1);
     }
     #endregion
@@ -3192,7 +3192,7 @@ public class UiSlgManager : UiSlgBaseManager
     public void SelGunlanceHero()
     {
         Tutorial.EnableOperation();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3309,7 +3309,7 @@ public class UiSlgManager : UiSlgBaseManager
     public void SelPortrait()
     {
         SlgGame.Active.HideFootholdIndicator();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3351,7 +3351,7 @@ public class UiSlgManager : UiSlgBaseManager
             ta.DestroySelf();
         }
         ta = UITutorialArrow.Create(UiRaidSearch.Active.OrderAttack, UiRaidSearch.Active.OrderAttack.transform);
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         UiRaidSearch.Active.myselfArmy2Arrow.SetActive(false);
         UiRaidSearch.Active.raidAttackArrow.SetActive(true);
         FeatureTutorial.NextStep += RaidAttack;
@@ -3393,7 +3393,7 @@ public class UiSlgManager : UiSlgBaseManager
     {
         EnableEventReceiver(true);
         SlgGame.Active.HideFootholdIndicator();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3470,7 +3470,7 @@ public class UiSlgManager : UiSlgBaseManager
     {
         EnableEventReceiver(true);
         SlgGame.Active.HideFootholdIndicator();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3550,7 +3550,7 @@ public class UiSlgManager : UiSlgBaseManager
         ta = UITutorialArrow.Create(UITroopControl.Active.ArmyUnitPortrait2, UITroopControl.Active.ArmyUnitPortrait2.transform.parent);
         UITroopControl.Active.tutorialOld.SetActive(false);
         UIUnitGeneral.Active.recruitBtnArrow.SetActive(false);
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         recruitBtnArrow.SetActive(false);
     }
 
@@ -3625,7 +3625,7 @@ public class UiSlgManager : UiSlgBaseManager
 
     public void SelClose()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         UITroopControl.Active.changePostionBtnArrow.SetActive(false);
         UITroopControl.Active.selCloseBtn.SetActive(true);
         if (ta != null)
@@ -3678,7 +3678,7 @@ public class UiSlgManager : UiSlgBaseManager
     public void SelPortraitPve()
     {
         SlgGame.Active.HideFootholdIndicator();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         GlobalFunction.GetUIManager().SetUIActive(1708, 0, 14, false, true);
         if (ta != null)
         {
@@ -3691,7 +3691,7 @@ public class UiSlgManager : UiSlgBaseManager
 
     public void EnterPve()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3740,7 +3740,7 @@ public class UiSlgManager : UiSlgBaseManager
         Tutorial.IgnoreCameraDrag = false;
         EnableEventReceiver(true);
         Tutorial.EnableOperation();
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3816,7 +3816,7 @@ public class UiSlgManager : UiSlgBaseManager
 
     public void SelEquipEnhance()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         GlobalFunction.GetUIManager().SetUIActive(1711, 0, 14, false, true);
 
         //找出最高等级的英雄
@@ -3845,7 +3845,7 @@ public class UiSlgManager : UiSlgBaseManager
 
     public void SelEnhancePart()
     {
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3914,7 +3914,7 @@ public class UiSlgManager : UiSlgBaseManager
         // Progress is sent once the battle guide button has been pressed.
         NetworkMisc.UpdateTutorialProgress(10);
 
-        GlobalFunction.GetUIManager().CloseUI(14, true);
+        GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
         battleBtnArrow.SetActive(false);
     }
     //开启战阵页签教学end

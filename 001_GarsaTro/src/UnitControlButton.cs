@@ -63,7 +63,7 @@ public class UnitControlButton : MonoBehaviour {
 				// 1 and 12 are UI IDs for the UI manager; both are closed to return to the main
 				// screen.
 				GlobalFunction.GetUIManager().CloseUI(1, true); //exit back to main UI
-				GlobalFunction.GetUIManager().CloseUI(12, true);
+				GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_U0208_UnitSkillPanel, true);
 			}
 			break;
 		case ButtonType.UnitControlUnitTrain:

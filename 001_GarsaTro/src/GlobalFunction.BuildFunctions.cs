@@ -685,7 +685,7 @@ public static partial class GlobalFunction
         if (AllPower < _CheckAllPower)
         {
             //弹出 显示
-            GetUIManager().SetUIActive(buildFunction.m_TableData.ID, 0, 14, false, true);
+            GetUIManager().SetUIActive(buildFunction.m_TableData.ID, 0, UIInfo.EXPLORE_UI, false, true);
         }
     }
 

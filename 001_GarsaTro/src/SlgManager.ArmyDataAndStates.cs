@@ -390,13 +390,13 @@ public partial class SlgManager : MonoBehaviour
 				{
 					if(IsEntranceFh(footHold))
 					{
-						GlobalFunction.GetUIManager().SetUIActive(2502, 0, 14, false, true);
+						GlobalFunction.GetUIManager().SetUIActive(2502, 0, UIInfo.EXPLORE_UI, false, true);
 					}
 					else
 					{
 						if(UnityEngine.Random.Range(0f, 1f) <= 0.5f)
 						{
-							GlobalFunction.GetUIManager().SetUIActive(2501, 0, 14, false, true);
+							GlobalFunction.GetUIManager().SetUIActive(2501, 0, UIInfo.EXPLORE_UI, false, true);
 						}
 					}
 				}

@@ -516,7 +516,7 @@ public partial class SlgManager : MonoBehaviour
             }
             else
             {
-                GlobalFunction.GetUIManager().SetUIActive(curExploreMsgFunID, 0, 14, false, true);
+                GlobalFunction.GetUIManager().SetUIActive(curExploreMsgFunID, 0, UIInfo.EXPLORE_UI, false, true);
             }
         }
     }

@@ -920,7 +920,7 @@ public partial class SlgManager : MonoBehaviour
 
 	public static void ProcessBossRushUIBattleEnd()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(1, 0, 75, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(1, 0, UIInfo.UIFeature_BossRush, false, true);
 	}
 
 	public static void CheckBossRushNew()

@@ -798,7 +798,7 @@ public class SlgMission : MonoBehaviour {
 
 		    case HandleType.TUTORIAL_SHOW_DIALOG:
 			    GlobalFunction.GetUIManager().
-				    SetUIActive(data.m_intParam[0], -1, 14, false, true);
+				    SetUIActive(data.m_intParam[0], -1, UIInfo.EXPLORE_UI, false, true);
 			    break;
 			    
 		    case HandleType.TUTORIAL_SHOW_ARROW_3D:

@@ -788,7 +788,7 @@ public class UIAssistantSkill : UIControl
         CloseUI();
 
         // Closes this panel and opens UI 59 for the same foothold.
-        GlobalFunction.GetUIManager().SetUIActive(SelectFhId, 0, 59, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(SelectFhId, 0, UIInfo.UI_Building_Upgrade, false, true);
     }
 
     public void OnEquip()

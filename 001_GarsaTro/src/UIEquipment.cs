@@ -325,7 +325,7 @@ public class UIEquipment : UIControl
         int count = 1;
         if (equipID > 0)
         {
-            GlobalFunction.GetUIManager().SetUIActive(equipID, count, 28, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(equipID, count, UIInfo.UI_TYPE_SECOND, false, true);
         }
     }
 

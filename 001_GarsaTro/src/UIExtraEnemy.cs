@@ -1402,7 +1402,7 @@ public class UIExtraEnemy : UIControl
 
     private void OnBuyCommand()
     {
-        GlobalFunction.GetUIManager().SetUIActive(121, 1, 28, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(121, 1, UIInfo.UI_TYPE_SECOND, false, true);
         EnableCamera(false);
     }
 

@@ -2266,7 +2266,7 @@ public void AddAndShowAlertMessage(string content)
 		int needHC = int.Parse(param);
 		
 		m_warningObject.SetActive(false);
-		GlobalFunction.GetUIManager().SetUIActive(GlobalFunction.GetHCIdInShop(needHC), 1, 28, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(GlobalFunction.GetHCIdInShop(needHC), 1, UIInfo.UI_TYPE_SECOND, false, true);
 		UiShop.NeedRcoveryMsg = true;
 	}
 	

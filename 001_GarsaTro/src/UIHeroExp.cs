@@ -472,7 +472,7 @@ public class UIHeroExp : UIControl
          && (LobbyNetworkManager.playerHero.heroLists.Count >= 3))
         {
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.ExpPotionInfo);
-            GlobalFunction.GetUIManager().SetUIActive(1722, -1, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1722, -1, UIInfo.EXPLORE_UI, false, true);
             // The end handler is subscribed on each call that starts the tutorial.
             FeatureTutorial.NextStep += EndExpPotionInfoTutorial;
         }

@@ -209,7 +209,7 @@ public class UIHeroLimitAttribute : UIControl
 
     public void GotoGoldShop()
     {
-        GlobalFunction.GetUIManager().SetUIActive(100, 1, 28, false,true);
+        GlobalFunction.GetUIManager().SetUIActive(100, 1, UIInfo.UI_TYPE_SECOND, false,true);
     }
 
     public void GotoLimitItemShop()

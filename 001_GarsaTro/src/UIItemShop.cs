@@ -556,12 +556,12 @@ public class UIItemShop : UIControl
 
 	private void OnBuyHc()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(1, 1, 28, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(1, 1, UIInfo.UI_TYPE_SECOND, false, true);
 	}
 
 	private void OnBuyMetal()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(110, 1, 28, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(110, 1, UIInfo.UI_TYPE_SECOND, false, true);
 	}
 
 	private void OnShowAssistantSkillPanel(string param)

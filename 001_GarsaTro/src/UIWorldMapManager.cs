@@ -1180,7 +1180,7 @@ public class UIWorldMapManager : UIControl
 		//数据
 		NwServerNvnInfo serverInfo = NetworkNVN.serverNvnInfo.GetNwServerNvnInfo(atlasId);
 		
-		GlobalFunction.GetUIManager().SetUIActive(atlasId, 0, 23, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(atlasId, 0, UIInfo.NVNForceManager, false, true);
 	}
 	
 	//阵营选择界面单独使用
@@ -1864,7 +1864,7 @@ public class UIWorldMapManager : UIControl
 	public void GoToBuyCP()
 	{
 		UIGlobalManager.Active.CloseWarningMsg();
-		GlobalFunction.GetUIManager().SetUIActive(121,1,28,false ,true);
+		GlobalFunction.GetUIManager().SetUIActive(121,1,UIInfo.UI_TYPE_SECOND,false ,true);
 	}
 	
 	public void OnPVEAttack()
@@ -2299,7 +2299,7 @@ public class UIWorldMapManager : UIControl
 	public void EndNvNTutorialDialog()
 	{
 		isInNVNAppearShow = false;
-		GlobalFunction.GetUIManager().SetUIActive(2019, -1, 14, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(2019, -1, UIInfo.EXPLORE_UI, false, true);
 	}
 	
 	void CheckArmyRecuitUI()
@@ -2357,7 +2357,7 @@ public class UIWorldMapManager : UIControl
 			return;
 		}
 		HideQuitAndBattleButton();
-		GlobalFunction.GetUIManager().SetUIActive(7, 0, 7, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(7, 0, UIInfo.ERT_SEARCH, false, true);
 	}
 	
 	

@@ -436,7 +436,7 @@ public class UiBattleGuide : UIControl
 		GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_World_Map_UI, true);
 		// The arguments 0 and 9 pass straight to SetUIActive. This call matches the one in
 		// OnOpenRaid.
-		GlobalFunction.GetUIManager().SetUIActive((int)GlobalFunction.FindFirstPortal().m_id, 0, 9, false, true);
+		GlobalFunction.GetUIManager().SetUIActive((int)GlobalFunction.FindFirstPortal().m_id, 0, UIInfo.UIFeature_World_Map_UI, false, true);
 	}
 
     void OnOpenRaid()
@@ -456,7 +456,7 @@ public class UiBattleGuide : UIControl
         }
 
         GlobalFunction.GetUIManager().CloseUI((int)UIInfo.UIFeature_World_Map_UI, true);
-        GlobalFunction.GetUIManager().SetUIActive((int)GlobalFunction.FindFirstPortal().m_id, 0, 9, false, true);
+        GlobalFunction.GetUIManager().SetUIActive((int)GlobalFunction.FindFirstPortal().m_id, 0, UIInfo.UIFeature_World_Map_UI, false, true);
     }
 
     void OnOpenTower()

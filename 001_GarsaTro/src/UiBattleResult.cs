@@ -1126,7 +1126,7 @@ public class UiBattleResult : UIControl
 					// The raid is not over yet, so this UI is closed and play returns to the raid
 					// view.
 					UIManager.Active.CloseUI(UIInfo.BattleResult, true);
-					UIManager.Active.SetUIActive(0, 1, 7, false, true);
+					UIManager.Active.SetUIActive(0, 1, UIInfo.ERT_SEARCH, false, true);
 				}
 			}
 			else

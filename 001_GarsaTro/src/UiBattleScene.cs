@@ -1838,7 +1838,7 @@ public class UiBattleScene : UIControl
                 BattleScene.Active.GamePause();
             }
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.BattleControlBtn);
-            GlobalFunction.GetUIManager().SetUIActive(UIInfo.GameTutorialHintPanel, -1, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.GameTutorialHintPanel, -1, UIInfo.EXPLORE_UI, false, true);
             FeatureTutorial.NextStep += HideControlBtnTutorial;
             controlBtn.collider.enabled = true;
         }

@@ -139,7 +139,7 @@ public class UiDailySignIn : UIControl
                 int hcId = GlobalFunction.GetHCIdInShop(vipExpDiff);
 
                 int hcType = 1;
-                GlobalFunction.GetUIManager().SetUIActive(hcId, hcType, 28, false, true);
+                GlobalFunction.GetUIManager().SetUIActive(hcId, hcType, UIInfo.UI_TYPE_SECOND, false, true);
             }
         }
     }

@@ -2339,7 +2339,7 @@ public class UiNVNManager : UiSlgBaseManager
         FeatureTutorial.StartTutorial(FeatureTutorial.Type.NVNActivityReward);
 
         SlgGame.Active.ShowFootholdIndicator(SlgManager.FindFhDataById(2).GetOwner().NodeHead.transform.position + new Vector3(0.0f, 0.8f, 0.0f), true, false);
-        GlobalFunction.GetUIManager().SetUIActive(2005, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2005, -1, UIInfo.EXPLORE_UI, false, true);
         // Each step adds the next one to FeatureTutorial.NextStep, so the order is fixed by this
         // chain.
         FeatureTutorial.NextStep += ClickBattle1;
@@ -2347,7 +2347,7 @@ public class UiNVNManager : UiSlgBaseManager
 
     public void ClickBattle1()
     {
-        GlobalFunction.GetUIManager().SetUIActive(2020, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2020, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += EnterBattle;
     }
 
@@ -2363,7 +2363,7 @@ public class UiNVNManager : UiSlgBaseManager
     {
         SlgCameraControl.Active.StartCombatFocus(SlgManager.FindFhDataById(2).GetOwner().transform.position);
         SlgGame.Active.ShowFootholdIndicator(SlgManager.FindFhDataById(2).GetOwner().transform.position + new Vector3(0.5f, -0.3f, 0.0f), true, true);
-        GlobalFunction.GetUIManager().SetUIActive(2006, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2006, -1, UIInfo.EXPLORE_UI, false, true);
 
         ta = UITutorialArrow.Create(activeInfoBtn, this.transform);
         FeatureTutorial.NextStep += OccupyAnim;
@@ -2386,7 +2386,7 @@ public class UiNVNManager : UiSlgBaseManager
     {
         activeInfoBtn.collider.enabled = true;
         activeInfo2Btn.collider.enabled = true;
-        GlobalFunction.GetUIManager().SetUIActive(2007, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2007, -1, UIInfo.EXPLORE_UI, false, true);
         SlgGame.Active.HideFootholdIndicator();
         teach1.SetActive(true);
 
@@ -2403,7 +2403,7 @@ public class UiNVNManager : UiSlgBaseManager
             ta.DestroySelf();
 
         ta = UITutorialArrow.Create(UINVNInfoManager.Active.activeRewardBtn, UINVNInfoManager.Active.transform);
-        GlobalFunction.GetUIManager().SetUIActive(2021, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2021, -1, UIInfo.EXPLORE_UI, false, true);
 
         FeatureTutorial.NextStep += EndGetActivityReward;
     }
@@ -2436,7 +2436,7 @@ public class UiNVNManager : UiSlgBaseManager
         FeatureTutorial.StartTutorial(FeatureTutorial.Type.NVNContributeReward);
 
         SlgGame.Active.ShowFootholdIndicator(SlgManager.FindFhDataById(3).GetOwner().NodeHead.transform.position + new Vector3(0.0f, 0.8f, 0.0f), true, false);
-        GlobalFunction.GetUIManager().SetUIActive(2008, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2008, -1, UIInfo.EXPLORE_UI, false, true);
 
         FeatureTutorial.NextStep += ClickBattle2;
     }
@@ -2467,7 +2467,7 @@ public class UiNVNManager : UiSlgBaseManager
         chestIcon.collider.enabled = true;
         ta = UITutorialArrow.Create(chestIcon, this.transform);
 
-        GlobalFunction.GetUIManager().SetUIActive(2009, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2009, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += ShowContribute;
     }
 
@@ -2478,7 +2478,7 @@ public class UiNVNManager : UiSlgBaseManager
         chestIcon.collider.enabled = false;
         teach2.SetActive(false);
 
-        GlobalFunction.GetUIManager().SetUIActive(2010, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2010, -1, UIInfo.EXPLORE_UI, false, true);
         UINVNInfoManager.Active.teach2.SetActive(true);
         FeatureTutorial.NextStep += ExitContributeReward;
     }
@@ -2487,7 +2487,7 @@ public class UiNVNManager : UiSlgBaseManager
     {
         if (ta)
             ta.DestroySelf();
-        GlobalFunction.GetUIManager().SetUIActive(2011, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2011, -1, UIInfo.EXPLORE_UI, false, true);
         UINVNInfoManager.Active.teach2.SetActive(false);
 
         FeatureTutorial.NextStep += ExitContributeReward;
@@ -2500,7 +2500,7 @@ public class UiNVNManager : UiSlgBaseManager
         UINVNInfoManager.Active.teach2.SetActive(false);
         UINVNInfoManager.Active.teach4.SetActive(true);
         
-        GlobalFunction.GetUIManager().SetUIActive(2022, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2022, -1, UIInfo.EXPLORE_UI, false, true);
         UIExploreControl.Active.BtnTutorialBottom.SetActive(true);
         ta = UITutorialArrow.Create(UINVNInfoManager.Active.contributeCloseBtn1, UINVNInfoManager.Active.transform);
 
@@ -2545,7 +2545,7 @@ public class UiNVNManager : UiSlgBaseManager
     {
         FeatureTutorial.StartTutorial(FeatureTutorial.Type.NVNEnemyAttack);
 
-        GlobalFunction.GetUIManager().SetUIActive(2012, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2012, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += FocusEnemy;
     }
 
@@ -2564,7 +2564,7 @@ public class UiNVNManager : UiSlgBaseManager
         // The game pauses while the enemy appears and resumes in StartEnemyMove.
         SlgManager.Pause();
         NVNTutorial.CreateEnemy();
-        GlobalFunction.GetUIManager().SetUIActive(2013, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2013, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += StartEnemyMove;
     }
 
@@ -2591,13 +2591,13 @@ public class UiNVNManager : UiSlgBaseManager
     public void EnemyBattle1()
     {
         isEnemyMove = false;
-        GlobalFunction.GetUIManager().SetUIActive(2014, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2014, -1, UIInfo.EXPLORE_UI, false, true);
         Invoke("EnemyBattle2", 3.0f);
     }
 
     public void EnemyBattle2()
     {
-        GlobalFunction.GetUIManager().SetUIActive(2015, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2015, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += EndEnemyTutorial;
     }
 
@@ -2618,7 +2618,7 @@ public class UiNVNManager : UiSlgBaseManager
     public void StartJudgementTutorial()
     {
         teach6.SetActive(true);
-        GlobalFunction.GetUIManager().SetUIActive(2016, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2016, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.StartTutorial(FeatureTutorial.Type.NVNJudgement);
         FeatureTutorial.NextStep += BeginJudgement;   
     }
@@ -2645,13 +2645,13 @@ public class UiNVNManager : UiSlgBaseManager
 
     public void EndDialog1()
     {
-        GlobalFunction.GetUIManager().SetUIActive(2017, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2017, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += EndDialog2;
     }
 
     public void EndDialog2()
     {
-        GlobalFunction.GetUIManager().SetUIActive(2018, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(2018, -1, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += EndJudgementTutorial;
     }
 

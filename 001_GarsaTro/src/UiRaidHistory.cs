@@ -162,7 +162,7 @@ public class UiRaidHistory : UIControl
 
 	private void OpenShieldBuy()
 	{
-		GlobalFunction.GetUIManager().SetUIActive(shieldShopId, dbIndex, 28, false, true);
+		GlobalFunction.GetUIManager().SetUIActive(shieldShopId, dbIndex, UIInfo.UI_TYPE_SECOND, false, true);
 	}
 
 	private void CloseRaidList()

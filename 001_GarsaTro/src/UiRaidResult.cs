@@ -219,7 +219,7 @@ public class UiRaidResult : UIControl
 		else
 		{
 			GlobalFunction.GetUIManager().CloseUI(UIInfo.UIBASE_RAID_RESULT, true);
-			GlobalFunction.GetUIManager().SetUIActive(7, 0, 9, false, true);
+			GlobalFunction.GetUIManager().SetUIActive(7, 0, UIInfo.UIFeature_World_Map_UI, false, true);
 		}
 	}
 

@@ -483,7 +483,7 @@ public class UiSlgManager : UiSlgBaseManager
             SlgCameraControl.Active.DisableCamera();
             // Opens the portal building's UI right after entering the scene when a world-map jump
             // was requested. The flags are cleared first, so this happens only once.
-            GlobalFunction.GetUIManager().SetUIActive(PortalBuild.m_id, 0, 9, true, true);
+            GlobalFunction.GetUIManager().SetUIActive(PortalBuild.m_id, 0, UIInfo.UIFeature_World_Map_UI, true, true);
             return true;
         }
 
@@ -1484,7 +1484,7 @@ public class UiSlgManager : UiSlgBaseManager
             {
                 // The new city opens the upgrade UI directly. The old city opens the build operator
                 // below.
-                UIManager.Active.SetUIActive((int)m_cfh.data.m_id, 0, 59, false, true);
+                UIManager.Active.SetUIActive((int)m_cfh.data.m_id, 0, UIInfo.UI_Building_Upgrade, false, true);
             }
         }
         else
@@ -2474,7 +2474,7 @@ public class UiSlgManager : UiSlgBaseManager
         {
             UiShop.isNeedHideHighlight = true;
 
-            GlobalFunction.GetUIManager().SetUIActive(curRcShopID, 0, 28, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(curRcShopID, 0, UIInfo.UI_TYPE_SECOND, false, true);
         }
         HideResInfo();
     }
@@ -3180,7 +3180,7 @@ public class UiSlgManager : UiSlgBaseManager
             // creating the next.
             ta = UITutorialArrow.Create(HeroBtn, HeroBtn.transform);
             HeroBtnTutorial.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(1700, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1700, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.WeaponEquip);
             // Each step subscribes the next handler to FeatureTutorial.NextStep, so the order of
@@ -3295,7 +3295,7 @@ public class UiSlgManager : UiSlgBaseManager
 
             // Tutorial popups open in UI slot 14, and each step closes it before opening the next
             // one.
-            GlobalFunction.GetUIManager().SetUIActive(1701, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1701, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.StartRaid);
             if (UIWorldMapManager.Active)
@@ -3340,7 +3340,7 @@ public class UiSlgManager : UiSlgBaseManager
         ta = UITutorialArrow.Create(UiRaidSearch.Active.myselfArmy2, UiRaidSearch.Active.myselfArmy2.transform);
         UiRaidSearch.Active.raidAttackBtnArrow.SetActive(false);
         UiRaidSearch.Active.myselfArmy2Arrow.SetActive(true);
-        GlobalFunction.GetUIManager().SetUIActive(1702, 0, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(1702, 0, UIInfo.EXPLORE_UI, false, true);
         FeatureTutorial.NextStep += ChooseArmy;
     }
 
@@ -3382,7 +3382,7 @@ public class UiSlgManager : UiSlgBaseManager
             SlgGame.Active.ShowFootholdIndicator(nfh.GetOwner().NodeHead.transform.position + new Vector3(0, -1.5f, 0), true);
             SlgCameraControl.Active.FocusPos(nfh.GetOwner().transform.position);
 
-            GlobalFunction.GetUIManager().SetUIActive(1718, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1718, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.UpgradCity);
             FeatureTutorial.NextStep += SelCity;
@@ -3459,7 +3459,7 @@ public class UiSlgManager : UiSlgBaseManager
             SlgGame.Active.ShowFootholdIndicator(nfh.GetOwner().NodeHead.transform.position + new Vector3(0, -1.5f, 0), true);
             SlgCameraControl.Active.StartNearFocus(nfh.GetOwner().transform.position);
 
-            GlobalFunction.GetUIManager().SetUIActive(1703, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1703, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.UpgradBarrack);
             FeatureTutorial.NextStep += SelBarrack;
@@ -3523,7 +3523,7 @@ public class UiSlgManager : UiSlgBaseManager
         {
             EnableEventReceiver(true);
             Tutorial.IgnoreCameraDrag = true;
-            GlobalFunction.GetUIManager().SetUIActive(1704, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1704, 0, UIInfo.EXPLORE_UI, false, true);
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.Recruit);
 
             if (ta != null)
@@ -3612,7 +3612,7 @@ public class UiSlgManager : UiSlgBaseManager
     public void SwitchPostion()
     {
         // This passes −1 as the second argument, where the other tutorial popups pass 0.
-        GlobalFunction.GetUIManager().SetUIActive(1706, -1, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(1706, -1, UIInfo.EXPLORE_UI, false, true);
         UITroopControl.Active.selConfirmBtn2.SetActive(false);
         UITroopControl.Active.changePostionBtnArrow.SetActive(true);
         if (ta != null)
@@ -3664,7 +3664,7 @@ public class UiSlgManager : UiSlgBaseManager
             SlgGame.Active.ShowFootholdIndicator(nfh.GetOwner().NodeHead.transform.position + new Vector3(0, -1.5f, 0), true);
             SlgCameraControl.Active.StartNearFocus(nfh.GetOwner().transform.position);
 
-            GlobalFunction.GetUIManager().SetUIActive(1707, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1707, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.PVE);
             if (UIWorldMapManager.Active)
@@ -3679,7 +3679,7 @@ public class UiSlgManager : UiSlgBaseManager
     {
         SlgGame.Active.HideFootholdIndicator();
         GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
-        GlobalFunction.GetUIManager().SetUIActive(1708, 0, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(1708, 0, UIInfo.EXPLORE_UI, false, true);
         if (ta != null)
         {
             ta.DestroySelf();
@@ -3725,7 +3725,7 @@ public class UiSlgManager : UiSlgBaseManager
             SlgGame.Active.ShowFootholdIndicator(nfh.GetOwner().NodeHead.transform.position + new Vector3(0, -1.5f, 0), true);
             SlgCameraControl.Active.StartNearFocus(nfh.GetOwner().transform.position);
 
-            GlobalFunction.GetUIManager().SetUIActive(1709, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1709, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.Gacha);
             FeatureTutorial.NextStep += ClickGacha;
@@ -3807,7 +3807,7 @@ public class UiSlgManager : UiSlgBaseManager
             }
             ta = UITutorialArrow.Create(HeroBtn, HeroBtn.transform);
             HeroBtnTutorial.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(1710, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1710, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.EquipEnhance);
             FeatureTutorial.NextStep += SelEquipEnhance;
@@ -3817,7 +3817,7 @@ public class UiSlgManager : UiSlgBaseManager
     public void SelEquipEnhance()
     {
         GlobalFunction.GetUIManager().CloseUI(UIInfo.EXPLORE_UI, true);
-        GlobalFunction.GetUIManager().SetUIActive(1711, 0, 14, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(1711, 0, UIInfo.EXPLORE_UI, false, true);
 
         //找出最高等级的英雄
         NwHero maxLevelHero = null;
@@ -3896,7 +3896,7 @@ public class UiSlgManager : UiSlgBaseManager
             }
             ta = UITutorialArrow.Create(portalButton, portalButton.transform);
             battleBtnArrow.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(1713, 0, 14, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(1713, 0, UIInfo.EXPLORE_UI, false, true);
 
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.BattleGuide);
 

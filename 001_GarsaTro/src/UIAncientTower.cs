@@ -1397,7 +1397,7 @@ public class UIAncientTower : UIControl {
    
     void OnBuyCommand()
     {
-        GlobalFunction.GetUIManager().SetUIActive(121, 1, 28, false, true);
+        GlobalFunction.GetUIManager().SetUIActive(UIInfo.FU_GENERALPKG, (int)UIManager.ThreeCoinType.Diamond, UIInfo.UI_TYPE_SECOND, false, true);
         HideUI();
     }
 

@@ -362,7 +362,7 @@ public class UIPlayerMission : UIControl
                    UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.NVN);
                 }
                 SlgCameraControl.Active.DisableCamera();
-                GlobalFunction.GetUIManager().SetUIActive((int) nvnFoothold.m_id, 0, UIInfo.UIFeature_World_Map_UI);
+                GlobalFunction.GetUIManager().SetUIActive((int) nvnFoothold.m_id, UIInfo.SingleFight, UIInfo.UIFeature_World_Map_UI);
                 break;
             case DailyMissionType.Pve:
                 NwFoothold foothold = GlobalFunction.FindFirstPortal();
@@ -375,7 +375,7 @@ public class UIPlayerMission : UIControl
                 {
                    UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.PVE);
                 }
-                GlobalFunction.GetUIManager().SetUIActive((int) foothold.m_id, 0, UIInfo.UIFeature_World_Map_UI);
+                GlobalFunction.GetUIManager().SetUIActive((int) foothold.m_id, UIInfo.SingleFight, UIInfo.UIFeature_World_Map_UI);
                 break;
             case DailyMissionType.Raid:
                 if (SlgGame.Active)
@@ -389,7 +389,7 @@ public class UIPlayerMission : UIControl
                         {
                            UIWorldMapManager.Active.SetWorldMapEntryMode(UIWorldMapManager.CameraPositionType.RAID);
                         }
-                        GlobalFunction.GetUIManager().SetUIActive((int) foothold1.m_id, 0, UIInfo.UIFeature_World_Map_UI);
+                        GlobalFunction.GetUIManager().SetUIActive((int) foothold1.m_id, UIInfo.SingleFight, UIInfo.UIFeature_World_Map_UI);
                     }
                 }
 

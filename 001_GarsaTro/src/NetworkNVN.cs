@@ -463,7 +463,7 @@ public class NetworkNVN : MonoBehaviour
         {
             UnityEngine.Debug.Log("UIShowSequenceStruct");
             UIShowSequenceStruct show = new UIShowSequenceStruct();
-            show.id = 24;
+            show.id = UIInfo.REGION_NVN_END_NORMAL;
             show.param.Add(atlarsId);
             show.param.Add(warIndex);
             show.param.Add(mapTempId);

@@ -432,7 +432,7 @@ public class UIManager : MonoBehaviour
 
         GetUIObjList(id, ref list);
 
-		if (id == 4)
+		if (id == UIInfo.BattleResult)
 		{
 			for (int i = 0; i < list.Count; i++)
 			{

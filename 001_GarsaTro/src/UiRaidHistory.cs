@@ -57,7 +57,7 @@ public class UiRaidHistory : UIControl
 		// Closes UI id 21 in the manager and also removes it from the show sequence; calling only
 		// one leaves the other out of step.
 		GlobalFunction.GetUIManager().CloseUI(UIInfo.UI_POPUP_RAID_HISTORY_LIST, true);
-		UIShowSequence.CloseUI(21);
+		UIShowSequence.CloseUI(UIInfo.UI_POPUP_RAID_HISTORY_LIST);
 	}
 
 	/// <summary>

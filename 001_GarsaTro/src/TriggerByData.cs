@@ -2131,7 +2131,7 @@ public class TriggerByData : MonoBehaviour
                 UISprite humanIcon = m_recruitPanel.unitList[i].skillObj.transform.parent.FindChild("Portrait/Portrait").GetComponent<UISprite>();
                 GlobalFunction.ChangeSpriteAtlas(humanIcon, TableManager.GetActorPrefabByID(GlobalFunction.GetMySelfPrefabID(attribute)).Portrait);
 
-                m_recruitPanel.unitList[i].newObj.SetActive(PlayerSetting.GetUnlockIsNew(1, attribute.DBSaveId.ToString()));
+                m_recruitPanel.unitList[i].newObj.SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, attribute.DBSaveId.ToString()));
                 
                 UILabel goldCostLabel = m_recruitPanel.unitList[i].goldCostObj.GetComponent<UILabel>();
                 GameObject goldCostIconObj = goldCostLabel.transform.parent.FindChild("Gold").gameObject;
@@ -2235,7 +2235,7 @@ public class TriggerByData : MonoBehaviour
                     foreach (Unit unit in unitList)
                     {
                         Tab_UnitAttribute attribute = TableManager.GetUnitAttributeByID(unit.id);
-                        if (PlayerSetting.GetUnlockIsNew(1,attribute.DBSaveId.ToString()))
+                        if (PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop,attribute.DBSaveId.ToString()))
                         {
                             ++newCount;
                         }
@@ -4457,7 +4457,7 @@ public class TriggerByData : MonoBehaviour
 
                         if (isOpen)
                         {
-                            bool isNew = PlayerSetting.GetUnlockIsNew(1, troop.m_id.ToString());
+                            bool isNew = PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, troop.m_id.ToString());
                             // The "New" tag needs both the unlock-is-new flag and no recruit yet.
                             // Once the unit is recruited, the tag stays hidden.
                             if (isNew && !haveReckrit)

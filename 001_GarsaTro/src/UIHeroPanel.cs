@@ -209,8 +209,8 @@ public class UIHeroPanel : UIControl
         HeroLimitBtn.SetActive(isHeroActive);
         // 是否显示新标记图片
        
-        newMark.SetActive(PlayerSetting.GetUnlockIsNew(0, hero.HeroDbSaveId.ToString()));
-        PlayerSetting.SetUnlockIsNew(0, hero.HeroDbSaveId.ToString(), false);
+        newMark.SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, hero.HeroDbSaveId.ToString()));
+        PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, hero.HeroDbSaveId.ToString(), false);
 
         leadTag.SetActive(LobbyNetworkManager.playerArmy.GetArmyList().Exists(s => s.m_newHero.HeroDbSaveId == hero.HeroDbSaveId));
 

@@ -139,7 +139,7 @@ public class UISelectionHeroOrArmy : UIControl
                             // row; this path has no count check like ShowArmyList.
                             NwHero hero = heroes[index];
 
-                            spNew.SetActive(PlayerSetting.GetUnlockIsNew(0, hero.HeroDbSaveId.ToString()));
+                            spNew.SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, hero.HeroDbSaveId.ToString()));
 
                             Tab_DBHeroSave tabHero = TableManager.GetDBHeroSaveByID(hero.HeroDbSaveId);
 
@@ -323,7 +323,7 @@ public class UISelectionHeroOrArmy : UIControl
 
                             int index = raceIndex * m_UnitCountInOneRace + heroAttributeIndex;
                             NwArmyTroop army = armys[index];
-                            spNew.SetActive(PlayerSetting.GetUnlockIsNew(1, army.m_id.ToString()));
+                            spNew.SetActive(PlayerSetting.GetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, army.m_id.ToString()));
 
                             SetArmyIcon(portrait, army);
                             bool isLock = SetArmyLock(spLock, army, portrait);
@@ -406,7 +406,7 @@ public class UISelectionHeroOrArmy : UIControl
         // The new flag is cleared even when no target panel is open.
         if (int.TryParse(param.Split('|')[1], out hero_id))
         {
-            PlayerSetting.SetUnlockIsNew(0, hero_id.ToString(), false);
+            PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Hero, hero_id.ToString(), false);
 
             // Every open target panel receives the choice; each branch calls OnClose, so more than
             // one open panel schedules CloseUi more than once.
@@ -488,7 +488,7 @@ public class UISelectionHeroOrArmy : UIControl
 
                 // The new flag is cleared under the attribute's DBSaveId, whereas ShowArmyList
                 // reads it under the troop's m_id.
-                PlayerSetting.SetUnlockIsNew(1, attribute.DBSaveId.ToString(), false);
+                PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, attribute.DBSaveId.ToString(), false);
             }
         }
         else

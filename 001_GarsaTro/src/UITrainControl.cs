@@ -969,7 +969,7 @@ public class UITrainControl : UIControl
 
         TrainUnitData trainUnitData = m_unitDataList[m_currIndex];
         // Selecting a unit clears its new marker.
-        PlayerSetting.SetUnlockIsNew(1, trainUnitData.data.DBSaveId.ToString(), false);
+        PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.Troop, trainUnitData.data.DBSaveId.ToString(), false);
     }
 
     public void RefreshCurAnimBG()

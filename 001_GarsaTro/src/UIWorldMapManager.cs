@@ -1638,7 +1638,7 @@ public class UIWorldMapManager : UIControl
 						InitAndShowNvNSelectForce(curMapAtlasID);
 					}
 				}
-				PlayerSetting.SetUnlockIsNew(7,"",false);//打开二联屏时去掉new图标
+				PlayerSetting.SetUnlockIsNew((int)UiUnlockMessage.UnlockType.NvN,"",false);//打开二联屏时去掉new图标
 			}
 		}
 		

@@ -483,7 +483,7 @@ public class UiGameLogo : MonoBehaviour {
             SdkLjManager.Active.Login(string.Empty);
             doLogin = false;
         }
-        else if (saveLogin == 2) {
+        else if (saveLogin == (int)Global.LoginPlatformType.Email) {
             string email = string.Empty;
             string password = string.Empty;
             PlayerSetting.LoadPlayerEmailAndPassword(ref email, ref password);
@@ -492,7 +492,7 @@ public class UiGameLogo : MonoBehaviour {
                 doLogin = false;
             }
         }
-        else if (saveLogin == 6) {
+        else if (saveLogin == (int)Global.LoginPlatformType.Naver) {
             string accountCode = string.Empty;
             PlayerSetting.LoadPlayerNaverAccount(ref accountCode);
             if (string.IsNullOrEmpty(accountCode)) {
@@ -500,7 +500,7 @@ public class UiGameLogo : MonoBehaviour {
                 doLogin = false;
             }
         }
-        else if (saveLogin == 4) {
+        else if (saveLogin == (int)Global.LoginPlatformType.Kakao) {
             string accountCode = string.Empty;
             PlayerSetting.LoadPlayerKakaoAccount(ref accountCode);
             if (string.IsNullOrEmpty(accountCode)) {
@@ -508,34 +508,34 @@ public class UiGameLogo : MonoBehaviour {
                 doLogin = false;
             }
         }
-        else if (saveLogin == 3) {
+        else if (saveLogin == (int)Global.LoginPlatformType.Facebook) {
             //facebook
             ShowPopupAccount();
             doLogin = false;
         }
-        else if (saveLogin == 8 || saveLogin == 11) {//android sdk login
+        else if (saveLogin == (int)Global.LoginPlatformType.China360 || saveLogin == (int)Global.LoginPlatformType.ChinaXiaoMi) {//android sdk login
         }
-        else if (saveLogin == 9) {
+        else if (saveLogin == (int)Global.LoginPlatformType.ChinaBaiDu) {
             doLogin = false;
 
         }
-        else if (saveLogin == 12) {
+        else if (saveLogin == (int)Global.LoginPlatformType.ChinaWdj) {
             doLogin = false;
            
         }
-        else if (saveLogin == 13) {
+        else if (saveLogin == (int)Global.LoginPlatformType.ChinaUc) {
             doLogin = false;
            
         }
-        else if (saveLogin == 14) {
+        else if (saveLogin == (int)Global.LoginPlatformType.ChinaTencent) {
             doLogin = false;
   
         }
-        else if (saveLogin == 15) {
+        else if (saveLogin == (int)Global.LoginPlatformType.ChinaLenovo) {
             doLogin = false;
      
         }
-        else if (saveLogin == 7)
+        else if (saveLogin == (int)Global.LoginPlatformType.ChinaLj)
         {
             SdkLjManager.Active.Login(string.Empty);
             doLogin = false;
@@ -561,7 +561,7 @@ public class UiGameLogo : MonoBehaviour {
         int saveLogin = 0;
         PlayerSetting.LoadPlayerSelectLoginPlatform(ref saveLogin);
         switch (saveLogin) {
-            case 2:
+            case (int)Global.LoginPlatformType.Email:
                 string email = string.Empty;
                 string password = string.Empty;
                 PlayerSetting.LoadPlayerEmailAndPassword(ref email, ref password);
@@ -569,41 +569,41 @@ public class UiGameLogo : MonoBehaviour {
                     PressLoginEmail(email, password);
                 }
                 break;
-            case 1:
+            case (int)Global.LoginPlatformType.Visitor:
                 PressLoginDefault();
                 break;
-            case 6:
+            case (int)Global.LoginPlatformType.Naver:
                 PressLoginNaver();
                 break;
-            case 4:
+            case (int)Global.LoginPlatformType.Kakao:
                 PressLoginKakao();
                 break;
-            case 3:
+            case (int)Global.LoginPlatformType.Facebook:
                 PressLoginFacebook();
                 break;
-            case 8:
+            case (int)Global.LoginPlatformType.China360:
 
                 PressLogin360();
                 break;
-            case 11:
+            case (int)Global.LoginPlatformType.ChinaXiaoMi:
                 PressLoginXiaoMi();
                 break;
-            case 9:
+            case (int)Global.LoginPlatformType.ChinaBaiDu:
                 PressLoginBaidu();
                 break;
-            case 12:
+            case (int)Global.LoginPlatformType.ChinaWdj:
                 PressLoginWdj();
                 break;
-            case 13:
+            case (int)Global.LoginPlatformType.ChinaUc:
                 PressLoginUc();
                 break;
-            case 14:
+            case (int)Global.LoginPlatformType.ChinaTencent:
                 PressLoginTencent();
                 break;
-            case 15:
+            case (int)Global.LoginPlatformType.ChinaLenovo:
                 PressLoginLenovo();
                 break;
-            case 7:
+            case (int)Global.LoginPlatformType.ChinaLj:
                 PressLoginLj();
                 break;
             default:
@@ -962,19 +962,19 @@ public class UiGameLogo : MonoBehaviour {
         PopupAccountPlatformFacebook.SetActive(false);
 
         switch (login) {
-            case 2:
+            case (int)Global.LoginPlatformType.Email:
                 PopupAccountPlatformEmail.transform.FindChild("Label_Reminder").gameObject.SetActive(true);
                 break;
-            case 1:
+            case (int)Global.LoginPlatformType.Visitor:
                 PopupAccountPlatformVistor.transform.FindChild("Label_Reminder").gameObject.SetActive(true);
                 break;
-            case 4:
+            case (int)Global.LoginPlatformType.Kakao:
                 PopupAccountPlatformKakao.transform.FindChild("Label_Reminder").gameObject.SetActive(true);
                 break;
-            case 6:
+            case (int)Global.LoginPlatformType.Naver:
                 PopupAccountPlatformNaver.transform.FindChild("Label_Reminder").gameObject.SetActive(true);
                 break;
-            case 3:
+            case (int)Global.LoginPlatformType.Facebook:
                 PopupAccountPlatformFacebook.transform.FindChild("Label_Reminder").gameObject.SetActive(true);
                 break;
         }
@@ -984,7 +984,7 @@ public class UiGameLogo : MonoBehaviour {
     void SelectVistorPlatformLogin() {
         HidePopup();
         UIGlobalManager.Active.AddAndShowAlertMessage(Global.GetString(585), DataTables.GameConst.Color_Green_Positive);
-        PlayerSetting.SavePlayerSelectLoginPlatform(1);
+        PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.Visitor);
     }
     /* ---------------------------------------------------------------- */
     void SelectEamilPlatformLogin() {
@@ -998,7 +998,7 @@ public class UiGameLogo : MonoBehaviour {
         switch (result) {
             case Global.LoginStatus.Success:
                 HidePopup();
-                PlayerSetting.SavePlayerSelectLoginPlatform(6);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.Naver);
                 PlayerSetting.SavePlayerNaverAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1025,7 +1025,7 @@ public class UiGameLogo : MonoBehaviour {
     public void HandleChina360LoginResult(string accountName, Global.LoginStatus result, string failureInfo = "") {
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(8);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.China360);
                 PlayerSetting.SavePlayer360Account(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1055,7 +1055,7 @@ public class UiGameLogo : MonoBehaviour {
         switch (result) {
             case Global.LoginStatus.Success:
                 HidePopup();
-                PlayerSetting.SavePlayerSelectLoginPlatform(4);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.Kakao);
                 PlayerSetting.SavePlayerKakaoAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1082,7 +1082,7 @@ public class UiGameLogo : MonoBehaviour {
         switch (result) {
             case Global.LoginStatus.Success:
                 HidePopup();
-                PlayerSetting.SavePlayerSelectLoginPlatform(3);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.Facebook);
                 PlayerSetting.SavePlayerFacebookAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1106,7 +1106,7 @@ public class UiGameLogo : MonoBehaviour {
         switch (result) {
             case Global.LoginStatus.Success:
 				
-                PlayerSetting.SavePlayerSelectLoginPlatform(11);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaXiaoMi);
                 PlayerSetting.SavePlayerXiaoMiAccount(accountName);
                 PlayerSetting.SavePlayerXiaoMiAccountSession(sessionId);
                 UpdateServerName();
@@ -1136,7 +1136,7 @@ public class UiGameLogo : MonoBehaviour {
     public void HandleBaiduLoginResult(string accountName, Global.LoginStatus result, string failureInfo = "") {
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(9);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaBaiDu);
                 PlayerSetting.SavePlayerBaiduAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1164,7 +1164,7 @@ public class UiGameLogo : MonoBehaviour {
 		
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(12);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaWdj);
                 PlayerSetting.SavePlayerWdjAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1191,7 +1191,7 @@ public class UiGameLogo : MonoBehaviour {
     public void HandleUcLoginResult(string accountName, Global.LoginStatus result, string failureInfo = "") {
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(13);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaUc);
                 PlayerSetting.SavePlayerUcAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1218,7 +1218,7 @@ public class UiGameLogo : MonoBehaviour {
     public void HandleTencentLoginResult(string accountName, Global.LoginStatus result, string failureInfo = "") {
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(14);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaTencent);
                 PlayerSetting.SavePlayerTencentAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1245,7 +1245,7 @@ public class UiGameLogo : MonoBehaviour {
     public void HandleLenovoLoginResult(string accountName, Global.LoginStatus result, string failureInfo = "") {
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(15);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaLenovo);
                 PlayerSetting.SavePlayerLenovoAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1272,7 +1272,7 @@ public class UiGameLogo : MonoBehaviour {
     public void HandleLjLoginResult(string accountName, Global.LoginStatus result, string failureInfo = "") {
         switch (result) {
             case Global.LoginStatus.Success:
-                PlayerSetting.SavePlayerSelectLoginPlatform(7);
+                PlayerSetting.SavePlayerSelectLoginPlatform((int)Global.LoginPlatformType.ChinaLj);
                 PlayerSetting.SavePlayerLjAccount(accountName);
                 UpdateServerName();
                 RefreshMainPlayButton();
@@ -1334,7 +1334,7 @@ public class UiGameLogo : MonoBehaviour {
     public static void ProcessLoginSuccess() {
         int saveLogin = 0;
         PlayerSetting.LoadPlayerSelectLoginPlatform(ref saveLogin);
-        if (saveLogin == 2) {
+        if (saveLogin == (int)Global.LoginPlatformType.Email) {
             PlayerSetting.SavePlayerEmailAndPassword(LastLoginEmail, LastLoginPassword);
         }
     }

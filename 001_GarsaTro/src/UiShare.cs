@@ -417,7 +417,7 @@ public class UiShare : UIControl
 		{
 			int login_platform = 0;
 			PlayerSetting.LoadPlayerSelectLoginPlatform(ref login_platform);
-			if (login_platform == 3)
+			if (login_platform == (int)Global.LoginPlatformType.Facebook)
 			{
 				button.SetActive(false);
 			}

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J19 Battle AI
+// Battle AI
 public class CombatAiTests : CombatTest
 {
 	const int Melee = 7201;

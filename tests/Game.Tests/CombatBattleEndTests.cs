@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J20 Battle end, rewards, retry
+// Battle end, rewards, retry
 public class CombatBattleEndTests : CombatTest
 {
 	const int Melee = 7201;

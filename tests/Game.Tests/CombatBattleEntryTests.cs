@@ -3,7 +3,7 @@ using UnityEngine;
 using VelbeRio.Table;
 using Xunit;
 
-// J16 Enter a battle
+// Enter a battle
 public class CombatBattleEntryTests : CombatTest
 {
 	const int Melee = 7201;

@@ -2,7 +2,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J17 Battle flow
+// Battle flow
 public class CombatBattleFlowTests : CombatTest
 {
 	public override void Dispose()

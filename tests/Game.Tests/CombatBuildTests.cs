@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J23 Node build operations
+// Node build operations
 public class CombatBuildTests : CombatTest
 {
 	// BuildingBase row 7103: the city (kind 1011). BuildingBase rows 7101, a plain node, on which an infirmary

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J24 Building upgrade, command slots, unlocks
+// Building upgrade, command slots, unlocks
 public class CombatBuildingUpgradeTests : CombatTest
 {
 	// BuildingBase row 7103: the city (kind 1011, level 1); 7102: the infirmary, which levels up to 7105 for

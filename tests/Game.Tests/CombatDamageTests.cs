@@ -3,7 +3,7 @@ using UnityEngine;
 using VelbeRio.Table;
 using Xunit;
 
-// J18 Skills, buffs, bullets, hits
+// Skills, buffs, bullets, hits
 public class CombatDamageTests : CombatTest
 {
 	// Unit_Attribute rows: 7201 melee soldier (attack 400, HP 1000), 7202 target (HP 1000, melee and ranged

@@ -1,7 +1,7 @@
 using Sfs2X.Entities.Data;
 using Xunit;
 
-// J25 Resource harvest
+// Resource harvest
 public class CombatHarvestTests : CombatTest
 {
 	// BuildingBase/BattleAttribute row 7101: a node building; NodeFunction row 7101: gold production every 10 s.

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J26 PvE exploration and world map
+// PvE exploration and world map
 public class CombatPveTests : CombatTest
 {
 	// Map row 7401: lord level 10, transfer level 2 and flag 1, player condition "lord level at least 15".

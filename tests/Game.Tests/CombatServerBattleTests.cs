@@ -2,7 +2,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J21 Server-resolved battle
+// Server-resolved battle
 public class CombatServerBattleTests : CombatTest
 {
 	const int Melee = 7201;

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J22 SLG map simulation
+// SLG map simulation
 public class CombatSlgMapTests : CombatTest
 {
 	// BuildingBase row 7103: the city (kind 1011). BuildingBase/BattleAttribute row 7101: a plain node.

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J27 Tutorials and scripted map missions
+// Tutorials and scripted map missions
 public class CombatTutorialTests : CombatTest
 {
 	public override void Dispose()

@@ -5,7 +5,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J58 Auto-create / auto-play
+// Auto-create / auto-play
 public class GarsaTroAutoTests : GarsaTroTest
 {
 	// Within its 60 s online the bot plays the file again from its start after 30 s

@@ -5,7 +5,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J56 Bot player
+// Bot player
 public class GarsaTroBotTests : GarsaTroTest
 {
 	[Fact]

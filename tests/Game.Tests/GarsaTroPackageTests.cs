@@ -6,7 +6,7 @@ using Sfs2X.Util;
 using UnityEngine;
 using Xunit;
 
-// J57 Package record and replay
+// Package record and replay
 public class GarsaTroPackageTests : GarsaTroTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using Sfs2X;
 using UnityEngine;
 using Xunit;
 
-// J55 Control panel
+// Control panel
 public class GarsaTroPanelTests : GarsaTroTest
 {
 	[Fact]

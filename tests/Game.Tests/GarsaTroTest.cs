@@ -5,7 +5,7 @@ using GarsaTro;
 using Sfs2X;
 using UnityEngine;
 
-// Shared set-up of the GarsaTro bot-tool tests (J55-J58): a data folder of the test's own, the "Local Server"
+// Shared set-up of the GarsaTro bot-tool tests: a data folder of the test's own, the "Local Server"
 // chosen through the panel's saved setting, the bot login and the control panel built as its scene would.
 public abstract class GarsaTroTest : GameTest
 {

@@ -2,7 +2,7 @@ using Sfs2X;
 using UnityEngine;
 using Xunit;
 
-// J53 Analytics and push
+// Analytics and push
 public class GmAnalyticsTests : GameTest
 {
 	private readonly bool localServer = DebugController.Inst.IsLocalServer;

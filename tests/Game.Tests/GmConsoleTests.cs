@@ -6,7 +6,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J49 GM console
+// GM console
 public class GmConsoleTests : GmScreenTest
 {
 	[Fact]

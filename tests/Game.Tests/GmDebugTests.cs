@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J51 In-game debug and GM
+// In-game debug and GM
 public class GmDebugTests : GameTest
 {
 	private readonly bool localServer = DebugController.Inst.IsLocalServer;

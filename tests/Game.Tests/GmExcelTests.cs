@@ -9,7 +9,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J50 GM logs to Excel
+// GM logs to Excel
 public class GmExcelTests : GmScreenTest
 {
 	// Where the exports go: an Excels folder beside the data folder.

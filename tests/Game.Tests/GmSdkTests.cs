@@ -4,7 +4,7 @@ using Sfs2X;
 using UnityEngine;
 using Xunit;
 
-// J54 SDK managers
+// SDK managers
 public class GmSdkTests : GameTest
 {
 	private readonly bool localServer = DebugController.Inst.IsLocalServer;

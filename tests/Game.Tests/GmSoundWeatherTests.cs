@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J52 Sound and weather
+// Sound and weather
 public class GmSoundWeatherTests : GameTest
 {
 	private readonly bool bgm = SoundManager.enableBGM;

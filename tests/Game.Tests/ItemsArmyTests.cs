@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J28 Army and troops
+// Army and troops
 public class ItemsArmyTests : ItemsTestBase
 {
 	// Troop 28's units: 2801 (level 1) and 2802 (level 2); troop 21's unit 7201.

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J34 HC exchange, VIP collect, privileges
+// HC exchange, VIP collect, privileges
 public class ItemsCurrencyTests : ItemsTestBase
 {
 	static PlayerRes Res(PlayerRes.RES_TYPE type, int num)

@@ -2,7 +2,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J36 Daily lottery and online reward
+// Daily lottery and online reward
 public class ItemsDailyTests : ItemsTestBase
 {
 	readonly string savedScene = UiLoading.LOAD_SCENE_NAME;

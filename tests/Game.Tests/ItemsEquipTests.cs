@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J30 Equipment
+// Equipment
 public class ItemsEquipTests : ItemsTestBase
 {
 	static ISFSObject Equipment(params string[] uuids)
@@ -380,7 +380,7 @@ public class ItemsEquipTests : ItemsTestBase
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
-	// jobs.md §5 item 11: unwear goes out as the wear request with isWear false, and its own reply is handled.
+	// Unwear goes out as the wear request with isWear false, and its own reply is handled.
 	[Fact]
 	public void UnwearIsSentAsWearWithIsWearFalseAndItsReplyReplacesTheHeroes()
 	{

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J35 Chest gacha
+// Chest gacha
 public class ItemsGachaTests : ItemsTestBase
 {
 	static ISFSObject Gacha(int bronzeFree, int bronzeCdEnd)

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J29 Heroes
+// Heroes
 public class ItemsHeroTests : ItemsTestBase
 {
 	static bool HeroMarkedNew(int dbSaveId)

@@ -2,7 +2,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J31 Items, relics, troop skills, costumes
+// Items, relics, troop skills, costumes
 public class ItemsItemTests : ItemsTestBase
 {
 	static ISFSObject Troop(byte id, short unitAttributeId, int relic)

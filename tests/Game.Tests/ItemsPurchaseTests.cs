@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J33 Real-money HC purchase: on the stand-in (the Linux player) the editor shortcut is not taken and nothing is paid.
+// Real-money HC purchase: on the stand-in (the Linux player) the editor shortcut is not taken and nothing is paid.
 public class ItemsPurchaseTests : ItemsTestBase
 {
 	/// <summary>

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J32 Shop, gifts, codes
+// Shop, gifts, codes
 public class ItemsShopTests : ItemsTestBase
 {
 	// Shop 3201: a hot package of one item (ShopItem 3201, a 3-day shield for 80 gems).

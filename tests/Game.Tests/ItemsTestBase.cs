@@ -5,7 +5,7 @@ using UnityEngine;
 using VelbeRio.Table;
 
 /// <summary>
-/// Base of the "items" tests (J28–J36): the lobby client logged in on the stand-in server as the game's
+/// Base of the "items" tests: the lobby client logged in on the stand-in server as the game's
 /// default-account path does it, replies queued to it, requests read back from the server's record.
 /// </summary>
 public abstract class ItemsTestBase : GameTest

@@ -4,7 +4,7 @@ using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 
-// J14 Account admin
+// Account admin
 public class LoginAccountAdminTests : LoginTest
 {
 	static SFSObject EmailBindResult(Global.EmailBindReuslt result)

@@ -4,7 +4,7 @@ using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 
-// J13 Account login
+// Account login
 public class LoginAccountTests : LoginTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J11 Entry config, server list, announcements
+// Entry config, server list, announcements
 public class LoginServerListTests : LoginTest
 {
 	const string ServerList = "{\"list\":["

@@ -4,7 +4,7 @@ using UnityEngine;
 using VelbeRio.Table;
 using Xunit;
 
-// J15 Create lord and enter the territory
+// Create lord and enter the territory
 public class LoginTerritoryTests : LoginTest
 {
 	/// <summary>

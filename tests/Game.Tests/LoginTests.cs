@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Base of the login tests (J11-J15): the start scene's objects that run without inspector wiring (DataTables,
+/// Base of the login tests: the start scene's objects that run without inspector wiring (DataTables,
 /// the lobby client pointed at the stand-in server through the game's own local-server setting), the waiting
 /// overlay, and the global UI built with the one prefab its alerts need.
 /// </summary>

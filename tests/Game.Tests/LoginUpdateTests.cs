@@ -6,7 +6,7 @@ using UnityEngine;
 using VelbeRio.Updater;
 using Xunit;
 
-// J12 Resource update check
+// Resource update check
 public class LoginUpdateTests : LoginTest
 {
 	// The resource folder (WWWResAdress): its server-data/ANDROID/ holds filelist.txt and the files.

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J40 Medals, J47 World activities and rankings, J48 Daily sign-in and push reward
+// Medals, world activities and rankings, daily sign-in and push reward
 public class SocialActivityTests : SocialTest
 {
 	readonly bool savedFirstCharge = LobbyNetworkManager.playerMisc.firstCharge;

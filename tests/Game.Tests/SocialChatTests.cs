@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J39 Chat and whisper
+// Chat and whisper
 public class SocialChatTests : SocialTest
 {
 	public SocialChatTests()

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J38 Friends
+// Friends
 public class SocialFriendTests : SocialTest
 {
 	readonly PlayerArmy savedArmy = LobbyNetworkManager.playerArmy;

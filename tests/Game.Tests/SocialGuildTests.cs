@@ -5,7 +5,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J37 Guild
+// Guild
 public class SocialGuildTests : SocialTest
 {
 	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J41 Ladder
+// Ladder
 public class SocialLadderTests : SocialTest
 {
 	readonly string savedLoadScene = UiLoading.LOAD_SCENE_NAME;

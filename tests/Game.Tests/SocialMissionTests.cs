@@ -4,7 +4,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J40 Missions, achievements, unlocks, records
+// Missions, achievements, unlocks, records
 public class SocialMissionTests : SocialTest
 {
 	public SocialMissionTests()

@@ -5,7 +5,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J44 Boss rush, J45 Ancient tower, J46 Extra enemy
+// Boss rush, ancient tower, extra enemy
 public class SocialModesTests : SocialTest
 {
 	readonly string savedLoadScene = UiLoading.LOAD_SCENE_NAME;

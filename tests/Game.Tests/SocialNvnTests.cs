@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J42 NvN faction war
+// NvN faction war
 public class SocialNvnTests : SocialTest
 {
 	readonly int savedAtlas = SlgManager.NVN_MAP_ATLARS;

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J43 Raid (PvP plunder)
+// Raid (PvP plunder)
 public class SocialRaidTests : SocialTest
 {
 	readonly SlgManager.SlgMode savedMode = SlgManager.GetSlgMode();

@@ -4,7 +4,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 
 /// <summary>
-/// Base of the social and game-mode tests (J37–J48): the lobby client logged in to the stand-in server
+/// Base of the social and game-mode tests: the lobby client logged in to the stand-in server
 /// from the login scene, as the play button leaves it, so the in-game heartbeat and idle kick stay off;
 /// replies go in through the stand-in server and LobbyNetworkManager's own handlers.
 /// </summary>

@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
-// J3 Lobby client and module registry, J7 Load and query tables, J13 Account login: the start program end to end
+// Lobby client and module registry, table loading and queries, account login: the start program end to end
 public class StartTests
 {
 	// The start program itself: tables and handlers come up, and the default-account login is answered.

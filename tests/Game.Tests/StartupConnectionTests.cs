@@ -4,7 +4,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J4 Heartbeat, idle kick, regen timers; J5 Reconnect after a lost connection; J6 Logout / kicked
+// Heartbeat, idle kick, regen timers; reconnect after a lost connection; logout / kicked
 public class StartupConnectionTests : GameTest
 {
 	const string DefaultId = "startup#0000000000000000000000001";

@@ -5,7 +5,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J3 Lobby client and module registry
+// Lobby client and module registry
 public class StartupLobbyTests : GameTest
 {
 	const string DefaultId = "startup#0000000000000000000000002";

@@ -3,7 +3,7 @@ using UnityEngine;
 using VelbeRio.Table;
 using Xunit;
 
-// J10 Pure calculators and validators
+// Pure calculators and validators
 public class StartupLogicTests : GameTest
 {
 	readonly StartupFreshPlayer player = new StartupFreshPlayer();

@@ -3,7 +3,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J9 Map node data
+// Map node data
 // PvE: atlas 11 -> Map 7401 -> MapTemplet 7301 (SLGSence 7401) -> MapInfo 7401 "GreenwoodPass" ->
 // Table/public/mapInfo/GreenwoodPass.txt (3 nodes in a line: my force's entrance 1 (Location 7401), the enemy's 2 and 3).
 // NvN: Map 9301 -> MapTemplet 9301 (the desert scene) -> MapInfo 9301 "StartupMap" -> Table/public/mapInfo/StartupMap.txt

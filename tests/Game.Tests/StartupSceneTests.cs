@@ -2,7 +2,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 
-// J1 Cold start (splash to login), J2 Scene switch with loading screen
+// Cold start (splash to login), scene switch with loading screen
 public class StartupSceneTests : GameTest
 {
 	readonly StartupFreshPlayer player = new StartupFreshPlayer();

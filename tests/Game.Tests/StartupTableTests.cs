@@ -6,7 +6,7 @@ using UnityEngine;
 using VelbeRio.Table;
 using Xunit;
 
-// J7 Load and query tables, J8 Localisation
+// Load and query tables, localisation
 public class StartupTableTests : GameTest
 {
 	const string Header = "ID\tCol1\tHEROLEVEL\r\nint\tstring\tint\r\nID\tCol1\tHEROLEVEL\r\n";

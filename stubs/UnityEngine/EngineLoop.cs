@@ -689,7 +689,7 @@ namespace UnityEngine
 			c.m_Done = true;
 			// Coroutines that yielded this one go on at once.
 			foreach (Coroutine waiter in s_Coroutines.ToArray())
-				if (!waiter.m_Done && waiter.m_Wait == (object)c && !waiter.m_Owner.m_Destroyed)
+				if (!waiter.m_Done && waiter.m_Wait == c && !waiter.m_Owner.m_Destroyed)
 					Advance(waiter);
 		}
 

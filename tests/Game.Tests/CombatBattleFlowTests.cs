@@ -101,7 +101,7 @@ public class CombatBattleFlowTests : CombatTest
 		group.id = UIInfo.UIBattle;
 		group.rootObjList.Add(hud);
 		manager.m_groupList.Add(group);
-		GlobalFunction.GetUIManager().SetUIActive((int)UIInfo.UIBattle, true, false);
+		GlobalFunction.GetUIManager().SetUIActive(UIInfo.UIBattle, true, false);
 		GameObject cameras = new GameObject("Cameras");
 		GameObject process = new GameObject("BattleProcess");
 		process.SetActive(false);

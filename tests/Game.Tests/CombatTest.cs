@@ -501,7 +501,7 @@ public abstract class CombatTest : GameTest
 			if (field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform))
 			{
 				GameObject go = Child(holder, field.Name);
-				field.SetValue(ui, field.FieldType == typeof(Transform) ? (object)go.transform : go);
+				field.SetValue(ui, field.FieldType == typeof(Transform) ? go.transform : go);
 			}
 			else if (typeof(Component).IsAssignableFrom(field.FieldType))
 			{

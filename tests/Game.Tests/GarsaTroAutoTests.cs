@@ -76,14 +76,14 @@ public class GarsaTroAutoTests : GarsaTroTest
 	{
 		UseSavedServer();
 		IGarsaTroPlayer bot = GarsaTroManager.Instance.AddPlayer(false);
-		((Component)bot).gameObject.AddComponent<GarsaTroPlayerAutoLogic>();
+		bot.gameObject.AddComponent<GarsaTroPlayerAutoLogic>();
 		bot.PlayerInfo().Account = string.Empty;
 		StandInServer.RefuseNextLogin("Login refused");
 
 		Assert.True(RunUntil(() => GarsaTroManager.Instance.PlayerCount() == 0, 600));
 
 		Assert.Equal(GarsaTroConst.PlayerState.LoginError, bot.PlayerInfo().PlayerState);
-		Assert.True((Component)bot == null);
+		Assert.True(bot == null);
 		Assert.Equal(0, GarsaTroManager.Instance.OnlinePlayerCount);
 	}
 }

@@ -92,7 +92,7 @@ public class GarsaTroBotTests : GarsaTroTest
 		EngineLoop.Tick();
 
 		Assert.False(connection.IsOpen);
-		Assert.True((Component)bot == null);
+		Assert.True(bot == null);
 		Assert.Null(GarsaTroManager.Instance.GetPlayer(name));
 		Assert.Equal(0, GarsaTroManager.Instance.PlayerCount());
 		Assert.Equal(0, GarsaTroManager.Instance.OnlinePlayerCount);

@@ -47,7 +47,7 @@ public class GarsaTroPackageTests : GarsaTroTest
 		ISFSObject o = new SFSObject();
 		o.PutInt("int", -3);
 		o.PutByte("byte", 200);
-		o.PutShort("short", (short)-12);
+		o.PutShort("short", -12);
 		o.PutLong("long", 1L << 40);
 		o.PutFloat("float", 2.5f);
 		o.PutFloat("wholeFloat", 3f);

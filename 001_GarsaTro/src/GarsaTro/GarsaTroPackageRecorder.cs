@@ -168,10 +168,10 @@ namespace GarsaTro
 					writer.Write((int)value);
 					break;
 				case "byte":
-					writer.Write((int)(byte)value);
+					writer.Write((byte)value);
 					break;
 				case "short":
-					writer.Write((int)(short)value);
+					writer.Write((short)value);
 					break;
 				case "long":
 					writer.Write((long)value);

@@ -98,8 +98,7 @@ public class PlayerInfo
 
 		int dailyMax = Global.GetGameConfigInt(Global.GameConfigType.NormalPlayerDailyBuyCmMaxNum, 0)
 			+ LobbyNetworkManager.playerPrivilege.GetVipBuyCommondDailyNum();
-		int left = dailyMax - misc.dailyCmBuyNum;
-		return Mathf.Max(0, left);
+		return Mathf.Max(0, dailyMax - misc.dailyCmBuyNum);
 	}
 
 	/// <summary>

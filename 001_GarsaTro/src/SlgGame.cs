@@ -1031,8 +1031,7 @@ public class SlgGame : MonoBehaviour
 	/// </summary>
 	public void AddNewPlayerArmy(NwSlgArmy army)
 	{
-		GameObject prefab = (GameObject)Resources.Load(ResPlayer);
-		GameObject obj = (GameObject)Instantiate(prefab);
+		GameObject obj = (GameObject)Instantiate(Resources.Load(ResPlayer));
 		obj.name = "Army_" + army.PlayerName + "_" + army.m_armyId;
 		ClientArmyData cArmy = obj.AddComponent<ClientArmyData>();
 		cArmy.playerData = army;
@@ -1269,8 +1268,7 @@ public class SlgGame : MonoBehaviour
 			SlgManageAi manageAi = null;
 			if (!manageAis.TryGetValue(army.ArmyOwnerType, out manageAi))
 			{
-				GameObject obj = new GameObject("ManageAi_" + army.ArmyOwnerType);
-				manageAi = obj.AddComponent<SlgManageAi>();
+				manageAi = new GameObject("ManageAi_" + army.ArmyOwnerType).AddComponent<SlgManageAi>();
 				manageAi.OwnerType = army.ArmyOwnerType;
 				manageAis.Add(army.ArmyOwnerType, manageAi);
 				SlgManager.m_manageAiList.Add(manageAi);

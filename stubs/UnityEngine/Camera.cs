@@ -35,8 +35,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				GameObject[] tagged = GameObject.FindGameObjectsWithTag("MainCamera");
-				foreach (GameObject go in tagged)
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
 				{
 					if (go == null || !go.activeInHierarchy) continue;
 					Camera cam = go.GetComponent<Camera>();

@@ -517,8 +517,7 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(target.GetType(), name, args.Length);
 			if (m == null)
 				return false;
-			object result = Call(target, m, args.Length == 0 ? null : args);
-			IEnumerator routine = result as IEnumerator;
+			IEnumerator routine = Call(target, m, args.Length == 0 ? null : args) as IEnumerator;
 			MonoBehaviour mb = target as MonoBehaviour;
 			if (routine != null && mb != null)
 				StartCoroutine(mb, routine, name);

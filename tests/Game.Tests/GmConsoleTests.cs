@@ -86,8 +86,7 @@ public class GmConsoleTests : GmScreenTest
 		Assert.Equal(before, StandInServer.Connections.Count);
 
 		DebugController.Inst.IsLocalServer = true;
-		StandInConnection c = LogIn();
-		Assert.Equal("gm", c.UserName);
+		Assert.Equal("gm", LogIn().UserName);
 	}
 
 	[Theory]
@@ -125,8 +124,7 @@ public class GmConsoleTests : GmScreenTest
 	[InlineData("nobody", 101027, ": nobody")]
 	public void GiftReplyNamesTheRejectedPlayer(string invalidName, int messageId, string suffix)
 	{
-		StandInConnection c = LogIn();
-		c.QueueExtensionResponse("Sc_GM_Send_Gift_Response", Reply("invalidName", invalidName));
+		LogIn().QueueExtensionResponse("Sc_GM_Send_Gift_Response", Reply("invalidName", invalidName));
 		string expected = Global.GetString(messageId) + suffix;
 		Assert.True(RunUntil(() => StartupStage.Alerts().Contains(expected)));
 	}

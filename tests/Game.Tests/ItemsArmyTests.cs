@@ -46,8 +46,7 @@ public class ItemsArmyTests : ItemsTestBase
 		screen.detailAtrributeOther = Child(root, "DetailOther");
 		screen.detailAttributeCloseBtn = Child(root, "DetailClose");
 		screen.detailAttributeInfoBtn = Child(root, "DetailInfo");
-		GameObject costumeButton = Child(root, "CostumeButton");
-		UIButtonMessage open = costumeButton.AddComponent<UIButtonMessage>();
+		UIButtonMessage open = Child(root, "CostumeButton").AddComponent<UIButtonMessage>();
 		open.target = root;
 		open.functionName = "OpenCostume";
 		return screen;

@@ -196,7 +196,6 @@ public class LoginUpdateTests : LoginTest
 		Assert.Null(Connection);
 		Assert.Equal(Global.LoginScene, UiLoading.LOAD_SCENE_NAME);
 		// The switch needs the loading screen (UiLoading, with the chat UI) that only a scene supplies.
-		Exception e = Assert.Single(EngineLoop.Exceptions);
-		Assert.Contains("GlobalFunction.LoadScene", e.StackTrace);
+		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
 	}
 }

@@ -267,8 +267,7 @@ public class SocialActivityTests : SocialTest
 	static List<string> GameInfoRows(UIChannelManager channel)
 	{
 		channel.m_buttonShortInfo.OnClick();
-		List<UILabel> rows = new List<UILabel>(channel.m_gameInfoList.GetComponentsInChildren<UILabel>());
-		return rows.FindAll(l => l.name == "Chat_Info").ConvertAll(l => l.text);
+		return new List<UILabel>(channel.m_gameInfoList.GetComponentsInChildren<UILabel>()).FindAll(l => l.name == "Chat_Info").ConvertAll(l => l.text);
 	}
 
 	// An HcBuy activity (Activity 37504: 20% more gems) running when the player logs in: once the territory is

@@ -506,8 +506,7 @@ public class SocialGuildTests : SocialTest
 		JoinGuild(Member("me", "Me", 0));
 		StartupStage.GlobalUi();
 		BuildWaitingOverlay();
-		UIGuildSetting tab = BuildSettingTab();
-		tab.Init();
+		BuildSettingTab().Init();
 
 		Reply("Sc_g_Dismiss", Obj("self", true, "result", true, "dismiss", true, "time", (int)Global.GetCurServerTime() - 60));
 		EngineLoop.RunFrames(10);

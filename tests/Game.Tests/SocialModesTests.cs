@@ -675,8 +675,7 @@ public class SocialModesTests : SocialTest
 		Assert.Equal("Marauders", Text(screen.boss, "name"));
 		Assert.Equal("Icon_Marauders", screen.boss.GetComponent<WalnutUiStructure>().GetObj<UISprite>("portrait").spriteName);
 		Assert.Equal("Created by Ann", Text(screen.boss, "createName"));
-		Transform drop = screen.dropListGrid.transform.GetChild(0);
-		Assert.Contains("Iron Sword", Text(drop.gameObject, "name"));
+		Assert.Contains("Iron Sword", Text(screen.dropListGrid.transform.GetChild(0).gameObject, "name"));
 		Assert.NotNull(Sent("Cs_ExtraEnemy"));
 
 		Button(screen.gameObject, "OnShowRankList").OnClick();

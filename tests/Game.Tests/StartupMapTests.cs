@@ -64,8 +64,7 @@ public class StartupMapTests : CombatTest
 		EnterMap("Sc_Pve_Entry_Map", PveEntry());
 
 		Assert.True(SlgManager.IsInPvEMode());
-		List<NwFoothold> nodes = SlgManager.GetFootholdList();
-		Assert.Equal(new byte[] { 1, 2, 3 }, nodes.ConvertAll(fh => fh.m_id));
+		Assert.Equal(new byte[] { 1, 2, 3 }, SlgManager.GetFootholdList().ConvertAll(fh => fh.m_id));
 		NwFoothold first = Node(1);
 		Assert.Equal(Global.FthOwnerType.Forces_1, first.m_defaultOwnerType);
 		Assert.Equal(7401, first.m_currentBuildId);

@@ -14,8 +14,7 @@ namespace GarsaTro
 
 		public static IGarsaTroPlayer NewInstance()
 		{
-			GameObject go = new GameObject("GarsaTroSFSPlayer");
-			GarsaTroSFSPlayer player = go.AddComponent<GarsaTroSFSPlayer>();
+			GarsaTroSFSPlayer player = new GameObject("GarsaTroSFSPlayer").AddComponent<GarsaTroSFSPlayer>();
 			player.Init();
 			return player;
 		}

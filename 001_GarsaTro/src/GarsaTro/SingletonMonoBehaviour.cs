@@ -19,8 +19,7 @@ namespace GarsaTro
 				if (instance == null)
 				{
 					// Awake of the new component registers it.
-					GameObject go = new GameObject(typeof(T).Name);
-					go.AddComponent<T>();
+					new GameObject(typeof(T).Name).AddComponent<T>();
 				}
 				return instance;
 			}

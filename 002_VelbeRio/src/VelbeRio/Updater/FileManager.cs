@@ -177,8 +177,7 @@ namespace VelbeRio.Updater
 		private static Dictionary<string, string> ReadFileList(string text)
 		{
 			Dictionary<string, string> files = new Dictionary<string, string>();
-			string[] lines = text.Replace("\r\n", "\n").Split('\n');
-			foreach (string line in lines)
+			foreach (string line in text.Replace("\r\n", "\n").Split('\n'))
 			{
 				string[] cells = line.Trim().Split('\t');
 				if (cells.Length >= 2 && cells[0].Length > 0)

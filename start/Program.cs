@@ -24,7 +24,7 @@ static class Program
 
 		// The start scene's objects that run without inspector wiring.
 		new GameObject("DataTables").AddComponent<DataTables>();
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 		EngineLoop.Tick();
 
 		Console.WriteLine("GlobalConst loaded: " + (DataTables.GameConst != null));

@@ -79,7 +79,7 @@ public abstract class CombatTest : GameTest
 		DebugController.Inst.IsLocalServer = true;
 		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
 		new GameObject("DataTables").AddComponent<DataTables>();
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 		LogInDefaultAccount(DefaultId, "combat");
 		s_loggedIn = true;
 		StandInServer.Reset();

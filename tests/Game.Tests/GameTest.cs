@@ -65,7 +65,7 @@ public abstract class GameTest : IDisposable
 	{
 		DebugController.Inst.IsLocalServer = true;
 		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 	}
 
 	/// <summary>

@@ -94,7 +94,7 @@ public class GmSoundWeatherTests : GameTest
 	{
 		SoundManager sound = BuildSoundManager();
 		PlayerSetting.SaveMusicConfig(on);
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 		EngineLoop.Tick();
 		Assert.Equal(on ? 1f : 0f, AudioListener.volume);
 

@@ -22,7 +22,7 @@ public abstract class ItemsTestBase : GameTest
 		DebugController.Inst.IsLocalServer = true;
 		LobbyNetworkManager.ChangeServerIndex("Local", "1", "127.0.0.1", "9933");
 		new GameObject("DataTables").AddComponent<DataTables>();
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 		EngineLoop.Tick();
 		LogInDefaultAccount(DefaultId, DefaultPassword);
 		StandInServer.Reset();

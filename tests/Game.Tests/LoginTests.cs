@@ -37,7 +37,7 @@ public abstract class LoginTest : GameTest
 		// Its shown/hidden state is static, so it starts hidden.
 		UIWaiting.HideWaiting(true);
 		BuildGlobalUi();
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 		EngineLoop.Tick();
 	}
 

@@ -304,8 +304,7 @@ public class SocialNvnTests : SocialTest
 		CombatTest.EnterTerritory(new[] { CombatTest.Foothold(5, 7107) }, CombatTest.Army(1, 0, 0, 50, 0, CombatTest.Hero(0)));
 		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
 		LobbyNetworkManager.playerMisc.equipSize = 10;
-		UINvNForceManager picker;
-		MapAtlas war = BuildWorldMap(out picker);
+		MapAtlas war = BuildWorldMap(out _);
 		Reply("Sc_Achievement", Obj("doing", new int[0], "done", new[] { 9601 }, "dyndata", ""));
 		GameObject worldMap = UIWorldMapManager.Active.gameObject;
 		worldMap.SetActive(false);

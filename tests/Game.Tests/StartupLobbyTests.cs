@@ -72,7 +72,7 @@ public class StartupLobbyTests : GameTest
 	[Fact]
 	public void LoggingInToAnotherServerRebuildsTheClientWithItsModules()
 	{
-		LobbyNetworkManager lobby = LobbyNetworkManager.Instance;
+		_ = LobbyNetworkManager.Instance;
 		StandInConnection first = LogInDefaultAccount(DefaultId, "startup");
 
 		DebugController.Inst.IsLocalServer = false;

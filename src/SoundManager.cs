@@ -637,7 +637,7 @@ public class SoundManager : MonoBehaviour {
 		return null;
 	}
 	
-	private bool IsClipPlaying( string clipName )
+	bool IsClipPlaying( string clipName )
 	{
 		for( int loaded = 0 ; loaded < sfxChannelsNumber ; loaded ++ )
 		{

@@ -1973,8 +1973,8 @@ public class UINVNInfoManager : UIControl
 
     private void EquipRewardAnimationFinished(ActiveAnimation anim)
     {
-        // This needs m_currentEquip to be set. It is cleared after a claim and whenever the panel
-        // reopens.
+        // m_currentEquip is cleared after a claim and whenever the panel reopens, which can come
+        // before the animation ends; then nothing is shown.
         if (m_currentEquip == null)
         {
             return;

@@ -8,12 +8,11 @@ using Sfs2X.Entities;
 public partial class SlgManager : MonoBehaviour
 {
     /// <summary>
-    /// Both flags are false here, so owner limits and path activity still apply despite the method
-    /// name.
+    /// Owner and line checks are skipped; inactive paths still block.
     /// </summary>
     public static void FindFootHoldPathIgnoreOwnerLimit(NwSlgArmy army, int TragetId, ref List<int> resultPath, ref int resultCost)
     {
-        FindFootHoldPath(army, TragetId, ref resultPath, ref resultCost, false, false);
+        FindFootHoldPath(army, TragetId, ref resultPath, ref resultCost, true, false);
     }
 	
 	//战场行军寻路算

@@ -103,6 +103,28 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
+	// Footholds 1 (mine), 2 and 3 (Forces_2) in a line, my army 1 on foothold 1: my side may not enter foothold 3, which
+	// no foothold of mine borders, so the plain path finds no way there, while the path that ignores the owner limits
+	// goes through 2 to 3.
+	[Fact]
+	public void APathIgnoringOwnerLimitsReachesAFootholdMySideMayNotEnter()
+	{
+		Login();
+		BuildTerritoryScene(1, 2, 3);
+		EnterTerritory(new[] { Foothold(1, Node, Global.FthOwnerType.Forces_1, 2), Foothold(2, Node, Global.FthOwnerType.Forces_2, 1, 3),
+			Foothold(3, Node, Global.FthOwnerType.Forces_2, 2) }, Army(1, 1, Melee, 20, 0, Hero(HeroUnit, 100)));
+		EngineLoop.RunFrames(2, 1f);
+		List<int> path = new List<int>();
+		int cost = 0;
+
+		SlgManager.FindFootHoldPath(Mine(1), 3, ref path, ref cost);
+		Assert.Empty(path);
+
+		SlgManager.FindFootHoldPathIgnoreOwnerLimit(Mine(1), 3, ref path, ref cost);
+		Assert.Equal(new[] { 2, 3 }, path);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
 	// An explore on the own territory: the node's location (7108) names its explore, whose event is a drop (7109); the
 	// server's drop plays as its effects, no tip shows outside PvE, so the drops run on to the end, the explore ends
 	// and the army moves again.

@@ -182,9 +182,8 @@ public partial class SlgManager : MonoBehaviour
 			}
 		}
 
-		// Armies that are not thieves, and a null army, get no refit time from here. A thief on a
-		// foreign foothold is the only case that waits.
-		return 0f;
+		// Armies that are not thieves, and a null army, refit for the building's refit time.
+		return time;
 	}
 
 

@@ -534,4 +534,20 @@ public class CombatSlgMapTests : CombatTest
 		Assert.Equal(30, mine.m_unit_1.unitCount);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
+
+	// A refit on a foothold of another side (plain node 7101) takes an army the building's refit time it is given; a
+	// thief, the carrier a raid spawns, takes four times it there.
+	[Fact]
+	public void AnArmyRefitsForTheBuildingsRefitTimeAndAThiefOnAForeignFootholdForFourTimesIt()
+	{
+		Login();
+		BuildTerritoryScene(3, 4);
+		EnterTerritory(new[] { Foothold(3, Node), Foothold(4, Node, Global.FthOwnerType.Forces_2) }, Army(1, 3, Melee, 20, 0, Hero(HeroUnit, 100)));
+		ClientArmyData army = Mine(1).m_clientPlayer;
+
+		Assert.Equal(5f, SlgManager.GetArmyRefitTime(army, SlgManager.FindFhDataById(4), 5f));
+		army.IsThief = true;
+		Assert.Equal(20f, SlgManager.GetArmyRefitTime(army, SlgManager.FindFhDataById(4), 5f));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

@@ -850,7 +850,7 @@ public class UIHeroGeneral : UIControl
             FeatureTutorial.StartTutorial(FeatureTutorial.Type.ExpPotionGuide);
             DefaultHeroDbsaveId = ExpPotionTutorialHeroID;
             ExpPotionTutorialHeroItemArrow.SetActive(true);
-            GlobalFunction.GetUIManager().SetUIActive(UIInfo.Inside_ExpPotion_Guide_new, (int)UIInfo.DoNothing, (int)UIInfo.LayerUI3, false, true);
+            GlobalFunction.GetUIManager().SetUIActive(UIInfo.Inside_ExpPotion_Guide_new, false, true);
             // The arrow is parented beside the chosen hero item so it scrolls along with the grid.
             ta = UITutorialArrow.Create(ExpPotionTutorialHeroItem, ExpPotionTutorialHeroItem.transform.parent);
 

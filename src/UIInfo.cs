@@ -48,7 +48,7 @@ public static class UIInfo
 	public const int UI_HeroPanel = 61;
 	public const int Inside_HeroGeneral_Person = 66;
 	public const int Inside_ExpPotion_Guide_new = 242;
-	public const int Inside_ExpPotion_Guide = 243;
+	public const int Inside_ExpPotion_Guide = Inside_ExpPotion_Guide_new;
 	public const int Member_Equipment_Tips = 244;
 	public const int Email_Bind = 245;
 	public const int RaidBossBattle = 41;
@@ -59,8 +59,6 @@ public static class UIInfo
 	public const int Dialog_HeroInfo = Window_HeroAttributeInfo;
 	public const int Slg_Ladder = 47;
 	public const int Window_HeroAttributeInfo = 69;
-	public const int LayerUI3 = 254;
-	public const int DoNothing = 255;
 	public const int Hero_Panel = UI_HeroPanel;
 	public const int Panel_RightTop = UI_SelectionHeroOrArmy;
 	public const int Equipment_intensify = UI_EQUIPMENT_ENHANCE;

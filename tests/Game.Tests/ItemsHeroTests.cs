@@ -183,6 +183,118 @@ public class ItemsHeroTests : ItemsTestBase
 	}
 
 	/// <summary>
+	/// The hero list screen (window Inside_HeroGeneral_Person) as its prefab wires it: the two cameras (the list's
+	/// draggable, bounded by the grid), the three army slots and their check marks, the unlock count and tip, and the
+	/// grid's hero card template of an owned hero (its button opens the hero; its collider, tutorial arrow, portrait,
+	/// name, level, marks, skills, equip slots and points).
+	/// </summary>
+	static UIHeroGeneral BuildHeroList()
+	{
+		GameObject go = new GameObject("HeroGeneral");
+		go.SetActive(false);
+		UIHeroGeneral screen = go.AddComponent<UIHeroGeneral>();
+		screen.cameraUIMain = Child(go, "Camera").AddComponent<Camera>();
+		GameObject camera = Child(go, "HeroCamera");
+		screen.cameraUIHeroItem = camera.AddComponent<Camera>();
+		screen.heroItemGrid = Child(camera, "Grid").AddComponent<UIGrid>();
+		camera.AddComponent<UIDraggableCamera>().rootForBounds = screen.heroItemGrid.transform;
+		GameObject[] armies = new GameObject[6];
+		for (int i = 0; i < 3; i++)
+		{
+			armies[i] = Child(go, "Army" + i);
+			armies[i].AddComponent<UICheckbox>();
+			Child(armies[i], "Using");
+			armies[i + 3] = Child(go, "ArmyMark" + i);
+			Child(armies[i + 3], "Alive");
+			Child(armies[i + 3], "Death");
+		}
+		screen.army1 = armies[0];
+		screen.army2 = armies[1];
+		screen.army3 = armies[2];
+		screen.army1CheckMark = armies[3];
+		screen.army2CheckMark = armies[4];
+		screen.army3CheckMark = armies[5];
+		screen.unlockNum = Child(go, "UnlockNum").AddComponent<UILabel>();
+		screen.tip_normal = Child(go, "TipNormal");
+		screen.tip_vip = Child(go, "TipVip");
+		GameObject card = Child(screen.heroItemGrid.gameObject, "Hero");
+		card.AddComponent<WalnutUiStructure>();
+		card.AddComponent<BoxCollider>();
+		UIButtonMessage open = card.AddComponent<UIButtonMessage>();
+		open.target = go;
+		open.functionName = "OpenHero";
+		Child(Child(card, "Level"), "level").AddComponent<UILabel>();
+		foreach (string part in new[] { "tutorial", "using", "unlock", "dead", "new", "spare", "achievement", "tip" })
+		{
+			Child(card, part);
+		}
+		foreach (string sprite in new[] { "Portrait", "icon", "skillIcon1", "skillIcon2", "skillIcon3" })
+		{
+			Child(card, sprite).AddComponent<UISprite>();
+		}
+		foreach (string label in new[] { "name", "attrLimitCount", "skillLv1", "skillLv2", "skillLv3", "equipPoint", "battlePoint", "survivePoint" })
+		{
+			Child(card, label).AddComponent<UILabel>();
+		}
+		foreach (string slot in new[] { "equipWeapon", "equipArmor", "equipHorn", "equipFlag", "equipOrnaments" })
+		{
+			GameObject equip = Child(card, slot);
+			Child(equip, "Icon").AddComponent<UISprite>();
+			Child(Child(equip, "Frame"), "Frame").AddComponent<UISprite>();
+			Child(equip, "Icon_Empty");
+			Child(equip, "Plus");
+			Child(equip, "Tip");
+		}
+		return screen;
+	}
+
+	// With the main tutorial finished and the exp potion guide not done, the hero list opens the guide (window 242)
+	// with the tutorial arrow on a hero's card; that card's button opens the hero, which closes the guide and ends it.
+	// The list shows every DB_Hero_Save row, and the rows 35801-35812 carry no skills, unit or prefab for a locked
+	// card, so the player owns every hero, each at Unit_Attribute 2901 with ActorPrefab 8500 and three skills.
+	[Fact]
+	public void TheHeroListShowsTheExpPotionGuideAndOpeningTheGuidedHeroClosesIt()
+	{
+		LobbyNetworkManager.playerMisc.FromSFSObject(new PlayerMisc().ToSFSObject(), true);
+		LobbyNetworkManager.playerMisc.TutorialProgress = Tutorial.TutorialStep.TutorialFinished;
+		LobbyNetworkManager.playerInfo.FromSFSObject(Obj(("lordLv", 1)));
+		SFSArray heroes = new SFSArray();
+		foreach (int id in VelbeRio.Table.TableManager.GetDBHeroSave().Keys)
+		{
+			ISFSObject hero = Hero(id, 2901);
+			hero.PutInt("prefabId", 8500);
+			hero.PutUtfString("initialSkillMap", "0,8701,1,8702,2,8703");
+			heroes.AddSFSObject(hero);
+		}
+		LobbyNetworkManager.playerHero.FromSFSArray(heroes);
+		GameObject arrow = CombatTest.HostArt("SlgRes/SlgResMode/UI_RES/UI_TutorialArrow");
+		arrow.AddComponent<UITutorialArrow>().m_BGCollider = arrow.AddComponent<BoxCollider>();
+		UIHeroGeneral screen = BuildHeroList();
+		GameObject guide = new GameObject("ExpPotionGuide");
+		guide.SetActive(false);
+		UIManager manager = HoldWindow(UIInfo.Inside_HeroGeneral_Person, screen.gameObject);
+		manager.m_groupList.Add(new UIManager.UIGroup { id = UIInfo.Inside_ExpPotion_Guide_new, rootObjList = { guide } });
+
+		manager.SetUIActive(UIInfo.Inside_HeroGeneral_Person, false, true);
+
+		Assert.True(guide.activeSelf);
+		Transform card = null;
+		foreach (Transform each in screen.heroItemGrid.transform)
+		{
+			Transform mark = each.FindChild("tutorial");
+			if (mark != null && mark.gameObject.activeSelf)
+			{
+				card = each;
+			}
+		}
+		card.GetComponent<UIButtonMessage>().OnClick();
+
+		Assert.False(guide.activeSelf);
+		Assert.Contains((int)FeatureTutorial.Type.ExpPotionGuide, LobbyNetworkManager.playerMisc.funTutorialState);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	/// <summary>
 	/// The hero attribute-limit screen (window Hero_Limit_Attr_Panel) as its prefab wires it: the gold, stone and hero
 	/// header, the four attribute rows (value, cap, button, max mark, anchor), the preview and detail panels, the stone
 	/// box and the evolve buttons.

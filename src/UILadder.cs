@@ -172,14 +172,18 @@ public class UILadder : UIControl
             listLabel[i].gameObject.SetActive(false);
         }
 
-        // Item rows are looked up by the saved skill ids. Their icon and level are read without a
-        // null check.
+        // Item rows are looked up by the saved skill ids. A skill id of 0 (the player had no such
+        // building) has no row, and its slot is left as it is.
         VelbeRio.Table.Tab_Item arrowData = VelbeRio.Table.TableManager.GetItemByID(LobbyNetworkManager.playerLadder.serverLadderData.arrowItemId);
         VelbeRio.Table.Tab_Item springData = VelbeRio.Table.TableManager.GetItemByID(LobbyNetworkManager.playerLadder.serverLadderData.springItemId);
-        GlobalFunction.ChangeSpriteAtlas(goMyselfArrow.transform.FindChild("Icon").GetComponent<UISprite>(), arrowData.HaveIcon);
-        GlobalFunction.ChangeSpriteAtlas(goMyselfSpring.transform.FindChild("Icon").GetComponent<UISprite>(), springData.HaveIcon);
-        goMyselfArrow.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), arrowData.LV);
-        goMyselfSpring.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), springData.LV);
+        if (arrowData != null)
+            GlobalFunction.ChangeSpriteAtlas(goMyselfArrow.transform.FindChild("Icon").GetComponent<UISprite>(), arrowData.HaveIcon);
+        if (springData != null)
+            GlobalFunction.ChangeSpriteAtlas(goMyselfSpring.transform.FindChild("Icon").GetComponent<UISprite>(), springData.HaveIcon);
+        if (arrowData != null)
+            goMyselfArrow.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), arrowData.LV);
+        if (springData != null)
+            goMyselfSpring.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), springData.LV);
 
         // Hero models are built in a coroutine rather than inline.
         StartCoroutine(UpdateMySelfHeroModel());
@@ -868,10 +872,14 @@ public class UILadder : UIControl
         GameObject goMyselfSpring = wusDefaultPanel.GetObj<GameObject>("springObj");
         VelbeRio.Table.Tab_Item arrowData = VelbeRio.Table.TableManager.GetItemByID(chooseArrowSkill);
         VelbeRio.Table.Tab_Item springData = VelbeRio.Table.TableManager.GetItemByID(chooseSpringSkill);
-        GlobalFunction.ChangeSpriteAtlas(goMyselfArrow.transform.FindChild("Icon").GetComponent<UISprite>(), arrowData.HaveIcon);
-        GlobalFunction.ChangeSpriteAtlas(goMyselfSpring.transform.FindChild("Icon").GetComponent<UISprite>(), springData.HaveIcon);
-        goMyselfArrow.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), arrowData.LV);
-        goMyselfSpring.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), springData.LV);
+        if (arrowData != null)
+            GlobalFunction.ChangeSpriteAtlas(goMyselfArrow.transform.FindChild("Icon").GetComponent<UISprite>(), arrowData.HaveIcon);
+        if (springData != null)
+            GlobalFunction.ChangeSpriteAtlas(goMyselfSpring.transform.FindChild("Icon").GetComponent<UISprite>(), springData.HaveIcon);
+        if (arrowData != null)
+            goMyselfArrow.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), arrowData.LV);
+        if (springData != null)
+            goMyselfSpring.transform.FindChild("Level/Level").GetComponent<UILabel>().text = string.Format(Global.GetString((int)GlobalTextIndex.Lv), springData.LV);
 
 
         WalnutUiStructure wus = configPanel.GetComponent<WalnutUiStructure>();
@@ -1068,7 +1076,7 @@ public class UILadder : UIControl
 
     /// <summary>
     /// Resend the saved team, mapping each saved skill to the currently enabled item with the same
-    /// SaveID. A skill stays 0 when its building is missing or no item matches.
+    /// SaveID. A skill stays 0 when its building is missing, none was saved or no item matches.
     /// </summary>
     public static void UpdateConfig()
     {
@@ -1091,7 +1099,7 @@ public class UILadder : UIControl
                 VelbeRio.Table.Tab_Item aItem = VelbeRio.Table.TableManager.GetItemByID(aId);
                 // Matching by SaveID rather than ID lets a different level of the same skill
                 // replace the saved one.
-                if (lastArrowItem.SaveID == aItem.SaveID)
+                if (lastArrowItem != null && lastArrowItem.SaveID == aItem.SaveID)
                 {
                     arrowId = aItem.ID;
                     break;
@@ -1108,7 +1116,7 @@ public class UILadder : UIControl
             foreach (int sId in springList)
             {
                 VelbeRio.Table.Tab_Item sItem = VelbeRio.Table.TableManager.GetItemByID(sId);
-                if (lastSpringItem.SaveID == sItem.SaveID)
+                if (lastSpringItem != null && lastSpringItem.SaveID == sItem.SaveID)
                 {
                     springId = sItem.ID;
                     break;

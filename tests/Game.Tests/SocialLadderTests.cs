@@ -209,4 +209,85 @@ public class SocialLadderTests : SocialTest
 		confirm.OnClick();
 		Assert.NotNull(Sent("Cs_Ladder_Battle_Count_Buy"));
 	}
+
+	// A saved team of hero 8702 (unit 7204, Lv.1; model ActorPrefab 8802, Captain, art with its body and UI pivot) with item 0 as
+	// arrow and spring skill, kept for a player without the turret or fountain, or with the turret (BuildingBase 8911, Item 62500
+	// open): opening the ladder (window 47) shows the team and sends it again with no skills, which the server answers.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void OpeningTheLadderShowsASavedTeamWithoutSkillsAndSendsItAgain(bool turret)
+	{
+		SlgManager.LadderRankUp = 0;
+		LobbyNetworkManager.playerCity.FromSFSArray(turret ? Arr(CombatTest.Foothold(5, 8911)) : new SFSArray());
+		StartupStage.GlobalUi().enabled = false;
+		BuildWaitingOverlay();
+		NwHero captain = new NwHero();
+		captain.InitDataFromTable(8702);
+		SFSObject team = Obj("playerLadderData", Obj("rank", 9, "serverLadderData", Obj("uuid", "me", "playerName", "Me", "rank", 9,
+			"heroList", Arr(captain.ToSFSObject()), "arrowItemId", 0, "springItemId", 0), "ladderHistories", Arr()));
+		Reply("Sc_Ladder_UpdateConfig", team);
+		Actor art = CombatTest.ActorArt("Captain");
+		art.gameObject.AddComponent<Rigidbody>();
+		art.gameObject.AddComponent<BoxCollider>();
+		art.m_uiPivotPrefab = Child(art.transform.parent.gameObject, "UIPivot");
+		art.m_uiPivotPrefab.AddComponent<AnimationAndBindViewer>();
+		art.m_uiPivotPrefab.AddComponent<ActionManagerGuider>();
+		GameObject go = new GameObject("Ladder");
+		go.SetActive(false);
+		UILadder ladder = go.AddComponent<UILadder>();
+		ladder.heroFullTips = new List<Animation>();
+		ladder.defaultPanel = Child(go, "Default");
+		ladder.topPanel = Child(go, "Top");
+		ladder.recordPanel = Child(go, "Record");
+		ladder.rulePanel = Child(go, "Rule");
+		ladder.configPanel = Child(go, "Config");
+		ladder.rankUp = Child(go, "RankUp");
+		ladder.enemyNode = Child(go, "Enemy");
+		ladder.defaultPanel.AddComponent<WalnutUiStructure>();
+		foreach (string part in new[] { "enemyRoot", "configBtn", "buyCountBtn", "buyCountWarning", "heroModelNode1", "heroModelNode2",
+			"heroModelNode3" })
+		{
+			Child(ladder.defaultPanel, part);
+		}
+		UILabel rank = Child(ladder.defaultPanel, "myselfRank").AddComponent<UILabel>();
+		rank.text = "Rank {0}";
+		Child(ladder.defaultPanel, "myselfPower").AddComponent<UILabel>().text = "Power {0}";
+		Child(ladder.defaultPanel, "leftAttackCount").AddComponent<UILabel>().text = "{0} battles left";
+		GameObject slots = Child(ladder.defaultPanel, "Heroes");
+		slots.AddComponent<UIGrid>();
+		List<GameObject> heroes = new List<GameObject>();
+		List<UILabel> levels = new List<UILabel>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject slot = Child(slots, "myselfHero" + i);
+			slot.AddComponent<WalnutUiStructure>();
+			Child(slot, "icon").AddComponent<UISprite>();
+			Child(slot, "lv").AddComponent<UILabel>();
+			Child(slot, "cancelmark");
+			heroes.Add(slot);
+			levels.Add(Child(ladder.defaultPanel, "myselfHeroLv" + i).AddComponent<UILabel>());
+		}
+		foreach (string skill in new[] { "arrowObj", "springObj" })
+		{
+			GameObject slot = Child(ladder.defaultPanel, skill);
+			Child(slot, "Icon").AddComponent<UISprite>();
+			Child(Child(slot, "Level"), "Level").AddComponent<UILabel>();
+		}
+
+		OpenWindow(47, go);
+
+		Assert.True(ladder.defaultPanel.activeSelf);
+		Assert.Equal("Rank 9", rank.text);
+		Assert.True(heroes[0].activeSelf);
+		Assert.Equal("Lv.1", levels[0].text);
+		Assert.False(heroes[1].activeSelf || heroes[2].activeSelf);
+		ISFSObject sent = Sent("Cs_Ladder_UpdateConfig");
+		Assert.Equal(new[] { 8702 }, sent.GetIntArray("heroList"));
+		Assert.Equal(0, sent.GetInt("arrowItemId"));
+		Assert.Equal(0, sent.GetInt("springItemId"));
+		Assert.NotNull(ladder.defaultPanel.transform.FindChild("heroModelNode1/Captain(Clone)"));
+		Reply("Sc_Ladder_UpdateConfig", team);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
 }

@@ -418,13 +418,27 @@ Temporary_Label_Clock.text = GlobalFunction.GetTimeStr(endTime);
 #region about_Confirm
 
 /// <summary>
-/// A declaration that fails its check returns before the announcement is handled. An announcement
-/// that fails its check is skipped without a message.
+/// A rank title or declaration that fails its check returns before the fields after it are handled.
+/// An announcement that fails its check is skipped without a message.
 /// </summary>
 void Setting_EditConfirm()
 {
 ServerGuildData serverGuildData = LobbyNetworkManager.serverGuildData;
 ServerGuildPriviledgeData priviledgeData = serverGuildData.priviledgeData;
+
+//__Class
+UIInput[] edit_Input_Class = {edit_Input_Class_01, edit_Input_Class_02, edit_Input_Class_03, edit_Input_Class_04};
+for(int i = 0; i < edit_Input_Class.Length; i++)
+{
+GameDefineGuild.GuildPlayerRank rank = (GameDefineGuild.GuildPlayerRank)i;
+if(!edit_Input_Class[i].text.Equals(priviledgeData.GetRankName(rank)))
+{
+if(!LobbyNetworkManager.CheckGuildRankName(edit_Input_Class[i].text))
+return;
+
+NetworkGuild.SendChangeRankTitle(rank, edit_Input_Class[i].text);
+}
+}
 
 //__Declaration
 if(!edit_Declaration.text.Equals(serverGuildData.declaration))

@@ -53,7 +53,9 @@ public class SocialGuildTests : SocialTest
 	/// <summary>
 	/// The guild screen's setting tab as its prefab is wired, each part in the field of its name: the flag, the guild's,
 	/// my and the leader's labels, my rank icon and rights row, the manager buttons in their grid, the temporary
-	/// countdown, the edit panel and the rank rights panel. The tab's own Awake publishes it.
+	/// countdown, the edit panel and the rank rights panel. The edit panel holds its name, flag, the four rank title
+	/// inputs, the declaration and announcement inputs and its confirm button; the edit button opens it and the
+	/// confirm button sends its changes. The tab's own Awake publishes it.
 	/// </summary>
 	static UIGuildSetting BuildSettingTab()
 	{
@@ -77,6 +79,17 @@ public class SocialGuildTests : SocialTest
 		{
 			typeof(UIGuildSetting).GetField(name).SetValue(tab, Child(root, name));
 		}
+		tab.edit_ChangeNameButton = Child(tab.edit_Panel, "edit_ChangeNameButton");
+		tab.edit_ChangeNameCost = Child(tab.edit_Panel, "edit_ChangeNameCost").AddComponent<UILabel>();
+		tab.edit_Label_Name = Child(tab.edit_Panel, "edit_Label_Name").AddComponent<UILabel>();
+		tab.edit_flagBg = Child(tab.edit_Panel, "edit_flagBg").AddComponent<UISprite>();
+		tab.edit_flagIcon = Child(tab.edit_Panel, "edit_flagIcon").AddComponent<UISprite>();
+		foreach (string name in new[] { "edit_Input_Class_01", "edit_Input_Class_02", "edit_Input_Class_03", "edit_Input_Class_04", "edit_Declaration", "edit_Announcement" })
+		{
+			typeof(UIGuildSetting).GetField(name).SetValue(tab, Child(tab.edit_Panel, name).AddComponent<UIInput>());
+		}
+		Button(tab.editButton, tab, "Setting_OpenEdit");
+		Button(Child(tab.edit_Panel, "ConfirmButton"), tab, "Setting_EditConfirm");
 		for (int i = 1; i <= 4; i++)
 		{
 			foreach (string state in new[] { "_Active", "_Default" })
@@ -359,6 +372,27 @@ public class SocialGuildTests : SocialTest
 		Assert.Equal("Guildicon_5", tab.flagIcon.spriteName);
 		Assert.Equal(Color.white, tab.flagBg.color);
 		Assert.Equal(Color.red, tab.flagIcon.color);
+	}
+
+	// The leader opens the setting tab's edit panel, which shows the four rank titles (Languages 19260 to 19263), renames
+	// the third (19262, Veteran) and confirms: one title change is sent, for Rank3 with the new name.
+	[Fact]
+	public void TheLeaderRenamingOneRankTitleOnTheEditPanelSendsOnlyThatTitle()
+	{
+		JoinGuild(Member("me", "Me", 0));
+		UIGuildSetting tab = BuildSettingTab();
+		tab.Init();
+
+		tab.editButton.GetComponent<UIButtonMessage>().OnClick();
+		Assert.True(tab.edit_Panel.activeSelf);
+		Assert.Equal(Global.GetString(19262), tab.edit_Input_Class_03.text);
+		tab.edit_Input_Class_03.text = "Elder";
+		WalnutUiStructure.FindPart(tab.edit_Panel.transform, "ConfirmButton").GetComponent<UIButtonMessage>().OnClick();
+
+		Assert.Equal(1, SentCount("Cs_g_ChangeRankTitle"));
+		ISFSObject sent = Sent("Cs_g_ChangeRankTitle");
+		Assert.Equal((int)GameDefineGuild.GuildPlayerRank.Rank3, sent.GetInt("rank"));
+		Assert.Equal("Elder", sent.GetUtfString("newName"));
 	}
 
 	[Fact]

@@ -1353,9 +1353,9 @@ public class UiNVNManager : UiSlgBaseManager
     }
 
     /// <summary>
-    /// Shows a marker over a node for 2 seconds. Battle is shown if the owner did not change, loss
-    /// if the player's force lost it, and capture if the player's force took it. Changes between
-    /// two other forces show nothing.
+    /// Shows a marker over a node for 2 seconds and applies the owner change on a later frame.
+    /// Battle is shown if the owner did not change, loss if the player's force lost it, and capture
+    /// if the player's force took it. Changes between two other forces show no marker.
     /// </summary>
     public void ShowNodeFightState(int fhID, int oldForce, int newForce)
     {
@@ -1382,8 +1382,8 @@ public class UiNVNManager : UiSlgBaseManager
             if (stateItem != null)
             {
                 fhData.GetOwner().SetNvNFightStateItem(stateItem, 2.0f);
-                StartCoroutine(ChangeNodeDelay(fhData.m_id, oldForce, newForce));
             }
+            StartCoroutine(ChangeNodeDelay(fhData.m_id, oldForce, newForce));
         }
     }
 

@@ -8,6 +8,9 @@ public class SocialNvnTests : SocialTest
 {
 	readonly int savedAtlas = SlgManager.NVN_MAP_ATLARS;
 	readonly int savedWar = SlgManager.NVN_MAP_WARINDEX;
+	readonly bool savedNvnMap = SlgManager.IS_NVN_MAP;
+	readonly int savedMap = SlgManager.NVN_MAP_ID;
+	readonly int savedForce = SlgManager.PLAYER_FORCE_ID;
 	readonly int savedTutorial = LobbyNetworkManager.playerMisc.nvnTutorProgress;
 	readonly ServerNvnInfo savedWars = NetworkNVN.serverNvnInfo;
 	readonly int savedEquipSize = LobbyNetworkManager.playerMisc.equipSize;
@@ -26,6 +29,9 @@ public class SocialNvnTests : SocialTest
 	{
 		SlgManager.NVN_MAP_ATLARS = savedAtlas;
 		SlgManager.NVN_MAP_WARINDEX = savedWar;
+		SlgManager.IS_NVN_MAP = savedNvnMap;
+		SlgManager.NVN_MAP_ID = savedMap;
+		SlgManager.PLAYER_FORCE_ID = savedForce;
 		LobbyNetworkManager.playerMisc.nvnTutorProgress = savedTutorial;
 		NetworkNVN.serverNvnInfo = savedWars;
 		LobbyNetworkManager.playerMisc.equipSize = savedEquipSize;
@@ -346,6 +352,59 @@ public class SocialNvnTests : SocialTest
 		{
 			Assert.Equal(2, nodes[6].owner_forceid);
 		}
+	}
+
+	// The war of atlas 9301 on its map 9301 (MapTemplet 9301: forces 9311 to 9314), entered in force 1, where StartupMap's
+	// node 3 is held by the NPC force 3. When force 4 takes it, a change that shows no marker, the node goes to force 4
+	// a frame later and the screen's copy of the war moves one node from force 3 to force 4.
+	[Fact]
+	public void ANodeTakenBetweenTwoOtherForcesGoesToTheTakerAndItsNodeCountMoves()
+	{
+		LobbyNetworkManager.playerMisc.nvnTutorProgress = (int)NVNTutorial.NvNTutorialStep.END;
+		// The sound manager, whose sounds the switch to the map stops.
+		StartupStage.Sound();
+		SFSObject war = Atlas(9301, 9301, 1);
+		war.PutIntArray("forceNodeCount", new[] { 1, 1, 0, 1, 0 });
+		Reply("Sc_nvn_Gain_World_Info", Obj("worldInfo", Arr(war)));
+		Reply("Sc_nvn_Goto_Battle_Ok", Obj("IsOK", true, "atlarsId", 9301, "froceId", 1, "warIndex", 1, "state", 1, "mapId", 9301,
+			"nodeInfo", Arr(Node(3, 3))));
+		// The switch to the map's scene stops at the loading screen, which only the start scene supplies.
+		Assert.Contains("GlobalFunction.LoadScene", Assert.Single(EngineLoop.Exceptions).StackTrace);
+		EngineLoop.Exceptions.Clear();
+		// The scene's node 3, and the NvN screen as its prefab is wired: its resource counters and an entry for each
+		// force id with the labels of its default look. It stands disabled: its Update drives the rest of the prefab.
+		GameObject map = new GameObject("FootholdList");
+		map.SetActive(false);
+		ClientFoothold node = Child(map, "foothold_3").AddComponent<ClientFoothold>();
+		node.data.m_id = 3;
+		map.AddComponent<StrategySceneMap>().m_list.Add(node);
+		map.SetActive(true);
+		GameObject ui = new GameObject("UiNVNManager");
+		ui.SetActive(false);
+		UiNVNManager screen = ui.AddComponent<UiNVNManager>();
+		screen.ContrubitionRes = Child(ui, "ContributionRes").AddComponent<UILabel>();
+		screen.ActivityRes = Child(ui, "ActivityRes").AddComponent<UILabel>();
+		GameObject forces = Child(ui, "Forces");
+		forces.AddComponent<UIGrid>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject force = Child(forces, "Force" + i);
+			GameObject look = Child(force, "default");
+			Child(look, "Label_Num").AddComponent<UILabel>();
+			Child(look, "Label_ChangeNum").AddComponent<UILabel>();
+			screen.forceList.Add(force);
+		}
+		ui.SetActive(true);
+		screen.enabled = false;
+		CombatTest.StartMapScene();
+		NetworkNVN.serverNvnInfo.GetNwServerNvnInfo(9301).Clone(screen.oldNVNData);
+		Assert.Equal(Global.FthOwnerType.Forces_3, SlgManager.FindFhDataById(3).m_currentOwnerType);
+
+		screen.ShowNodeFightState(3, 3, 4);
+		EngineLoop.RunFrames(2);
+
+		Assert.Equal(Global.FthOwnerType.Forces_4, SlgManager.FindFhDataById(3).m_currentOwnerType);
+		Assert.Equal(new[] { 1, 1, 0, 0, 1 }, screen.oldNVNData.forceNodecount);
 	}
 
 	// The judgement of a war, told over the chat channel (Remind row of type 1): "atlas,war,map,result,force

@@ -432,7 +432,7 @@ public class TroopInfo {
 		
 		bool bIsMyCmdCountEnough = false;							
 		//1. 使用当前指令的士兵大于0时，才能发动指令
-		bIsMyCmdCountEnough = Spawner.Active.m_myselfCountList[index] > 0;
+		bIsMyCmdCountEnough = (teamFlag == TeamFlag.Myself ? Spawner.Active.m_myselfCountList : Spawner.Active.m_enemyCountList)[index] > 0;
 
 		if( !bIsMyCmdCountEnough )
 		{

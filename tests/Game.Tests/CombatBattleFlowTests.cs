@@ -10,6 +10,7 @@ public class CombatBattleFlowTests : CombatTest
 		FeatureTutorial.ClearData();
 		LobbyNetworkManager.playerMisc.funTutorialState.Clear();
 		PlayerAchievement.Inst.done.Clear();
+		TroopInfo.commandSkillCD = 0;
 		base.Dispose();
 	}
 
@@ -333,6 +334,34 @@ public class CombatBattleFlowTests : CombatTest
 
 		Assert.True(battle.AttackCamera.GetComponent<CameraControl>().IsHeroMode());
 		Assert.Equal(start, battle.AttackCamera.transform.position);
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// The enemy's troop (unit 7201, 20 soldiers) carries command skill 8911 in its record; my troop in the same slot has
+	// no soldiers left. The enemy team casts the skill by its id, which starts the shared command cooldown (GameConst
+	// publicCommandSkillCD) and marks the enemy's unit as the caster.
+	[Fact]
+	public void TheEnemysCommandSkillIsCastByItsOwnSoldiersWhileMySlotIsEmpty()
+	{
+		NwSlgArmy mine = Army(1, 0, 7201, 0, 0, Hero(7204));
+		mine.m_isMyself = true;
+		NwSlgArmy enemy = Army(9, 0, 7201, 20, 0, Hero(7204), Global.FthOwnerType.Forces_2);
+		enemy.m_unit_1.armyType = (int)Global.ArmyType.Enemy;
+		enemy.m_unit_1.commondSkillList.Add(8911);
+		enemy.m_unit_1.commondSkillLvList.Add(1);
+		// The battle scene as its start leaves it: the spawner of both armies, with a prefab slot for each unit, and
+		// their troops' data.
+		Spawner spawner = BuildBattleScene();
+		spawner.InitSpawnerFromSlgArmyData(mine, enemy);
+		spawner.m_myselfPrefabs.AddRange(new GameObject[2]);
+		spawner.m_enemyPrefabs.AddRange(new GameObject[2]);
+		spawner.InitSpawnerData(mine, enemy);
+
+		Assert.True(TroopInfo.UseCommandSkill(8911, TeamFlag.Enemy));
+
+		Assert.Equal(DataTables.GameConst.publicCommandSkillCD, TroopInfo.commandSkillCD);
+		Assert.Equal(7201, spawner.CommandSkillUnitId);
+		Assert.Equal(Global.TAG_ENEMY, spawner.CommandSkillUnitTag);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
